@@ -1,0 +1,99 @@
+namespace Dwarves {
+	internal class HighScore {
+		public HighScoreLists xEasyEntries;
+		public HighScoreLists xNormalEntries;
+		public HighScoreLists xHardEntries;
+		public HighScoreLists xHardcoreEntries;
+		public bool bIsSaving;
+		public bool bHasLoaded;
+		public bool bScoreSaveFailed;
+		public bool bScoreLoadFailed;
+		public int iOKBoxTimer;
+		public int iNewHighscoreGlow;
+		public System.Collections.Generic.List<HighScoreEntry> xCurrentList;
+		public string sReturn;
+
+		public HighScore() {
+			this.xEasyEntries = new HighScoreLists();
+			this.xNormalEntries = new HighScoreLists();
+			this.xHardEntries = new HighScoreLists();
+			this.xHardcoreEntries = new HighScoreLists();
+			this.xCurrentList = new System.Collections.Generic.List<HighScoreEntry>();
+			this.sReturn = "";
+		}
+
+		/// <summary>
+		/// Returns the 1-based rank a score would take in the table for this difficulty and time
+		/// limit, or 0 when it ranks below every stored entry or the table is empty.
+		/// </summary>
+		public int CompareScore(string p_sDifficulty, Dwarves.Difficulty.TimeSetting p_enTimeSetting, long p_iScore) {
+			HighScoreLists scoreLists3;
+			// Any difficulty string other than Easy, Normal or Hard falls through to the Hardcore
+			// tables, so a misspelled name reads Hardcore scores.
+			if ( p_sDifficulty == "Easy" ) {
+				var scoreLists4 = this.xEasyEntries;
+				scoreLists3 = scoreLists4;
+			} else if ( p_sDifficulty == "Normal" ) {
+				var scoreLists1 = this.xNormalEntries;
+				scoreLists3 = scoreLists1;
+			} else if ( p_sDifficulty == "Hard" ) {
+				var scoreLists5 = this.xHardEntries;
+				scoreLists3 = scoreLists5;
+			} else {
+				var scoreLists6 = this.xHardcoreEntries;
+				scoreLists3 = scoreLists6;
+			}
+			System.Collections.Generic.List<HighScoreEntry> highScoreEntryList3;
+			// Any time setting other than m15, m30 or m60 uses the 5-minute table; the online
+			// lists are never consulted here.
+			if ( p_enTimeSetting == Dwarves.Difficulty.TimeSetting.m15 ) {
+				var highScoreEntryList1 = scoreLists3.lx15mEntries;
+				highScoreEntryList3 = highScoreEntryList1;
+			} else if ( p_enTimeSetting == Dwarves.Difficulty.TimeSetting.m30 ) {
+				var highScoreEntryList2 = scoreLists3.lx30mEntries;
+				highScoreEntryList3 = highScoreEntryList2;
+			} else if ( p_enTimeSetting == Dwarves.Difficulty.TimeSetting.m60 ) {
+				var highScoreEntryList4 = scoreLists3.lx60mEntries;
+				highScoreEntryList3 = highScoreEntryList4;
+			} else {
+				var highScoreEntryList5 = scoreLists3.lx5mEntries;
+				highScoreEntryList3 = highScoreEntryList5;
+			}
+			// The scan assumes the list is sorted from highest score to lowest, so the first entry
+			// not above the new score marks its slot.
+			for ( int index = 0; index < highScoreEntryList3.Count; ++index ) {
+				// A tie ranks ahead of the stored entry: with scores 900, 500, 200, a new 500
+				// returns 2.
+				if ( p_iScore >= highScoreEntryList3[index].iScore )
+					return index + 1;
+			}
+			return 0;
+		}
+	}
+	/// <summary>
+	/// One difficulty's tables: a local and an online list for each of the four time limits.
+	/// </summary>
+	internal class HighScoreLists {
+		// ReSharper disable InconsistentNaming
+		public System.Collections.Generic.List<HighScoreEntry> lx15mEntries;
+		public System.Collections.Generic.List<HighScoreEntry> lx30mEntries;
+		public System.Collections.Generic.List<HighScoreEntry> lx60mEntries;
+		public System.Collections.Generic.List<HighScoreEntry> lx5mEntries;
+		public System.Collections.Generic.List<HighScoreEntry> lxOnline15mEntries;
+		public System.Collections.Generic.List<HighScoreEntry> lxOnline30mEntries;
+		public System.Collections.Generic.List<HighScoreEntry> lxOnline60mEntries;
+		public System.Collections.Generic.List<HighScoreEntry> lxOnline5mEntries;
+
+		public HighScoreLists() {
+			this.lx15mEntries = new System.Collections.Generic.List<HighScoreEntry>();
+			this.lx30mEntries = new System.Collections.Generic.List<HighScoreEntry>();
+			this.lx60mEntries = new System.Collections.Generic.List<HighScoreEntry>();
+			this.lx5mEntries = new System.Collections.Generic.List<HighScoreEntry>();
+			this.lxOnline15mEntries = new System.Collections.Generic.List<HighScoreEntry>();
+			this.lxOnline30mEntries = new System.Collections.Generic.List<HighScoreEntry>();
+			this.lxOnline60mEntries = new System.Collections.Generic.List<HighScoreEntry>();
+			this.lxOnline5mEntries = new System.Collections.Generic.List<HighScoreEntry>();
+		}
+		// ReSharper restore InconsistentNaming
+	}
+}
