@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -13,6 +12,14 @@ using Microsoft.Xna.Framework.Media;
 
 namespace Dwarves
 {
+    // Steam achievement ids: an achievement's position in XML/English/AchievementDefinitions.
+    public enum AchievementsList { CAVECRASHER_2000 = 2 }
+
+    public class AchievementDB
+    {
+        public enum Achievement { AchiSlay = 3 }
+    }
+
     public class Achievements
     {
         public AchievementCollection xAchievementCollection;

@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 
 #if !__MonoCS__
 using ProtoBuf;
@@ -16,6 +13,9 @@ namespace Dwarves
 {
     public class Enemy
     {
+        // m_iAction values: -1 waits, then takes a new directive; 2 digs through a stone wall.
+        public enum EActionType { Idle = -1, Dig = 2 }
+
         public Vector2 m_v2Position;
         public int m_iTDGold = 5; // For placing towers
 

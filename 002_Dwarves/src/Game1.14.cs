@@ -4,16 +4,12 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using System.IO;
 using Dwarves;
 using System.Text;
-using Catfood.Shapes;
 using System.Xml.Serialization;
-using System.Deployment.Application;
-using DataTypes;
 using System.Security.Cryptography;
 using System.Net;
 using SteamWrap;
@@ -192,7 +188,7 @@ namespace Dwarves
         /// An unrecognised difficulty string falls through to the Hardcore tables, and an
         /// unrecognised time setting falls through to the 5m list.
         /// </summary>
-        void _HighScore_AddScore(string p_sDifficulty, Difficulty.TimeSetting p_enTimeSetting, string p_sName, long p_iScore, bool p_bSaveOnline)
+        void _HighScore_AddScore(string p_sDifficulty, Difficulty.TimeSetting p_enTimeSetting, string p_sName, long p_iScore, bool p_bSaveOnline = false)
         {
             HighScoreLists _lxListSet;
 

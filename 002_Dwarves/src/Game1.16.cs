@@ -1,12 +1,8 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.HUD;
 using Microsoft.Xna.Framework.Input;
-using DataTypes;
-using Elves;
 
 namespace Dwarves
 {
@@ -23,7 +19,7 @@ namespace Dwarves
             if (bRenderLikeARetard)
             {
                 spriteBatch.End();
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             }
 
             // Anchors the bottom panel, which is 904 by 126 at GUI scale 1, centred on the bottom
@@ -436,9 +432,10 @@ namespace Dwarves
                     // The "foo" parameter is the fraction of the cooldown already elapsed. A
                     // cooldown of 300 out of a maximum of 1200 gives 1 - 0.25 = 0.75.
                     fxCooldown.Parameters["foo"].SetValue(1f - (float)xPlayerInteraction.m_iSlowDownCooldown / (float)xDifficulty.m_iSlowdownCooldown);
-                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-                    fxCooldown.Begin();
-                    fxCooldown.CurrentTechnique.Passes[0].Begin();
+                    // XNA 4: the sprite batch applies the effect's pass itself.
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, fxCooldown);
+                    //fxCooldown.Begin();
+                    //fxCooldown.CurrentTechnique.Passes[0].Begin();
                     // The shader samples the clock texture from texture slot 1, alongside the
                     // sprite texture in slot 0.
                     GraphicsDevice.Textures[1] = txClock;
@@ -446,8 +443,8 @@ namespace Dwarves
                     // The batch is ended inside the pass so the overlay is flushed while the
                     // effect is still active.
                     spriteBatch.End();
-                    fxCooldown.CurrentTechnique.Passes[0].End();
-                    fxCooldown.End();
+                    //fxCooldown.CurrentTechnique.Passes[0].End();
+                    //fxCooldown.End();
                     // The batch is restarted with default settings so the rest of the HUD keeps
                     // drawing.
                     spriteBatch.Begin();

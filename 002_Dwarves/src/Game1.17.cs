@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 
+using cnArrow = Dwarves.Dwarf.Direction;
 namespace Dwarves
 {
     /// <summary>

@@ -817,8 +817,17 @@ namespace Dwarves
             }
             iStateProgressA = iStateProgressB = 0;
         }
+        /// <summary>
+        /// Enter on the end-of-game screen: does at once what the end menu's Restart does, with
+        /// the current mode and difficulty.
+        /// </summary>
         private void UltraRestartEnd()
         {
+            SetDifficulty(xOptions.m_sDifficulty);
+            iMainMenu = 0;
+            xCampaignControls.RestartLevel();
+            xGamestateFade.iFadeState = 1;
+            xGamestateFade.iTargetGameState = 1;
         }
         #endregion
     }

@@ -2,15 +2,12 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using SA;
 using System.Xml.XPath;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using Settings;
 using Dwarves;
 namespace Dwarves
 {
@@ -26,7 +23,7 @@ namespace Dwarves
         /// p_fPar2, Hurt Stars and Dwarf Death Explosion read p_fPar1 as a selector, and p_fPar3 is
         /// read by none of them.
         /// </summary>
-        private void AddParticleEffect(Vector2 p_v2Position, string p_sType, float p_fPar1, float p_fPar2, float p_fPar3)
+        private void AddParticleEffect(Vector2 p_v2Position, string p_sType, float p_fPar1, float p_fPar2 = 0f, float p_fPar3 = 0f)
         {
             // Adds the particles of the given effect type to the particle lists.
             if (p_sType == "Dynamite Explosion")

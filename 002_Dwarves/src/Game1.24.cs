@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using SApi;
 
 namespace Dwarves
 {
@@ -22,7 +21,7 @@ namespace Dwarves
         // p_fRotation: the rotation of the text
         // p_sTileSet: the tileset that should be used: 'Normal', 'GUI', 'Plus', 'Minus', 'Score'
         // p_iForcedDigits: if less digits than forced are used, it is Padded to the Left with '0'
-        private float RenderStyledNumber(long p_iNumber, Color p_cTextColor, Vector2 p_v2Position, string p_sAlignment, bool p_bShowSign, float p_fScale, float p_fAlpha, float p_fRotation, string p_sTileSet, int p_iForcedDigits)
+        private float RenderStyledNumber(long p_iNumber, Color p_cTextColor, Vector2 p_v2Position, string p_sAlignment = "Center", bool p_bShowSign = false, float p_fScale = 1f, float p_fAlpha = 1f, float p_fRotation = 0f, string p_sTileSet = "GUI", int p_iForcedDigits = 0)
         {
             // Any tileset name that is not listed, including 'Normal', falls back to the default
             // numeric tileset.

@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System.Reflection.Emit;
 using System.Xml.Serialization;
-using BehaviorTree;
+using GameState = Dwarves.GameStateFade.GameState;
 namespace Dwarves
 {
     public partial class Game1 : Microsoft.Xna.Framework.Game

@@ -2,7 +2,7 @@ namespace Dwarves
 {
 	public partial class Game1 : Microsoft.Xna.Framework.Game
 	{
-		private void AddElement_Arrow(Microsoft.Xna.Framework.Vector2 p_v2Position, int p_iDirection, string p_sColor, int p_iLength, string p_sSource, int p_iRenewLength)
+		private void AddElement_Arrow(Microsoft.Xna.Framework.Vector2 p_v2Position, int p_iDirection, string p_sColor, int p_iLength, string p_sSource, int p_iRenewLength = 0)
 		{
 			// The incoming renew length is always discarded and recomputed here, so callers' value
 			// for it has no effect.
@@ -567,48 +567,48 @@ namespace Dwarves
 			{
 				return;
 			}
-			Microsoft.Xna.Framework.Graphics.Color cTextColor = lWarning[lWarning.Count - 1].m_cTextColor;
+			Microsoft.Xna.Framework.Color cTextColor = lWarning[lWarning.Count - 1].m_cTextColor;
 			if (lWarning[lWarning.Count - 1].m_iType == 0)
 			{
-				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Graphics.Color(17, 78, 250);
+				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Color(17, 78, 250);
 			}
-			else if (cTextColor == Microsoft.Xna.Framework.Graphics.Color.Red)
+			else if (cTextColor == Microsoft.Xna.Framework.Color.Red)
 			{
-				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Graphics.Color(255, 255, 0);
+				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Color(255, 255, 0);
 			}
-			else if (cTextColor == Microsoft.Xna.Framework.Graphics.Color.Lime)
+			else if (cTextColor == Microsoft.Xna.Framework.Color.Lime)
 			{
-				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Graphics.Color(133, 212, 123);
+				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Color(133, 212, 123);
 			}
-			else if (cTextColor == Microsoft.Xna.Framework.Graphics.Color.Orange)
+			else if (cTextColor == Microsoft.Xna.Framework.Color.Orange)
 			{
-				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Graphics.Color(byte.MaxValue, 133, 11);
+				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Color(byte.MaxValue, 133, 11);
 			}
 		}
 
-		private void AddElement_Warning(Microsoft.Xna.Framework.Vector2 p_v2Position, int p_iType, string p_sMessage, Microsoft.Xna.Framework.Graphics.Color p_cTextColor)
+		private void AddElement_Warning(Microsoft.Xna.Framework.Vector2 p_v2Position, int p_iType, string p_sMessage, Microsoft.Xna.Framework.Color p_cTextColor)
 		{
 			lWarning.Add(new Warning(p_v2Position, p_iType, p_sMessage, p_cTextColor));
 			if (!xOptions.m_bColorblind)
 			{
 				return;
 			}
-			Microsoft.Xna.Framework.Graphics.Color cTextColor = lWarning[lWarning.Count - 1].m_cTextColor;
+			Microsoft.Xna.Framework.Color cTextColor = lWarning[lWarning.Count - 1].m_cTextColor;
 			if (lWarning[lWarning.Count - 1].m_iType == 0)
 			{
-				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Graphics.Color(17, 78, 250);
+				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Color(17, 78, 250);
 			}
-			else if (cTextColor == Microsoft.Xna.Framework.Graphics.Color.Red)
+			else if (cTextColor == Microsoft.Xna.Framework.Color.Red)
 			{
-				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Graphics.Color(255, 255, 0);
+				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Color(255, 255, 0);
 			}
-			else if (cTextColor == Microsoft.Xna.Framework.Graphics.Color.Lime)
+			else if (cTextColor == Microsoft.Xna.Framework.Color.Lime)
 			{
-				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Graphics.Color(133, 212, 123);
+				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Color(133, 212, 123);
 			}
-			else if (cTextColor == Microsoft.Xna.Framework.Graphics.Color.Orange)
+			else if (cTextColor == Microsoft.Xna.Framework.Color.Orange)
 			{
-				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Graphics.Color(255, 133, 11);
+				lWarning[lWarning.Count - 1].m_cTextColor = new Microsoft.Xna.Framework.Color(255, 133, 11);
 			}
 		}
 

@@ -3,12 +3,9 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using NewHope;
-using NewHope.Managers;
 
 namespace Dwarves {
     /// <summary>
@@ -39,7 +36,7 @@ namespace Dwarves {
             if (xTutorial.bIsActive) {
                 xDifficulty.xLGSettings.bRandomCaves = false;
 
-                if (xTutorial.eTutorialLevel == Tutorial.TutorialLevel.TL_Basics) {
+                if (xTutorial.eTutorialLevel == Tutorial.TutorialLevel.Basic_I) {
                     playFieldHeight = 50;
                     playFieldWidth = 50;
 
@@ -73,7 +70,7 @@ namespace Dwarves {
 
 
             // Initialize time system
-            if ((int)xDifficulty.m_enTime < (int)Difficulty.TimeSetting.Off) {
+            if ((int)xDifficulty.m_enTime < (int)Difficulty.TimeSetting.Endless) {
                 // Timed modes count in frames at 63 per second. For example, m5 gives 63 * 60 * 5
                 // = 18900 frames.
                 if (xDifficulty.m_enTime == Difficulty.TimeSetting.m5) xCity.m_iTimeLeft = 63 * 60 * 5;

@@ -3,7 +3,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -789,7 +788,7 @@ namespace Dwarves
         /// Any type other than "Rock" (3) or "Empty" (1) draws 2. CheckSurroundings runs for every
         /// square as it is drawn.
         /// </summary>
-        private void LevelGeneration_DrawStraightLine(Vector2 v2Origin, Vector2 v2Direction, int iLength, string sSquareType)
+        private void LevelGeneration_DrawStraightLine(Vector2 v2Origin, Vector2 v2Direction, int iLength, string sSquareType = "Empty")
         {
             byte iValue = 1;
             if (sSquareType == "Rock") { iValue = 3; }

@@ -4,20 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
-using SApi.Achievements;
-using SApi.Configuration;
-using SApi.Cryptography;
-using SApi.Graphics;
-using SApi.Help;
-using SApi.Input;
-using SApi.Mole;
-using SApi.Menu;
-using SApi.Multiplayer;
-using SApi.Music;
-using SApi.Randomizer;
-using SApi.Statistics;
 using SteamWrap;
 
 namespace Dwarves

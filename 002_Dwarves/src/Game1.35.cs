@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 #endregion
+using GameState = Dwarves.GameStateFade.GameState;
 namespace Dwarves {
     /// <summary>
     /// This is the main type for your game

@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -559,7 +558,7 @@ namespace Dwarves
 
                             //Launch a new bullet, which will determine it's own path to the target
                             string strBulletType = "Arrow";
-                            if (xTower.enType == TDTower.TowerType.Orb)
+                            if (xTower.enType == TDTower.TowerType.Photon)
                             {
                                 strBulletType = "Orb";
 								if (xTower.iLevel < 2)

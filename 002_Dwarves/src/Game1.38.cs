@@ -3,7 +3,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -885,8 +884,8 @@ namespace Dwarves
                     // Draws a 14x14 dirt square and then clears a 12x12 square inset by one cell.
                     // The result is a one-tile dirt ring spanning x 68-81 and y 55-68. The order
                     // matters: swapping the two calls would leave the square solid.
-                    LevelGeneration_DrawFilledRectangle(new Microsoft.Xna.Framework.Rectangle(68, 55, 14, 14), (int)Tile.Dirt);
-                    LevelGeneration_DrawFilledRectangle(new Microsoft.Xna.Framework.Rectangle(69, 56, 12, 12), (int)Tile.Empty);
+                    LevelGeneration_DrawFilledRectangle(new Microsoft.Xna.Framework.Rectangle(68, 55, 14, 14), 0);
+                    LevelGeneration_DrawFilledRectangle(new Microsoft.Xna.Framework.Rectangle(69, 56, 12, 12), 1);
 
                 }
                 #endregion

@@ -5,7 +5,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -32,6 +31,20 @@ namespace Dwarves
             // Asks for a 24-bit depth buffer with an 8-bit stencil.
             graphics.PreferredDepthStencilFormat = Microsoft.Xna.Framework.Graphics.DepthFormat.Depth24Stencil8;
             Content.RootDirectory = "Content";
+        }
+
+        /// <summary>
+        /// XNA 4 has no device caps: answers the largest texture side that the OpenGL device
+        /// takes, which MonoGame reads from the driver, else the profile's limit.
+        /// </summary>
+        private int GetMaxTextureSize()
+        {
+            System.Reflection.FieldInfo xField = typeof(GraphicsDevice).GetField("_maxTextureSize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            if (xField != null)
+            {
+                return (int)xField.GetValue(GraphicsDevice);
+            }
+            return graphics.GraphicsProfile == GraphicsProfile.HiDef ? 4096 : 2048;
         }
 
         ScoreMenu Menu_Score = new ScoreMenu();
@@ -226,7 +239,8 @@ namespace Dwarves
         Achievements xAchievements = new Achievements(); // keeps track of achievements
 
         // Settings for graphic-mode changes
-        DisplayModeCollection lxAllDisplayModes = GraphicsAdapter.DefaultAdapter.SupportedDisplayModes;
+        // Read in Initialize: the display modes need the platform that the Game constructor brings up.
+        DisplayModeCollection lxAllDisplayModes;
         List<DisplayMode> lxSupportedDisplayModes = new List<DisplayMode>();
         List<String> lsResolutionList = new List<String>();
 
@@ -238,6 +252,7 @@ namespace Dwarves
         /// </summary>
         protected override void Initialize()
         {
+            lxAllDisplayModes = GraphicsAdapter.DefaultAdapter.SupportedDisplayModes;
             fontCodexCategory = Content.Load<SpriteFont>("Fonts/fontCodexCategory");
             fontCodexEntry = Content.Load<SpriteFont>("Fonts/fontCodexEntry");
 
@@ -287,15 +302,15 @@ namespace Dwarves
                 // Either dimension below 2000 is fatal. The thrown exception lands in the catch
                 // below, which calls Crash and sets state -10. The message stays in
                 // sErrorMessageToPlayer for display.
-                if (graphics.GraphicsDevice.GraphicsDeviceCapabilities.MaxTextureHeight < 2000 || graphics.GraphicsDevice.GraphicsDeviceCapabilities.MaxTextureWidth < 2000)
+                if (GetMaxTextureSize() < 2000)
                 {
                     sErrorMessageToPlayer = "Your graphics card does not support textures of a width \ngreater than 1024, which is required to run Dwarfs!\nPress Enter to exit\n\n We're sorry =(";
-                    throw new System.Exception("Max Texture Height Less Than 2000! Max Texture Height is: " + graphics.GraphicsDevice.GraphicsDeviceCapabilities.MaxTextureWidth);
+                    throw new System.Exception("Max Texture Height Less Than 2000! Max Texture Height is: " + GetMaxTextureSize());
                 }
 
                 // Large textures need both dimensions to be at least 4000. A card reporting 4096 x
                 // 2048 passes the check above but gets false here.
-                if (graphics.GraphicsDevice.GraphicsDeviceCapabilities.MaxTextureHeight < 4000 || graphics.GraphicsDevice.GraphicsDeviceCapabilities.MaxTextureWidth < 4000)
+                if (GetMaxTextureSize() < 4000)
                 {
                     xOptions.m_bLargeTextures = false;
                 }
@@ -311,12 +326,12 @@ namespace Dwarves
                 //get aspect ratio of current display mode.
                 double dAspectRatio = graphics.GraphicsDevice.DisplayMode.AspectRatio;
                 //get refreshrate of curr
-                float dRefreshRate = graphics.GraphicsDevice.DisplayMode.RefreshRate;
+                float dRefreshRate = 0f; // XNA 4 display modes carry no refresh rate
 
                 Menu_Options.m_sCurrentResolution = graphics.GraphicsDevice.PresentationParameters.BackBufferWidth + "x" + graphics.GraphicsDevice.PresentationParameters.BackBufferHeight;
 
-                DisplayMode Dis_16_9 = new DisplayMode();
-                DisplayMode Dis_5_4 = new DisplayMode();
+                DisplayMode Dis_16_9 = null;
+                DisplayMode Dis_5_4 = null;
                 bool bContains16_9 = false;
                 bool bContains5_4 = false;
                 bool bContainsDefault16_9 = false;
@@ -328,9 +343,9 @@ namespace Dwarves
                 foreach (DisplayMode dp in lxAllDisplayModes)
                 {
                     //is 16:9?
-                    if (dp.Width == 1280 && dp.Height == 720 && dp.Format == Microsoft.Xna.Framework.Graphics.SurfaceFormat.Bgr32)
+                    if (dp.Width == 1280 && dp.Height == 720 && dp.Format == Microsoft.Xna.Framework.Graphics.SurfaceFormat.Color)
                     {
-                        if (dp.RefreshRate == dRefreshRate)
+                        if (true) // every XNA 4 mode counts as the current refresh rate
                         {
                             bContains16_9 = true;
                             Dis_16_9 = dp;
@@ -342,9 +357,9 @@ namespace Dwarves
                         }
                     }
 
-                    if (dp.Width == 1280 && dp.Height == 1024 && dp.Format == Microsoft.Xna.Framework.Graphics.SurfaceFormat.Bgr32)
+                    if (dp.Width == 1280 && dp.Height == 1024 && dp.Format == Microsoft.Xna.Framework.Graphics.SurfaceFormat.Color)
                     {
-                        if (dp.RefreshRate == dRefreshRate)
+                        if (true) // every XNA 4 mode counts as the current refresh rate
                         {
                             bContains5_4 = true;
                             Dis_5_4 = dp;
@@ -414,7 +429,7 @@ namespace Dwarves
                     // rate are offered. A "*" marks modes whose aspect ratio equals the desktop's,
                     // compared as exact doubles. lxSupportedDisplayModes and lsResolutionList are
                     // filled in step, so an index in one matches the other.
-                    if (dmCurrDisplay.Width >= 800 && dmCurrDisplay.Format == Microsoft.Xna.Framework.Graphics.SurfaceFormat.Bgr32 && dmCurrDisplay.RefreshRate == dRefreshRate)
+                    if (dmCurrDisplay.Width >= 800 && dmCurrDisplay.Format == Microsoft.Xna.Framework.Graphics.SurfaceFormat.Color)
                     {
                         lxSupportedDisplayModes.Add(dmCurrDisplay);
                         if (dAspectRatio == dmCurrDisplay.AspectRatio)
@@ -471,23 +486,23 @@ namespace Dwarves
                 ren_SceneRenderTarget = new RenderTarget2D(
                    this.GraphicsDevice,
                    this.graphics.GraphicsDevice.PresentationParameters.BackBufferWidth,
-                   this.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, 1, this.graphics.GraphicsDevice.PresentationParameters.BackBufferFormat,
-                   this.graphics.GraphicsDevice.PresentationParameters.MultiSampleType,
-                   this.graphics.GraphicsDevice.PresentationParameters.MultiSampleQuality);
+                   this.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, false, this.graphics.GraphicsDevice.PresentationParameters.BackBufferFormat,
+                   this.graphics.GraphicsDevice.PresentationParameters.DepthStencilFormat,
+                   this.graphics.GraphicsDevice.PresentationParameters.MultiSampleCount, RenderTargetUsage.DiscardContents);
 
                 ren_GUIRenderTarget = new RenderTarget2D(
                    this.GraphicsDevice,
                    this.graphics.GraphicsDevice.PresentationParameters.BackBufferWidth,
-                   this.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, 1, SurfaceFormat.Color,
-                   this.graphics.GraphicsDevice.PresentationParameters.MultiSampleType,
-                   this.graphics.GraphicsDevice.PresentationParameters.MultiSampleQuality);
+                   this.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, false, SurfaceFormat.Color,
+                   this.graphics.GraphicsDevice.PresentationParameters.DepthStencilFormat,
+                   this.graphics.GraphicsDevice.PresentationParameters.MultiSampleCount, RenderTargetUsage.DiscardContents);
 
                 ren_FogOfWarRenderTarget = new RenderTarget2D(
                    this.GraphicsDevice,
                    this.graphics.GraphicsDevice.PresentationParameters.BackBufferWidth,
-                   this.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, 1, SurfaceFormat.Color,
-                   this.graphics.GraphicsDevice.PresentationParameters.MultiSampleType,
-                   this.graphics.GraphicsDevice.PresentationParameters.MultiSampleQuality);
+                   this.graphics.GraphicsDevice.PresentationParameters.BackBufferHeight, false, SurfaceFormat.Color,
+                   this.graphics.GraphicsDevice.PresentationParameters.DepthStencilFormat,
+                   this.graphics.GraphicsDevice.PresentationParameters.MultiSampleCount, RenderTargetUsage.DiscardContents);
                 #endregion
             }
             catch (Exception e)

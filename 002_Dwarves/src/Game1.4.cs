@@ -5,11 +5,8 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Audio;
 using System.Runtime.InteropServices;
-using DataTypes;
-using SApi;
 
 
 
@@ -114,7 +111,7 @@ namespace Dwarves
                 // enabled, no menu open and no tooltip already showing.
                 if (xOptions.m_bShowTooltips == true && xPlayerInteraction.m_xToolTip.m_iFramesMouseStill > xOptions.m_iTooltipDelay
                     && iMainMenu == 0 && xPlayerInteraction.m_xToolTip.m_bTooltipActive == false && iMainMenu == 0)
-                    Input_ActivateTooltip();
+                    Input_ActivateTooltip(false);
 
                 if (xPlayerInteraction.m_xToolTip.m_bTooltipActive == true)
                     Input_TryTooltip();
@@ -1562,7 +1559,7 @@ namespace Dwarves
                                     for (int j = 0; j < 2; j++)
                                     {
                                         if (SquareCheck_IsClear(v2_cursorPosition + new Vector2(i, j)) == false ||
-                                            SquareCheck_NoDwarfOrEnemy(v2_cursorPosition + new Vector2(i, j)) == false)
+                                            SquareCheck_NoDwarfOrEnemy(v2_cursorPosition + new Vector2(i, j), true, true) == false)
                                             bFit = false;
                                     }
                                 }

@@ -508,7 +508,7 @@ namespace Dwarves
             {
                 // Built outside the main try, so this still runs after a crash in setup. A failure
                 // is ignored and leaves the render target unset.
-                rt2dAxeThrow = new RenderTarget2D(device, 1920, 1280, 1, device.DisplayMode.Format);
+                rt2dAxeThrow = new RenderTarget2D(device, 1920, 1280, false, device.DisplayMode.Format, DepthFormat.None);
             }
             catch (Exception)
             {

@@ -4,7 +4,6 @@ using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
@@ -30,7 +29,7 @@ namespace Dwarves
             Timer2.Start();
             if (bUsePostProcess)
             {
-                graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;
+                graphics.GraphicsDevice.BlendState = BlendState.Opaque;
                 // Playfield states 1 and 2 draw into the scene target so the fog pass can be
                 // layered over it later. Every other state draws into the GUI target, which is
                 // copied to the back buffer at the end of Draw.
@@ -38,19 +37,19 @@ namespace Dwarves
                 {
                     if (bUsePostProcess)
                     {
-                        device.SetRenderTarget(0, ren_GUIRenderTarget);   // render into our temporary texture!
+                        device.SetRenderTarget(ren_GUIRenderTarget);   // render into our temporary texture!
                     }
                 }
                 else
                 {
-                    device.SetRenderTarget(0, ren_SceneRenderTarget);   // render into our temporary texture!
+                    device.SetRenderTarget(ren_SceneRenderTarget);   // render into our temporary texture!
                 }
             }
             base.GraphicsDevice.Clear(Color.Black);
 
             // Immediate mode draws and applies state in call order, so later overlays in this
             // batch always land on top of earlier ones.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             
 
@@ -456,8 +455,8 @@ namespace Dwarves
                 // target.
                 if(ren_lv2FogTargets.Count > 0)
                 {
-                    device.SetRenderTarget(0, ren_FogOfWarRenderTarget);
-                    spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+                    device.SetRenderTarget(ren_FogOfWarRenderTarget);
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
 
                     foreach (Vector2 v2FogTarget in ren_lv2FogTargets)
                     {
@@ -470,29 +469,29 @@ namespace Dwarves
                 // Unsetting the render target resolves it. In XNA 3.1, GetTexture on a render
                 // target is only valid after this, so the composite below must come after this
                 // call.
-                device.SetRenderTarget(0, null);
-                graphics.GraphicsDevice.RenderState.AlphaBlendEnable = true;
+                device.SetRenderTarget(null);
+                graphics.GraphicsDevice.BlendState = BlendState.AlphaBlend;
                 base.GraphicsDevice.Clear(Color.Black);
 
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
                 if (iGameState == 1 || iGameState == 2)
                 {
-                    spriteBatch.Draw(ren_SceneRenderTarget.GetTexture(), Vector2.Zero, Color.White);        // first the main scene is drawn to the back buffer
+                    spriteBatch.Draw(ren_SceneRenderTarget, Vector2.Zero, Color.White);        // first the main scene is drawn to the back buffer
                     if (ren_lv2FogTargets.Count > 0)
                     {
                         // SpriteBatch fixes the blend mode per Begin. The batch is restarted to
                         // draw the fog texture with blending off, then restarted again in
                         // AlphaBlend for the GUI layer.
                         spriteBatch.End();
-                        spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
-                        spriteBatch.Draw(ren_FogOfWarRenderTarget.GetTexture(), Vector2.Zero, Color.White);
+                        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
+                        spriteBatch.Draw(ren_FogOfWarRenderTarget, Vector2.Zero, Color.White);
                     }
                     spriteBatch.End();
-                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
                 }
 
-                Texture2D renderTexture = ren_GUIRenderTarget.GetTexture();     // then the GUI target is applied to the back buffer
+                Texture2D renderTexture = ren_GUIRenderTarget;     // then the GUI target is applied to the back buffer
                 spriteBatch.Draw(renderTexture, Vector2.Zero, Color.White);
                 spriteBatch.End();
             }
@@ -741,7 +740,7 @@ namespace Dwarves
                 {
                     lDwarf[i2].m_v2PathFindTarget.Clear();
                     lDwarf[i2].m_liPath.Clear();
-                    lDwarf[i2].m_iPathPriority = (int)Pathfinding.Priority.None;
+                    lDwarf[i2].m_iPathPriority = 0; // pathfinding priority: none
                     lDwarf[i2].m_xTargetMinion = null;
                 }
             }

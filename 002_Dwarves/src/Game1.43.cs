@@ -5,13 +5,9 @@ using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using SteamWrap;
-using MySpace;
 using Microsoft.Xna.Framework.Media;
 
 namespace Dwarves
@@ -700,18 +696,19 @@ namespace Dwarves
                 fxGleam.Parameters["foo"].SetValue(fQuesoTime);
                 fxGleam.Parameters["gleamWidth"].SetValue(0.025f);
 
-                this.spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-                fxGleam.Begin();
+                // XNA 4: the sprite batch applies the effect's pass itself.
+                this.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, fxGleam);
+                //fxGleam.Begin();
 
-                fxGleam.CurrentTechnique.Passes[0].Begin();
+                //fxGleam.CurrentTechnique.Passes[0].Begin();
 
                 spriteBatch.Draw(xTextureHandler.Achievements_Underlay, v2, null, new Color(Color.White, fAlpha), 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 1.0f);
 
                 this.spriteBatch.End();
 
-                fxGleam.CurrentTechnique.Passes[0].End();
+                //fxGleam.CurrentTechnique.Passes[0].End();
 
-                fxGleam.End();
+                //fxGleam.End();
 
                 this.spriteBatch.Begin();
             }

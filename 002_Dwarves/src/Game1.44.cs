@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -54,7 +53,7 @@ namespace Dwarves
                     QuestObjective xMyObjectiveBeingChecked = xQuest.lxObjectives[i];
                     if (xMyObjectiveBeingChecked.bCompleted == false)//NOT COMPLETE
                     {
-                        if (xMyObjectiveBeingChecked.enObjectiveType == QuestObjective.ObjectiveType.ReceiveScroll)//RECEIVE SCROLL
+                        if (xMyObjectiveBeingChecked.enObjectiveType == QuestObjective.ObjectiveType.SeeMapLoc)//RECEIVE SCROLL
                         {
                             //Has scroll been collected
                             Vector2 v2ScrollViewPortPosition = new Vector2((v2ViewPort.X - ((screenWidth / fZoom) / 2f)), (v2ViewPort.Y - ((screenHeight / fZoom) / 2f)));

@@ -1,9 +1,5 @@
 using Microsoft.Xna.Framework;
-using DataTypes;
-using SApi;
 using System.Runtime.CompilerServices;
-using DataTypes.Components.Enums;
-using DataTypes.Components.Classes;
 
 namespace Dwarves
 {

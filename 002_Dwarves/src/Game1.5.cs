@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
 
+using GameStates = Dwarves.GameStateFade.GameState;
 namespace Dwarves
 {
     public partial class Game1 : Game

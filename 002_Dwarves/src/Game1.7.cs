@@ -3,18 +3,17 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Storage;
 using System.IO;
 using System.IO.Compression;
 
 namespace Dwarves
 {
-    public class Game1 : Microsoft.Xna.Framework.Game
+    public partial class Game1 : Microsoft.Xna.Framework.Game
     {
+#if false // repeats of the fields in Game1.code.cs and Game1.39.cs
         // SPRITE BATCH
         SpriteBatch spriteBatch;
 
@@ -46,6 +45,7 @@ namespace Dwarves
         private List<Dwarf> lDwarf;
         private List<Enemy> lEnemy;
         private List<Arrow> lArrow;
+#endif
 
         /// <summary>
         /// Copies the saved settings back over the current ones; left-handed mouse goes the other
@@ -615,10 +615,10 @@ namespace Dwarves
 
                                 lDwarf[iDwarf].m_xTargetMinion = null;
                                 
-                                if (lDwarf[iDwarf].m_iBubble != (int)GraphicsHandler.BubbleTypes.ANGRY)
+                                if (lDwarf[iDwarf].m_iBubble != 3)
                                 {
                                     SoundSystem_PlaySound(lDwarf[iDwarf].m_v2Position, "DwarfAngry", SoundSystem.SoundCategory.MidLevelSounds);
-                                    lDwarf[iDwarf].m_iBubble = (int)GraphicsHandler.BubbleTypes.ANGRY;
+                                    lDwarf[iDwarf].m_iBubble = 3;
                                     lDwarf[iDwarf].m_iBubbleDuration = 200;
                                 }
                                 // Else force him to be more angry if Angry is his bubble (ex grabbed another one, go angry)
@@ -640,10 +640,10 @@ namespace Dwarves
                         {
                             return lFront[0].m_v2Position;
                         }
-                        if (lDwarf[iDwarf].m_iBubble != (int)GraphicsHandler.BubbleTypes.TREASURE_IN_SIGHT)
+                        if (lDwarf[iDwarf].m_iBubble != 2)
                         {
                             SoundSystem_PlaySound(lDwarf[iDwarf].m_v2Position, "DwarfFindGold", SoundSystem.SoundCategory.MidLevelSounds);
-                            lDwarf[iDwarf].m_iBubble = (int)GraphicsHandler.BubbleTypes.TREASURE_IN_SIGHT;
+                            lDwarf[iDwarf].m_iBubble = 2;
                             lDwarf[iDwarf].m_iBubbleDuration = 150;
                         }
                         else if (lDwarf[iDwarf].m_iBubbleCounter > 40)
@@ -1005,7 +1005,7 @@ namespace Dwarves
         /// </summary>
         public void TowerDefense_SpawnDiggerDwarf(Vector2 v2Pos)
         {
-            AddElement_Dwarf(v2Pos, (int)DwarfType.KEY_DIGGER_KILL_DIE);
+            AddElement_Dwarf(v2Pos, 0);
             for (int i = 0; i < 5; i++)
             {
                 for (int j = 0; j < 5; j++)
@@ -1016,7 +1016,7 @@ namespace Dwarves
 
             // The digger is taken as the last dwarf, so AddElement_Dwarf must append to lDwarf.
             Dwarf xDigger = xTowerDefense.xDiggingDwarf = lDwarf[lDwarf.Count - 1];
-            xDigger.m_iAction = (int)DwarfActions.TOWER_DEFENSE_DIGGING;
+            xDigger.m_iAction = -2; // fetches its directive next frame
             // An experience target this large keeps the digger from levelling up in practice.
             xDigger.m_iExpForLevel = 1000000000;
 
@@ -1133,7 +1133,7 @@ namespace Dwarves
                 // A fade-out value of 1000 drops 100 per rendered frame, so the intro closes after
                 // about 10 frames.
                 iMenuFadeOut = 1000;
-                AddElement_Warning(new Vector2(30, 30), (int)WarningTypes.QUIRKY_WARNING,
+                AddElement_Warning(new Vector2(30, 30), 2,
                     "Wave One! Use your Digger wisely to create the Perfect Maze!", Color.Red);
             }
         }
@@ -1190,7 +1190,7 @@ namespace Dwarves
                     // -1 marks the fade as done so this branch is skipped until the value is set
                     // to 1000 again.
                     iMenuFadeOut = -1;
-                    iMainMenu = (int)MainMenuState.DISABLED;
+                    iMainMenu = 0; // no overlay
                 }
             }
 

@@ -269,7 +269,7 @@ namespace Dwarves
 					fAlpha = xAxeThrow.lxTextEffects[i].iExistTime/40f;
 				}
 
-				if (xAxeThrow.lxTextEffects[i].enType == AxeThrowingGame.TextEffect.Type.Hit)
+				if (xAxeThrow.lxTextEffects[i].enType == AxeThrowingGame.TextEffect.Type.Text)
 				{
 
 					// The origin is half the measured string, so the hit text is centred on its

@@ -234,6 +234,7 @@ namespace Dwarves
 		
 		int iResolutionsBelowRange;
 		
+#if false // repeats of Game1.39.cs, which holds them with their initializers
 		System.Random randomizer;
 		
 		Difficulty xDifficulty;
@@ -243,6 +244,7 @@ namespace Dwarves
 		City xCity;
 		List<Dwarf> lDwarf;
 		List<Enemy> lEnemy;
+#endif
 		#endregion
 		#region ShamanFunctions
 		int Shaman_Update(int i)

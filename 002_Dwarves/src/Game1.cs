@@ -3,12 +3,10 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
-using SoftLib;
 
 namespace Dwarves
 {
@@ -108,7 +106,7 @@ namespace Dwarves
 
         #region __OTHER__
         // Check a dwarf's position for game state alternations
-        string CheckPosition(Vector2 p_v2Pos, int p_i, string p_sType)
+        string CheckPosition(Vector2 p_v2Pos, int p_i, string p_sType = "")
         { return CheckPosition((int)p_v2Pos.X, (int)p_v2Pos.Y, p_i, p_sType); }
         
         /// <summary>
@@ -117,7 +115,7 @@ namespace Dwarves
         /// no-entry would otherwise give "Continue". Squares outside the field also give
         /// "Continue".
         /// </summary>
-        string CheckPosition(int p_x, int p_y, int p_i, string p_sType)
+        string CheckPosition(int p_x, int p_y, int p_i, string p_sType = "")
         {
             // Checking para
             if(p_x < 0 || p_x >= playFieldWidth || p_y < 0 || p_y >= playFieldHeight) { return "Continue"; }

@@ -142,7 +142,7 @@ namespace Dwarves
             #endregion
 
             #region purgatory stuff
-            if (xTutorial.eTutorialLevel == Tutorial.TutorialLevel.Purgatory)
+            if (xTutorial.eTutorialLevel == Tutorial.TutorialLevel.Basic_I)
             {
                 if (xTutorial.iProgressA == 0)
                 {
@@ -207,7 +207,7 @@ namespace Dwarves
                 float fTargetZoom = 0f;
                 float fZoomSpeed = 0.05f;
                 bool bDoScroll = false;
-                if (xTutorial.eTutorialLevel == Tutorial.TutorialLevel.Purgatory)
+                if (xTutorial.eTutorialLevel == Tutorial.TutorialLevel.Basic_I)
                 {
                     if (xTutorial.iProgressA == 3)
                     {

@@ -828,7 +828,7 @@ namespace Dwarves
         /// p_bWarrior is not read. The class is always "Warrior". Warriors do not count toward
         /// m_iDwarvesSpawned.
         /// </summary>
-        void AddElement_Dwarf(Vector2 p_v2Position, int p_iDirection, bool p_bWarrior, int p_iHomeBase)
+        void AddElement_Dwarf(Vector2 p_v2Position, int p_iDirection, bool p_bWarrior, int p_iHomeBase = -1)
         {
             lDwarf.Add(new Dwarf(p_v2Position, p_iDirection, "Warrior", p_iHomeBase));
             if (lDwarf.Count > resources.m_iScoreMaxDwarves)

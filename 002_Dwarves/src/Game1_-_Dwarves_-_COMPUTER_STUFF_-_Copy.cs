@@ -9,15 +9,12 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 using floatVector2 = Microsoft.Xna.Framework.Vector2;
 using SteamWrap;
-using AchievementManager;
-using stringManagement;
 
 
 namespace Dwarves

@@ -644,14 +644,17 @@ namespace Dwarves
 
                 // First pass: with colour writes off, every pixel the next sprite covers gets
                 // stencil value 1 and nothing visible is drawn.
-                device.RenderState.StencilEnable = true;
-                device.RenderState.StencilFunction = CompareFunction.Always;
-                device.RenderState.StencilPass = StencilOperation.Replace;
-                device.RenderState.ReferenceStencil = 1;
-                device.RenderState.ColorWriteChannels = ColorWriteChannels.None;
+                // XNA 4 sets these states per batch through state objects.
+                DepthStencilState dssMask = new DepthStencilState();
+                dssMask.StencilEnable = true;
+                dssMask.StencilFunction = CompareFunction.Always;
+                dssMask.StencilPass = StencilOperation.Replace;
+                dssMask.ReferenceStencil = 1;
+                BlendState bsNoColor = new BlendState();
+                bsNoColor.ColorWriteChannels = ColorWriteChannels.None;
 
 
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, bsNoColor, null, dssMask, null);
                 // The masked strip runs from the top of the screen down to 155 design units, which
                 // covers the title and tab bar. The width of 2000 pixels is fixed and is not
                 // scaled by modX.
@@ -660,15 +663,15 @@ namespace Dwarves
 
                 // Colour writes must come back on before the list is drawn, or nothing after this
                 // would show.
-                device.RenderState.ColorWriteChannels = ColorWriteChannels.All;
+                DepthStencilState dssClip = new DepthStencilState();
 
-                device.RenderState.StencilEnable = true;
+                dssClip.StencilEnable = true;
                 // Second pass: pixels are drawn only where the stencil is not 1, which clips the
                 // scrolling list under the header.
-                device.RenderState.StencilFunction = CompareFunction.NotEqual;
-                device.RenderState.ReferenceStencil = 1;
+                dssClip.StencilFunction = CompareFunction.NotEqual;
+                dssClip.ReferenceStencil = 1;
 
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, dssClip, null);
 
                 string howAchievementsWork = "The bronze level will grant you the icon in this room\n\nThe silver will grant you the achievement on Steam\n\nThe gold will prove you have the thickest beard!";
 
@@ -780,7 +783,8 @@ namespace Dwarves
                 spriteBatch.End();
                 // The stencil is turned off before the scrollbar so the bar and its arrows are not
                 // clipped by the mask.
-                device.RenderState.StencilEnable = false;
+                // The plain Begin below sets DepthStencilState.None.
+                //device.RenderState.StencilEnable = false;
 
                 spriteBatch.Begin();
 

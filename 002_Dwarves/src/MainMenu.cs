@@ -6,6 +6,26 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace Dwarves
 {
+    /// <summary>
+    /// Headings as the map uses them: 0 up/north, 1 right/east, 2 down/south, 3 left/west.
+    /// </summary>
+    public enum Direction { N = 0, E = 1, S = 2, W = 3, UP = 0, RIGHT = 1, DOWN = 2, LEFT = 3, North = 0, East = 1, South = 2, West = 3 }
+
+    /// <summary>
+    /// Map square values: 0 solid and diggable, 1 open, 3 impassable (stone, the city, the map
+    /// edge).
+    /// </summary>
+    public enum MapSquareType { SOLID = 0, OPEN = 1, BOSS = 3, CITY = 3 }
+
+    // The main menu's level: the first row of doors, or a submenu.
+    public enum MenuLevel { mlFirst = 0, mlSecond = 1 }
+
+    // The Bonus Modes buttons in the order they are drawn.
+    public enum SkirmishMenuButton { smbEndlessSandbox = 1, smbRush = 2, smbEndless = 3, smbDark = 4, smbHordeMode = 5 }
+
+    // iMainMenu overlays: 0 none, 3 the axe throwing help, 15 a mode's intro card.
+    public enum MenuItem { _Title = 0, AxeThrowing = 3, DigModeTowerDefenseBrief = 15 }
+
     public class MainMenu
     {
         public string m_sSubmenu;
@@ -251,6 +271,22 @@ namespace Dwarves
     }
     public class GameStateFade
     {
+        /// <summary>
+        /// iGameState values as Update and Draw dispatch them. The main menu's gsOptions leads to
+        /// the score room (4) and gsCredits to the options (5), as their buttons do.
+        /// </summary>
+        public enum GameState
+        {
+            MainMenu = 0, Title = 0,
+            Game = 1, gsGame = 1,
+            Campaign = 2, Paused = 2,
+            CodexMenu = 3, gsCodexMenu = 3,
+            DwarfHighScoreMenu = 4, gsOptions = 4,
+            Options = 5, gsCredits = 5,
+            DigModeAxeThrowing = 7, gsHordeMenu = 7,
+            Exit = 11, gsQuitting = 11
+        }
+
         public int iFadeDuration = 15;
         public int iTargetGameState;
         public int iPreviousGameState;
@@ -734,6 +770,21 @@ namespace Dwarves
 
     public class Dwarf
     {
+        // m_iDirection values.
+        public static class Direction
+        {
+            public const int Up = 0, Right = 1, Down = 2, Left = 3;
+        }
+
+        // m_iAction values.
+        public static class Action
+        {
+            public const int Walk = 0;
+        }
+
+        // m_iAction values: 0 no specific action (walking), 1337 in a duel.
+        public enum ESpecificAction { Idle = 0, Duel = 1337 }
+
         public List<Vector2> m_lv2TargetSquare = new List<Vector2>();
         public Vector2 m_v2Position;
         public Vector2 m_v2BufferPosition;

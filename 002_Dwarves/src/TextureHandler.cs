@@ -104,6 +104,8 @@ namespace Dwarves
 
         public Texture2D Logo_Norbefen;
         public Texture2D Logo_AlneDor;
+        // Credits pages: Music, Voices and Sound Design.
+        public Texture2D Logo_Tonescroll, GUI_MainMenu_Yogscast, Logo_ElectricBloo;
 
         public Texture2D GUI_InGame_CityHPBar;
         public Texture2D GUI_InGame_CityHPRam;
@@ -458,6 +460,9 @@ namespace Dwarves
             
             // Logo
             Logo_AlneDor = xMainMenuContent.Load<Texture2D>("GUI/MainMenu/alnedor_logo");
+            Logo_Tonescroll = xMainMenuContent.Load<Texture2D>("GUI/MainMenu/tonescroll_logo");
+            GUI_MainMenu_Yogscast = xMainMenuContent.Load<Texture2D>("GUI/MainMenu/yogscast_logo");
+            Logo_ElectricBloo = xMainMenuContent.Load<Texture2D>("GUI/MainMenu/electricbloo_logo");
         }
 
         /// <summary>

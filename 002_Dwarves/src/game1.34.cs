@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using SApi;
 
 namespace Dwarves
 {
@@ -540,8 +539,29 @@ namespace Dwarves
             if (lDynamicMaps[p_iMapIndex].hv2CloseWaveWall.Add(p_v2Square))
                 lDynamicMaps[p_iMapIndex].lv2CloseWaveWall.AddLast(p_v2Square);
         }
+        /// <summary>
+        /// Queues a square that has just closed on the close waves of every map that covers it,
+        /// with the same bounds as UpdateDynamicMaps, so the paths stop running through it. A
+        /// stone wall can still be dug through, so only a hole closes the wall maps too.
+        /// </summary>
         private void DynamicMaps_CloseSquare(Vector2 p_v2Square, bool p_bCloseWallMap)
         {
+            int ix = (int)p_v2Square.X;
+            int iy = (int)p_v2Square.Y;
+            for (int i = 0; i < lDynamicMaps.Count; i++)
+            {
+                if (ix - lDynamicMaps[i].v2MapOffset.X > 0 && ix - lDynamicMaps[i].v2MapOffset.X < lDynamicMaps[i].iWidth &&
+                   iy - lDynamicMaps[i].v2MapOffset.Y > 0 && iy - lDynamicMaps[i].v2MapOffset.Y < lDynamicMaps[i].iHeight &&
+                   lDynamicMaps[i].bRecalculating == false && lDynamicMaps[i].bToBeRecalculated == false)
+                {
+                    Vector2 v2Local = new Vector2(ix - (int)lDynamicMaps[i].v2MapOffset.X, iy - (int)lDynamicMaps[i].v2MapOffset.Y);
+                    DynamicMaps_AddCloseWave(v2Local, i);
+                    if (p_bCloseWallMap)
+                    {
+                        DynamicMaps_AddCloseWaveWall(v2Local, i);
+                    }
+                }
+            }
         }
         #endregion
         #region Ground-goal X Max-goal X Wall-goal X Own-wall-goal X Shortest paths between map and map X Shortest path to enemy X Shortest path to resource X Shortest path to Area

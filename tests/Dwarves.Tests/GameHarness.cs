@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Reflection;
+using SteamWrap;
+using Xunit;
+
+namespace Dwarves.Tests
+{
+    // Starts the real game as Program.Main does, behind its Steam check, with its files in a fresh
+    // folder, and reads or sets Game1's private members for the tests.
+    internal static class GameHarness
+    {
+        public static Game1 Start(out string p_sDataFolder)
+        {
+            string sConfig = Directory.CreateTempSubdirectory("dwarves").FullName;
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", sConfig);
+            p_sDataFolder = Path.Combine(sConfig, "Dwarfs");
+            SteamWrapper xWrapper = new SteamWrapper();
+            Assert.Equal(0, xWrapper.InitializeSteam());
+            return new Game1(xWrapper, new SteamStats());
+        }
+
+        // Steps frames until p_fDone holds, at most p_iMaxFrames; answers whether it held.
+        public static bool StepUntil(Game1 p_xGame, Func<bool> p_fDone, int p_iMaxFrames)
+        {
+            for (int i = 0; i < p_iMaxFrames; i++)
+            {
+                p_xGame.RunOneFrame();
+                if (p_fDone())
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public static T Get<T>(object p_xObject, string p_sName)
+        {
+            return (T)Field(p_xObject, p_sName).GetValue(p_xObject);
+        }
+
+        public static void Set(object p_xObject, string p_sName, object p_xValue)
+        {
+            Field(p_xObject, p_sName).SetValue(p_xObject, p_xValue);
+        }
+
+        public static object Call(object p_xObject, string p_sName, params object[] p_axArgs)
+        {
+            foreach (MethodInfo xMethod in p_xObject.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+            {
+                if (xMethod.Name == p_sName && xMethod.GetParameters().Length == p_axArgs.Length)
+                {
+                    return xMethod.Invoke(p_xObject, p_axArgs);
+                }
+            }
+            throw new MissingMethodException(p_sName);
+        }
+
+        private static FieldInfo Field(object p_xObject, string p_sName)
+        {
+            for (Type xType = p_xObject.GetType(); xType != null; xType = xType.BaseType)
+            {
+                FieldInfo xField = xType.GetField(p_sName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (xField != null)
+                {
+                    return xField;
+                }
+            }
+            throw new MissingFieldException(p_sName);
+        }
+    }
+}
