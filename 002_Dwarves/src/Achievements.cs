@@ -17,7 +17,7 @@ namespace Dwarves
 
     public class AchievementDB
     {
-        public enum Achievement { AchiSlay = 3 }
+        public enum Achievement { AchiSlay = 13 }
     }
 
     public class Achievements

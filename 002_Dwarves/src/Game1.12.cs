@@ -521,8 +521,100 @@ namespace Dwarves
 			}
 		}
 
+		/// <summary>
+		/// Draws the towers, their shots and hits in world pixels through the playfield camera. The
+		/// sprite batch is restarted and left begun with default settings, as found.
+		/// </summary>
 		public void TowerDefense_Render()
 		{
+			spriteBatch.End();
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, Render_GetWorldMatrix(Render_GetTrueViewPort()));
+
+			// Range of the tower under the cursor, or of the one in the open tower menu
+			int iRangeTower = xTowerDefense.iHoverTower;
+			if (Menu_Square.m_bInMenu && Menu_Square.m_sSubmenu == "Tower")
+				iRangeTower = Menu_Square.m_iSelectedOutpost;
+			if (iRangeTower >= 0 && iRangeTower < xTowerDefense.lxTowers.Count)
+			{
+				TDTower xTower = xTowerDefense.lxTowers[iRangeTower];
+				Texture2D txCircle = xTextureHandler.TowerDefense_Circle;
+				spriteBatch.Draw(txCircle, xTower.v2Position * 58 + v2StdOffset, null, Color.White * 0.3f, 0f, new Vector2(txCircle.Width, txCircle.Height) / 2f,
+					(xTower.afRange[xTower.iLevel] + 0.5f) * 2 * 58 / txCircle.Width, SpriteEffects.None, 0f);
+			}
+
+			// A tower sheet holds one picture per level, 2 squares wide and 3 high, standing on the
+			// tower's 2x2 squares
+			foreach (TDTower xTower in xTowerDefense.lxTowers)
+			{
+				Texture2D txTower = TowerDefense_GetTowerTexture(xTower.enType);
+				int iLevelWidth = txTower.Width / 5;
+				spriteBatch.Draw(txTower, new Rectangle((int)xTower.v2Position.X * 58, ((int)xTower.v2Position.Y - 1) * 58, 2 * 58, 3 * 58),
+					new Rectangle(xTower.iLevel * iLevelWidth, 0, iLevelWidth, txTower.Height), Color.White);
+			}
+
+			// Hits and flames of the towers (UpdateEffects removes them after AltValA ticks)
+			foreach (DynamicEffect xEffect in lDynamicEffects)
+			{
+				float fTime = MathHelper.Clamp(xEffect.m_fCounter / Math.Max(1, xEffect.m_iAltValA), 0f, 1f);
+				Vector2 v2Square = xEffect.m_v2Position * 58;
+				if (xEffect.m_sType == "Tower1Hit")
+				{
+					// Placed at a shot's pixel position divided by 58, so no square offset
+					Texture2D txHit = xTextureHandler.TowerDefense_Tower1Hit;
+					Render_EffectFrame(txHit, v2Square, txHit.Height, 0, fTime, txHit.Height, Color.White);
+				}
+				else if (xEffect.m_sType == "Tower6Hit")
+				{
+					Texture2D txNet = xTextureHandler.TowerDefense_Tower6Net;
+					spriteBatch.Draw(txNet, v2Square, null, Color.White * (1f - fTime), 0f, new Vector2(txNet.Width, txNet.Height) / 2f, 0.5f, SpriteEffects.None, 0f);
+				}
+				else if (xEffect.m_sType == "TowerSpike")
+				{
+					Texture2D txSpike = xTextureHandler.TowerDefense_Tower3Spike;
+					Render_EffectFrame(txSpike, v2Square + v2StdOffset, txSpike.Height, 0, fTime, 58, Color.White);
+				}
+				else if (xEffect.m_sType == "FlameRed")
+				{
+					// The flame leaves the square's centre in its direction, AltValB half squares
+					// long; the longest (top level) range burns blue
+					Texture2D txFlame = xEffect.m_iAltValB >= 8 ? xTextureHandler.TowerDefense_Tower4BlueFlame : xTextureHandler.TowerDefense_Tower4RedFlame;
+					int iFrames = Math.Max(1, txFlame.Width / txFlame.Height);
+					int iFrame = Math.Min(iFrames - 1, (int)(fTime * iFrames));
+					spriteBatch.Draw(txFlame, v2Square + v2StdOffset, new Rectangle(iFrame * txFlame.Height, 0, txFlame.Height, txFlame.Height), Color.White, xEffect.m_iDirection * MathHelper.PiOver2,
+						new Vector2(txFlame.Height / 2f, txFlame.Height), new Vector2(1f, xEffect.m_iAltValB * 29f / txFlame.Height), SpriteEffects.None, 0f);
+				}
+			}
+
+			// Shots fly in pixels; turned shots point up at rotation 0, the bolt is stretched from
+			// the tower to its target
+			foreach (TDTowerBullet xBullet in xTowerDefense.lxBullets)
+			{
+				Texture2D txShot = xTextureHandler.TowerDefense_Tower1Projectile;
+				Vector2 v2Scale = Vector2.One;
+				if (xBullet.sType == "Arrow")
+					txShot = xTextureHandler.TowerDefense_Tower2Projectile;
+				else if (xBullet.sType == "Poison")
+					txShot = xTextureHandler.TowerDefense_Tower5Poison;
+				else if (xBullet.sType == "Missile")
+					txShot = xTextureHandler.TowerDefense_Tower7Missile;
+				else if (xBullet.sType == "Spider")
+				{
+					txShot = xTextureHandler.TowerDefense_Tower6Net;
+					v2Scale = new Vector2(0.25f);
+				}
+				if (xBullet.sType == "Bolt")
+				{
+					Texture2D txBolt = xTextureHandler.TowerDefense_Tower8Bolt;
+					spriteBatch.Draw(txBolt, xBullet.v2Position, null, Color.White * (1f - xBullet.iCounter / 30f), xBullet.fRenderDirection, new Vector2(txBolt.Width / 2f, txBolt.Height), xBullet.v2RenderScale, SpriteEffects.None, 0f);
+				}
+				else
+				{
+					spriteBatch.Draw(txShot, xBullet.v2Position, null, Color.White, xBullet.fRenderDirection, new Vector2(txShot.Width, txShot.Height) / 2f, v2Scale, SpriteEffects.None, 0f);
+				}
+			}
+
+			spriteBatch.End();
+			spriteBatch.Begin();
 		}
 
 		private void Update_USoGood()

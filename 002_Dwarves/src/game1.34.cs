@@ -638,15 +638,73 @@ namespace Dwarves
         private void Render_FogOfWar()
         {
             spriteBatch.End();
-            spriteBatch.Begin();
+            ren_lv2FogTargets.Clear();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
+
+            // Only Dark mode hides the map: every square on screen still in fog is covered black,
+            // placed like the world layer, (square * ciBlockWidth - (int)view port) * zoom.
+            if (xDifficulty.m_bDarkMode)
+            {
+                Vector2 v2TrueViewPort = Render_GetTrueViewPort();
+                Rectangle recSquares = Render_GetVisibleSquares(v2TrueViewPort);
+                for (int x = recSquares.Left; x < recSquares.Right; x++)
+                {
+                    for (int y = recSquares.Top; y < recSquares.Bottom; y++)
+                    {
+                        if (abyGameMapFogOfWar[x, y] == 0)
+                        {
+                            continue;
+                        }
+                        Vector2 v2Screen = Render_ToScreen(new Vector2(x, y) * ciBlockWidth, v2TrueViewPort);
+                        // With post-processing Draw puts the squares into the fog target
+                        if (bUsePostProcess)
+                        {
+                            ren_lv2FogTargets.AddLast(v2Screen);
+                        }
+                        else
+                        {
+                            spriteBatch.Draw(txNoTex, v2Screen, new Rectangle(0, 0, ciBlockWidth, ciBlockWidth), Color.Black, 0, Vector2.Zero, fZoom, SpriteEffects.None, 1f);
+                        }
+                    }
+                }
+            }
 
             spriteBatch.End();
 
             spriteBatch.Begin();
         }
+        /// <summary>
+        /// Lifts the fog from what a unit at p_v2Position sees: the open squares along rays to the
+        /// rim of its sight circle (as FieldOfView_BruteForce casts them), each with the squares
+        /// around it, so the walls bounding the view are seen too.
+        /// </summary>
         private void FogOfWar_AddVisibility(Vector2 p_v2Position, int p_iSightLength)
         {
-
+            if (!SquareCheck_IsInsidePlayfield(p_v2Position))
+            {
+                return;
+            }
+            int iX = (int)p_v2Position.X;
+            int iY = (int)p_v2Position.Y;
+            List<Vector2> lv2Seen = new List<Vector2>();
+            lv2Seen.Add(new Vector2(iX, iY));
+            foreach (Vector2 v2End in FieldOfView_GetEndSquares(p_v2Position, p_iSightLength))
+            {
+                FieldOfView_Line(iX, iY, (int)v2End.X, (int)v2End.Y, lv2Seen);
+            }
+            foreach (Vector2 v2Seen in lv2Seen)
+            {
+                for (int x = (int)v2Seen.X - 1; x <= (int)v2Seen.X + 1; x++)
+                {
+                    for (int y = (int)v2Seen.Y - 1; y <= (int)v2Seen.Y + 1; y++)
+                    {
+                        if (x >= 0 && y >= 0 && x < playFieldWidth && y < playFieldHeight)
+                        {
+                            abyGameMapFogOfWar[x, y] = 0;
+                        }
+                    }
+                }
+            }
         }
         #endregion
     }

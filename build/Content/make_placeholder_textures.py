@@ -13,7 +13,7 @@ No PIL needed: PNGs are written with zlib + struct.  Usage: python3 make_placeho
 """
 import colorsys, hashlib, os, struct, zlib
 
-# name  width  height  [white]      -- "#" starts a comment (evidence / assumed layout)
+# name  width  height  [white|clear]      -- "#" starts a comment (evidence / assumed layout)
 TABLE = """
 # --- pure white: the code tints these itself
 Blank                                   58   58 white  # never drawn yet; also EnemyBoss_Dragon
@@ -104,8 +104,8 @@ GUI/MainMenu/Animations/Dwarflord     1500 1200  # 5x3 cells 300x400 (:177)
 GUI/MainMenu/Animations/Lizard         250  150  # 5x3 cells 50x50 (:129)
 GUI/MainMenu/Animations/Flag          1400  270  # 5x3 cells 280x90 (:196)
 GUI/MainMenu/Background               1920 1536  # 1920 canvas, origin y 228 above + 228 below 1080 (:37)
-GUI/MainMenu/Midground                1920 1536  # as Background (:268)
-GUI/MainMenu/Foreground               1920 1536  # as Background (:280)
+GUI/MainMenu/Midground                1920 1536 clear  # as Background (:268)
+GUI/MainMenu/Foreground               1920 1536 clear  # as Background (:280)
 GUI/MainMenu/Animations/Arcade         600  272  # 6x4 cells 100x68 (:325)
 GUI/MainMenu/Animations/Skirmish      1668 1808  # 4x4 cells 417x452 (:241)
 GUI/MainMenu/Animations/Skirmish_Spark 1668 1808 # same grid (:235)
@@ -142,7 +142,7 @@ GUI/MainMenu/electricbloo_logo         600  300  # credits page: Sound Design, s
 
 # --- axe throwing (LoadAxeThrowingTextures; drawn in Game1.9.cs)
 Carnival/Bgr/Bottom                   1920 1145  # origin 285,65, scale h/1080 (Game1.9.cs:56)
-Carnival/Bgr/Top                      1920 1145  # as Bottom (Game1.9.cs:203)
+Carnival/Bgr/Top                      1920 1145 clear  # as Bottom (Game1.9.cs:203)
 Carnival/Char/Idle_Back               1200 1200  # 4x4 cells 300, 16 frames (Game1.9.cs:227)
 Carnival/Char/Idle_Right              1200 1200
 Carnival/Char/Idle_Front              1200 1200
@@ -214,11 +214,11 @@ Sprites/Effects/Net                     58   58
 Sprites/Effects/Spark                   16   16
 Background/Walls                       464  116  # ASSUMED 8 cols (WallType 0-6 + plain) x 2 rows (dirt/rock) of 58
 Background/City_Carnival               290  290  # ASSUMED 5x5 squares (city 3x3 + ring)
-Background/WallDecorations_Carnival    580  464  # ASSUMED 10x8 cells of 58 (71 wall decs, CaveDecorations.cs)
+Background/WallDecorations_Carnival    580  638  # 10x11 cells of 58, cell = decoration value 1-70 or 101 (skull, Game1.10.cs:20)
 Background/GroundDecorations_Carnival  348  348  # ASSUMED 6x6 cells of 58 (36 ground decs)
 Background/SpecialBuildings_Carnival  1200  600  # recTilesetSrc extent, 60 px squares (BuildingsManager.cs:115-272)
 Background/City                        290  290
-Background/WallDecorations             580  464
+Background/WallDecorations             580  638
 Background/GroundDecorations           348  348
 Background/SpecialBuildings           1200  600
 Background/WaterLavaFlowdown           464  116  # ASSUMED 8 frames x 2 rows (water, lava) of 58
@@ -323,8 +323,18 @@ GUI/OptionsMenu/Sound                 1100  750  # at 78,175 (:255)
 GUI/OptionsMenu/Graphics              1100  750  # at 78,165 (:124)
 GUI/OptionsMenu/CarnivalLol            300  200  # at 843,707 (:128)
 Codex/DancingDwarf                    1280 1024  # 10x4 cells 128x256 (Game1.20.cs:550-555)
-GUI/MainMenu/DarkStripe               1920    1  # 1 px high, stretched x1500, origin 285 like the backgrounds (Game1_Score.cs:57)
+GUI/MainMenu/DarkStripe               1920    1 clear  # 1 px high, stretched x1500, origin 285 like the backgrounds (Game1_Score.cs:57)
 GUI/MainMenu/Codex                    1920 1080  # origin x 285, scale h/1080 (Game1.20.cs:388)
+
+# --- codex images: names from XML/English/CodexEntries.xml (sAssetName), loaded as "Codex/Images/" + name
+#     (CodexControls.SetCursor, Game1.20.cs:251/360); drawn unscaled at 625,30 above the text at 625,400 (Game1.20.cs:508,545)
+Codex/Images/Welcome                   600  370  # category 0 entry 1 (codex start, unknown help codes)
+Codex/Images/MovingAround              600  370  # category 1 entry 1 ("MovingAround")
+Codex/Images/CityMenu                  600  370  # category 1 entry 2 ("CityMenu")
+Codex/Images/Arrows                    600  370  # category 2 entry 1 ("Arrow")
+Codex/Images/Walls                     600  370  # category 2 entry 2 ("Walls")
+Codex/Images/DynamiteAndHoles          600  370  # category 2 entry 3 ("Dynamite", "Holes")
+Codex/Images/Solidify                  600  370  # category 2 entry 4 ("Solidify")
 """
 
 
@@ -350,8 +360,8 @@ def colours(names, min_dist=20):
     return out
 
 
-def png(w, h, rgb):
-    row = b'\x00' + bytes(rgb + (255,)) * w          # filter 0 + RGBA pixels
+def png(w, h, rgb, alpha=255):
+    row = b'\x00' + bytes(rgb + (alpha,)) * w          # filter 0 + RGBA pixels
     raw = zlib.compress(row * h, 9)
 
     def chunk(t, data):
@@ -364,21 +374,22 @@ def entries():
     for line in TABLE.splitlines():
         line = line.split('#', 1)[0].split()
         if line:
-            yield line[0], int(line[1]), int(line[2]), len(line) > 3 and line[3] == 'white'
+            yield line[0], int(line[1]), int(line[2]), line[3] if len(line) > 3 else ''
 
 
 def main():
     out = os.path.dirname(os.path.abspath(__file__))
     table = list(entries())
-    cols = colours([n for n, w, h, white in table if not white])
+    cols = colours([n for n, w, h, flag in table if flag != 'white'])
     seen = set()
-    for name, w, h, white in table:
+    for name, w, h, flag in table:
         assert name.lower() not in seen, name
         seen.add(name.lower())
         path = os.path.join(out, *name.split('/')) + '.png'
         os.makedirs(os.path.dirname(path), exist_ok=True)
         with open(path, 'wb') as f:
-            f.write(png(w, h, (255, 255, 255) if white else cols[name]))
+            # 'clear': a full-scene layer drawn over the others, mostly see-through so they show
+            f.write(png(w, h, (255, 255, 255) if flag == 'white' else cols[name], 48 if flag == 'clear' else 255))
     print('%d placeholder textures written under %s' % (len(seen), out))
 
 
