@@ -34,6 +34,13 @@ namespace Dwarves.Tests
             return false;
         }
 
+        // Holds these keys down, as MonoGame's SDL platform reports them, until the next call.
+        public static void HoldKeys(params Microsoft.Xna.Framework.Input.Keys[] p_axKeys)
+        {
+            typeof(Microsoft.Xna.Framework.Input.Keyboard).GetMethod("SetKeys", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { new System.Collections.Generic.List<Microsoft.Xna.Framework.Input.Keys>(p_axKeys) });
+        }
+
         public static T Get<T>(object p_xObject, string p_sName)
         {
             return (T)Field(p_xObject, p_sName).GetValue(p_xObject);
