@@ -147,10 +147,13 @@ namespace Dwarves
                             }
                         }
 
-                        // Runs only after a successful load, including one from the backup, and
-                        // overwrites the backup with the main file. Copying a file that failed to
-                        // load would replace the good backup with the bad one.
-                        File.Copy(sAppData + "HurrDurr", sAppData + "BurrFlurr", true);
+                        // Overwrites the backup with the main file only when the main file
+                        // loaded: copying a file that failed to load would replace the good
+                        // backup with the bad one.
+                        if (!bHurr)
+                        {
+                            File.Copy(sAppData + "HurrDurr", sAppData + "BurrFlurr", true);
+                        }
                     }
                 }
                 else

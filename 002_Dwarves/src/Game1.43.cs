@@ -253,6 +253,7 @@ namespace Dwarves
                             ClearGame();            // One way or another, we're setting up a new level so we'll clear out the old one first. 
                             GenerateLevel();
                             iMainMenu = 0;
+                            iMenuFadeOut = -1;      // The pause menu's fade-out is cut short by the restart.
                         }
                     }
                     else if (xGamestateFade.iTargetGameState == (int)GameStateFade.GameState.Exit)

@@ -101,6 +101,34 @@ namespace Dwarves.Tests
             xTutorial.bTakeOver = false;
         }
 
+        // Esc in play opens the pause menu, which stays open.
+        public static void OpenPause(Game1 p_xGame)
+        {
+            GameHarness.HoldKeys(Keys.Escape);
+            p_xGame.RunOneFrame();
+            GameHarness.HoldKeys();
+            for (int i = 0; i < 20; i++)
+            {
+                p_xGame.RunOneFrame();
+            }
+            Assert.Equal(1, GameHarness.Get<int>(p_xGame, "iMainMenu"));
+        }
+
+        // A click at a point of the options panel, given on its 1024-high virtual layout.
+        public static void ClickOptions(Game1 p_xGame, float p_fX, float p_fY)
+        {
+            int iW = GameHarness.Get<int>(p_xGame, "screenWidth");
+            int iH = GameHarness.Get<int>(p_xGame, "screenHeight");
+            float fScaling = iH / 1024f;
+            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
+            xInput.m_v2MousePos = new Vector2(iW / 2 - iH * 1.25f / 2f + p_fX * fScaling, p_fY * fScaling);
+            xInput.m_bLeftMouse = true;
+            xInput.m_bLeftMouseDown = true;
+            GameHarness.Call(p_xGame, "Interface_Options");
+            xInput.m_bLeftMouse = false;
+            xInput.m_bLeftMouseDown = false;
+        }
+
         // Lets the timer run out on the next frame, with its checksums kept as the timer code keeps them.
         public static void RunOutTheTimer(Game1 p_xGame)
         {
@@ -305,6 +333,179 @@ namespace Dwarves.Tests
 
                 GameHarness.Call(xGame, "MenuInput", 8);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0, 300));
+            }
+        }
+
+        // Esc opens the pause menu; Resume closes it; Restart asks first and then starts a new
+        // level; Codex and Options open their screens (Options comes back to the game on
+        // Cancel); Main Menu goes back to the main menu.
+        [Fact]
+        public void ThePauseMenuResumesRestartsOpensCodexAndOptionsAndLeaves()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ArcadeDriver.StartArcade(xGame, 1, 2);
+                ArcadeDriver.CloseIntroCard(xGame);
+                ArcadeDriver.OpenPause(xGame);
+                City xCity = GameHarness.Get<City>(xGame, "xCity");
+                int iTime = xCity.m_iTimeLeft;
+                xGame.RunOneFrame();
+                Assert.Equal(iTime, xCity.m_iTimeLeft);
+
+                GameHarness.Call(xGame, "MenuInput", 1);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 60));
+
+                ArcadeDriver.OpenPause(xGame);
+                PauseMenu xPause = GameHarness.Get<PauseMenu>(xGame, "Menu_Pause");
+                GameHarness.Call(xGame, "MenuInput", 2);
+                Assert.Equal(2, xPause.m_iUSure);
+                Assert.Same(xCity, GameHarness.Get<City>(xGame, "xCity"));
+                GameHarness.Call(xGame, "MenuConfirmedInput", 2);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<City>(xGame, "xCity") != xCity
+                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
+                Assert.Equal(1, GameHarness.Get<int>(xGame, "iGameState"));
+                Assert.InRange(GameHarness.Get<City>(xGame, "xCity").m_iTimeLeft, 63 * 60 * 15 - 60, 63 * 60 * 15);
+
+                ArcadeDriver.OpenPause(xGame);
+                GameHarness.Call(xGame, "MenuInput", 3);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5, 600));
+                Assert.Equal(1, GameHarness.Get<OptionsMenu>(xGame, "Menu_Options").m_iSource);
+                GameHarness.Call(xGame, "MenuInput", 12);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 1, 600));
+                Assert.Equal(1, GameHarness.Get<int>(xGame, "iMainMenu"));
+
+                GameHarness.Call(xGame, "MenuInput", -1);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 3, 600));
+                GameHarness.HoldKeys(Keys.Escape);
+                xGame.RunOneFrame();
+                GameHarness.HoldKeys();
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 1, 600));
+
+                ArcadeDriver.OpenPause(xGame);
+                GameHarness.Call(xGame, "MenuInput", 4);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0, 600));
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+
+        // Options from the main menu: Colorblind ticked and confirmed is written to config.txt
+        // and read back at the next start; a change then cancelled is dropped; a broken
+        // config.txt gives the defaults and is written anew.
+        [Fact]
+        public void OptionsAreWrittenToConfigReadBackAndABrokenConfigGivesTheDefaults()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ArcadeDriver.StepToMainMenu(xGame);
+                float fXScale = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
+                float fYOffset = GameHarness.Get<int>(xGame, "screenHeight") - 1080 * fXScale;
+                ArcadeDriver.ClickMenu(xGame, new Vector2(367 * fXScale, fYOffset / 2 + 300 * fXScale));
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5
+                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
+                Assert.NotEmpty(GameHarness.Get<List<Microsoft.Xna.Framework.Graphics.DisplayMode>>(xGame, "lxSupportedDisplayModes"));
+
+                ArcadeDriver.ClickOptions(xGame, 280, 125);
+                ArcadeDriver.ClickOptions(xGame, 1126, 413);
+                Assert.True(GameHarness.Get<OptionsMenu>(xGame, "Menu_Options").m_bColorblind);
+                ArcadeDriver.ClickOptions(xGame, 280, 945);
+                Assert.True(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
+                Assert.Contains("#Colorblind :1;", File.ReadAllText(Path.Combine(sData, "config.txt")));
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0
+                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
+
+                ArcadeDriver.ClickMenu(xGame, new Vector2(367 * fXScale, fYOffset / 2 + 300 * fXScale));
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5
+                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
+                ArcadeDriver.ClickOptions(xGame, 280, 125);
+                ArcadeDriver.ClickOptions(xGame, 1126, 413);
+                ArcadeDriver.ClickOptions(xGame, 980, 945);
+                Assert.True(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
+                Assert.Contains("#Colorblind :1;", File.ReadAllText(Path.Combine(sData, "config.txt")));
+            }
+            using (Game1 xGame = ArcadeDriver.StartAgain(sData))
+            {
+                ArcadeDriver.StepToMainMenu(xGame);
+                Assert.True(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
+            }
+            File.WriteAllText(Path.Combine(sData, "config.txt"), "#Resolution_Width :wide;\n#Colorblind :1;\n");
+            using (Game1 xGame = ArcadeDriver.StartAgain(sData))
+            {
+                ArcadeDriver.StepToMainMenu(xGame);
+                Assert.False(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
+                string sConfig = File.ReadAllText(Path.Combine(sData, "config.txt"));
+                Assert.Contains("#Colorblind :0;", sConfig);
+                Assert.Contains("#HasRunTutorial :0;", sConfig);
+            }
+        }
+
+        // A tier granted during play shows its pop-up, is saved to achievements.lol and, from
+        // tier 2, unlocked on the Steam stand-in; the next start reads it back and passes it on.
+        [Fact]
+        public void AnAchievementGrantedInPlayIsSavedReadBackAndPassedToSteam()
+        {
+            string sData;
+            int iIndex;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ArcadeDriver.StartArcade(xGame, 1, 1);
+                ArcadeDriver.CloseIntroCard(xGame);
+                Achievements xAchievements = GameHarness.Get<Achievements>(xGame, "xAchievements");
+                iIndex = new List<string>(xAchievements.dsiAchievementsCollected.Keys).IndexOf("For the Hoard");
+                Assert.True(iIndex >= 0);
+                GameHarness.Get<Resources>(xGame, "resources").AddBonanis(25000);
+                xGame.RunOneFrame();
+                Assert.Equal(2, xAchievements.dsiAchievementsCollected["For the Hoard"]);
+                Assert.Contains(xAchievements.lxWonAchievements, x => x.sID == "For the Hoard");
+                Assert.True(xAchievements.iShowAchievementLoop > 0);
+                Assert.Contains("2For the Hoard", File.ReadAllLines(Path.Combine(sData, "achievements.lol")));
+                Assert.True(GameHarness.Get<SteamWrap.SteamStats>(xGame, "_xSteamStats").IsAchievementUnlocked(iIndex));
+            }
+            using (Game1 xGame = ArcadeDriver.StartAgain(sData))
+            {
+                ArcadeDriver.StepToMainMenu(xGame);
+                Assert.Equal(2, GameHarness.Get<Achievements>(xGame, "xAchievements").dsiAchievementsCollected["For the Hoard"]);
+                Assert.True(GameHarness.Get<SteamWrap.SteamStats>(xGame, "_xSteamStats").IsAchievementUnlocked(iIndex));
+            }
+        }
+
+        // A broken HurrDurr falls back to BurrFlurr, which the start keeps; the Arcade game's
+        // statistics are merged into HurrDurr at its end; with both files broken the defaults
+        // are used and written back.
+        [Fact]
+        public void LifetimeStatisticsFallBackToTheBackupAndAreMergedAtTheEnd()
+        {
+            string sData = Path.Combine(Directory.CreateTempSubdirectory("dwarves").FullName, "Dwarfs");
+            Directory.CreateDirectory(sData);
+            string sMain = Path.Combine(sData, "HurrDurr");
+            string sBackup = Path.Combine(sData, "BurrFlurr");
+            PointlessData xSaved = new PointlessData();
+            xSaved.iSquaresDug = 77;
+            xSaved.iWallsBuilt = 5;
+            SaveLoad.SavePointlessData(xSaved, sBackup);
+            File.WriteAllText(sMain, "broken");
+            using (Game1 xGame = ArcadeDriver.StartAgain(sData))
+            {
+                ArcadeDriver.StartArcade(xGame, 1, 1);
+                Assert.Equal(77, GameHarness.Get<PointlessData>(xGame, "xPointlessData").iSquaresDug);
+                Assert.Equal(77, SaveLoad.LoadPointlessData(sBackup).iSquaresDug);
+                ArcadeDriver.CloseIntroCard(xGame);
+                ArcadeDriver.HoldOnSquare(xGame, ArcadeDriver.FindEmptyCave(xGame, 60), true, Keys.LeftShift);
+                ArcadeDriver.RunOutTheTimer(xGame);
+                PointlessData xMerged = SaveLoad.LoadPointlessData(sMain);
+                Assert.Equal(6, xMerged.iWallsBuilt);
+                Assert.True(xMerged.iSquaresDug >= 77);
+            }
+            File.WriteAllText(sMain, "broken");
+            File.WriteAllText(sBackup, "broken");
+            using (Game1 xGame = ArcadeDriver.StartAgain(sData))
+            {
+                ArcadeDriver.StepToMainMenu(xGame);
+                PointlessData xDefaults = GameHarness.Get<PointlessData>(xGame, "xPointlessData");
+                Assert.Equal(0, xDefaults.iWallsBuilt);
+                Assert.Equal(10, xDefaults.lxRushModeEntries.Count);
+                Assert.Equal(10, SaveLoad.LoadPointlessData(sMain).lxDarkModeEntries.Count);
             }
         }
     }

@@ -60,9 +60,16 @@ namespace Dwarves
 
 
             stream.Seek(0, SeekOrigin.Begin);
-            xPointlessData = (PointlessData)formatter.Deserialize(stream);
-            if (stream != null)
+            // Closed in finally: a broken file left open with FileShare.None would block the
+            // defaults that LoadContent writes back over it.
+            try
+            {
+                xPointlessData = (PointlessData)formatter.Deserialize(stream);
+            }
+            finally
+            {
                 stream.Close();
+            }
             return xPointlessData;
         }
 
