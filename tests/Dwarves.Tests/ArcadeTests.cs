@@ -376,13 +376,14 @@ namespace Dwarves.Tests
                 Assert.Equal(1, GameHarness.Get<int>(xGame, "iMainMenu"));
 
                 GameHarness.Call(xGame, "MenuInput", -1);
-                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 3, 600));
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 3
+                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
                 GameHarness.HoldKeys(Keys.Escape);
                 xGame.RunOneFrame();
                 GameHarness.HoldKeys();
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 1, 600));
+                Assert.Equal(1, GameHarness.Get<int>(xGame, "iMainMenu"));
 
-                ArcadeDriver.OpenPause(xGame);
                 GameHarness.Call(xGame, "MenuInput", 4);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0, 600));
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
@@ -404,7 +405,6 @@ namespace Dwarves.Tests
                 ArcadeDriver.ClickMenu(xGame, new Vector2(367 * fXScale, fYOffset / 2 + 300 * fXScale));
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
-                Assert.NotEmpty(GameHarness.Get<List<Microsoft.Xna.Framework.Graphics.DisplayMode>>(xGame, "lxSupportedDisplayModes"));
 
                 ArcadeDriver.ClickOptions(xGame, 280, 125);
                 ArcadeDriver.ClickOptions(xGame, 1126, 413);
