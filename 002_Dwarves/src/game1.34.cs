@@ -317,9 +317,9 @@ namespace Dwarves
                             if (iY > 0)
                             {
                                 // On the wall map, a square of type 2 counts as passable only when
-                                // StoneWall_GetIndex returns -1 for it. Type 1 squares are always
-                                // passable.
-                                if (abyGameMap[iActualX, iActualY - 1] == 1 || (abyGameMap[iActualX, iActualY - 1] == 2 && StoneWall_GetIndex(iActualX, iActualY - 1) == -1))
+                                // it holds a stone wall, which diggers dig through. Type 1 squares
+                                // are always passable.
+                                if (abyGameMap[iActualX, iActualY - 1] == 1 || (abyGameMap[iActualX, iActualY - 1] == 2 && StoneWall_GetIndex(iActualX, iActualY - 1) != -1))
                                 {
                                     if (lDynamicMaps[i].SquareLengthWallPath[iX, iY - 1] < iLength)
                                     {
@@ -337,7 +337,7 @@ namespace Dwarves
                             // South
                             if (iY < lDynamicMaps[i].iHeight - 1)
                             {
-                                if (abyGameMap[iActualX, iActualY + 1] == 1 || (abyGameMap[iActualX, iActualY + 1] == 2 && StoneWall_GetIndex(iActualX, iActualY + 1) == -1))
+                                if (abyGameMap[iActualX, iActualY + 1] == 1 || (abyGameMap[iActualX, iActualY + 1] == 2 && StoneWall_GetIndex(iActualX, iActualY + 1) != -1))
                                 {
                                     if (lDynamicMaps[i].SquareLengthWallPath[iX, iY + 1] < iLength)
                                     {
@@ -355,7 +355,7 @@ namespace Dwarves
                             // West
                             if (iX < lDynamicMaps[i].iWidth - 1)
                             {
-                                if (abyGameMap[iActualX + 1, iActualY] == 1 || (abyGameMap[iActualX + 1, iActualY] == 2 && StoneWall_GetIndex(iActualX + 1, iActualY) == -1))
+                                if (abyGameMap[iActualX + 1, iActualY] == 1 || (abyGameMap[iActualX + 1, iActualY] == 2 && StoneWall_GetIndex(iActualX + 1, iActualY) != -1))
                                 {
                                     if (lDynamicMaps[i].SquareLengthWallPath[iX + 1, iY] < iLength)
                                     {
@@ -373,7 +373,7 @@ namespace Dwarves
                             // East
                             if (iX > 0)
                             {
-                                if (abyGameMap[iActualX - 1, iActualY] == 1 || (abyGameMap[iActualX - 1, iActualY] == 2 && StoneWall_GetIndex(iActualX - 1, iActualY) == -1))
+                                if (abyGameMap[iActualX - 1, iActualY] == 1 || (abyGameMap[iActualX - 1, iActualY] == 2 && StoneWall_GetIndex(iActualX - 1, iActualY) != -1))
                                 {
                                     if (lDynamicMaps[i].SquareLengthWallPath[iX - 1, iY] < iLength)
                                     {
