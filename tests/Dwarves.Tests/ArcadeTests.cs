@@ -264,6 +264,16 @@ namespace Dwarves.Tests
                 ArcadeDriver.HoldOnSquare(xGame, v2Cave, false, Keys.Space);
                 Assert.True(xInput.m_fSlowDownProgress > 0);
                 Assert.True(xInput.m_iSlowDownCooldown > 0);
+
+                // Enter jumps the camera to the oldest warning.
+                GameHarness.Call(xGame, "AddElement_Warning", v2City + new Vector2(4, 2), 0);
+                GameHarness.Call(xGame, "AddElement_Warning", v2City + new Vector2(-6, 3), 0);
+                GameHarness.Set(xGame, "v2ViewPort", v2City * 58 + new Vector2(2000, 2000));
+                GameHarness.HoldKeys(Keys.Enter);
+                xGame.RunOneFrame();
+                GameHarness.HoldKeys();
+                Vector2 v2View = GameHarness.Get<Vector2>(xGame, "v2ViewPort");
+                Assert.InRange(Vector2.Distance(v2View, (v2City + new Vector2(4, 2)) * 58), 0f, 60f);
             }
         }
 
