@@ -372,6 +372,11 @@ namespace Dwarves.Tests
                 Assert.Equal(2, xPause.m_iUSure);
                 Assert.Same(xCity, GameHarness.Get<City>(xGame, "xCity"));
                 GameHarness.Call(xGame, "MenuConfirmedInput", 2);
+                // Updates without draws, as when the game runs slowly, until the new level is made.
+                for (int i = 0; i < 600 && GameHarness.Get<City>(xGame, "xCity") == xCity; i++)
+                {
+                    GameHarness.Call(xGame, "Update", new GameTime());
+                }
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<City>(xGame, "xCity") != xCity
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
                 Assert.Equal(1, GameHarness.Get<int>(xGame, "iGameState"));
