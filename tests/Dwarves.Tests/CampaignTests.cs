@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.IO;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Dwarves.Tests
+{
+    // The campaign from the main menu's door: mission lists, a challenge played to its win and lose
+    // screens through its speeches and quest, and the axes kept in the lifetime data.
+    public class CampaignTests
+    {
+        [Fact]
+        public void AChallengeFromTheDoorIsWonThenTheNextIsLostAndRetried()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ReachMenu(xGame);
+                MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
+                CampaignControls xCampaign = GameHarness.Get<CampaignControls>(xGame, "xCampaignControls");
+                float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
+
+                // The door opens the campaign menu; its two buttons open the lists of the XML data.
+                ClickMenu(xGame, Design(xGame, 1620, 495));
+                Assert.Equal("CampaignA", xMenu.m_sSubmenu);
+                ClickMenu(xGame, Centre(xGame) + new Vector2(0, -80 * fX));
+                Assert.Equal("CampaignTutorial", xMenu.m_sSubmenu);
+                Assert.Equal(7, GameHarness.Get<MissionCollection>(xGame, "xTutorialDefinitions").lxMissionDefinitions.Count);
+                ClickMenu(xGame, new Vector2(-100, -100));
+                Assert.Equal("CampaignA", xMenu.m_sSubmenu);
+                ClickMenu(xGame, Centre(xGame) + new Vector2(0, 80 * fX));
+                Assert.Equal("CampaignChallenges", xMenu.m_sSubmenu);
+                Assert.Equal(5, GameHarness.Get<MissionCollection>(xGame, "xChallengeDefinitions").lxMissionDefinitions.Count);
+
+                // Second row: "Cheating Death", survive the lava caves.
+                ClickMenu(xGame, new Vector2(275, 400) * fX);
+                Assert.True(xCampaign.bCampaignActive && !xCampaign.bInTutorial);
+                Assert.Equal(2, xCampaign.iMission);
+                HashSet<string> lsSpeeches = new HashSet<string>();
+                Assert.True(Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0, 3000), "no quest");
+                Assert.Contains("Campaign 8 Welcome", lsSpeeches);
+                Assert.Contains("Campaign 8 Rundown", lsSpeeches);
+                Assert.Equal("Cheating Death", xCampaign.lxQuestLog[0].sName);
+                Assert.Equal(300, GameHarness.Get<int>(xGame, "playFieldWidth"));
+
+                // The survival countdown runs out: the end speech, then the win screen with its axes.
+                xCampaign.lxQuestLog[0].lxObjectives[0].lfAltVals[0] = 2;
+                Assert.True(Play(xGame, lsSpeeches, () => GameHarness.Get<int>(xGame, "iMainMenu") == 12, 1500), "no win");
+                Assert.Contains("Campaign 8 End", lsSpeeches);
+                int iAxes = GameHarness.Get<PointlessData>(xGame, "xPointlessData").liChallengesCompleted[1];
+                Assert.InRange(iAxes, 2, 3);
+                Assert.Equal(iAxes, xCampaign.iAxesThisMission);
+                Assert.Equal(iAxes, SaveLoad.LoadPointlessData(Path.Combine(sData, "HurrDurr")).liChallengesCompleted[1]);
+
+                // Next Mission starts challenge 3, timed; when its time runs out short of the
+                // points, the lose screen comes, and Retry plays it again from the start.
+                ClickWinLose(xGame, "Interface_CampaignWin", Centre(xGame) + new Vector2(-175, 200));
+                Assert.True(Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0, 3000), "no next quest");
+                Assert.Equal(3, xCampaign.iMission);
+                Assert.Equal("Point S-Press", xCampaign.lxQuestLog[0].sName);
+                GameHarness.Get<City>(xGame, "xCity").m_iTimeLeft = 2;
+                Assert.True(Play(xGame, lsSpeeches, () => GameHarness.Get<int>(xGame, "iMainMenu") == 13, 3000), "no loss");
+                Assert.Equal(0, GameHarness.Get<PointlessData>(xGame, "xPointlessData").liChallengesCompleted[2]);
+                ClickWinLose(xGame, "Interface_CampaignLoss", Centre(xGame) + new Vector2(-155, 200));
+                Assert.True(GameHarness.StepUntil(xGame, () => xCampaign.lxQuestLog.Count == 0, 100));
+                Assert.True(Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0, 3000), "no retry");
+                Assert.Equal(3, xCampaign.iMission);
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+
+        private static void ReachMenu(Game1 p_xGame)
+        {
+            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 0
+                && GameHarness.Get<int>(p_xGame, "iStateProgressA") == 2, 2000));
+        }
+
+        // A point of the main menu's 1920x1080 design, as Interface_MainMenu places it.
+        private static Vector2 Design(Game1 p_xGame, float p_fX, float p_fY)
+        {
+            float fX = GameHarness.Get<int>(p_xGame, "screenWidth") / 1920f;
+            float fYOffset = GameHarness.Get<int>(p_xGame, "screenHeight") - 1080 * fX;
+            return new Vector2(p_fX * fX, p_fY * fX + fYOffset / 2f);
+        }
+
+        private static Vector2 Centre(Game1 p_xGame)
+        {
+            return new Vector2(GameHarness.Get<int>(p_xGame, "screenWidth") / 2, GameHarness.Get<int>(p_xGame, "screenHeight") / 2);
+        }
+
+        // Presses and releases the left button at p_v2Pos, a frame each, through Interface_MainMenu.
+        private static void ClickMenu(Game1 p_xGame, Vector2 p_v2Pos)
+        {
+            Click(p_xGame, "Interface_MainMenu", p_v2Pos);
+        }
+
+        private static void ClickWinLose(Game1 p_xGame, string p_sInterface, Vector2 p_v2Pos)
+        {
+            Click(p_xGame, p_sInterface, p_v2Pos);
+        }
+
+        private static void Click(Game1 p_xGame, string p_sInterface, Vector2 p_v2Pos)
+        {
+            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
+            xInput.m_v2MousePos = p_v2Pos;
+            xInput.m_bLeftMouse = true;
+            xInput.m_bLeftMouseDown = true;
+            GameHarness.Call(p_xGame, p_sInterface);
+            xInput.m_bLeftMouse = false;
+            xInput.m_bLeftMouseDown = false;
+            xInput.m_bLeftMouseUp = true;
+            GameHarness.Call(p_xGame, p_sInterface);
+            xInput.m_bLeftMouseUp = false;
+        }
+
+        // Steps frames, pressing Enter through each speech (noting its key), until p_fDone holds.
+        private static bool Play(Game1 p_xGame, HashSet<string> p_lsSpeeches, System.Func<bool> p_fDone, int p_iMaxFrames)
+        {
+            CampaignControls xCampaign = GameHarness.Get<CampaignControls>(p_xGame, "xCampaignControls");
+            bool bEnter = false;
+            bool bDone = GameHarness.StepUntil(p_xGame, () =>
+            {
+                bEnter = !bEnter && GameHarness.Get<int>(p_xGame, "iMainMenu") == 11;
+                if (xCampaign.bInSpeech)
+                {
+                    p_lsSpeeches.Add(xCampaign.sSpeechID);
+                }
+                GameHarness.HoldKeys(bEnter ? new[] { Keys.Enter } : new Keys[0]);
+                return p_fDone();
+            }, p_iMaxFrames);
+            GameHarness.HoldKeys();
+            return bDone;
+        }
+    }
+}
