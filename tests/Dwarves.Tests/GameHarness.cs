@@ -10,8 +10,21 @@ namespace Dwarves.Tests
     // folder, and reads or sets Game1's private members for the tests.
     internal static class GameHarness
     {
+        // SDL unloads the GL libraries when a game is disposed, and MonoGame keeps the GL entry
+        // points it loaded for the first game: held loaded here, they stay valid for the next game.
+        private static readonly string[] s_asGlLibraries = { "libGL.so.1", "libEGL.so.1", "libOpenGL.so.0", "libGLESv2.so.2", "libGLdispatch.so.0" };
+
+        public static void KeepGlLoaded()
+        {
+            foreach (string sLibrary in s_asGlLibraries)
+            {
+                System.Runtime.InteropServices.NativeLibrary.TryLoad(sLibrary, out _);
+            }
+        }
+
         public static Game1 Start(out string p_sDataFolder)
         {
+            KeepGlLoaded();
             string sConfig = Directory.CreateTempSubdirectory("dwarves").FullName;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", sConfig);
             p_sDataFolder = Path.Combine(sConfig, "Dwarfs");

@@ -1,0 +1,179 @@
+using System.IO;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Dwarves.Tests
+{
+    // The Codex from the main menu and from the in-game help, and the credits on the menu's banner.
+    public class CodexTests
+    {
+        // Main menu -> Codex: the first entry, a category opened and an entry chosen from the list
+        // with its image and line breaks, and Back to the main menu.
+        [Fact]
+        public void TheCodexFromTheMainMenuShowsAChosenEntryAndGoesBack()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ReachMenu(xGame);
+                Click(xGame, "Interface_MainMenu", Design(xGame, 1713, 808));
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 3
+                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 200));
+                CodexControls xCodex = GameHarness.Get<CodexControls>(xGame, "xCodexControls");
+                Assert.Equal(new Vector2(0, 1), xCodex.MenuChoise);
+                Assert.Same(xCodex.CodexContentManager.Load<Texture2D>("Codex/Images/Welcome"), xCodex.xImage);
+
+                // The list as Interface_Codex lays it out: "The Basics" open with one entry, then
+                // "Controls", then "Tools".
+                float fH = GameHarness.Get<int>(xGame, "screenHeight");
+                float fNum = fH / 1024f;
+                float fCat = GameHarness.Get<SpriteFont>(xGame, "fontCodexCategory").MeasureString("N").Y;
+                float fEntry = GameHarness.Get<SpriteFont>(xGame, "fontCodexEntry").MeasureString("N").Y + 5;
+                float fLeft = GameHarness.Get<int>(xGame, "screenWidth") / 2 - fH * 1.25f / 2f;
+                float fTools = 30 + 2 * fCat + fEntry;
+                Click(xGame, "Interface_Codex", new Vector2(fLeft + 100, (fTools + fCat / 2) * fNum));
+                Assert.True(xCodex.lbCategoryExpanded[2]);
+                Click(xGame, "Interface_Codex", new Vector2(fLeft + 100, (fTools + fCat + fEntry * 1.5f) * fNum));
+                Assert.Equal(new Vector2(2, 2), xCodex.MenuChoise);
+                Assert.Same(xCodex.CodexContentManager.Load<Texture2D>("Codex/Images/Walls"), xCodex.xImage);
+                string sText = xCodex.CodexCollection.lxCodexCategories[2].lxCodexEntries[1].sEntryDescription;
+                Assert.Contains("\n\n", sText);
+                Assert.DoesNotContain("(br)", sText);
+                GameHarness.StepUntil(xGame, () => false, 5);
+
+                Click(xGame, "Interface_Codex", new Vector2(fLeft + 1230 * fNum, 975 * fNum));
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0, 200));
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+
+        // Tutorial 1's tip bubble: "click for help" opens the Codex at the entry it names, and
+        // Escape goes back to the mission where it was.
+        [Fact]
+        public void TheTipBubbleOpensTheCodexAtItsEntryAndEscapeReturnsToTheMission()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ReachMenu(xGame);
+                CampaignControls xCampaign = GameHarness.Get<CampaignControls>(xGame, "xCampaignControls");
+                float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
+                Click(xGame, "Interface_MainMenu", Design(xGame, 1620, 495));
+                Click(xGame, "Interface_MainMenu", new Vector2(GameHarness.Get<int>(xGame, "screenWidth") / 2, GameHarness.Get<int>(xGame, "screenHeight") / 2 - 80 * fX));
+                Click(xGame, "Interface_MainMenu", new Vector2(275, 340) * fX);
+                Assert.True(xCampaign.bInTutorial);
+                Assert.Equal(1, xCampaign.iMission);
+                Assert.True(PlayUntil(xGame, () => xCampaign.txInfoBubble != null && GameHarness.Get<int>(xGame, "iMainMenu") == 0, 3000), "no tip");
+                Assert.Equal("MovingAround", xCampaign.sInfoBubbleCodexPath);
+
+                float fScale = GameHarness.Get<float>(xGame, "fScaleVs1280p");
+                Click(xGame, "Interface_Campaign", new Vector2(195, 190) * fScale);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 3
+                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 200));
+                CodexControls xCodex = GameHarness.Get<CodexControls>(xGame, "xCodexControls");
+                Assert.Equal(new Vector2(1, 1), xCodex.MenuChoise);
+                Assert.Equal("Moving Around", xCodex.CodexCollection.lxCodexCategories[1].lxCodexEntries[0].sEntryName);
+                Assert.Same(xCodex.CodexContentManager.Load<Texture2D>("Codex/Images/MovingAround"), xCodex.xImage);
+
+                GameHarness.HoldKeys(Keys.Escape);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 1, 200));
+                GameHarness.HoldKeys();
+                Assert.True(xCampaign.bCampaignActive);
+                Assert.Equal("Finding Purpose", xCampaign.lxQuestLog[0].sName);
+                GameHarness.StepUntil(xGame, () => false, 10);
+                Assert.Equal(1, GameHarness.Get<int>(xGame, "iGameState"));
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+
+        // Every code the tips and help bubbles name opens the Codex entry of that subject, with its image.
+        [Fact]
+        public void EachHelpCodeOpensItsOwnEntry()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<CodexControls>(xGame, "xCodexControls") != null, 50));
+                CodexControls xCodex = GameHarness.Get<CodexControls>(xGame, "xCodexControls");
+                string[,] asCodes = { { "Arrow", "Arrows" }, { "Walls", "Walls" }, { "Dynamite", "Dynamite and Holes" }, { "Holes", "Dynamite and Holes" },
+                    { "Solidify", "Solidify" }, { "MovingAround", "Moving Around" }, { "CityMenu", "The Town Menu" }, { "", "Welcome" } };
+                for (int i = 0; i < asCodes.GetLength(0); i++)
+                {
+                    xCodex.SetCursor(asCodes[i, 0]);
+                    CodexEntry xEntry = xCodex.CodexCollection.lxCodexCategories[(int)xCodex.MenuChoise.X].lxCodexEntries[(int)xCodex.MenuChoise.Y - 1];
+                    Assert.Equal(asCodes[i, 1], xEntry.sEntryName);
+                    Assert.Same(xCodex.CodexContentManager.Load<Texture2D>("Codex/Images/" + xEntry.sAssetName), xCodex.xImage);
+                    Assert.True(xCodex.lbCategoryExpanded[(int)xCodex.MenuChoise.X]);
+                }
+            }
+        }
+
+        // The main menu's banner: each click on it turns to the next credit page, and after the
+        // last page the first comes again.
+        [Fact]
+        public void TheBannerCyclesTheCreditPagesOnEachClick()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ReachMenu(xGame);
+                MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
+                for (int i = 1; i <= 7; i++)
+                {
+                    Click(xGame, "Interface_MainMenu", Design(xGame, 345, 85));
+                    Assert.Equal(i, xMenu.m_iCreditsLoop);
+                    Assert.Equal(0, xMenu.m_iSelectedLv1);
+                    GameHarness.StepUntil(xGame, () => false, 1);
+                    Assert.True(xMenu.m_iCreditsHover > 0);
+                }
+                Assert.Equal(0, GameHarness.Get<int>(xGame, "iGameState"));
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+
+        private static void ReachMenu(Game1 p_xGame)
+        {
+            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 0
+                && GameHarness.Get<int>(p_xGame, "iStateProgressA") == 2, 2000));
+        }
+
+        // A point of the main menu's 1920x1080 design, as Interface_MainMenu places it.
+        private static Vector2 Design(Game1 p_xGame, float p_fX, float p_fY)
+        {
+            float fX = GameHarness.Get<int>(p_xGame, "screenWidth") / 1920f;
+            float fYOffset = GameHarness.Get<int>(p_xGame, "screenHeight") - 1080 * fX;
+            return new Vector2(p_fX * fX, p_fY * fX + fYOffset / 2f);
+        }
+
+        // Presses and releases the left button at p_v2Pos, a call each, through p_sInterface.
+        private static void Click(Game1 p_xGame, string p_sInterface, Vector2 p_v2Pos)
+        {
+            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
+            xInput.m_v2MousePos = p_v2Pos;
+            xInput.m_bLeftMouse = true;
+            xInput.m_bLeftMouseDown = true;
+            GameHarness.Call(p_xGame, p_sInterface);
+            xInput.m_bLeftMouse = false;
+            xInput.m_bLeftMouseDown = false;
+            xInput.m_bLeftMouseUp = true;
+            GameHarness.Call(p_xGame, p_sInterface);
+            xInput.m_bLeftMouseUp = false;
+        }
+
+        // Steps frames, pressing Enter through each speech, until p_fDone holds.
+        private static bool PlayUntil(Game1 p_xGame, System.Func<bool> p_fDone, int p_iMaxFrames)
+        {
+            bool bEnter = false;
+            bool bDone = GameHarness.StepUntil(p_xGame, () =>
+            {
+                bEnter = !bEnter && GameHarness.Get<int>(p_xGame, "iMainMenu") == 11;
+                GameHarness.HoldKeys(bEnter ? new[] { Keys.Enter } : new Keys[0]);
+                return p_fDone();
+            }, p_iMaxFrames);
+            GameHarness.HoldKeys();
+            return bDone;
+        }
+    }
+}
