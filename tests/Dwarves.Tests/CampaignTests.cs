@@ -70,6 +70,76 @@ namespace Dwarves.Tests
             }
         }
 
+        // Tutorial 1: each "find the minerals" objective is met when the view shows its corner, and
+        // the four done, the next speech and quest follow.
+        [Fact]
+        public void TheFirstTutorialsLookAroundQuestIsMetByMovingTheView()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ReachMenu(xGame);
+                CampaignControls xCampaign = GameHarness.Get<CampaignControls>(xGame, "xCampaignControls");
+                float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
+                ClickMenu(xGame, Design(xGame, 1620, 495));
+                ClickMenu(xGame, Centre(xGame) + new Vector2(0, -80 * fX));
+                ClickMenu(xGame, new Vector2(275, 340) * fX);
+                // The pointer rests mid-screen, off the edges that scroll the view.
+                Mouse.SetPosition((int)Centre(xGame).X, (int)Centre(xGame).Y);
+                HashSet<string> lsSpeeches = new HashSet<string>();
+                Assert.True(Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0 && GameHarness.Get<int>(xGame, "iMainMenu") == 0, 3000));
+                Assert.Equal(new[] { "Campaign 1 Welcome", "Campaign 1 Camera" }, lsSpeeches);
+                Quest xQuest = xCampaign.lxQuestLog[0];
+                Assert.Equal("Finding Purpose", xQuest.sName);
+                Assert.DoesNotContain(xQuest.lxObjectives, o => o.bCompleted);
+
+                // Up and right shows the north-eastern corner first, and only it.
+                Assert.True(Play(xGame, lsSpeeches, () => xQuest.lxObjectives[0].bCompleted, 600, Keys.Up, Keys.Right));
+                Assert.False(xQuest.lxObjectives[1].bCompleted || xQuest.lxObjectives[2].bCompleted || xQuest.lxObjectives[3].bCompleted);
+                Assert.True(Play(xGame, lsSpeeches, () => xQuest.lxObjectives[1].bCompleted, 600, Keys.Left, Keys.LeftShift));
+                Assert.True(Play(xGame, lsSpeeches, () => xQuest.lxObjectives[3].bCompleted, 600, Keys.Down, Keys.LeftShift));
+                Assert.True(Play(xGame, lsSpeeches, () => xQuest.lxObjectives[2].bCompleted, 600, Keys.Right, Keys.LeftShift));
+                Assert.True(Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Exists(q => q.sName == "Pick and Choose"), 600));
+                Assert.Contains("Campaign 1 Quests", lsSpeeches);
+                Assert.Contains("Campaign 1 Arrows", lsSpeeches);
+                Assert.Equal("Arrow", xCampaign.sInfoBubbleCodexPath);
+            }
+        }
+
+        // A lifetime file from before the last challenges were added is padded to the challenge
+        // list, keeping its results, so the list can show each challenge's axes.
+        [Fact]
+        public void AnOlderLifetimeFileIsPaddedToTheChallengeList()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                PointlessData xOld = new PointlessData();
+                xOld.liChallengesCompleted.Add(3);
+                xOld.liChallengesCompleted.Add(1);
+                Directory.CreateDirectory(sData);
+                SaveLoad.SavePointlessData(xOld, Path.Combine(sData, "HurrDurr"));
+                ReachMenu(xGame);
+                Assert.Equal(new List<int> { 3, 1, 0, 0, 0 }, GameHarness.Get<PointlessData>(xGame, "xPointlessData").liChallengesCompleted);
+
+                // The challenge list draws the hovered row's axes from it.
+                MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
+                float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
+                ClickMenu(xGame, Design(xGame, 1620, 495));
+                ClickMenu(xGame, Centre(xGame) + new Vector2(0, 80 * fX));
+                GameHarness.Set(xGame, "iMenuFadeOut", -1);
+                for (int i = 0; i < 5; i++)
+                {
+                    GameHarness.Get<PlayerInteraction>(xGame, "xPlayerInteraction").m_v2MousePos = new Vector2(275, 340 + 60 * i) * fX;
+                    GameHarness.Call(xGame, "Interface_MainMenu");
+                    Assert.Equal(i, xMenu.m_iActiveCampaignMission);
+                    GameHarness.StepUntil(xGame, () => false, 1);
+                }
+                Assert.Equal("CampaignChallenges", xMenu.m_sSubmenu);
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+
         private static void ReachMenu(Game1 p_xGame)
         {
             Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 0
@@ -114,19 +184,21 @@ namespace Dwarves.Tests
             xInput.m_bLeftMouseUp = false;
         }
 
-        // Steps frames, pressing Enter through each speech (noting its key), until p_fDone holds.
-        private static bool Play(Game1 p_xGame, HashSet<string> p_lsSpeeches, System.Func<bool> p_fDone, int p_iMaxFrames)
+        // Steps frames, holding p_axKeys in play and pressing Enter through each speech (noting its
+        // key), until p_fDone holds.
+        private static bool Play(Game1 p_xGame, HashSet<string> p_lsSpeeches, System.Func<bool> p_fDone, int p_iMaxFrames, params Keys[] p_axKeys)
         {
             CampaignControls xCampaign = GameHarness.Get<CampaignControls>(p_xGame, "xCampaignControls");
             bool bEnter = false;
             bool bDone = GameHarness.StepUntil(p_xGame, () =>
             {
-                bEnter = !bEnter && GameHarness.Get<int>(p_xGame, "iMainMenu") == 11;
+                bool bSpeech = GameHarness.Get<int>(p_xGame, "iMainMenu") == 11;
+                bEnter = !bEnter && bSpeech;
                 if (xCampaign.bInSpeech)
                 {
                     p_lsSpeeches.Add(xCampaign.sSpeechID);
                 }
-                GameHarness.HoldKeys(bEnter ? new[] { Keys.Enter } : new Keys[0]);
+                GameHarness.HoldKeys(bEnter ? new[] { Keys.Enter } : bSpeech ? new Keys[0] : p_axKeys);
                 return p_fDone();
             }, p_iMaxFrames);
             GameHarness.HoldKeys();
