@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.IO;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace Dwarves.Tests
+{
+    // The Bonus Modes menu (Sandbox, Rush, Endless, Dark), each from the main menu to its end.
+    public class BonusModesTests
+    {
+        // Presses and releases the primary button at p_v2Pos, as Update's input code sets it, and
+        // lets p_sInterface read each of the two frames.
+        internal static void Click(Game1 p_xGame, string p_sInterface, Vector2 p_v2Pos)
+        {
+            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
+            xInput.m_v2MousePos = p_v2Pos;
+            xInput.m_bLeftMouse = true;
+            xInput.m_bLeftMouseDown = true;
+            xInput.m_bLeftMouseUp = false;
+            GameHarness.Call(p_xGame, p_sInterface);
+            xInput.m_bLeftMouse = false;
+            xInput.m_bLeftMouseDown = false;
+            xInput.m_bLeftMouseUp = true;
+            GameHarness.Call(p_xGame, p_sInterface);
+            xInput.m_bLeftMouseUp = false;
+        }
+
+        internal static void ToMenu(Game1 p_xGame)
+        {
+            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 0
+                && GameHarness.Get<int>(p_xGame, "iStateProgressA") == 2
+                && GameHarness.Get<GameStateFade>(p_xGame, "xGamestateFade").iFadeState == 0, 2000));
+        }
+
+        // Main menu: the Bonus Modes door, then button p_iButton of the Skirmish list (four buttons).
+        internal static void StartBonusMode(Game1 p_xGame, int p_iButton)
+        {
+            int iWidth = GameHarness.Get<int>(p_xGame, "screenWidth");
+            int iHeight = GameHarness.Get<int>(p_xGame, "screenHeight");
+            float fXScale = iWidth / 1920f;
+            Click(p_xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
+            Assert.Equal("Skirmish", GameHarness.Get<MainMenu>(p_xGame, "Menu_Main").m_sSubmenu);
+            Click(p_xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + (-180 + 120 * (p_iButton - 1)) * fXScale));
+            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 1
+                && GameHarness.Get<GameStateFade>(p_xGame, "xGamestateFade").iFadeState == 0, 600));
+        }
+
+        // Rush: the 200th dwarf to die ends the game; the score goes to the rush table and HurrDurr.
+        [Fact]
+        public void RushEndsWhenItsLastDwarfDiesAndKeepsTheScore()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ToMenu(xGame);
+                StartBonusMode(xGame, 2);
+                Difficulty xDifficulty = GameHarness.Get<Difficulty>(xGame, "xDifficulty");
+                Assert.True(xDifficulty.m_bRushMode);
+                Assert.Equal(200, xDifficulty.m_iRushModeDwarfsLeft);
+                GameHarness.StepUntil(xGame, () => GameHarness.Get<System.Collections.IList>(xGame, "lDwarf").Count > 0, 1200);
+                xDifficulty.m_iRushModeDwarfsLeft = 1;
+                GameHarness.Call(xGame, "KillDwarf", 0);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 4, 1200));
+
+                GameHarness.Get<TextInput>(xGame, "xInputHighScore").sCurrentInput = "Urist";
+                GameHarness.Get<PlayerInteraction>(xGame, "xPlayerInteraction").m_bEnterButtonDown = true;
+                GameHarness.Call(xGame, "Interface_HighScore");
+                PointlessData xSaved = SaveLoad.LoadPointlessData(Path.Combine(sData, "HurrDurr"));
+                Assert.Contains(xSaved.lxRushModeEntries, e => e.sName == "Urist" && e.iScore > 0);
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+    }
+}
