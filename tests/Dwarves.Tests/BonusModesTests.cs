@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace Dwarves.Tests
@@ -23,6 +25,24 @@ namespace Dwarves.Tests
             xInput.m_bLeftMouseUp = true;
             GameHarness.Call(p_xGame, p_sInterface);
             xInput.m_bLeftMouseUp = false;
+        }
+
+        // A new press over the game's HUD at p_v2Pos, as UpdateInputWindows hands it to MouseOverGUI.
+        internal static void PressOnGui(Game1 p_xGame, Vector2 p_v2Pos)
+        {
+            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
+            xInput.m_v2MousePos = p_v2Pos;
+            xInput.m_bLeftMouse = false;
+            xInput.m_bNewMouseDownOnGui = true;
+            GameHarness.Call(p_xGame, "MouseOverGUI");
+            xInput.m_bNewMouseDownOnGui = false;
+        }
+
+        // A windowed 1280x720 config.txt, so the game does not pin the mouse to a full screen.
+        internal static void WriteWindowedConfig(string p_sData)
+        {
+            Directory.CreateDirectory(p_sData);
+            File.WriteAllText(Path.Combine(p_sData, "config.txt"), "#Resolution_Width :1280;\n#Resolution_Height :720;\n#FullScreen :0;\n");
         }
 
         internal static void ToMenu(Game1 p_xGame)
@@ -67,6 +87,35 @@ namespace Dwarves.Tests
                 GameHarness.Call(xGame, "Interface_HighScore");
                 PointlessData xSaved = SaveLoad.LoadPointlessData(Path.Combine(sData, "HurrDurr"));
                 Assert.Contains(xSaved.lxRushModeEntries, e => e.sName == "Urist" && e.iScore > 0);
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+    
+        // Sandbox: its HUD's Dwarfs tab and first item put a sandbox dwarf on the cursor; the
+        // Settings tab opens the settings panel. (The mouse buttons can't be held under SDL's
+        // offscreen driver, so the press goes to MouseOverGUI as UpdateInputWindows passes it.)
+        [Fact]
+        public void SandboxPaletteAndSettingsOpenFromItsHud()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ToMenu(xGame);
+                StartBonusMode(xGame, 1);
+                SandboxControls xSandbox = GameHarness.Get<SandboxControls>(xGame, "xSandboxControls");
+                Assert.True(xSandbox.bSandboxActive);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 300));
+                float fGUI = GameHarness.Get<float>(xGame, "fGUIScale");
+                float fCentre = GameHarness.Get<int>(xGame, "screenWidth") / 2;
+                PressOnGui(xGame, new Vector2(fCentre + (-570 + 297) * fGUI, 85 * fGUI));
+                Assert.Equal(2, xSandbox.iChosenSubmenu);
+                PressOnGui(xGame, new Vector2(fCentre + (-458 + 32) * fGUI, 136 * fGUI));
+                Assert.Equal(1, xSandbox.iChosenItem);
+                Assert.Equal("Sandbox", GameHarness.Get<SquareMenu>(xGame, "Menu_Square").m_sOnCursor);
+
+                PressOnGui(xGame, new Vector2(fCentre + (-570 + 822) * fGUI, 85 * fGUI));
+                Assert.Equal(10, GameHarness.Get<int>(xGame, "iMainMenu"));
+                xGame.RunOneFrame();
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
         }
