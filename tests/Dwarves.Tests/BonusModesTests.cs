@@ -61,6 +61,12 @@ namespace Dwarves.Tests
             Click(p_xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
             Assert.Equal("Skirmish", GameHarness.Get<MainMenu>(p_xGame, "Menu_Main").m_sSubmenu);
             Click(p_xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + (-180 + 120 * (p_iButton - 1)) * fXScale));
+            if (p_iButton == 3)
+            {
+                // Endless asks for a difficulty first: Easy.
+                Assert.Equal("Endless", GameHarness.Get<MainMenu>(p_xGame, "Menu_Main").m_sSubmenu);
+                Click(p_xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 - 180 * fXScale));
+            }
             Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 1
                 && GameHarness.Get<GameStateFade>(p_xGame, "xGamestateFade").iFadeState == 0, 600));
         }
@@ -116,6 +122,76 @@ namespace Dwarves.Tests
                 PressOnGui(xGame, new Vector2(fCentre + (-570 + 822) * fGUI, 85 * fGUI));
                 Assert.Equal(10, GameHarness.Get<int>(xGame, "iMainMenu"));
                 xGame.RunOneFrame();
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+    
+        // Endless: F2 does nothing until every cave is explored, then ends the game.
+        [Fact]
+        public void EndlessEndsOnF2OnceEveryCaveIsExplored()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ToMenu(xGame);
+                StartBonusMode(xGame, 3);
+                Assert.Equal(Difficulty.TimeSetting.Endless, GameHarness.Get<Difficulty>(xGame, "xDifficulty").m_enTime);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 300));
+                City xCity = GameHarness.Get<City>(xGame, "xCity");
+                GameHarness.HoldKeys(Keys.F2);
+                GameHarness.StepUntil(xGame, () => false, 3);
+                GameHarness.HoldKeys();
+                Assert.NotEqual("Seppuku!", xCity.m_sCauseOfDeath);
+                Assert.Equal(1, GameHarness.Get<int>(xGame, "iGameState"));
+
+                System.Collections.IList lCave = GameHarness.Get<System.Collections.IList>(xGame, "lCave");
+                for (int i = 0; i < lCave.Count; i++)
+                {
+                    GameHarness.Call(xGame, "Cave_Open", i, xCity.m_v2Position);
+                }
+                Assert.True(xCity.m_bEndlessDeathActive);
+                GameHarness.HoldKeys(Keys.F2);
+                xGame.RunOneFrame();
+                GameHarness.HoldKeys();
+                Assert.Equal("Seppuku!", xCity.m_sCauseOfDeath);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 2, 1500));
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+
+        // Dark: the intro card, fog lifted only where the dwarves have been, and the time limit
+        // ends it with the dark-mode table offered.
+        [Fact]
+        public void DarkShowsItsCardLiftsFogAroundDwarvesAndEndsOnTime()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ToMenu(xGame);
+                StartBonusMode(xGame, 4);
+                Assert.True(GameHarness.Get<Difficulty>(xGame, "xDifficulty").m_bDarkMode);
+                Assert.Equal(15, GameHarness.Get<int>(xGame, "iMainMenu"));
+                GameHarness.HoldKeys(Keys.Enter);
+                GameHarness.StepUntil(xGame, () => false, 2);
+                GameHarness.HoldKeys();
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 300));
+                GameHarness.StepUntil(xGame, () => false, 200);
+
+                byte[,] abyFog = GameHarness.Get<byte[,]>(xGame, "abyGameMapFogOfWar");
+                System.Collections.IList lDwarf = GameHarness.Get<System.Collections.IList>(xGame, "lDwarf");
+                Assert.NotEmpty(lDwarf);
+                foreach (Dwarf xDwarf in lDwarf)
+                {
+                    Assert.Equal(0, abyFog[(int)xDwarf.m_v2Position.X, (int)xDwarf.m_v2Position.Y]);
+                }
+                Assert.Equal(1, abyFog[0, 0]);
+
+                // One frame left, with the time checksums the game keeps beside it.
+                GameHarness.Get<City>(xGame, "xCity").m_iTimeLeft = 1;
+                Resources xResources = GameHarness.Get<Resources>(xGame, "resources");
+                xResources.m_iTChecksum1 = 1 % 43;
+                xResources.m_iTChecksum2 = 9 % 11;
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 4, 1500));
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
         }

@@ -12,6 +12,9 @@ namespace Dwarves.Tests
     {
         public static Game1 Start(out string p_sDataFolder)
         {
+            // Keeps Mesa's libGL mapped between games: MonoGame keeps the GL entry points of the
+            // first game, and a reload at another address makes the next game's GL calls crash.
+            System.Runtime.InteropServices.NativeLibrary.TryLoad("libGL.so.1", out _);
             string sConfig = Directory.CreateTempSubdirectory("dwarves").FullName;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", sConfig);
             p_sDataFolder = Path.Combine(sConfig, "Dwarfs");
