@@ -195,5 +195,68 @@ namespace Dwarves.Tests
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
         }
+    
+        // Base Defend from the main menu: its card, a tower picked with key 1 and set on a
+        // buildable square, the wave's enemies shot at, and the base's fall ending it with the
+        // tower-defence table offered.
+        [Fact]
+        public void BaseDefendPlacesTowersThatFireAndEndsWithItsTable()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                ToMenu(xGame);
+                float fXScale = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
+                float fYOffset = (GameHarness.Get<int>(xGame, "screenHeight") - 1080 * fXScale) / 2;
+                Click(xGame, "Interface_MainMenu", new Vector2(1400 * fXScale, 800 * fXScale + fYOffset));
+                TowerDefenseControls xTD = GameHarness.Get<TowerDefenseControls>(xGame, "xTowerDefense");
+                Assert.True(xTD.bIsActive);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 1
+                    && GameHarness.Get<int>(xGame, "iMainMenu") == 15, 600));
+                GameHarness.HoldKeys(Keys.Enter);
+                GameHarness.StepUntil(xGame, () => false, 2);
+                GameHarness.HoldKeys();
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 300));
+
+                GameHarness.HoldKeys(Keys.D1);
+                GameHarness.StepUntil(xGame, () => false, 2);
+                GameHarness.HoldKeys();
+                Assert.Equal("Tower1", GameHarness.Get<SquareMenu>(xGame, "Menu_Square").m_sOnCursor);
+
+                // The click on the map that follows (mouse buttons can't be held under SDL's
+                // offscreen driver): what UpdateInputWindows does for "Tower1", on the first
+                // buildable square by the enemies' gate.
+                Vector2 v2Gate = xTD.lxSpawnSigns[0].v2Pos;
+                Vector2 v2Spot = -Vector2.One;
+                for (int i = 0; i < 144; i++)
+                {
+                    Vector2 v2Try = v2Gate + new Vector2(i % 12 - 6, i / 12 - 6);
+                    if ((v2Spot.X < 0 || Vector2.Distance(v2Try, v2Gate) < Vector2.Distance(v2Spot, v2Gate))
+                        && (bool)GameHarness.Call(xGame, "TowerDefense_TryAddTower", v2Try))
+                    {
+                        v2Spot = v2Try;
+                    }
+                }
+                Assert.True(v2Spot.X >= 0);
+                byte[,] abyMap = GameHarness.Get<byte[,]>(xGame, "abyGameMap");
+                GameHarness.Get<Resources>(xGame, "resources").AddBonanis(-TowerDefenseControls.ciArrowTowerCost);
+                GameHarness.Call(xGame, "AddElement_Tower", v2Spot, TDTower.TowerType.Arrow);
+                for (int i = 0; i < 4; i++)
+                {
+                    abyMap[(int)v2Spot.X + i % 2, (int)v2Spot.Y + i / 2] = 3;
+                }
+                // Its squares are no longer buildable, nor is the map's rim.
+                Assert.False((bool)GameHarness.Call(xGame, "TowerDefense_TryAddTower", v2Spot));
+                Assert.False((bool)GameHarness.Call(xGame, "TowerDefense_TryAddTower", new Vector2(1, 1)));
+
+                // The wave comes (S speeds the game up), the tower shoots, the base falls.
+                GameHarness.HoldKeys(Keys.S);
+                Assert.True(GameHarness.StepUntil(xGame, () => xTD.lxBullets.Count > 0, 3000));
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 4, 6000));
+                GameHarness.HoldKeys();
+                Assert.Equal("An enemy destroyed the base!", GameHarness.Get<City>(xGame, "xCity").m_sCauseOfDeath);
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
     }
 }
