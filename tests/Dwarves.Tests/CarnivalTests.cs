@@ -1,0 +1,76 @@
+using System.IO;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using SteamWrap;
+using Xunit;
+
+namespace Dwarves.Tests
+{
+    // The Carnival (axe throwing, state 7) and the purchase check that offers it.
+    public class CarnivalTests
+    {
+        // Bought (the test's own call on the stand-in): Bonus Modes shows a fifth button that
+        // opens the Carnival; ten axes thrown with Space at the walking targets score, and the end
+        // grants medals and keeps the best score in config.txt.
+        [Fact]
+        public void BoughtCarnivalOpensFromBonusModesAndKeepsTheBestScore()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                GameHarness.Get<SteamWrapper>(xGame, "_xSteamWrap").SetLolAppOwned(true);
+                BonusModesTests.ToMenu(xGame);
+                Assert.True(GameHarness.Get<bool>(xGame, "bHasCarnival"));
+                int iWidth = GameHarness.Get<int>(xGame, "screenWidth");
+                int iHeight = GameHarness.Get<int>(xGame, "screenHeight");
+                float fXScale = iWidth / 1920f;
+                BonusModesTests.Click(xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
+                BonusModesTests.Click(xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + 240 * fXScale));
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 7
+                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
+
+                AxeThrowingGame xAxe = GameHarness.Get<AxeThrowingGame>(xGame, "xAxeThrow");
+                Assert.Equal(10, xAxe.iRemainingAxes);
+                // Its card (best score) first; Enter closes it.
+                Assert.Equal(3, GameHarness.Get<int>(xGame, "iMainMenu"));
+                GameHarness.HoldKeys(Keys.Enter);
+                GameHarness.StepUntil(xGame, () => false, 2);
+                GameHarness.HoldKeys();
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 300));
+                // Arrow keys move the thrower.
+                float fX = xAxe.xChar.v2Pos.X;
+                GameHarness.HoldKeys(Keys.Right);
+                GameHarness.StepUntil(xGame, () => false, 5);
+                GameHarness.HoldKeys(Keys.Left);
+                GameHarness.StepUntil(xGame, () => false, 5);
+                GameHarness.HoldKeys();
+                xGame.RunOneFrame();
+                Assert.True(xAxe.xChar.v2Pos.X == fX && xAxe.xChar.iDir == 3);
+                GameHarness.HoldKeys(Keys.Up);
+                xGame.RunOneFrame();
+                GameHarness.HoldKeys();
+
+                // Throws up: the first two when a target in the near lane will cross the axe's line.
+                for (int iThrow = 0; iThrow < 10; iThrow++)
+                {
+                    GameHarness.StepUntil(xGame, () => !xAxe.xChar.bInAxeThrow && (iThrow > 1 || xAxe.lxLaneOfTargets[0].Exists(t => !t.bHit
+                        && System.Math.Abs(t.v2Pos.X + t.v2Dir.X * t.fVelocity * 42 - (xAxe.xChar.v2Pos.X + 30)) < 12)), 600);
+                    GameHarness.HoldKeys(Keys.Space);
+                    xGame.RunOneFrame();
+                    GameHarness.HoldKeys();
+                    xGame.RunOneFrame();
+                    Assert.Equal(9 - iThrow, xAxe.iRemainingAxes);
+                }
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 2, 600));
+                Assert.True(xAxe.iGoblinsHit > 0, "score " + xAxe.iScore);
+                Assert.Equal(xAxe.iScore, xAxe.iHighScore);
+                // Medals: Bronze Axe only from 500 up; Try Again only without a hit.
+                Achievements xMedals = GameHarness.Get<Achievements>(xGame, "xAchievements");
+                Assert.Equal(xAxe.iScore >= 500, xMedals.dsiAchievementsCollected["Bronze Axe"] > 0);
+                Assert.Equal(0, xMedals.dsiAchievementsCollected["Try Again"]);
+                Assert.Contains("#Hurr :" + xAxe.iScore + ";", File.ReadAllText(Path.Combine(sData, "config.txt")));
+                Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
+            }
+        }
+    }
+}
