@@ -72,5 +72,41 @@ namespace Dwarves.Tests
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
         }
+    
+        // Unpaid (the stand-in's answer), test stat 0: no Carnival, and the fifth button's place
+        // picks nothing; holding all eight axe medals at the session's check offers it.
+        [Fact]
+        public void UnpaidHasNoCarnivalUntilAllEightAxeMedals()
+        {
+            string sData;
+            using (Game1 xGame = GameHarness.Start(out sData))
+            {
+                BonusModesTests.ToMenu(xGame);
+                Assert.False(GameHarness.Get<bool>(xGame, "bHasCarnival"));
+                int iWidth = GameHarness.Get<int>(xGame, "screenWidth");
+                int iHeight = GameHarness.Get<int>(xGame, "screenHeight");
+                float fXScale = iWidth / 1920f;
+                BonusModesTests.Click(xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
+                BonusModesTests.Click(xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + 290 * fXScale));
+                MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
+                Assert.Equal(0, xMenu.m_iSelectedLv2);
+                Assert.Equal(0, GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState);
+
+                string[] asMedals = { "Bronze Axe", "Silver Axe", "Gold Axe", "Headshot!", "You Perv!", "Pole Dancer", "Try Again", "Sharpshooter" };
+                for (int i = 0; i < asMedals.Length - 1; i++)
+                {
+                    GameHarness.Call(xGame, "Achievement_GrantAchievement", asMedals[i], 3);
+                }
+                // The check runs once a session, on its first frame: seven medals are not enough.
+                GameHarness.Set(xGame, "iCarnivalCheck", -1);
+                xGame.RunOneFrame();
+                Assert.False(GameHarness.Get<bool>(xGame, "bHasCarnival"));
+                GameHarness.Call(xGame, "Achievement_GrantAchievement", asMedals[7], 3);
+                GameHarness.Set(xGame, "iCarnivalCheck", -1);
+                xGame.RunOneFrame();
+                Assert.True(GameHarness.Get<bool>(xGame, "bHasCarnival"));
+                Assert.False(GameHarness.Get<SteamWrapper>(xGame, "_xSteamWrap").HasLolApp());
+            }
+        }
     }
 }
