@@ -41,11 +41,13 @@ namespace Dwarves.Tests
                 float fX = xAxe.xChar.v2Pos.X;
                 GameHarness.HoldKeys(Keys.Right);
                 GameHarness.StepUntil(xGame, () => false, 5);
+                Assert.True(xAxe.xChar.v2Pos.X > fX && xAxe.xChar.iDir == 1);
+                fX = xAxe.xChar.v2Pos.X;
                 GameHarness.HoldKeys(Keys.Left);
                 GameHarness.StepUntil(xGame, () => false, 5);
                 GameHarness.HoldKeys();
                 xGame.RunOneFrame();
-                Assert.True(xAxe.xChar.v2Pos.X == fX && xAxe.xChar.iDir == 3);
+                Assert.True(xAxe.xChar.v2Pos.X < fX && xAxe.xChar.iDir == 3);
                 GameHarness.HoldKeys(Keys.Up);
                 xGame.RunOneFrame();
                 GameHarness.HoldKeys();
