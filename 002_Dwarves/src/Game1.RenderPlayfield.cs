@@ -45,17 +45,17 @@ namespace Dwarves
             Render_Particles(lParticles);
             spriteBatch.End();
 
-            // Screen layer
+            // Screen layer: fog, then the GUI from the cursor marker up to the square menu on top
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             Render_FogOfWar();
             if (bUsePostProcess)
             {
+                // Draw lays the GUI target over scene and fog
                 spriteBatch.End();
                 device.SetRenderTarget(ren_GUIRenderTarget);
                 device.Clear(Color.Transparent);
                 spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             }
-            Render_Warnings(v2TrueViewPort);
             Render_CursorMarker(v2TrueViewPort);
             RenderArrowDrag(v2TrueViewPort);
             if (xInGameHelp.bHelpActive)
@@ -68,6 +68,7 @@ namespace Dwarves
             }
             RenderQuests();
             RenderHUD();
+            Render_Warnings(v2TrueViewPort);
             RenderSquareMenu(v2TrueViewPort);
             spriteBatch.End();
         }
@@ -583,14 +584,14 @@ namespace Dwarves
                     {
                         v2Pos = Vector2.Lerp(xEnemy.m_v2Position, xEnemy.m_v2BufferPosition, MathHelper.Clamp(xEnemy.m_fActionProgress / 120f, 0f, 1f)) * ciBlockWidth;
                     }
-                    Render_Circle(txBossCircle, v2Pos + new Vector2(iSquares * ciBlockWidth / 2f), (float)xEnemy.m_iHP / xEnemy.m_iMaxHP, Color.White);
+                    Render_Circle(txBossCircle, v2Pos + new Vector2(iSquares * ciBlockWidth / 2f), (float)xEnemy.m_iHP / Math.Max(1, xEnemy.m_iMaxHP), Color.White);
                     Render_UnitFrame(Render_GetEnemyTexture(xEnemy.m_sEnemyType), v2Pos, iSquares, Render_GetAnimationRow(xEnemy.m_sAnimation, true), Render_GetFrame(xEnemy.m_iAnimation), cTint);
                 }
                 else
                 {
                     if (xEnemy.m_iHP < xEnemy.m_iMaxHP)
                     {
-                        Render_Circle(txRedCircle, v2Pos + v2StdOffset, (float)xEnemy.m_iHP / xEnemy.m_iMaxHP, Color.White);
+                        Render_Circle(txRedCircle, v2Pos + v2StdOffset, (float)xEnemy.m_iHP / Math.Max(1, xEnemy.m_iMaxHP), Color.White);
                     }
                     Render_UnitFrame(Render_GetEnemyTexture(xEnemy.m_sEnemyType), v2Pos, 1, Render_GetAnimationRow(xEnemy.m_sAnimation, false) * 4 + iDirection, Render_GetFrame(xEnemy.m_iAnimation), cTint);
                     if (xEnemy.m_iWebbed > 0)
@@ -621,7 +622,7 @@ namespace Dwarves
                 float fHover = MathHelper.Clamp(xDwarf.m_iCursorHover / 30f, 0f, 1f);
                 if (xDwarf.m_iHP < xDwarf.m_iMaxHP || fHover > 0)
                 {
-                    Render_Circle(bWarrior ? txBlueHPCircle : txGreenHPCircle, v2Pos + v2StdOffset, (float)xDwarf.m_iHP / xDwarf.m_iMaxHP, Color.White * Math.Max(fHover, xDwarf.m_iHP < xDwarf.m_iMaxHP ? 1f : 0f));
+                    Render_Circle(bWarrior ? txBlueHPCircle : txGreenHPCircle, v2Pos + v2StdOffset, (float)xDwarf.m_iHP / Math.Max(1, xDwarf.m_iMaxHP), Color.White * Math.Max(fHover, xDwarf.m_iHP < xDwarf.m_iMaxHP ? 1f : 0f));
                 }
                 if (fHover > 0)
                 {
