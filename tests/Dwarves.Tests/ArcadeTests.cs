@@ -11,11 +11,6 @@ namespace Dwarves.Tests
     // button flags from xPlayerInteraction, so a click is a held frame and a release frame.
     internal static class ArcadeDriver
     {
-        public static void StepToMainMenu(Game1 p_xGame)
-        {
-            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 0
-                && GameHarness.Get<int>(p_xGame, "iStateProgressA") == 2, 2000));
-        }
 
         // A click at p_v2Pos on the main menu.
         public static void ClickMenu(Game1 p_xGame, Vector2 p_v2Pos)
@@ -58,7 +53,7 @@ namespace Dwarves.Tests
         // Main menu, Play, (Skip tutorial), difficulty, time; steps until the level runs.
         public static void StartArcade(Game1 p_xGame, int p_iDifficulty, int p_iTime)
         {
-            StepToMainMenu(p_xGame);
+            GameHarness.ReachMainMenu(p_xGame);
             ClickMenu(p_xGame, PlayDoor(p_xGame));
             MainMenu xMenu = GameHarness.Get<MainMenu>(p_xGame, "Menu_Main");
             if (xMenu.m_sSubmenu == "WannaTutorial")
@@ -414,7 +409,7 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ArcadeDriver.StepToMainMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 float fXScale = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
                 float fYOffset = GameHarness.Get<int>(xGame, "screenHeight") - 1080 * fXScale;
                 ArcadeDriver.ClickMenu(xGame, new Vector2(367 * fXScale, fYOffset / 2 + 300 * fXScale));
@@ -441,13 +436,13 @@ namespace Dwarves.Tests
             }
             using (Game1 xGame = ArcadeDriver.StartAgain(sData))
             {
-                ArcadeDriver.StepToMainMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 Assert.True(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
             }
             File.WriteAllText(Path.Combine(sData, "config.txt"), "#Resolution_Width :wide;\n#Colorblind :1;\n");
             using (Game1 xGame = ArcadeDriver.StartAgain(sData))
             {
-                ArcadeDriver.StepToMainMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 Assert.False(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
                 string sConfig = File.ReadAllText(Path.Combine(sData, "config.txt"));
                 Assert.Contains("#Colorblind :0;", sConfig);
@@ -479,7 +474,7 @@ namespace Dwarves.Tests
             }
             using (Game1 xGame = ArcadeDriver.StartAgain(sData))
             {
-                ArcadeDriver.StepToMainMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 Assert.Equal(2, GameHarness.Get<Achievements>(xGame, "xAchievements").dsiAchievementsCollected["For the Hoard"]);
                 Assert.True(GameHarness.Get<SteamWrap.SteamStats>(xGame, "_xSteamStats").IsAchievementUnlocked(iIndex));
             }
@@ -516,7 +511,7 @@ namespace Dwarves.Tests
             File.WriteAllText(sBackup, "broken");
             using (Game1 xGame = ArcadeDriver.StartAgain(sData))
             {
-                ArcadeDriver.StepToMainMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 PointlessData xDefaults = GameHarness.Get<PointlessData>(xGame, "xPointlessData");
                 Assert.Equal(0, xDefaults.iWallsBuilt);
                 Assert.Equal(10, xDefaults.lxRushModeEntries.Count);

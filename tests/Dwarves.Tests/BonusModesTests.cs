@@ -12,20 +12,6 @@ namespace Dwarves.Tests
     {
         // Presses and releases the primary button at p_v2Pos, as Update's input code sets it, and
         // lets p_sInterface read each of the two frames.
-        internal static void Click(Game1 p_xGame, string p_sInterface, Vector2 p_v2Pos)
-        {
-            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
-            xInput.m_v2MousePos = p_v2Pos;
-            xInput.m_bLeftMouse = true;
-            xInput.m_bLeftMouseDown = true;
-            xInput.m_bLeftMouseUp = false;
-            GameHarness.Call(p_xGame, p_sInterface);
-            xInput.m_bLeftMouse = false;
-            xInput.m_bLeftMouseDown = false;
-            xInput.m_bLeftMouseUp = true;
-            GameHarness.Call(p_xGame, p_sInterface);
-            xInput.m_bLeftMouseUp = false;
-        }
 
         // A new press over the game's HUD at p_v2Pos, as UpdateInputWindows hands it to MouseOverGUI.
         internal static void PressOnGui(Game1 p_xGame, Vector2 p_v2Pos)
@@ -45,27 +31,20 @@ namespace Dwarves.Tests
             File.WriteAllText(Path.Combine(p_sData, "config.txt"), "#Resolution_Width :1280;\n#Resolution_Height :720;\n#FullScreen :0;\n");
         }
 
-        internal static void ToMenu(Game1 p_xGame)
-        {
-            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 0
-                && GameHarness.Get<int>(p_xGame, "iStateProgressA") == 2
-                && GameHarness.Get<GameStateFade>(p_xGame, "xGamestateFade").iFadeState == 0, 2000));
-        }
-
         // Main menu: the Bonus Modes door, then button p_iButton of the Skirmish list (four buttons).
         internal static void StartBonusMode(Game1 p_xGame, int p_iButton)
         {
             int iWidth = GameHarness.Get<int>(p_xGame, "screenWidth");
             int iHeight = GameHarness.Get<int>(p_xGame, "screenHeight");
             float fXScale = iWidth / 1920f;
-            Click(p_xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
+            GameHarness.Click(p_xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
             Assert.Equal("Skirmish", GameHarness.Get<MainMenu>(p_xGame, "Menu_Main").m_sSubmenu);
-            Click(p_xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + (-180 + 120 * (p_iButton - 1)) * fXScale));
+            GameHarness.Click(p_xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + (-180 + 120 * (p_iButton - 1)) * fXScale));
             if (p_iButton == 3)
             {
                 // Endless asks for a difficulty first: Easy.
                 Assert.Equal("Endless", GameHarness.Get<MainMenu>(p_xGame, "Menu_Main").m_sSubmenu);
-                Click(p_xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 - 180 * fXScale));
+                GameHarness.Click(p_xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 - 180 * fXScale));
             }
             Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 1
                 && GameHarness.Get<GameStateFade>(p_xGame, "xGamestateFade").iFadeState == 0, 600));
@@ -78,7 +57,7 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ToMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 StartBonusMode(xGame, 2);
                 Difficulty xDifficulty = GameHarness.Get<Difficulty>(xGame, "xDifficulty");
                 Assert.True(xDifficulty.m_bRushMode);
@@ -106,7 +85,7 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ToMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 StartBonusMode(xGame, 1);
                 SandboxControls xSandbox = GameHarness.Get<SandboxControls>(xGame, "xSandboxControls");
                 Assert.True(xSandbox.bSandboxActive);
@@ -133,7 +112,7 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ToMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 StartBonusMode(xGame, 3);
                 Assert.Equal(Difficulty.TimeSetting.Endless, GameHarness.Get<Difficulty>(xGame, "xDifficulty").m_enTime);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 300));
@@ -167,7 +146,7 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ToMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 StartBonusMode(xGame, 4);
                 Assert.True(GameHarness.Get<Difficulty>(xGame, "xDifficulty").m_bDarkMode);
                 Assert.Equal(15, GameHarness.Get<int>(xGame, "iMainMenu"));
@@ -205,10 +184,10 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ToMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 float fXScale = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
                 float fYOffset = (GameHarness.Get<int>(xGame, "screenHeight") - 1080 * fXScale) / 2;
-                Click(xGame, "Interface_MainMenu", new Vector2(1400 * fXScale, 800 * fXScale + fYOffset));
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(1400 * fXScale, 800 * fXScale + fYOffset));
                 TowerDefenseControls xTD = GameHarness.Get<TowerDefenseControls>(xGame, "xTowerDefense");
                 Assert.True(xTD.bIsActive);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 1

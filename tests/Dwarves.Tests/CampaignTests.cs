@@ -16,13 +16,13 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ReachMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
                 CampaignControls xCampaign = GameHarness.Get<CampaignControls>(xGame, "xCampaignControls");
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
 
                 // The door opens the campaign menu; its two buttons open the lists of the XML data.
-                ClickMenu(xGame, Design(xGame, 1620, 495));
+                ClickMenu(xGame, GameHarness.Design(xGame, 1620, 495));
                 Assert.Equal("CampaignA", xMenu.m_sSubmenu);
                 ClickMenu(xGame, Centre(xGame) + new Vector2(0, -80 * fX));
                 Assert.Equal("CampaignTutorial", xMenu.m_sSubmenu);
@@ -78,10 +78,10 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ReachMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 CampaignControls xCampaign = GameHarness.Get<CampaignControls>(xGame, "xCampaignControls");
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
-                ClickMenu(xGame, Design(xGame, 1620, 495));
+                ClickMenu(xGame, GameHarness.Design(xGame, 1620, 495));
                 ClickMenu(xGame, Centre(xGame) + new Vector2(0, -80 * fX));
                 ClickMenu(xGame, new Vector2(275, 340) * fX);
                 // The pointer rests mid-screen, off the edges that scroll the view.
@@ -119,13 +119,13 @@ namespace Dwarves.Tests
                 xOld.liChallengesCompleted.Add(1);
                 Directory.CreateDirectory(sData);
                 SaveLoad.SavePointlessData(xOld, Path.Combine(sData, "HurrDurr"));
-                ReachMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 Assert.Equal(new List<int> { 3, 1, 0, 0, 0 }, GameHarness.Get<PointlessData>(xGame, "xPointlessData").liChallengesCompleted);
 
                 // The challenge list draws the hovered row's axes from it.
                 MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
-                ClickMenu(xGame, Design(xGame, 1620, 495));
+                ClickMenu(xGame, GameHarness.Design(xGame, 1620, 495));
                 ClickMenu(xGame, Centre(xGame) + new Vector2(0, 80 * fX));
                 GameHarness.Set(xGame, "iMenuFadeOut", -1);
                 for (int i = 0; i < 5; i++)
@@ -140,20 +140,6 @@ namespace Dwarves.Tests
             }
         }
 
-        private static void ReachMenu(Game1 p_xGame)
-        {
-            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 0
-                && GameHarness.Get<int>(p_xGame, "iStateProgressA") == 2, 2000));
-        }
-
-        // A point of the main menu's 1920x1080 design, as Interface_MainMenu places it.
-        private static Vector2 Design(Game1 p_xGame, float p_fX, float p_fY)
-        {
-            float fX = GameHarness.Get<int>(p_xGame, "screenWidth") / 1920f;
-            float fYOffset = GameHarness.Get<int>(p_xGame, "screenHeight") - 1080 * fX;
-            return new Vector2(p_fX * fX, p_fY * fX + fYOffset / 2f);
-        }
-
         private static Vector2 Centre(Game1 p_xGame)
         {
             return new Vector2(GameHarness.Get<int>(p_xGame, "screenWidth") / 2, GameHarness.Get<int>(p_xGame, "screenHeight") / 2);
@@ -162,26 +148,12 @@ namespace Dwarves.Tests
         // Presses and releases the left button at p_v2Pos, a frame each, through Interface_MainMenu.
         private static void ClickMenu(Game1 p_xGame, Vector2 p_v2Pos)
         {
-            Click(p_xGame, "Interface_MainMenu", p_v2Pos);
+            GameHarness.Click(p_xGame, "Interface_MainMenu", p_v2Pos);
         }
 
         private static void ClickWinLose(Game1 p_xGame, string p_sInterface, Vector2 p_v2Pos)
         {
-            Click(p_xGame, p_sInterface, p_v2Pos);
-        }
-
-        private static void Click(Game1 p_xGame, string p_sInterface, Vector2 p_v2Pos)
-        {
-            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
-            xInput.m_v2MousePos = p_v2Pos;
-            xInput.m_bLeftMouse = true;
-            xInput.m_bLeftMouseDown = true;
-            GameHarness.Call(p_xGame, p_sInterface);
-            xInput.m_bLeftMouse = false;
-            xInput.m_bLeftMouseDown = false;
-            xInput.m_bLeftMouseUp = true;
-            GameHarness.Call(p_xGame, p_sInterface);
-            xInput.m_bLeftMouseUp = false;
+            GameHarness.Click(p_xGame, p_sInterface, p_v2Pos);
         }
 
         // Steps frames, holding p_axKeys in play and pressing Enter through each speech (noting its

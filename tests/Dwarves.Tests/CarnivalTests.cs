@@ -19,13 +19,13 @@ namespace Dwarves.Tests
             using (Game1 xGame = GameHarness.Start(out sData))
             {
                 GameHarness.Get<SteamWrapper>(xGame, "_xSteamWrap").SetLolAppOwned(true);
-                BonusModesTests.ToMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 Assert.True(GameHarness.Get<bool>(xGame, "bHasCarnival"));
                 int iWidth = GameHarness.Get<int>(xGame, "screenWidth");
                 int iHeight = GameHarness.Get<int>(xGame, "screenHeight");
                 float fXScale = iWidth / 1920f;
-                BonusModesTests.Click(xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
-                BonusModesTests.Click(xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + 240 * fXScale));
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + 240 * fXScale));
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 7
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
 
@@ -83,13 +83,13 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                BonusModesTests.ToMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 Assert.False(GameHarness.Get<bool>(xGame, "bHasCarnival"));
                 int iWidth = GameHarness.Get<int>(xGame, "screenWidth");
                 int iHeight = GameHarness.Get<int>(xGame, "screenHeight");
                 float fXScale = iWidth / 1920f;
-                BonusModesTests.Click(xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
-                BonusModesTests.Click(xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + 290 * fXScale));
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + 290 * fXScale));
                 MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
                 Assert.Equal(0, xMenu.m_iSelectedLv2);
                 Assert.Equal(0, GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState);

@@ -17,8 +17,8 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ReachMenu(xGame);
-                Click(xGame, "Interface_MainMenu", Design(xGame, 1713, 808));
+                GameHarness.ReachMainMenu(xGame);
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1713, 808));
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 3
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 200));
                 CodexControls xCodex = GameHarness.Get<CodexControls>(xGame, "xCodexControls");
@@ -33,9 +33,9 @@ namespace Dwarves.Tests
                 float fEntry = GameHarness.Get<SpriteFont>(xGame, "fontCodexEntry").MeasureString("N").Y + 5;
                 float fLeft = GameHarness.Get<int>(xGame, "screenWidth") / 2 - fH * 1.25f / 2f;
                 float fTools = 30 + 2 * fCat + fEntry;
-                Click(xGame, "Interface_Codex", new Vector2(fLeft + 100, (fTools + fCat / 2) * fNum));
+                GameHarness.Click(xGame, "Interface_Codex", new Vector2(fLeft + 100, (fTools + fCat / 2) * fNum));
                 Assert.True(xCodex.lbCategoryExpanded[2]);
-                Click(xGame, "Interface_Codex", new Vector2(fLeft + 100, (fTools + fCat + fEntry * 1.5f) * fNum));
+                GameHarness.Click(xGame, "Interface_Codex", new Vector2(fLeft + 100, (fTools + fCat + fEntry * 1.5f) * fNum));
                 Assert.Equal(new Vector2(2, 2), xCodex.MenuChoise);
                 Assert.Same(xCodex.CodexContentManager.Load<Texture2D>("Codex/Images/Walls"), xCodex.xImage);
                 string sText = xCodex.CodexCollection.lxCodexCategories[2].lxCodexEntries[1].sEntryDescription;
@@ -43,7 +43,7 @@ namespace Dwarves.Tests
                 Assert.DoesNotContain("(br)", sText);
                 GameHarness.StepUntil(xGame, () => false, 5);
 
-                Click(xGame, "Interface_Codex", new Vector2(fLeft + 1230 * fNum, 975 * fNum));
+                GameHarness.Click(xGame, "Interface_Codex", new Vector2(fLeft + 1230 * fNum, 975 * fNum));
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0, 200));
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
@@ -57,19 +57,19 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ReachMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 CampaignControls xCampaign = GameHarness.Get<CampaignControls>(xGame, "xCampaignControls");
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
-                Click(xGame, "Interface_MainMenu", Design(xGame, 1620, 495));
-                Click(xGame, "Interface_MainMenu", new Vector2(GameHarness.Get<int>(xGame, "screenWidth") / 2, GameHarness.Get<int>(xGame, "screenHeight") / 2 - 80 * fX));
-                Click(xGame, "Interface_MainMenu", new Vector2(275, 340) * fX);
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1620, 495));
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(GameHarness.Get<int>(xGame, "screenWidth") / 2, GameHarness.Get<int>(xGame, "screenHeight") / 2 - 80 * fX));
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(275, 340) * fX);
                 Assert.True(xCampaign.bInTutorial);
                 Assert.Equal(1, xCampaign.iMission);
                 Assert.True(PlayUntil(xGame, () => xCampaign.txInfoBubble != null && GameHarness.Get<int>(xGame, "iMainMenu") == 0, 3000), "no tip");
                 Assert.Equal("MovingAround", xCampaign.sInfoBubbleCodexPath);
 
                 float fScale = GameHarness.Get<float>(xGame, "fScaleVs1280p");
-                Click(xGame, "Interface_Campaign", new Vector2(195, 190) * fScale);
+                GameHarness.Click(xGame, "Interface_Campaign", new Vector2(195, 190) * fScale);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 3
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 200));
                 CodexControls xCodex = GameHarness.Get<CodexControls>(xGame, "xCodexControls");
@@ -118,11 +118,11 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ReachMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
                 for (int i = 1; i <= 7; i++)
                 {
-                    Click(xGame, "Interface_MainMenu", Design(xGame, 345, 85));
+                    GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 345, 85));
                     Assert.Equal(i, xMenu.m_iCreditsLoop);
                     Assert.Equal(0, xMenu.m_iSelectedLv1);
                     GameHarness.StepUntil(xGame, () => false, 1);
@@ -131,35 +131,6 @@ namespace Dwarves.Tests
                 Assert.Equal(0, GameHarness.Get<int>(xGame, "iGameState"));
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
-        }
-
-        private static void ReachMenu(Game1 p_xGame)
-        {
-            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 0
-                && GameHarness.Get<int>(p_xGame, "iStateProgressA") == 2, 2000));
-        }
-
-        // A point of the main menu's 1920x1080 design, as Interface_MainMenu places it.
-        private static Vector2 Design(Game1 p_xGame, float p_fX, float p_fY)
-        {
-            float fX = GameHarness.Get<int>(p_xGame, "screenWidth") / 1920f;
-            float fYOffset = GameHarness.Get<int>(p_xGame, "screenHeight") - 1080 * fX;
-            return new Vector2(p_fX * fX, p_fY * fX + fYOffset / 2f);
-        }
-
-        // Presses and releases the left button at p_v2Pos, a call each, through p_sInterface.
-        private static void Click(Game1 p_xGame, string p_sInterface, Vector2 p_v2Pos)
-        {
-            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
-            xInput.m_v2MousePos = p_v2Pos;
-            xInput.m_bLeftMouse = true;
-            xInput.m_bLeftMouseDown = true;
-            GameHarness.Call(p_xGame, p_sInterface);
-            xInput.m_bLeftMouse = false;
-            xInput.m_bLeftMouseDown = false;
-            xInput.m_bLeftMouseUp = true;
-            GameHarness.Call(p_xGame, p_sInterface);
-            xInput.m_bLeftMouseUp = false;
         }
 
         // Steps frames, pressing Enter through each speech, until p_fDone holds.

@@ -54,6 +54,38 @@ namespace Dwarves.Tests
                 .Invoke(null, new object[] { new System.Collections.Generic.List<Microsoft.Xna.Framework.Input.Keys>(p_axKeys) });
         }
 
+        // Steps the intro until the main menu takes input.
+        public static void ReachMainMenu(Game1 p_xGame)
+        {
+            Assert.True(StepUntil(p_xGame, () => Get<int>(p_xGame, "iGameState") == 0 && Get<int>(p_xGame, "iStateProgressA") == 2
+                && Get<GameStateFade>(p_xGame, "xGamestateFade").iFadeState == 0, 2000));
+        }
+
+        // Presses and releases the primary button at p_v2Pos, as Update's input code sets it, and
+        // lets p_sInterface read each of the two frames (offscreen SDL reports no buttons).
+        public static void Click(Game1 p_xGame, string p_sInterface, Microsoft.Xna.Framework.Vector2 p_v2Pos)
+        {
+            PlayerInteraction xInput = Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
+            xInput.m_v2MousePos = p_v2Pos;
+            xInput.m_bLeftMouse = true;
+            xInput.m_bLeftMouseDown = true;
+            xInput.m_bLeftMouseUp = false;
+            Call(p_xGame, p_sInterface);
+            xInput.m_bLeftMouse = false;
+            xInput.m_bLeftMouseDown = false;
+            xInput.m_bLeftMouseUp = true;
+            Call(p_xGame, p_sInterface);
+            xInput.m_bLeftMouseUp = false;
+        }
+
+        // A point of the main menu's 1920x1080 design, as Interface_MainMenu places it.
+        public static Microsoft.Xna.Framework.Vector2 Design(Game1 p_xGame, float p_fX, float p_fY)
+        {
+            float fX = Get<int>(p_xGame, "screenWidth") / 1920f;
+            float fYOffset = Get<int>(p_xGame, "screenHeight") - 1080 * fX;
+            return new Microsoft.Xna.Framework.Vector2(p_fX * fX, p_fY * fX + fYOffset / 2f);
+        }
+
         public static T Get<T>(object p_xObject, string p_sName)
         {
             return (T)Field(p_xObject, p_sName).GetValue(p_xObject);

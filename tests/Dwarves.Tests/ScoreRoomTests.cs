@@ -13,12 +13,12 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                BonusModesTests.ToMenu(xGame);
+                GameHarness.ReachMainMenu(xGame);
                 int iWidth = GameHarness.Get<int>(xGame, "screenWidth");
                 int iHeight = GameHarness.Get<int>(xGame, "screenHeight");
                 float fXScale = iWidth / 1920f;
                 // The Score door of the main menu.
-                BonusModesTests.Click(xGame, "Interface_MainMenu", new Vector2(1270, 410 + (iHeight / fXScale - 1080) / 2) * fXScale);
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(1270, 410 + (iHeight / fXScale - 1080) / 2) * fXScale);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 4
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
 
@@ -27,7 +27,7 @@ namespace Dwarves.Tests
                 float fShift = iWidth / 2 - iHeight * 1.25f / 2;
                 for (int iTab = 1; iTab <= 4; iTab++)
                 {
-                    BonusModesTests.Click(xGame, "Interface_Score", new Vector2(fShift + (280 + 240 * (iTab - 1)) * fY, 125 * fY));
+                    GameHarness.Click(xGame, "Interface_Score", new Vector2(fShift + (280 + 240 * (iTab - 1)) * fY, 125 * fY));
                     Assert.Equal(iTab, xScore.m_iChoiseLv1);
                     GameHarness.StepUntil(xGame, () => false, 20);
                     Assert.Equal(4, GameHarness.Get<int>(xGame, "iGameState"));
@@ -35,16 +35,16 @@ namespace Dwarves.Tests
 
                 // Arcade tab: the local table, then the leaderboard stand-in's top, around you and
                 // friends views, each fetched and built into its rows.
-                BonusModesTests.Click(xGame, "Interface_Score", new Vector2(fShift + 280 * fY, 125 * fY));
-                BonusModesTests.Click(xGame, "Interface_Score", new Vector2(fShift + 210 * fY, 810 * fY));
+                GameHarness.Click(xGame, "Interface_Score", new Vector2(fShift + 280 * fY, 125 * fY));
+                GameHarness.Click(xGame, "Interface_Score", new Vector2(fShift + 210 * fY, 810 * fY));
                 Assert.Equal(1, xScore.m_iChoiseLv4);
                 GameHarness.StepUntil(xGame, () => false, 10);
-                BonusModesTests.Click(xGame, "Interface_Score", new Vector2(fShift + 210 * fY, 940 * fY));
+                GameHarness.Click(xGame, "Interface_Score", new Vector2(fShift + 210 * fY, 940 * fY));
                 Assert.Equal(2, xScore.m_iChoiseLv4);
                 object xHighScore = GameHarness.Get<object>(xGame, "xHighScore");
                 for (int iView = 1; iView <= 3; iView++)
                 {
-                    BonusModesTests.Click(xGame, "Interface_Score", new Vector2(fShift + (500 + 275 * (iView - 1)) * fY, 295 * fY));
+                    GameHarness.Click(xGame, "Interface_Score", new Vector2(fShift + (500 + 275 * (iView - 1)) * fY, 295 * fY));
                     Assert.Equal(iView, xScore.m_iChoiseLv5);
                     Assert.False(xScore.bScoreLoaded);
                     Assert.True(GameHarness.StepUntil(xGame, () => xScore.bScoreLoaded, 200));
