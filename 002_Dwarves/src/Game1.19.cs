@@ -819,10 +819,15 @@ namespace Dwarves
         }
         /// <summary>
         /// Enter on the end-of-game screen: does at once what the end menu's Restart does, with
-        /// the current mode and difficulty.
+        /// the current mode and difficulty. The high-score name card and its save boxes (menus 4
+        /// to 7) take Enter themselves.
         /// </summary>
         private void UltraRestartEnd()
         {
+            if (iMainMenu >= 4 && iMainMenu <= 7)
+            {
+                return;
+            }
             SetDifficulty(xOptions.m_sDifficulty);
             iMainMenu = 0;
             xCampaignControls.RestartLevel();

@@ -34,17 +34,11 @@ namespace Dwarves
         }
 
         /// <summary>
-        /// XNA 4 has no device caps: answers the largest texture side that the OpenGL device
-        /// takes, which MonoGame reads from the driver, else the profile's limit.
+        /// XNA 4 has no device caps: the largest texture side is the graphics profile's limit.
         /// </summary>
         private int GetMaxTextureSize()
         {
-            System.Reflection.FieldInfo xField = typeof(GraphicsDevice).GetField("_maxTextureSize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            if (xField != null)
-            {
-                return (int)xField.GetValue(GraphicsDevice);
-            }
-            return graphics.GraphicsProfile == GraphicsProfile.HiDef ? 4096 : 2048;
+            return GraphicsDevice.GraphicsProfile == GraphicsProfile.HiDef ? 4096 : 2048;
         }
 
         ScoreMenu Menu_Score = new ScoreMenu();

@@ -485,6 +485,7 @@ namespace Dwarves
             // options.
             Menu_Options.m_bFullscreen = graphics.IsFullScreen;
             Menu_Options.m_bUseCarnivalTiles = xOptions.m_bUseCarnivalTiles;
+            Menu_Options.bLeftHandedMouse = xOptions.m_bLeftHanded;
             
             // The first display mode matching the current screen size is selected. If none
             // matches, m_iResolutionChoise keeps its previous value.

@@ -517,6 +517,8 @@ namespace Dwarves
 
                 Menu_Options.m_bUseCarnivalTiles = xOptions.m_bUseCarnivalTiles;
 
+                Menu_Options.bLeftHandedMouse = xOptions.m_bLeftHanded;
+
                 // Inverse of the zoom mapping in Options_Commit, whose denominator runs from 4 to
                 // 10. A zoom-out of 0.25 gives (4-4)/6 = 0, and 0.1 gives (10-4)/6 = 1.
                 Menu_Options.m_fSlideSpeedBost = (1 / xOptions.m_fZoomOutMax - 4) / 6; // von 4 bis 10, also /6

@@ -803,8 +803,9 @@ namespace Dwarves
 
         /// <summary>
         /// Warning markers at their squares (held at the screen edge when off screen), the newest
-        /// warning's text, and the caution signs of dwarves near water or lava or lost. The screen
-        /// positions are kept for MouseOverGUI, which jumps the view there on a click.
+        /// warning's text, and the caution signs of dwarves near water or lava or lost and of grass
+        /// growing over a hole. The screen positions are kept for MouseOverGUI, which jumps the
+        /// view there on a click.
         /// </summary>
         private void Render_Warnings(Vector2 p_v2TrueViewPort)
         {
@@ -830,6 +831,16 @@ namespace Dwarves
                     xDwarf.m_v2CautionOnScreen = Render_ClampToScreen(xDwarf.m_v2Position * ciBlockWidth + new Vector2(ciBlockWidth / 2, -ciBlockWidth / 2), p_v2TrueViewPort, 30);
                     Color cCaution = xDwarf.m_iCaution == 2 ? Color.OrangeRed : (xDwarf.m_iCaution == 1 ? Color.LightBlue : Color.White);
                     spriteBatch.Draw(txAttention, xDwarf.m_v2CautionOnScreen, null, cCaution, 0f, new Vector2(txAttention.Width, txAttention.Height) / 2f, fGUIScale, SpriteEffects.None, 0f);
+                }
+            }
+            // Grass growing over a hole in town, until the hole is grown shut
+            foreach (GrowingGrass xGrass in lGrowingGrass)
+            {
+                xGrass.m_v2CautionOnScreen = new Vector2(-1000, -1000);
+                if (!xGrass.m_bLol)
+                {
+                    xGrass.m_v2CautionOnScreen = Render_ClampToScreen(xGrass.m_v2Position * ciBlockWidth + new Vector2(ciBlockWidth / 2, -ciBlockWidth / 2), p_v2TrueViewPort, 30);
+                    spriteBatch.Draw(txAttention, xGrass.m_v2CautionOnScreen, null, Color.LightGreen, 0f, new Vector2(txAttention.Width, txAttention.Height) / 2f, fGUIScale, SpriteEffects.None, 0f);
                 }
             }
         }
