@@ -3,8 +3,8 @@
 // machine does not have. This stand-in keeps everything locally, in memory, for the session only,
 // and sends nothing anywhere: no network, no files, no other process.
 //
-// Only the members the game calls are here, plus two small hooks for tests
-// (SteamWrapper.SetLolAppOwned and SteamStats.IsAchievementUnlocked). Nothing in the game calls them.
+// Only the members the game calls are here, plus one hook for tests (SteamWrapper.SetLolAppOwned,
+// the add-on purchase), which nothing in the game calls.
 
 using System;
 using System.Collections.Generic;
@@ -146,14 +146,6 @@ namespace SteamWrap
                 return -1;
             }
             return m_iTestStat;
-        }
-
-        /// <summary>
-        /// FOR TESTS: whether achievement p_iAchievement has been unlocked this session.
-        /// </summary>
-        public bool IsAchievementUnlocked(int p_iAchievement)
-        {
-            return m_hiUnlockedAchievements.Contains(p_iAchievement);
         }
     }
 

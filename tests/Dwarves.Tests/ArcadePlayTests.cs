@@ -8,31 +8,6 @@ namespace Dwarves.Tests
 {
     public class ArcadePlayTests
     {
-        // One frame with the camera centred on p_v2Square and the tutorial's takeover on, at the
-        // takeover step that raises the press edge (iProgressA 3, at target) or, at step 5 after
-        // its delay, the release edge: the input code only raises these edges itself from a real
-        // button, which offscreen SDL never reports.
-        private static void TutorialEdge(Game1 p_xGame, Vector2 p_v2Square, bool p_bPress)
-        {
-            Tutorial xTutorial = GameHarness.Get<Tutorial>(p_xGame, "xTutorial");
-            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
-            GameHarness.Set(p_xGame, "fZoom", 1f);
-            GameHarness.Set(p_xGame, "v2ViewPort", p_v2Square * 58 + new Vector2(29, 29));
-            xInput.m_v2MousePos = new Vector2(GameHarness.Get<int>(p_xGame, "screenWidth") / 2, GameHarness.Get<int>(p_xGame, "screenHeight") / 2);
-            xTutorial.eTutorialLevel = Tutorial.TutorialLevel.Basic_I;
-            xTutorial.bIsActive = true;
-            xTutorial.bTakeOver = true;
-            xTutorial.bAtTarget = p_bPress;
-            xTutorial.iProgressA = p_bPress ? 3 : 5;
-            xTutorial.iDelay = 59;
-            p_xGame.RunOneFrame();
-            xTutorial.bIsActive = false;
-            xTutorial.bTakeOver = false;
-            xTutorial.bAtTarget = false;
-            xTutorial.iProgressA = 0;
-            xTutorial.iDelay = 0;
-        }
-
         // A click on a square: press and release on it. p_iOption, when not 0, is the open
         // menu's option under the pointer, as the menu's hover code leaves it for each frame.
         private static void ClickSquare(Game1 p_xGame, Vector2 p_v2Square, int p_iOption)
@@ -42,12 +17,12 @@ namespace Dwarves.Tests
             {
                 xSquare.m_iSelected = p_iOption;
             }
-            TutorialEdge(p_xGame, p_v2Square, true);
+            GameHarness.OnSquare(p_xGame, p_v2Square, "Press");
             if (p_iOption != 0)
             {
                 xSquare.m_iSelected = p_iOption;
             }
-            TutorialEdge(p_xGame, p_v2Square, false);
+            GameHarness.OnSquare(p_xGame, p_v2Square, "Release");
         }
 
         // One frame at zoom p_fZoom with p_iDelta as the frame's wheel delta, which the input
@@ -57,7 +32,7 @@ namespace Dwarves.Tests
             Tutorial xTutorial = GameHarness.Get<Tutorial>(p_xGame, "xTutorial");
             PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
             GameHarness.Set(p_xGame, "fZoom", p_fZoom);
-            xInput.m_v2MousePos = new Vector2(GameHarness.Get<int>(p_xGame, "screenWidth") / 2, GameHarness.Get<int>(p_xGame, "screenHeight") / 2);
+            xInput.m_v2MousePos = GameHarness.Centre(p_xGame);
             xInput.m_iDeltaScroll = p_iDelta;
             xTutorial.bTakeOver = true;
             p_xGame.RunOneFrame();
@@ -115,8 +90,8 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ArcadeDriver.StartArcade(xGame, 1, 1);
-                ArcadeDriver.CloseIntroCard(xGame);
+                GameHarness.StartArcade(xGame, 1, 1);
+                GameHarness.CloseIntroCard(xGame);
                 Resources xResources = GameHarness.Get<Resources>(xGame, "resources");
                 SquareMenu xSquare = GameHarness.Get<SquareMenu>(xGame, "Menu_Square");
                 City xCity = GameHarness.Get<City>(xGame, "xCity");
@@ -127,13 +102,13 @@ namespace Dwarves.Tests
 
                 // W, then a press on a clear cave square: the charge is laid there for its price
                 // and the tool is put away.
-                Vector2 v2Cave = ArcadeDriver.FindEmptyCave(xGame, 60);
+                Vector2 v2Cave = GameHarness.FindEmptyCave(xGame, 60);
                 int iGold = xResources.GetGold();
                 int iDynamiteCost = GameHarness.Get<int>(xGame, "ciCostDynamite");
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, false, Keys.W);
+                GameHarness.OnSquare(xGame, v2Cave, "", Keys.W);
                 Assert.Equal("Dynamite", xSquare.m_sOnCursor);
-                TutorialEdge(xGame, v2Cave, true);
-                TutorialEdge(xGame, v2Cave, false);
+                GameHarness.OnSquare(xGame, v2Cave, "Press");
+                GameHarness.OnSquare(xGame, v2Cave, "Release");
                 Assert.Single(lDynamite);
                 Assert.Equal(v2Cave, lDynamite[0].m_v2Position);
                 Assert.Equal(iGold - iDynamiteCost, xResources.GetGold());
@@ -160,9 +135,9 @@ namespace Dwarves.Tests
                 }
                 Assert.True(v2Ahead.X >= 0);
                 int iCharges = lDynamite.Count;
-                ArcadeDriver.HoldOnSquare(xGame, v2Ahead, false, Keys.W);
-                TutorialEdge(xGame, v2Ahead, true);
-                TutorialEdge(xGame, v2Ahead, false);
+                GameHarness.OnSquare(xGame, v2Ahead, "", Keys.W);
+                GameHarness.OnSquare(xGame, v2Ahead, "Press");
+                GameHarness.OnSquare(xGame, v2Ahead, "Release");
                 Assert.Equal(iCharges + 1, lDynamite.Count);
                 HashSet<Vector2> lHole = GameHarness.Get<HashSet<Vector2>>(xGame, "lHole");
                 Assert.True(GameHarness.StepUntil(xGame, () => (int)GameHarness.Call(xGame, "Dynamite_GetIndex", v2Ahead) == -1, 600));
@@ -174,10 +149,10 @@ namespace Dwarves.Tests
                 iGold = xResources.GetGold();
                 int iOutpostCost = GameHarness.Get<int>(xGame, "ciCostOutpost");
                 int iOutposts = lOutposts.Count;
-                ArcadeDriver.HoldOnSquare(xGame, v2Site, false, Keys.E);
+                GameHarness.OnSquare(xGame, v2Site, "", Keys.E);
                 Assert.Equal("Outpost", xSquare.m_sOnCursor);
-                TutorialEdge(xGame, v2Site, true);
-                TutorialEdge(xGame, v2Site, false);
+                GameHarness.OnSquare(xGame, v2Site, "Press");
+                GameHarness.OnSquare(xGame, v2Site, "Release");
                 Assert.Equal(iOutposts + 1, lOutposts.Count);
                 Assert.Equal(v2Site - new Vector2(1, 2), lOutposts[iOutposts].m_v2Position);
                 Assert.Equal(iGold - iOutpostCost, xResources.GetGold());
@@ -192,12 +167,12 @@ namespace Dwarves.Tests
                 // and the queue lets it out of the city door. The counts are read just before the
                 // release, as the city's own spawns also count.
                 xSquare.m_iSelected = 1;
-                TutorialEdge(xGame, v2CitySquare, true);
+                GameHarness.OnSquare(xGame, v2CitySquare, "Press");
                 xSquare.m_iSelected = 1;
                 iGold = xResources.GetGold();
                 int iWarriors = xCity.m_iWarriors;
                 int iWarriorsOut = lDwarf.FindAll(x => x.m_sClass == "Warrior").Count + xCity.m_iBuyQueue;
-                TutorialEdge(xGame, v2CitySquare, false);
+                GameHarness.OnSquare(xGame, v2CitySquare, "Release");
                 Assert.Equal(iWarriors + 1, xCity.m_iWarriors);
                 Assert.Equal(iWarriorsOut + 1, lDwarf.FindAll(x => x.m_sClass == "Warrior").Count + xCity.m_iBuyQueue);
                 Assert.Equal(iGold - GameHarness.Get<int>(xGame, "ciCostWarrior"), xResources.GetGold());
@@ -258,18 +233,18 @@ namespace Dwarves.Tests
                 Assert.Equal(iWarrior, xInput.m_aiFavourites[0]);
                 Assert.Equal(1, xWarrior.m_iFavourite);
                 Assert.False(xSquare.m_bInMenu);
-                ArcadeDriver.HoldOnSquare(xGame, v2CitySquare, false, Keys.D1);
+                GameHarness.OnSquare(xGame, v2CitySquare, "", Keys.D1);
                 Assert.InRange(Vector2.Distance(GameHarness.Get<Vector2>(xGame, "v2ViewPort"), xWarrior.m_v2Position * 58), 0f, 58f);
 
                 // Arrow keys move the camera 10 px a frame at zoom 1, 20 with Shift.
                 Vector2 v2Start = v2CitySquare * 58 + new Vector2(29, 29);
-                ArcadeDriver.HoldOnSquare(xGame, v2CitySquare, false, Keys.Right);
+                GameHarness.OnSquare(xGame, v2CitySquare, "", Keys.Right);
                 Assert.Equal(v2Start + new Vector2(10, 0), GameHarness.Get<Vector2>(xGame, "v2ViewPort"));
-                ArcadeDriver.HoldOnSquare(xGame, v2CitySquare, false, Keys.Left, Keys.LeftShift);
+                GameHarness.OnSquare(xGame, v2CitySquare, "", Keys.Left, Keys.LeftShift);
                 Assert.Equal(v2Start + new Vector2(-20, 0), GameHarness.Get<Vector2>(xGame, "v2ViewPort"));
-                ArcadeDriver.HoldOnSquare(xGame, v2CitySquare, false, Keys.Up);
+                GameHarness.OnSquare(xGame, v2CitySquare, "", Keys.Up);
                 Assert.Equal(v2Start + new Vector2(0, -10), GameHarness.Get<Vector2>(xGame, "v2ViewPort"));
-                ArcadeDriver.HoldOnSquare(xGame, v2CitySquare, false, Keys.Down, Keys.RightShift);
+                GameHarness.OnSquare(xGame, v2CitySquare, "", Keys.Down, Keys.RightShift);
                 Assert.Equal(v2Start + new Vector2(0, 20), GameHarness.Get<Vector2>(xGame, "v2ViewPort"));
 
                 // The wheel: the frame's wheel delta scales the zoom by delta/1500, so a notch

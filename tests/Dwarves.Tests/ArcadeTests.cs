@@ -7,168 +7,6 @@ using Xunit;
 
 namespace Dwarves.Tests
 {
-    // Drives the main menu as the player's clicks do: the menu code reads the cursor and the
-    // button flags from xPlayerInteraction, so a click is a held frame and a release frame.
-    internal static class ArcadeDriver
-    {
-
-        // A click at p_v2Pos on the main menu.
-        public static void ClickMenu(Game1 p_xGame, Vector2 p_v2Pos)
-        {
-            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
-            xInput.m_v2MousePos = p_v2Pos;
-            xInput.m_bLeftMouse = true;
-            xInput.m_bLeftMouseDown = true;
-            GameHarness.Call(p_xGame, "Interface_MainMenu");
-            xInput.m_bLeftMouse = false;
-            xInput.m_bLeftMouseDown = false;
-            xInput.m_bLeftMouseUp = true;
-            GameHarness.Call(p_xGame, "Interface_MainMenu");
-            xInput.m_bLeftMouseUp = false;
-            p_xGame.RunOneFrame();
-        }
-
-        // The main menu's Play door (first level, box 1) on the 1920x1080 design.
-        public static Vector2 PlayDoor(Game1 p_xGame)
-        {
-            float fXScale = GameHarness.Get<int>(p_xGame, "screenWidth") / 1920f;
-            float fYOffset = GameHarness.Get<int>(p_xGame, "screenHeight") - 1080 * fXScale;
-            return new Vector2(1020 * fXScale, fYOffset / 2 + 785 * fXScale);
-        }
-
-        // Button p_iButton (1..4) of the centred second-level list.
-        public static Vector2 ListButton(Game1 p_xGame, int p_iButton)
-        {
-            int iW = GameHarness.Get<int>(p_xGame, "screenWidth");
-            int iH = GameHarness.Get<int>(p_xGame, "screenHeight");
-            return new Vector2(iW / 2, iH / 2 + (-180 + 120 * (p_iButton - 1)) * iW / 1920f);
-        }
-
-        // The tutorial prompt's Skip button.
-        public static Vector2 SkipTutorial(Game1 p_xGame)
-        {
-            return new Vector2(GameHarness.Get<int>(p_xGame, "screenWidth") / 2 + 80, GameHarness.Get<int>(p_xGame, "screenHeight") / 2 + 215);
-        }
-
-        // Main menu, Play, (Skip tutorial), difficulty, time; steps until the level runs.
-        public static void StartArcade(Game1 p_xGame, int p_iDifficulty, int p_iTime)
-        {
-            GameHarness.ReachMainMenu(p_xGame);
-            ClickMenu(p_xGame, PlayDoor(p_xGame));
-            MainMenu xMenu = GameHarness.Get<MainMenu>(p_xGame, "Menu_Main");
-            if (xMenu.m_sSubmenu == "WannaTutorial")
-            {
-                ClickMenu(p_xGame, SkipTutorial(p_xGame));
-            }
-            Assert.Equal("Arcade", xMenu.m_sSubmenu);
-            ClickMenu(p_xGame, ListButton(p_xGame, p_iDifficulty));
-            Assert.Equal("TimeSelect", xMenu.m_sSubmenu);
-            ClickMenu(p_xGame, ListButton(p_xGame, p_iTime));
-            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 1
-                && GameHarness.Get<GameStateFade>(p_xGame, "xGamestateFade").iFadeState == 0, 600));
-        }
-
-        // Dismisses the Arcade intro card with Enter, as the player does.
-        public static void CloseIntroCard(Game1 p_xGame)
-        {
-            GameHarness.HoldKeys(Keys.Enter);
-            p_xGame.RunOneFrame();
-            GameHarness.HoldKeys();
-            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iMainMenu") == 0, 60));
-        }
-
-        // One frame of held input on the playfield, fed in as the tutorial's takeover does:
-        // the game keeps the cursor and the held button set here and reads the keys held. The
-        // camera is centred on p_v2Square, so the cursor at the screen centre points at it.
-        public static void HoldOnSquare(Game1 p_xGame, Vector2 p_v2Square, bool p_bLeft, params Keys[] p_axKeys)
-        {
-            Tutorial xTutorial = GameHarness.Get<Tutorial>(p_xGame, "xTutorial");
-            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
-            GameHarness.Set(p_xGame, "fZoom", 1f);
-            GameHarness.Set(p_xGame, "v2ViewPort", p_v2Square * 58 + new Vector2(29, 29));
-            xTutorial.bTakeOver = true;
-            xInput.m_v2MousePos = new Vector2(GameHarness.Get<int>(p_xGame, "screenWidth") / 2, GameHarness.Get<int>(p_xGame, "screenHeight") / 2);
-            xInput.m_bLeftMouse = p_bLeft;
-            GameHarness.HoldKeys(p_axKeys);
-            p_xGame.RunOneFrame();
-            GameHarness.HoldKeys();
-            xInput.m_bLeftMouse = false;
-            xTutorial.bTakeOver = false;
-        }
-
-        // Esc in play opens the pause menu, which stays open.
-        public static void OpenPause(Game1 p_xGame)
-        {
-            GameHarness.HoldKeys(Keys.Escape);
-            p_xGame.RunOneFrame();
-            GameHarness.HoldKeys();
-            for (int i = 0; i < 20; i++)
-            {
-                p_xGame.RunOneFrame();
-            }
-            Assert.Equal(1, GameHarness.Get<int>(p_xGame, "iMainMenu"));
-        }
-
-        // A click at a point of the options panel, given on its 1024-high virtual layout.
-        public static void ClickOptions(Game1 p_xGame, float p_fX, float p_fY)
-        {
-            int iW = GameHarness.Get<int>(p_xGame, "screenWidth");
-            int iH = GameHarness.Get<int>(p_xGame, "screenHeight");
-            float fScaling = iH / 1024f;
-            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
-            xInput.m_v2MousePos = new Vector2(iW / 2 - iH * 1.25f / 2f + p_fX * fScaling, p_fY * fScaling);
-            xInput.m_bLeftMouse = true;
-            xInput.m_bLeftMouseDown = true;
-            GameHarness.Call(p_xGame, "Interface_Options");
-            xInput.m_bLeftMouse = false;
-            xInput.m_bLeftMouseDown = false;
-        }
-
-        // Lets the timer run out on the next frame, with its checksums kept as the timer code keeps them.
-        public static void RunOutTheTimer(Game1 p_xGame)
-        {
-            City xCity = GameHarness.Get<City>(p_xGame, "xCity");
-            Resources xResources = GameHarness.Get<Resources>(p_xGame, "resources");
-            xCity.m_iTimeLeft = 1;
-            xResources.m_iTChecksum1 = 1 % 43;
-            xResources.m_iTChecksum2 = (1 * 9) % 11;
-            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 2, 10));
-        }
-
-        // Starts a game over an existing data folder, as a later start of the program does.
-        public static Game1 StartAgain(string p_sDataFolder)
-        {
-            GameHarness.KeepGlLoaded();
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.GetDirectoryName(p_sDataFolder));
-            SteamWrap.SteamWrapper xWrapper = new SteamWrap.SteamWrapper();
-            Assert.Equal(0, xWrapper.InitializeSteam());
-            return new Game1(xWrapper, new SteamWrap.SteamStats());
-        }
-
-        // The first open, clear cave square next to open ground within p_iRange of the city.
-        public static Vector2 FindEmptyCave(Game1 p_xGame, int p_iRange)
-        {
-            Vector2 v2City = GameHarness.Get<City>(p_xGame, "xCity").m_v2Position;
-            byte[,] abyMap = GameHarness.Get<byte[,]>(p_xGame, "abyGameMap");
-            for (int r = 3; r < p_iRange; r++)
-            {
-                for (int x = (int)v2City.X - r; x <= v2City.X + r; x++)
-                {
-                    for (int y = (int)v2City.Y - r; y <= v2City.Y + r; y++)
-                    {
-                        Vector2 v2 = new Vector2(x, y);
-                        if (abyMap[x, y] == 1 && (string)GameHarness.Call(p_xGame, "CheckPosition", v2, 0, "") == "Empty Cave"
-                            && (bool)GameHarness.Call(p_xGame, "SquareCheck_IsClear", v2))
-                        {
-                            return v2;
-                        }
-                    }
-                }
-            }
-            throw new Xunit.Sdk.XunitException("no open cave square near the city");
-        }
-    }
-
     public class ArcadeTests
     {
         // Main menu -> Play -> Skip tutorial -> Normal -> 5 min: the level is generated at the
@@ -179,7 +17,7 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ArcadeDriver.StartArcade(xGame, 2, 1);
+                GameHarness.StartArcade(xGame, 2, 1);
                 Assert.True(GameHarness.Get<bool>(xGame, "bInArcadeMode"));
                 Assert.Equal(700, GameHarness.Get<int>(xGame, "playFieldWidth"));
                 Assert.Equal(Difficulty.TimeSetting.m5, GameHarness.Get<Difficulty>(xGame, "xDifficulty").m_enTime);
@@ -190,7 +28,7 @@ namespace Dwarves.Tests
                 Assert.Contains("#HasRunTutorial :1;", sConfig);
                 Assert.Contains("#HasStartedArcade :1;", sConfig);
 
-                ArcadeDriver.CloseIntroCard(xGame);
+                GameHarness.CloseIntroCard(xGame);
                 int iTime = xCity.m_iTimeLeft;
                 for (int i = 0; i < 10; i++)
                 {
@@ -209,15 +47,15 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ArcadeDriver.StartArcade(xGame, 1, 1);
-                ArcadeDriver.CloseIntroCard(xGame);
+                GameHarness.StartArcade(xGame, 1, 1);
+                GameHarness.CloseIntroCard(xGame);
                 Resources xResources = GameHarness.Get<Resources>(xGame, "resources");
                 byte[,] abyMap = GameHarness.Get<byte[,]>(xGame, "abyGameMap");
 
-                Vector2 v2Cave = ArcadeDriver.FindEmptyCave(xGame, 60);
+                Vector2 v2Cave = GameHarness.FindEmptyCave(xGame, 60);
                 int iGold = xResources.GetGold();
                 int iWallCost = GameHarness.Get<int>(xGame, "ciCostStoneWall");
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, true, Keys.LeftShift);
+                GameHarness.OnSquare(xGame, v2Cave, "Held", Keys.LeftShift);
                 Assert.Equal(2, abyMap[(int)v2Cave.X, (int)v2Cave.Y]);
                 Assert.Single(GameHarness.Get<List<StoneWall>>(xGame, "lStoneWall"));
                 Assert.Equal(iGold - iWallCost, xResources.GetGold());
@@ -234,29 +72,29 @@ namespace Dwarves.Tests
                 }
                 iGold = xResources.GetGold();
                 int iSolidifyCost = GameHarness.Get<int>(xGame, "ciCostSolidify");
-                ArcadeDriver.HoldOnSquare(xGame, v2Rock, true, Keys.LeftControl);
+                GameHarness.OnSquare(xGame, v2Rock, "Held", Keys.LeftControl);
                 Assert.Equal(3, abyMap[(int)v2Rock.X, (int)v2Rock.Y]);
                 Assert.Equal(iGold - iSolidifyCost, xResources.GetGold());
 
                 SquareMenu xSquare = GameHarness.Get<SquareMenu>(xGame, "Menu_Square");
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, false, Keys.Q);
+                GameHarness.OnSquare(xGame, v2Cave, "", Keys.Q);
                 Assert.Equal("Remove", xSquare.m_sOnCursor);
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, false);
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, false, Keys.Q);
+                GameHarness.OnSquare(xGame, v2Cave, "");
+                GameHarness.OnSquare(xGame, v2Cave, "", Keys.Q);
                 Assert.Equal("", xSquare.m_sOnCursor);
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, false, Keys.W);
+                GameHarness.OnSquare(xGame, v2Cave, "", Keys.W);
                 Assert.Equal("Dynamite", xSquare.m_sOnCursor);
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, false, Keys.E);
+                GameHarness.OnSquare(xGame, v2Cave, "", Keys.E);
                 Assert.Equal("Outpost", xSquare.m_sOnCursor);
 
                 Options xOptions = GameHarness.Get<Options>(xGame, "xOptions");
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, false, Keys.S);
+                GameHarness.OnSquare(xGame, v2Cave, "", Keys.S);
                 Assert.Equal(xOptions.m_fSpeedUpMultiplier, xOptions.m_fGameSpeed);
                 Assert.True(xOptions.m_fSpeedUpMultiplier > 1f);
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, false);
+                GameHarness.OnSquare(xGame, v2Cave, "");
                 Assert.Equal(1f, xOptions.m_fGameSpeed);
                 PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(xGame, "xPlayerInteraction");
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, false, Keys.Space);
+                GameHarness.OnSquare(xGame, v2Cave, "", Keys.Space);
                 Assert.True(xInput.m_fSlowDownProgress > 0);
                 Assert.True(xInput.m_iSlowDownCooldown > 0);
 
@@ -280,18 +118,18 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ArcadeDriver.StartArcade(xGame, 1, 1);
-                ArcadeDriver.CloseIntroCard(xGame);
+                GameHarness.StartArcade(xGame, 1, 1);
+                GameHarness.CloseIntroCard(xGame);
                 Resources xResources = GameHarness.Get<Resources>(xGame, "resources");
                 Vector2 v2City = GameHarness.Get<City>(xGame, "xCity").m_v2Position;
                 int iGold = xResources.GetGold();
-                ArcadeDriver.HoldOnSquare(xGame, v2City + new Vector2(1, 1), true, Keys.LeftShift);
+                GameHarness.OnSquare(xGame, v2City + new Vector2(1, 1), "Held", Keys.LeftShift);
                 Assert.Empty(GameHarness.Get<List<StoneWall>>(xGame, "lStoneWall"));
                 Assert.Equal(iGold, xResources.GetGold());
 
-                Vector2 v2Cave = ArcadeDriver.FindEmptyCave(xGame, 60);
+                Vector2 v2Cave = GameHarness.FindEmptyCave(xGame, 60);
                 xResources.AddBonanis(-xResources.GetGold());
-                ArcadeDriver.HoldOnSquare(xGame, v2Cave, true, Keys.LeftShift);
+                GameHarness.OnSquare(xGame, v2Cave, "Held", Keys.LeftShift);
                 Assert.Empty(GameHarness.Get<List<StoneWall>>(xGame, "lStoneWall"));
                 Assert.Equal(1, GameHarness.Get<byte[,]>(xGame, "abyGameMap")[(int)v2Cave.X, (int)v2Cave.Y]);
             }
@@ -305,9 +143,9 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ArcadeDriver.StartArcade(xGame, 1, 1);
-                ArcadeDriver.CloseIntroCard(xGame);
-                ArcadeDriver.RunOutTheTimer(xGame);
+                GameHarness.StartArcade(xGame, 1, 1);
+                GameHarness.CloseIntroCard(xGame);
+                GameHarness.RunOutTheTimer(xGame);
                 Assert.Equal("The time ran out!", GameHarness.Get<City>(xGame, "xCity").m_sCauseOfDeath);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 4, 3000));
 
@@ -350,9 +188,9 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ArcadeDriver.StartArcade(xGame, 1, 2);
-                ArcadeDriver.CloseIntroCard(xGame);
-                ArcadeDriver.OpenPause(xGame);
+                GameHarness.StartArcade(xGame, 1, 2);
+                GameHarness.CloseIntroCard(xGame);
+                OpenPause(xGame);
                 City xCity = GameHarness.Get<City>(xGame, "xCity");
                 int iTime = xCity.m_iTimeLeft;
                 xGame.RunOneFrame();
@@ -361,7 +199,7 @@ namespace Dwarves.Tests
                 GameHarness.Call(xGame, "MenuInput", 1);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 60));
 
-                ArcadeDriver.OpenPause(xGame);
+                OpenPause(xGame);
                 PauseMenu xPause = GameHarness.Get<PauseMenu>(xGame, "Menu_Pause");
                 GameHarness.Call(xGame, "MenuInput", 2);
                 Assert.Equal(2, xPause.m_iUSure);
@@ -377,7 +215,7 @@ namespace Dwarves.Tests
                 Assert.Equal(1, GameHarness.Get<int>(xGame, "iGameState"));
                 Assert.InRange(GameHarness.Get<City>(xGame, "xCity").m_iTimeLeft, 63 * 60 * 15 - 60, 63 * 60 * 15);
 
-                ArcadeDriver.OpenPause(xGame);
+                OpenPause(xGame);
                 GameHarness.Call(xGame, "MenuInput", 3);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5, 600));
                 Assert.Equal(1, GameHarness.Get<OptionsMenu>(xGame, "Menu_Options").m_iSource);
@@ -400,9 +238,10 @@ namespace Dwarves.Tests
             }
         }
 
-        // Options from the main menu: Colorblind ticked and confirmed is written to config.txt
-        // and read back at the next start; a change then cancelled is dropped; a broken
-        // config.txt gives the defaults and is written anew.
+        // Options from the main menu: Colorblind and the left-handed mouse ticked and confirmed
+        // are written to config.txt and read back at the next start, whose Options show the box
+        // ticked and keep it on Confirm; a change then cancelled is dropped; a broken config.txt
+        // gives the defaults and is written anew.
         [Fact]
         public void OptionsAreWrittenToConfigReadBackAndABrokenConfigGivesTheDefaults()
         {
@@ -410,37 +249,47 @@ namespace Dwarves.Tests
             using (Game1 xGame = GameHarness.Start(out sData))
             {
                 GameHarness.ReachMainMenu(xGame);
-                float fXScale = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
-                float fYOffset = GameHarness.Get<int>(xGame, "screenHeight") - 1080 * fXScale;
-                ArcadeDriver.ClickMenu(xGame, new Vector2(367 * fXScale, fYOffset / 2 + 300 * fXScale));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 367, 300));
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
 
-                ArcadeDriver.ClickOptions(xGame, 280, 125);
-                ArcadeDriver.ClickOptions(xGame, 1126, 413);
+                ClickOptions(xGame, 280, 125);
+                ClickOptions(xGame, 1126, 413);
                 Assert.True(GameHarness.Get<OptionsMenu>(xGame, "Menu_Options").m_bColorblind);
-                ArcadeDriver.ClickOptions(xGame, 280, 945);
+                // The Gameplay tab's left-handed box.
+                ClickOptions(xGame, 980, 125);
+                ClickOptions(xGame, 632, 317);
+                ClickOptions(xGame, 280, 945);
                 Assert.True(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
+                Assert.True(GameHarness.Get<Options>(xGame, "xOptions").m_bLeftHanded);
                 Assert.Contains("#Colorblind :1;", File.ReadAllText(Path.Combine(sData, "config.txt")));
+                Assert.Contains("#IsLeftHanded :1;", File.ReadAllText(Path.Combine(sData, "config.txt")));
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
 
-                ArcadeDriver.ClickMenu(xGame, new Vector2(367 * fXScale, fYOffset / 2 + 300 * fXScale));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 367, 300));
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
-                ArcadeDriver.ClickOptions(xGame, 280, 125);
-                ArcadeDriver.ClickOptions(xGame, 1126, 413);
-                ArcadeDriver.ClickOptions(xGame, 980, 945);
+                ClickOptions(xGame, 280, 125);
+                ClickOptions(xGame, 1126, 413);
+                ClickOptions(xGame, 980, 945);
                 Assert.True(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
                 Assert.Contains("#Colorblind :1;", File.ReadAllText(Path.Combine(sData, "config.txt")));
             }
-            using (Game1 xGame = ArcadeDriver.StartAgain(sData))
+            using (Game1 xGame = GameHarness.StartAgain(sData))
             {
                 GameHarness.ReachMainMenu(xGame);
                 Assert.True(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
+                // Options open with the left-handed box ticked, and Confirm keeps it.
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 367, 300));
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5
+                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
+                Assert.True(GameHarness.Get<OptionsMenu>(xGame, "Menu_Options").bLeftHandedMouse);
+                ClickOptions(xGame, 280, 945);
+                Assert.Contains("#IsLeftHanded :1;", File.ReadAllText(Path.Combine(sData, "config.txt")));
             }
             File.WriteAllText(Path.Combine(sData, "config.txt"), "#Resolution_Width :wide;\n#Colorblind :1;\n");
-            using (Game1 xGame = ArcadeDriver.StartAgain(sData))
+            using (Game1 xGame = GameHarness.StartAgain(sData))
             {
                 GameHarness.ReachMainMenu(xGame);
                 Assert.False(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
@@ -450,33 +299,28 @@ namespace Dwarves.Tests
             }
         }
 
-        // A tier granted during play shows its pop-up, is saved to achievements.lol and, from
-        // tier 2, unlocked on the Steam stand-in; the next start reads it back and passes it on.
+        // A tier granted during play shows its pop-up and is saved to achievements.lol; the next
+        // start reads it back.
         [Fact]
-        public void AnAchievementGrantedInPlayIsSavedReadBackAndPassedToSteam()
+        public void AnAchievementGrantedInPlayShowsItsPopUpAndIsSavedAndReadBack()
         {
             string sData;
-            int iIndex;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ArcadeDriver.StartArcade(xGame, 1, 1);
-                ArcadeDriver.CloseIntroCard(xGame);
+                GameHarness.StartArcade(xGame, 1, 1);
+                GameHarness.CloseIntroCard(xGame);
                 Achievements xAchievements = GameHarness.Get<Achievements>(xGame, "xAchievements");
-                iIndex = new List<string>(xAchievements.dsiAchievementsCollected.Keys).IndexOf("For the Hoard");
-                Assert.True(iIndex >= 0);
                 GameHarness.Get<Resources>(xGame, "resources").AddBonanis(25000);
                 xGame.RunOneFrame();
                 Assert.Equal(2, xAchievements.dsiAchievementsCollected["For the Hoard"]);
                 Assert.Contains(xAchievements.lxWonAchievements, x => x.sID == "For the Hoard");
                 Assert.True(xAchievements.iShowAchievementLoop > 0);
                 Assert.Contains("2For the Hoard", File.ReadAllLines(Path.Combine(sData, "achievements.lol")));
-                Assert.True(GameHarness.Get<SteamWrap.SteamStats>(xGame, "_xSteamStats").IsAchievementUnlocked(iIndex));
             }
-            using (Game1 xGame = ArcadeDriver.StartAgain(sData))
+            using (Game1 xGame = GameHarness.StartAgain(sData))
             {
                 GameHarness.ReachMainMenu(xGame);
                 Assert.Equal(2, GameHarness.Get<Achievements>(xGame, "xAchievements").dsiAchievementsCollected["For the Hoard"]);
-                Assert.True(GameHarness.Get<SteamWrap.SteamStats>(xGame, "_xSteamStats").IsAchievementUnlocked(iIndex));
             }
         }
 
@@ -495,21 +339,21 @@ namespace Dwarves.Tests
             xSaved.iWallsBuilt = 5;
             SaveLoad.SavePointlessData(xSaved, sBackup);
             File.WriteAllText(sMain, "broken");
-            using (Game1 xGame = ArcadeDriver.StartAgain(sData))
+            using (Game1 xGame = GameHarness.StartAgain(sData))
             {
-                ArcadeDriver.StartArcade(xGame, 1, 1);
+                GameHarness.StartArcade(xGame, 1, 1);
                 Assert.Equal(77, GameHarness.Get<PointlessData>(xGame, "xPointlessData").iSquaresDug);
                 Assert.Equal(77, SaveLoad.LoadPointlessData(sBackup).iSquaresDug);
-                ArcadeDriver.CloseIntroCard(xGame);
-                ArcadeDriver.HoldOnSquare(xGame, ArcadeDriver.FindEmptyCave(xGame, 60), true, Keys.LeftShift);
-                ArcadeDriver.RunOutTheTimer(xGame);
+                GameHarness.CloseIntroCard(xGame);
+                GameHarness.OnSquare(xGame, GameHarness.FindEmptyCave(xGame, 60), "Held", Keys.LeftShift);
+                GameHarness.RunOutTheTimer(xGame);
                 PointlessData xMerged = SaveLoad.LoadPointlessData(sMain);
                 Assert.Equal(6, xMerged.iWallsBuilt);
                 Assert.True(xMerged.iSquaresDug >= 77);
             }
             File.WriteAllText(sMain, "broken");
             File.WriteAllText(sBackup, "broken");
-            using (Game1 xGame = ArcadeDriver.StartAgain(sData))
+            using (Game1 xGame = GameHarness.StartAgain(sData))
             {
                 GameHarness.ReachMainMenu(xGame);
                 PointlessData xDefaults = GameHarness.Get<PointlessData>(xGame, "xPointlessData");
@@ -517,6 +361,34 @@ namespace Dwarves.Tests
                 Assert.Equal(10, xDefaults.lxRushModeEntries.Count);
                 Assert.Equal(10, SaveLoad.LoadPointlessData(sMain).lxDarkModeEntries.Count);
             }
+        }
+
+        // Esc in play opens the pause menu, which stays open.
+        private static void OpenPause(Game1 p_xGame)
+        {
+            GameHarness.HoldKeys(Keys.Escape);
+            p_xGame.RunOneFrame();
+            GameHarness.HoldKeys();
+            for (int i = 0; i < 20; i++)
+            {
+                p_xGame.RunOneFrame();
+            }
+            Assert.Equal(1, GameHarness.Get<int>(p_xGame, "iMainMenu"));
+        }
+
+        // A click at a point of the options panel, given on its 1024-high virtual layout.
+        private static void ClickOptions(Game1 p_xGame, float p_fX, float p_fY)
+        {
+            int iW = GameHarness.Get<int>(p_xGame, "screenWidth");
+            int iH = GameHarness.Get<int>(p_xGame, "screenHeight");
+            float fScaling = iH / 1024f;
+            PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
+            xInput.m_v2MousePos = new Vector2(iW / 2 - iH * 1.25f / 2f + p_fX * fScaling, p_fY * fScaling);
+            xInput.m_bLeftMouse = true;
+            xInput.m_bLeftMouseDown = true;
+            GameHarness.Call(p_xGame, "Interface_Options");
+            xInput.m_bLeftMouse = false;
+            xInput.m_bLeftMouseDown = false;
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -10,11 +11,8 @@ namespace Dwarves.Tests
     // The Bonus Modes menu (Sandbox, Rush, Endless, Dark), each from the main menu to its end.
     public class BonusModesTests
     {
-        // Presses and releases the primary button at p_v2Pos, as Update's input code sets it, and
-        // lets p_sInterface read each of the two frames.
-
         // A new press over the game's HUD at p_v2Pos, as UpdateInputWindows hands it to MouseOverGUI.
-        internal static void PressOnGui(Game1 p_xGame, Vector2 p_v2Pos)
+        private static void PressOnGui(Game1 p_xGame, Vector2 p_v2Pos)
         {
             PlayerInteraction xInput = GameHarness.Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
             xInput.m_v2MousePos = p_v2Pos;
@@ -24,27 +22,18 @@ namespace Dwarves.Tests
             xInput.m_bNewMouseDownOnGui = false;
         }
 
-        // A windowed 1280x720 config.txt, so the game does not pin the mouse to a full screen.
-        internal static void WriteWindowedConfig(string p_sData)
-        {
-            Directory.CreateDirectory(p_sData);
-            File.WriteAllText(Path.Combine(p_sData, "config.txt"), "#Resolution_Width :1280;\n#Resolution_Height :720;\n#FullScreen :0;\n");
-        }
-
         // Main menu: the Bonus Modes door, then button p_iButton of the Skirmish list (four buttons).
-        internal static void StartBonusMode(Game1 p_xGame, int p_iButton)
+        private static void StartBonusMode(Game1 p_xGame, int p_iButton)
         {
-            int iWidth = GameHarness.Get<int>(p_xGame, "screenWidth");
-            int iHeight = GameHarness.Get<int>(p_xGame, "screenHeight");
-            float fXScale = iWidth / 1920f;
-            GameHarness.Click(p_xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
+            float fXScale = GameHarness.Get<int>(p_xGame, "screenWidth") / 1920f;
+            GameHarness.Click(p_xGame, "Interface_MainMenu", GameHarness.Design(p_xGame, 670, 590));
             Assert.Equal("Skirmish", GameHarness.Get<MainMenu>(p_xGame, "Menu_Main").m_sSubmenu);
-            GameHarness.Click(p_xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + (-180 + 120 * (p_iButton - 1)) * fXScale));
+            GameHarness.Click(p_xGame, "Interface_MainMenu", GameHarness.Centre(p_xGame) + new Vector2(0, (-180 + 120 * (p_iButton - 1)) * fXScale));
             if (p_iButton == 3)
             {
                 // Endless asks for a difficulty first: Easy.
                 Assert.Equal("Endless", GameHarness.Get<MainMenu>(p_xGame, "Menu_Main").m_sSubmenu);
-                GameHarness.Click(p_xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 - 180 * fXScale));
+                GameHarness.Click(p_xGame, "Interface_MainMenu", GameHarness.Centre(p_xGame) + new Vector2(0, -180 * fXScale));
             }
             Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 1
                 && GameHarness.Get<GameStateFade>(p_xGame, "xGamestateFade").iFadeState == 0, 600));
@@ -138,10 +127,11 @@ namespace Dwarves.Tests
             }
         }
 
-        // Dark: the intro card, fog lifted only where the dwarves have been, and the time limit
-        // ends it with the dark-mode table offered.
+        // Dark: the intro card; in the drawn frame a dwarf out of the city stands in its own sight
+        // while the map's corner, out of sight, is black; the time limit ends it with the
+        // dark-mode table offered.
         [Fact]
-        public void DarkShowsItsCardLiftsFogAroundDwarvesAndEndsOnTime()
+        public void DarkShowsItsCardDrawsFogOutOfTheDwarvesSightAndEndsOnTime()
         {
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
@@ -150,26 +140,15 @@ namespace Dwarves.Tests
                 StartBonusMode(xGame, 4);
                 Assert.True(GameHarness.Get<Difficulty>(xGame, "xDifficulty").m_bDarkMode);
                 Assert.Equal(15, GameHarness.Get<int>(xGame, "iMainMenu"));
-                GameHarness.HoldKeys(Keys.Enter);
-                GameHarness.StepUntil(xGame, () => false, 2);
-                GameHarness.HoldKeys();
-                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 300));
+                GameHarness.CloseIntroCard(xGame);
                 GameHarness.StepUntil(xGame, () => false, 200);
+                Dwarf xDwarf = GameHarness.Get<List<Dwarf>>(xGame, "lDwarf").Find(x => x.m_iTransfer == 0);
+                Assert.NotNull(xDwarf);
+                Assert.NotEqual(Color.Black, GameHarness.Middle(xGame, GameHarness.DrawCentredOn(xGame, xDwarf.m_v2Position)));
+                Assert.Equal(1, GameHarness.Get<byte[,]>(xGame, "abyGameMapFogOfWar")[5, 5]);
+                Assert.Equal(Color.Black, GameHarness.Middle(xGame, GameHarness.DrawCentredOn(xGame, new Vector2(5, 5))));
 
-                byte[,] abyFog = GameHarness.Get<byte[,]>(xGame, "abyGameMapFogOfWar");
-                System.Collections.IList lDwarf = GameHarness.Get<System.Collections.IList>(xGame, "lDwarf");
-                Assert.NotEmpty(lDwarf);
-                foreach (Dwarf xDwarf in lDwarf)
-                {
-                    Assert.Equal(0, abyFog[(int)xDwarf.m_v2Position.X, (int)xDwarf.m_v2Position.Y]);
-                }
-                Assert.Equal(1, abyFog[0, 0]);
-
-                // One frame left, with the time checksums the game keeps beside it.
-                GameHarness.Get<City>(xGame, "xCity").m_iTimeLeft = 1;
-                Resources xResources = GameHarness.Get<Resources>(xGame, "resources");
-                xResources.m_iTChecksum1 = 1 % 43;
-                xResources.m_iTChecksum2 = 9 % 11;
+                GameHarness.RunOutTheTimer(xGame);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 4, 1500));
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
@@ -185,17 +164,12 @@ namespace Dwarves.Tests
             using (Game1 xGame = GameHarness.Start(out sData))
             {
                 GameHarness.ReachMainMenu(xGame);
-                float fXScale = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
-                float fYOffset = (GameHarness.Get<int>(xGame, "screenHeight") - 1080 * fXScale) / 2;
-                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(1400 * fXScale, 800 * fXScale + fYOffset));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1400, 800));
                 TowerDefenseControls xTD = GameHarness.Get<TowerDefenseControls>(xGame, "xTowerDefense");
                 Assert.True(xTD.bIsActive);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 1
-                    && GameHarness.Get<int>(xGame, "iMainMenu") == 15, 600));
-                GameHarness.HoldKeys(Keys.Enter);
-                GameHarness.StepUntil(xGame, () => false, 2);
-                GameHarness.HoldKeys();
-                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 300));
+                    && GameHarness.Get<int>(xGame, "iMainMenu") == 15 && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
+                GameHarness.CloseIntroCard(xGame);
 
                 GameHarness.HoldKeys(Keys.D1);
                 GameHarness.StepUntil(xGame, () => false, 2);
@@ -224,6 +198,9 @@ namespace Dwarves.Tests
                 {
                     abyMap[(int)v2Spot.X + i % 2, (int)v2Spot.Y + i / 2] = 3;
                 }
+                // It is drawn on its squares.
+                Texture2D txTower = (Texture2D)GameHarness.Call(xGame, "TowerDefense_GetTowerTexture", TDTower.TowerType.Arrow);
+                Assert.Equal(GameHarness.ColourOf(txTower), GameHarness.Middle(xGame, GameHarness.DrawCentredOn(xGame, v2Spot)));
                 // Its squares are no longer buildable, nor is the map's rim.
                 Assert.False((bool)GameHarness.Call(xGame, "TowerDefense_TryAddTower", v2Spot));
                 Assert.False((bool)GameHarness.Call(xGame, "TowerDefense_TryAddTower", new Vector2(1, 1)));

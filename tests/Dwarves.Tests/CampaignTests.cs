@@ -22,23 +22,23 @@ namespace Dwarves.Tests
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
 
                 // The door opens the campaign menu; its two buttons open the lists of the XML data.
-                ClickMenu(xGame, GameHarness.Design(xGame, 1620, 495));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1620, 495));
                 Assert.Equal("CampaignA", xMenu.m_sSubmenu);
-                ClickMenu(xGame, Centre(xGame) + new Vector2(0, -80 * fX));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Centre(xGame) + new Vector2(0, -80 * fX));
                 Assert.Equal("CampaignTutorial", xMenu.m_sSubmenu);
                 Assert.Equal(7, GameHarness.Get<MissionCollection>(xGame, "xTutorialDefinitions").lxMissionDefinitions.Count);
-                ClickMenu(xGame, new Vector2(-100, -100));
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(-100, -100));
                 Assert.Equal("CampaignA", xMenu.m_sSubmenu);
-                ClickMenu(xGame, Centre(xGame) + new Vector2(0, 80 * fX));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Centre(xGame) + new Vector2(0, 80 * fX));
                 Assert.Equal("CampaignChallenges", xMenu.m_sSubmenu);
                 Assert.Equal(5, GameHarness.Get<MissionCollection>(xGame, "xChallengeDefinitions").lxMissionDefinitions.Count);
 
                 // Second row: "Cheating Death", survive the lava caves.
-                ClickMenu(xGame, new Vector2(275, 400) * fX);
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(275, 400) * fX);
                 Assert.True(xCampaign.bCampaignActive && !xCampaign.bInTutorial);
                 Assert.Equal(2, xCampaign.iMission);
                 HashSet<string> lsSpeeches = new HashSet<string>();
-                Assert.True(Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0, 3000), "no quest");
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0, 3000), "no quest");
                 Assert.Contains("Campaign 8 Welcome", lsSpeeches);
                 Assert.Contains("Campaign 8 Rundown", lsSpeeches);
                 Assert.Equal("Cheating Death", xCampaign.lxQuestLog[0].sName);
@@ -46,7 +46,7 @@ namespace Dwarves.Tests
 
                 // The survival countdown runs out: the end speech, then the win screen with its axes.
                 xCampaign.lxQuestLog[0].lxObjectives[0].lfAltVals[0] = 2;
-                Assert.True(Play(xGame, lsSpeeches, () => GameHarness.Get<int>(xGame, "iMainMenu") == 12, 1500), "no win");
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => GameHarness.Get<int>(xGame, "iMainMenu") == 12, 1500), "no win");
                 Assert.Contains("Campaign 8 End", lsSpeeches);
                 int iAxes = GameHarness.Get<PointlessData>(xGame, "xPointlessData").liChallengesCompleted[1];
                 Assert.InRange(iAxes, 2, 3);
@@ -55,16 +55,16 @@ namespace Dwarves.Tests
 
                 // Next Mission starts challenge 3, timed; when its time runs out short of the
                 // points, the lose screen comes, and Retry plays it again from the start.
-                ClickWinLose(xGame, "Interface_CampaignWin", Centre(xGame) + new Vector2(-175, 200));
-                Assert.True(Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0, 3000), "no next quest");
+                GameHarness.Click(xGame, "Interface_CampaignWin", GameHarness.Centre(xGame) + new Vector2(-175, 200));
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0, 3000), "no next quest");
                 Assert.Equal(3, xCampaign.iMission);
                 Assert.Equal("Point S-Press", xCampaign.lxQuestLog[0].sName);
                 GameHarness.Get<City>(xGame, "xCity").m_iTimeLeft = 2;
-                Assert.True(Play(xGame, lsSpeeches, () => GameHarness.Get<int>(xGame, "iMainMenu") == 13, 3000), "no loss");
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => GameHarness.Get<int>(xGame, "iMainMenu") == 13, 3000), "no loss");
                 Assert.Equal(0, GameHarness.Get<PointlessData>(xGame, "xPointlessData").liChallengesCompleted[2]);
-                ClickWinLose(xGame, "Interface_CampaignLoss", Centre(xGame) + new Vector2(-155, 200));
+                GameHarness.Click(xGame, "Interface_CampaignLoss", GameHarness.Centre(xGame) + new Vector2(-155, 200));
                 Assert.True(GameHarness.StepUntil(xGame, () => xCampaign.lxQuestLog.Count == 0, 100));
-                Assert.True(Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0, 3000), "no retry");
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0, 3000), "no retry");
                 Assert.Equal(3, xCampaign.iMission);
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
@@ -81,25 +81,25 @@ namespace Dwarves.Tests
                 GameHarness.ReachMainMenu(xGame);
                 CampaignControls xCampaign = GameHarness.Get<CampaignControls>(xGame, "xCampaignControls");
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
-                ClickMenu(xGame, GameHarness.Design(xGame, 1620, 495));
-                ClickMenu(xGame, Centre(xGame) + new Vector2(0, -80 * fX));
-                ClickMenu(xGame, new Vector2(275, 340) * fX);
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1620, 495));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Centre(xGame) + new Vector2(0, -80 * fX));
+                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(275, 340) * fX);
                 // The pointer rests mid-screen, off the edges that scroll the view.
-                Mouse.SetPosition((int)Centre(xGame).X, (int)Centre(xGame).Y);
+                Mouse.SetPosition((int)GameHarness.Centre(xGame).X, (int)GameHarness.Centre(xGame).Y);
                 HashSet<string> lsSpeeches = new HashSet<string>();
-                Assert.True(Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0 && GameHarness.Get<int>(xGame, "iMainMenu") == 0, 3000));
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Count > 0 && GameHarness.Get<int>(xGame, "iMainMenu") == 0, 3000));
                 Assert.Equal(new[] { "Campaign 1 Welcome", "Campaign 1 Camera" }, lsSpeeches);
                 Quest xQuest = xCampaign.lxQuestLog[0];
                 Assert.Equal("Finding Purpose", xQuest.sName);
                 Assert.DoesNotContain(xQuest.lxObjectives, o => o.bCompleted);
 
                 // Up and right shows the north-eastern corner first, and only it.
-                Assert.True(Play(xGame, lsSpeeches, () => xQuest.lxObjectives[0].bCompleted, 600, Keys.Up, Keys.Right));
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => xQuest.lxObjectives[0].bCompleted, 600, Keys.Up, Keys.Right));
                 Assert.False(xQuest.lxObjectives[1].bCompleted || xQuest.lxObjectives[2].bCompleted || xQuest.lxObjectives[3].bCompleted);
-                Assert.True(Play(xGame, lsSpeeches, () => xQuest.lxObjectives[1].bCompleted, 600, Keys.Left, Keys.LeftShift));
-                Assert.True(Play(xGame, lsSpeeches, () => xQuest.lxObjectives[3].bCompleted, 600, Keys.Down, Keys.LeftShift));
-                Assert.True(Play(xGame, lsSpeeches, () => xQuest.lxObjectives[2].bCompleted, 600, Keys.Right, Keys.LeftShift));
-                Assert.True(Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Exists(q => q.sName == "Pick and Choose"), 600));
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => xQuest.lxObjectives[1].bCompleted, 600, Keys.Left, Keys.LeftShift));
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => xQuest.lxObjectives[3].bCompleted, 600, Keys.Down, Keys.LeftShift));
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => xQuest.lxObjectives[2].bCompleted, 600, Keys.Right, Keys.LeftShift));
+                Assert.True(GameHarness.Play(xGame, lsSpeeches, () => xCampaign.lxQuestLog.Exists(q => q.sName == "Pick and Choose"), 600));
                 Assert.Contains("Campaign 1 Quests", lsSpeeches);
                 Assert.Contains("Campaign 1 Arrows", lsSpeeches);
                 Assert.Equal("Arrow", xCampaign.sInfoBubbleCodexPath);
@@ -125,8 +125,8 @@ namespace Dwarves.Tests
                 // The challenge list draws the hovered row's axes from it.
                 MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
-                ClickMenu(xGame, GameHarness.Design(xGame, 1620, 495));
-                ClickMenu(xGame, Centre(xGame) + new Vector2(0, 80 * fX));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1620, 495));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Centre(xGame) + new Vector2(0, 80 * fX));
                 GameHarness.Set(xGame, "iMenuFadeOut", -1);
                 for (int i = 0; i < 5; i++)
                 {
@@ -138,43 +138,6 @@ namespace Dwarves.Tests
                 Assert.Equal("CampaignChallenges", xMenu.m_sSubmenu);
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
-        }
-
-        private static Vector2 Centre(Game1 p_xGame)
-        {
-            return new Vector2(GameHarness.Get<int>(p_xGame, "screenWidth") / 2, GameHarness.Get<int>(p_xGame, "screenHeight") / 2);
-        }
-
-        // Presses and releases the left button at p_v2Pos, a frame each, through Interface_MainMenu.
-        private static void ClickMenu(Game1 p_xGame, Vector2 p_v2Pos)
-        {
-            GameHarness.Click(p_xGame, "Interface_MainMenu", p_v2Pos);
-        }
-
-        private static void ClickWinLose(Game1 p_xGame, string p_sInterface, Vector2 p_v2Pos)
-        {
-            GameHarness.Click(p_xGame, p_sInterface, p_v2Pos);
-        }
-
-        // Steps frames, holding p_axKeys in play and pressing Enter through each speech (noting its
-        // key), until p_fDone holds.
-        private static bool Play(Game1 p_xGame, HashSet<string> p_lsSpeeches, System.Func<bool> p_fDone, int p_iMaxFrames, params Keys[] p_axKeys)
-        {
-            CampaignControls xCampaign = GameHarness.Get<CampaignControls>(p_xGame, "xCampaignControls");
-            bool bEnter = false;
-            bool bDone = GameHarness.StepUntil(p_xGame, () =>
-            {
-                bool bSpeech = GameHarness.Get<int>(p_xGame, "iMainMenu") == 11;
-                bEnter = !bEnter && bSpeech;
-                if (xCampaign.bInSpeech)
-                {
-                    p_lsSpeeches.Add(xCampaign.sSpeechID);
-                }
-                GameHarness.HoldKeys(bEnter ? new[] { Keys.Enter } : bSpeech ? new Keys[0] : p_axKeys);
-                return p_fDone();
-            }, p_iMaxFrames);
-            GameHarness.HoldKeys();
-            return bDone;
         }
     }
 }

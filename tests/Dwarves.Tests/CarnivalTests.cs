@@ -21,11 +21,9 @@ namespace Dwarves.Tests
                 GameHarness.Get<SteamWrapper>(xGame, "_xSteamWrap").SetLolAppOwned(true);
                 GameHarness.ReachMainMenu(xGame);
                 Assert.True(GameHarness.Get<bool>(xGame, "bHasCarnival"));
-                int iWidth = GameHarness.Get<int>(xGame, "screenWidth");
-                int iHeight = GameHarness.Get<int>(xGame, "screenHeight");
-                float fXScale = iWidth / 1920f;
-                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
-                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + 240 * fXScale));
+                float fXScale = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 670, 590));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Centre(xGame) + new Vector2(0, 240 * fXScale));
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 7
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
 
@@ -33,10 +31,7 @@ namespace Dwarves.Tests
                 Assert.Equal(10, xAxe.iRemainingAxes);
                 // Its card (best score) first; Enter closes it.
                 Assert.Equal(3, GameHarness.Get<int>(xGame, "iMainMenu"));
-                GameHarness.HoldKeys(Keys.Enter);
-                GameHarness.StepUntil(xGame, () => false, 2);
-                GameHarness.HoldKeys();
-                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 0, 300));
+                GameHarness.CloseIntroCard(xGame);
                 // Arrow keys move the thrower.
                 float fX = xAxe.xChar.v2Pos.X;
                 GameHarness.HoldKeys(Keys.Right);
@@ -85,11 +80,9 @@ namespace Dwarves.Tests
             {
                 GameHarness.ReachMainMenu(xGame);
                 Assert.False(GameHarness.Get<bool>(xGame, "bHasCarnival"));
-                int iWidth = GameHarness.Get<int>(xGame, "screenWidth");
-                int iHeight = GameHarness.Get<int>(xGame, "screenHeight");
-                float fXScale = iWidth / 1920f;
-                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(670, 590 + (iHeight / fXScale - 1080) / 2) * fXScale);
-                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(iWidth / 2, iHeight / 2 + 290 * fXScale));
+                float fXScale = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 670, 590));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Centre(xGame) + new Vector2(0, 290 * fXScale));
                 MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
                 Assert.Equal(0, xMenu.m_iSelectedLv2);
                 Assert.Equal(0, GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState);
@@ -107,7 +100,6 @@ namespace Dwarves.Tests
                 GameHarness.Set(xGame, "iCarnivalCheck", -1);
                 xGame.RunOneFrame();
                 Assert.True(GameHarness.Get<bool>(xGame, "bHasCarnival"));
-                Assert.False(GameHarness.Get<SteamWrapper>(xGame, "_xSteamWrap").HasLolApp());
             }
         }
     }

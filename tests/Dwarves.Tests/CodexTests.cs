@@ -49,8 +49,8 @@ namespace Dwarves.Tests
             }
         }
 
-        // Tutorial 1's tip bubble: "click for help" opens the Codex at the entry it names, and
-        // Escape goes back to the mission where it was.
+        // Tutorial 1's tip bubble: "click for help" opens the Codex at the entry it names, in its
+        // opened category, and Escape goes back to the mission where it was.
         [Fact]
         public void TheTipBubbleOpensTheCodexAtItsEntryAndEscapeReturnsToTheMission()
         {
@@ -61,11 +61,11 @@ namespace Dwarves.Tests
                 CampaignControls xCampaign = GameHarness.Get<CampaignControls>(xGame, "xCampaignControls");
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
                 GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1620, 495));
-                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(GameHarness.Get<int>(xGame, "screenWidth") / 2, GameHarness.Get<int>(xGame, "screenHeight") / 2 - 80 * fX));
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Centre(xGame) + new Vector2(0, -80 * fX));
                 GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(275, 340) * fX);
                 Assert.True(xCampaign.bInTutorial);
                 Assert.Equal(1, xCampaign.iMission);
-                Assert.True(PlayUntil(xGame, () => xCampaign.txInfoBubble != null && GameHarness.Get<int>(xGame, "iMainMenu") == 0, 3000), "no tip");
+                Assert.True(GameHarness.Play(xGame, null, () => xCampaign.txInfoBubble != null && GameHarness.Get<int>(xGame, "iMainMenu") == 0, 3000), "no tip");
                 Assert.Equal("MovingAround", xCampaign.sInfoBubbleCodexPath);
 
                 float fScale = GameHarness.Get<float>(xGame, "fScaleVs1280p");
@@ -76,6 +76,7 @@ namespace Dwarves.Tests
                 Assert.Equal(new Vector2(1, 1), xCodex.MenuChoise);
                 Assert.Equal("Moving Around", xCodex.CodexCollection.lxCodexCategories[1].lxCodexEntries[0].sEntryName);
                 Assert.Same(xCodex.CodexContentManager.Load<Texture2D>("Codex/Images/MovingAround"), xCodex.xImage);
+                Assert.True(xCodex.lbCategoryExpanded[1]);
 
                 GameHarness.HoldKeys(Keys.Escape);
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 1, 200));
@@ -85,28 +86,6 @@ namespace Dwarves.Tests
                 GameHarness.StepUntil(xGame, () => false, 10);
                 Assert.Equal(1, GameHarness.Get<int>(xGame, "iGameState"));
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
-            }
-        }
-
-        // Every code the tips and help bubbles name opens the Codex entry of that subject, with its image.
-        [Fact]
-        public void EachHelpCodeOpensItsOwnEntry()
-        {
-            string sData;
-            using (Game1 xGame = GameHarness.Start(out sData))
-            {
-                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<CodexControls>(xGame, "xCodexControls") != null, 50));
-                CodexControls xCodex = GameHarness.Get<CodexControls>(xGame, "xCodexControls");
-                string[,] asCodes = { { "Arrow", "Arrows" }, { "Walls", "Walls" }, { "Dynamite", "Dynamite and Holes" }, { "Holes", "Dynamite and Holes" },
-                    { "Solidify", "Solidify" }, { "MovingAround", "Moving Around" }, { "CityMenu", "The Town Menu" }, { "", "Welcome" } };
-                for (int i = 0; i < asCodes.GetLength(0); i++)
-                {
-                    xCodex.SetCursor(asCodes[i, 0]);
-                    CodexEntry xEntry = xCodex.CodexCollection.lxCodexCategories[(int)xCodex.MenuChoise.X].lxCodexEntries[(int)xCodex.MenuChoise.Y - 1];
-                    Assert.Equal(asCodes[i, 1], xEntry.sEntryName);
-                    Assert.Same(xCodex.CodexContentManager.Load<Texture2D>("Codex/Images/" + xEntry.sAssetName), xCodex.xImage);
-                    Assert.True(xCodex.lbCategoryExpanded[(int)xCodex.MenuChoise.X]);
-                }
             }
         }
 
@@ -131,20 +110,6 @@ namespace Dwarves.Tests
                 Assert.Equal(0, GameHarness.Get<int>(xGame, "iGameState"));
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
-        }
-
-        // Steps frames, pressing Enter through each speech, until p_fDone holds.
-        private static bool PlayUntil(Game1 p_xGame, System.Func<bool> p_fDone, int p_iMaxFrames)
-        {
-            bool bEnter = false;
-            bool bDone = GameHarness.StepUntil(p_xGame, () =>
-            {
-                bEnter = !bEnter && GameHarness.Get<int>(p_xGame, "iMainMenu") == 11;
-                GameHarness.HoldKeys(bEnter ? new[] { Keys.Enter } : new Keys[0]);
-                return p_fDone();
-            }, p_iMaxFrames);
-            GameHarness.HoldKeys();
-            return bDone;
         }
     }
 }

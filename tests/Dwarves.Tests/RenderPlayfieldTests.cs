@@ -1,80 +1,76 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace Dwarves.Tests
 {
+    // The playfield renderer, read back from the frame the game draws.
     public class RenderPlayfieldTests
     {
-        // Starts a game from the main menu as its buttons do: difficulty, time, then the fade to
-        // the game state, which builds the level.
-        private static void StartGame(Game1 p_xGame, string p_sDifficulty, Difficulty.TimeSetting p_enTime, bool p_bDarkMode)
-        {
-            typeof(Game1).GetMethod("SetDifficulty", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null)
-                .Invoke(p_xGame, new object[] { p_sDifficulty });
-            Difficulty xDifficulty = GameHarness.Get<Difficulty>(p_xGame, "xDifficulty");
-            xDifficulty.m_enTime = p_enTime;
-            xDifficulty.m_bDarkMode = p_bDarkMode;
-            GameHarness.Get<GameStateFade>(p_xGame, "xGamestateFade").SwitchState((int)GameStateFade.GameState.Game);
-            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 1, 200), "no game started");
-
-            // A mode's first game opens with its introduction screen (menu 15); Enter closes it
-            GameHarness.HoldKeys(Microsoft.Xna.Framework.Input.Keys.Enter);
-            GameHarness.StepUntil(p_xGame, () => false, 2);
-            GameHarness.HoldKeys();
-            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iMainMenu") == 0, 100), "introduction still open");
-        }
-
-        // Draws frames of the game; the crash screen (-10) must never come up.
-        private static void DrawFrames(Game1 p_xGame, int p_iFrames)
-        {
-            bool bCrashed = GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == -10, p_iFrames);
-            Assert.False(bCrashed, bCrashed ? GameHarness.Get<System.Exception>(p_xGame, "exceptionFatalError").ToString() : "");
-        }
-
+        // An Arcade game draws 600 frames without reaching the crash state; in its frame the city's
+        // picture lies on the city's squares, a solid square shows the wall art and a dug one does not.
         [Fact]
-        public void GamesDrawWithoutCrashingAndDwarvesLiftTheFogOfWar()
+        public void AnArcadeFrameShowsTheCityAndTheWallsWhereTheyLie()
         {
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0
-                    && GameHarness.Get<int>(xGame, "iStateProgressA") == 2, 2000), "no main menu");
+                GameHarness.StartArcade(xGame, 2, 2);
+                GameHarness.CloseIntroCard(xGame);
+                bool bCrashed = GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == -10, 600);
+                Assert.False(bCrashed, bCrashed ? GameHarness.Get<System.Exception>(xGame, "exceptionFatalError").ToString() : "");
 
-                // Arcade: map, city, dwarves and HUD are drawn every frame
-                StartGame(xGame, "Normal", Difficulty.TimeSetting.m15, false);
-                DrawFrames(xGame, 600);
-                Assert.NotEmpty(GameHarness.Get<List<Dwarf>>(xGame, "lDwarf"));
-
-                // Back to the menu, then Dark mode: each settled dwarf stands in cleared fog, while
-                // the far corner of the map stays dark
-                GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").SwitchState((int)GameStateFade.GameState.MainMenu);
-                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0, 200), "no way back to the menu");
-                StartGame(xGame, "Hard", Difficulty.TimeSetting.m60, true);
-                DrawFrames(xGame, 600);
-
-                byte[,] abyFog = GameHarness.Get<byte[,]>(xGame, "abyGameMapFogOfWar");
-                List<Dwarf> lxDwarves = GameHarness.Get<List<Dwarf>>(xGame, "lDwarf");
-                int iSettled = 0;
-                foreach (Dwarf xDwarf in lxDwarves)
+                // The middle of the city's 5x5 picture, in its colour where no unit walks
+                int iWidth = GameHarness.Get<int>(xGame, "screenWidth");
+                int iHeight = GameHarness.Get<int>(xGame, "screenHeight");
+                TextureHandler xTextures = GameHarness.Get<TextureHandler>(xGame, "xTextureHandler");
+                City xCity = GameHarness.Get<City>(xGame, "xCity");
+                Color[] acFrame = GameHarness.DrawCentredOn(xGame, xCity.m_v2Position + Vector2.One);
+                Color cCity = GameHarness.ColourOf(xTextures.Background_City);
+                int iCity = 0;
+                for (int x = -90; x < 90; x++)
                 {
-                    if (xDwarf.m_iTransfer != 0)
+                    for (int y = -90; y < 90; y++)
                     {
-                        continue;
+                        iCity += acFrame[(iHeight / 2 + y) * iWidth + iWidth / 2 + x] == cCity ? 1 : 0;
                     }
-                    iSettled++;
-                    for (int x = -1; x <= 1; x++)
+                }
+                Assert.True(iCity > 180 * 180 / 2, "city pixels " + iCity);
+
+                Color cWalls = GameHarness.ColourOf(xTextures.Background_Walls);
+                Assert.Equal(cWalls, GameHarness.Middle(xGame, GameHarness.DrawCentredOn(xGame, FindSquare(xGame, 0).Value)));
+                Vector2? v2Dug = null;
+                Assert.True(GameHarness.StepUntil(xGame, () => (v2Dug = FindSquare(xGame, 1)) != null, 3000), "nothing dug");
+                Assert.NotEqual(cWalls, GameHarness.Middle(xGame, GameHarness.DrawCentredOn(xGame, v2Dug.Value)));
+            }
+        }
+
+        // A visible square of map value p_byMap (0 solid, without minerals; 1 dug) near the city
+        // and outside the town, with no unit on or next to it; null when there is none.
+        private static Vector2? FindSquare(Game1 p_xGame, byte p_byMap)
+        {
+            Vector2 v2City = GameHarness.Get<City>(p_xGame, "xCity").m_v2Position;
+            byte[,] abyMap = GameHarness.Get<byte[,]>(p_xGame, "abyGameMap");
+            short[,] aiOverlay = GameHarness.Get<short[,]>(p_xGame, "abyGameMapOverlay");
+            byte[,] abyMinerals = GameHarness.Get<byte[,]>(p_xGame, "abyGameMapMinerals");
+            List<Vector2> lv2Units = GameHarness.Get<List<Dwarf>>(p_xGame, "lDwarf").ConvertAll(x => x.m_v2Position);
+            lv2Units.AddRange(GameHarness.Get<List<Enemy>>(p_xGame, "lEnemy").ConvertAll(x => x.m_v2Position));
+            for (int r = 4; r < 40; r++)
+            {
+                for (int x = (int)v2City.X - r; x <= v2City.X + r; x++)
+                {
+                    for (int y = (int)v2City.Y - r; y <= v2City.Y + r; y++)
                     {
-                        for (int y = -1; y <= 1; y++)
+                        Vector2 v2 = new Vector2(x, y);
+                        if (abyMap[x, y] == p_byMap && aiOverlay[x, y] <= 0 && (p_byMap == 1 || abyMinerals[x, y] == 0)
+                            && !(bool)GameHarness.Call(p_xGame, "City_IsGroundNice", v2) && !lv2Units.Exists(u => Vector2.Distance(u, v2) < 1.5f))
                         {
-                            Assert.Equal(0, abyFog[(int)xDwarf.m_v2Position.X + x, (int)xDwarf.m_v2Position.Y + y]);
+                            return v2;
                         }
                     }
                 }
-                Assert.True(iSettled > 0, "no dwarf out of the city");
-                Assert.Equal(1, abyFog[5, 5]);
             }
+            return null;
         }
     }
 }

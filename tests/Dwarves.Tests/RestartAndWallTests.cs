@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -35,8 +36,8 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ArcadeDriver.StartArcade(xGame, 1, 1);
-                ArcadeDriver.CloseIntroCard(xGame);
+                GameHarness.StartArcade(xGame, 1, 1);
+                GameHarness.CloseIntroCard(xGame);
                 Game1.DynamicMap xMap = GameHarness.Get<List<Game1.DynamicMap>>(xGame, "lDynamicMaps")[0];
                 byte[,] abyMap = GameHarness.Get<byte[,]>(xGame, "abyGameMap");
                 Assert.True(GameHarness.StepUntil(xGame, () => xMap.lv2OpenWaveRegular.Count == 0 && xMap.lv2OpenWaveWall.Count == 0, 600));
@@ -60,7 +61,7 @@ namespace Dwarves.Tests
                 }
                 Assert.True(v2Wall.X >= 0, "no routed cave square near the city");
 
-                ArcadeDriver.HoldOnSquare(xGame, v2Wall, true, Keys.LeftShift);
+                GameHarness.OnSquare(xGame, v2Wall, "Held", Keys.LeftShift);
                 Assert.Equal(2, abyMap[(int)v2Wall.X, (int)v2Wall.Y]);
                 Vector2 v2WallLocal = v2Wall - xMap.v2MapOffset;
                 Assert.True(GameHarness.StepUntil(xGame, () => !RoutedThrough(xMap, abyMap, v2Wall)
@@ -69,22 +70,32 @@ namespace Dwarves.Tests
             }
         }
 
-        // Enter on the end-of-game screen starts a new game at once, of the same mode: the same
-        // difficulty, map size and time limit, on a new level.
+        // Enter on the high-score card submits the typed name (an empty one is not taken) and
+        // shows "Saved!", then the end menu; Enter there starts a new game at once, of the same
+        // mode: the same difficulty, map size and time limit, on a new level.
         [Fact]
-        public void EnterOnTheEndScreenStartsANewGameOfTheSameMode()
+        public void EnterSavesTheNamedScoreThenOnTheEndMenuStartsANewGameOfTheSameMode()
         {
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                ArcadeDriver.StartArcade(xGame, 3, 2);
-                ArcadeDriver.CloseIntroCard(xGame);
+                GameHarness.StartArcade(xGame, 3, 2);
+                GameHarness.CloseIntroCard(xGame);
                 City xOldCity = GameHarness.Get<City>(xGame, "xCity");
-                ArcadeDriver.RunOutTheTimer(xGame);
-                for (int i = 0; i < 30; i++)
+                GameHarness.RunOutTheTimer(xGame);
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 4, 3000));
+                foreach (Keys xKey in new[] { Keys.Enter, Keys.U, Keys.R, Keys.I, Keys.S, Keys.T, Keys.Enter })
                 {
+                    Assert.Equal(4, GameHarness.Get<int>(xGame, "iMainMenu"));
+                    GameHarness.HoldKeys(xKey);
+                    xGame.RunOneFrame();
+                    GameHarness.HoldKeys();
                     xGame.RunOneFrame();
                 }
+                Assert.Equal(7, GameHarness.Get<int>(xGame, "iMainMenu"));
+                Assert.Same(xOldCity, GameHarness.Get<City>(xGame, "xCity"));
+                Assert.Contains("*urist;", File.ReadAllText(Path.Combine(sData, "highscores.txt")));
+                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iMainMenu") == 2, 300));
                 Assert.Equal(2, GameHarness.Get<int>(xGame, "iGameState"));
 
                 GameHarness.HoldKeys(Keys.Enter);

@@ -16,9 +16,8 @@ namespace Dwarves.Tests
                 GameHarness.ReachMainMenu(xGame);
                 int iWidth = GameHarness.Get<int>(xGame, "screenWidth");
                 int iHeight = GameHarness.Get<int>(xGame, "screenHeight");
-                float fXScale = iWidth / 1920f;
                 // The Score door of the main menu.
-                GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(1270, 410 + (iHeight / fXScale - 1080) / 2) * fXScale);
+                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1270, 410));
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 4
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
 

@@ -12,9 +12,7 @@ namespace Dwarves.Tests
             string sData;
             using (Game1 xGame = GameHarness.Start(out sData))
             {
-                bool bMenu = GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0
-                    && GameHarness.Get<int>(xGame, "iStateProgressA") == 2, 2000);
-                Assert.True(bMenu, "state " + GameHarness.Get<int>(xGame, "iGameState"));
+                GameHarness.ReachMainMenu(xGame);
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
         }
