@@ -249,9 +249,7 @@ namespace Dwarves.Tests
             using (Game1 xGame = GameHarness.Start(out sData))
             {
                 GameHarness.ReachMainMenu(xGame);
-                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 367, 300));
-                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5
-                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
+                OpenOptions(xGame);
 
                 ClickOptions(xGame, 280, 125);
                 ClickOptions(xGame, 1126, 413);
@@ -267,9 +265,7 @@ namespace Dwarves.Tests
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0
                     && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
 
-                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 367, 300));
-                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5
-                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
+                OpenOptions(xGame);
                 ClickOptions(xGame, 280, 125);
                 ClickOptions(xGame, 1126, 413);
                 ClickOptions(xGame, 980, 945);
@@ -281,9 +277,7 @@ namespace Dwarves.Tests
                 GameHarness.ReachMainMenu(xGame);
                 Assert.True(GameHarness.Get<Options>(xGame, "xOptions").m_bColorblind);
                 // Options open with the left-handed box ticked, and Confirm keeps it.
-                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 367, 300));
-                Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 5
-                    && GameHarness.Get<GameStateFade>(xGame, "xGamestateFade").iFadeState == 0, 600));
+                OpenOptions(xGame);
                 Assert.True(GameHarness.Get<OptionsMenu>(xGame, "Menu_Options").bLeftHandedMouse);
                 ClickOptions(xGame, 280, 945);
                 Assert.Contains("#IsLeftHanded :1;", File.ReadAllText(Path.Combine(sData, "config.txt")));
@@ -374,6 +368,14 @@ namespace Dwarves.Tests
                 p_xGame.RunOneFrame();
             }
             Assert.Equal(1, GameHarness.Get<int>(p_xGame, "iMainMenu"));
+        }
+
+        // The main menu's Options door, stepped until the options screen takes input.
+        private static void OpenOptions(Game1 p_xGame)
+        {
+            GameHarness.Click(p_xGame, "Interface_MainMenu", GameHarness.Design(p_xGame, 367, 300));
+            Assert.True(GameHarness.StepUntil(p_xGame, () => GameHarness.Get<int>(p_xGame, "iGameState") == 5
+                && GameHarness.Get<GameStateFade>(p_xGame, "xGamestateFade").iFadeState == 0, 600));
         }
 
         // A click at a point of the options panel, given on its 1024-high virtual layout.

@@ -81,8 +81,7 @@ namespace Dwarves.Tests
                 GameHarness.ReachMainMenu(xGame);
                 CampaignControls xCampaign = GameHarness.Get<CampaignControls>(xGame, "xCampaignControls");
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
-                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1620, 495));
-                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Centre(xGame) + new Vector2(0, -80 * fX));
+                GameHarness.OpenCampaignList(xGame, -1);
                 GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(275, 340) * fX);
                 // The pointer rests mid-screen, off the edges that scroll the view.
                 Mouse.SetPosition((int)GameHarness.Centre(xGame).X, (int)GameHarness.Centre(xGame).Y);
@@ -125,8 +124,7 @@ namespace Dwarves.Tests
                 // The challenge list draws the hovered row's axes from it.
                 MainMenu xMenu = GameHarness.Get<MainMenu>(xGame, "Menu_Main");
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
-                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1620, 495));
-                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Centre(xGame) + new Vector2(0, 80 * fX));
+                GameHarness.OpenCampaignList(xGame, 1);
                 GameHarness.Set(xGame, "iMenuFadeOut", -1);
                 for (int i = 0; i < 5; i++)
                 {

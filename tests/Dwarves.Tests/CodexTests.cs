@@ -60,8 +60,7 @@ namespace Dwarves.Tests
                 GameHarness.ReachMainMenu(xGame);
                 CampaignControls xCampaign = GameHarness.Get<CampaignControls>(xGame, "xCampaignControls");
                 float fX = GameHarness.Get<int>(xGame, "screenWidth") / 1920f;
-                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Design(xGame, 1620, 495));
-                GameHarness.Click(xGame, "Interface_MainMenu", GameHarness.Centre(xGame) + new Vector2(0, -80 * fX));
+                GameHarness.OpenCampaignList(xGame, -1);
                 GameHarness.Click(xGame, "Interface_MainMenu", new Vector2(275, 340) * fX);
                 Assert.True(xCampaign.bInTutorial);
                 Assert.Equal(1, xCampaign.iMission);

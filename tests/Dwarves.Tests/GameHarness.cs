@@ -105,6 +105,13 @@ namespace Dwarves.Tests
                 && Get<GameStateFade>(p_xGame, "xGamestateFade").iFadeState == 0, 600));
         }
 
+        // Main menu: the Campaign door, then its Tutorial (p_iList -1) or Challenges (1) list.
+        public static void OpenCampaignList(Game1 p_xGame, int p_iList)
+        {
+            Click(p_xGame, "Interface_MainMenu", Design(p_xGame, 1620, 495));
+            Click(p_xGame, "Interface_MainMenu", Centre(p_xGame) + new Vector2(0, p_iList * 80 * Get<int>(p_xGame, "screenWidth") / 1920f));
+        }
+
         // Enter closes a mode's introduction card, as the player does.
         public static void CloseIntroCard(Game1 p_xGame)
         {
@@ -134,8 +141,7 @@ namespace Dwarves.Tests
             Tutorial xTutorial = Get<Tutorial>(p_xGame, "xTutorial");
             PlayerInteraction xInput = Get<PlayerInteraction>(p_xGame, "xPlayerInteraction");
             bool bEdge = p_sButton == "Press" || p_sButton == "Release";
-            Set(p_xGame, "fZoom", 1f);
-            Set(p_xGame, "v2ViewPort", p_v2Square * 58 + new Vector2(29, 29));
+            CentreViewOn(p_xGame, p_v2Square);
             xInput.m_v2MousePos = Centre(p_xGame);
             xTutorial.bTakeOver = true;
             if (!bEdge)
@@ -194,8 +200,7 @@ namespace Dwarves.Tests
         // from the back buffer before it is presented; the square's middle is the screen's.
         public static Color[] DrawCentredOn(Game1 p_xGame, Vector2 p_v2Square)
         {
-            Set(p_xGame, "fZoom", 1f);
-            Set(p_xGame, "v2ViewPort", p_v2Square * 58 + new Vector2(29, 29));
+            CentreViewOn(p_xGame, p_v2Square);
             Call(p_xGame, "Draw", new GameTime());
             Color[] acFrame = new Color[Get<int>(p_xGame, "screenWidth") * Get<int>(p_xGame, "screenHeight")];
             p_xGame.GraphicsDevice.GetBackBufferData(acFrame);
@@ -239,6 +244,13 @@ namespace Dwarves.Tests
             float fX = Get<int>(p_xGame, "screenWidth") / 1920f;
             float fYOffset = Get<int>(p_xGame, "screenHeight") - 1080 * fX;
             return new Vector2(p_fX * fX, p_fY * fX + fYOffset / 2f);
+        }
+
+        // Zoom 1, the view's middle on p_v2Square's middle.
+        private static void CentreViewOn(Game1 p_xGame, Vector2 p_v2Square)
+        {
+            Set(p_xGame, "fZoom", 1f);
+            Set(p_xGame, "v2ViewPort", p_v2Square * 58 + new Vector2(29, 29));
         }
 
         public static Vector2 Centre(Game1 p_xGame)
