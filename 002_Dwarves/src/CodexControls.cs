@@ -39,9 +39,10 @@ namespace Dwarves {
 			if ( this.bUnloading )
 				return;
 			this.bUnloading = true;
-			// The thread is only created here, never started, so bUnloading stays true and later
-			// calls return early.
+			// The unload runs on this thread; bUnloading stays true until it finishes, so calls
+			// made meanwhile return early.
 			this.thrUnloadCodex = new Thread( () => this.TrueUnload() );
+			this.thrUnloadCodex.Start();
 		}
 
 		public void TrueUnload() {
