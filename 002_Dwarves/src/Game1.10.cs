@@ -325,7 +325,10 @@ namespace Dwarves {
                                 lDwarf[iEntity].m_fActionProgress = 0;
                                 lDwarf[iEntity].m_iAction = 0;
                                 lDwarf[iEntity].m_sAnimation = "Walking";
-                                Dwarf_ObtainDirective(iEntity);
+                                if (Dwarf_ObtainDirective(iEntity) == -1) {
+                                    iEntity--;
+                                    continue;
+                                }
                             }
                             //New in Mineral Update, minerals are harder to dig (but therefore possible)
                             if (abyGameMapMinerals[iX, iY] > 0) {
