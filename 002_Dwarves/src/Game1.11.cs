@@ -423,11 +423,20 @@ namespace Dwarves
                     lDwarf[i].m_v2PathFindTarget.Clear();
                     lDwarf[i].m_v2PathFindTarget.Add(v2PathFindMe);
                     lDwarf[i].m_liPath.Clear();
-                    // The boss path is recomputed every decision while the chase lasts. This path
-                    // is not checked for a -1 failure before priority 2 is set.
+                    // The boss path is recomputed every decision while the chase lasts. When the
+                    // spot cannot be reached, the unit has no path for this decision.
                     lDwarf[i].m_liPath = FindPath(lDwarf[i].m_v2Position, v2PathFindMe, "Dwarf To Boss", 200);
-                    lDwarf[i].m_iPathPriority = 2;
-                    lDwarf[i].m_iDirectionOCD = 0;
+                    if (lDwarf[i].m_liPath[0] != -1)
+                    {
+                        lDwarf[i].m_iPathPriority = 2;
+                        lDwarf[i].m_iDirectionOCD = 0;
+                    }
+                    else
+                    {
+                        lDwarf[i].m_liPath.Clear();
+                        lDwarf[i].m_v2PathFindTarget.Clear();
+                        lDwarf[i].m_iPathPriority = 0;
+                    }
                 }
                 //pathfind is outdated, boss not alive, stand still. either return home or idle.
                 else
