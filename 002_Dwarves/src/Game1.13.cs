@@ -261,10 +261,6 @@ namespace Dwarves {
                     }
                 }
             }else if(iMainMenu == 5) {
-                _HighScore_AddOnlineScore(xOptions.m_sDifficulty, xDifficulty.m_enTime, xInputHighScore.sCurrentInput, resources.m_iScoreTotal);
-                iMainMenu = 0;
-                xInputHighScore.sCurrentInput = "";
-
                 //Positioning
                 if(v2MousePos.X > (v2ScreenCenter.X + -133) && v2MousePos.X < (v2ScreenCenter.X + -7) && v2MousePos.Y > (v2ScreenCenter.Y + 60 - 35) && v2MousePos.Y < (v2ScreenCenter.Y + 60 + 35)) {
                     Menu_Square.m_iSelected = 1;
