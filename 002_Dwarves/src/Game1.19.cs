@@ -138,7 +138,7 @@ namespace Dwarves
                 // If the line plus this word is too wide, the line so far is closed with a
                 // newline. i is rewound to j, the position just after the last word that fitted,
                 // so the rejected word starts the next line.
-                if (p_xFont.MeasureString(sLineScan).X > p_iMaxLength)
+                if (p_xFont.MeasureString(sLineScan).X > p_iMaxLength && sObjectScan != "")
                 {
                     sWholeLine = sWholeLine + sObjectScan + "\n";
                     sObjectScan = "";
@@ -809,9 +809,9 @@ namespace Dwarves
             {
                 for (int x = resources.m_iMaxWest; x < resources.m_iMaxEast; x++)
                 {
-                    if (abyGameMap[y, x] == 100)
+                    if (abyGameMap[x, y] == 100)
                     {
-                        abyGameMap[y, x] = 2; // change this for different area style
+                        abyGameMap[x, y] = 2; // change this for different area style
                     }
                 }
             }
