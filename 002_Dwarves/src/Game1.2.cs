@@ -272,7 +272,7 @@ public partial class Game1 : Game
                             customerString = "Zombie";
                             numString = 1;
                         }
-                        else if (t > 10)
+                        else if (t >= 10)
                         {
                             customerString = "Blob";
                             numString = 1;
@@ -459,6 +459,7 @@ public partial class Game1 : Game
             List<GenericFront> lVisitedOnce = new List<GenericFront>();
             List<GenericFront> lVisitedOnceAlreadyChecked = new List<GenericFront>();
             List<Vector2> lDisarmedLand = new List<Vector2>();
+            List<Vector2> lDwarfOnSeal = new List<Vector2>();
 
             // The origin goes into the second-phase list, so the first outer pass expands it from
             // there.
@@ -634,11 +635,11 @@ public partial class Game1 : Game
                         else
                         {
                             // In this phase a dwarf standing on a sealing hole next to the area is
-                            // killed before the hole is sealed.
+                            // noted here and killed before the hole is sealed.
                             int iDwarfIndex = Dwarf_GetIndex(v2Check);
                             if (iDwarfIndex >= 0)
                             {
-                                KillDwarf(iDwarfIndex);
+                                lDwarfOnSeal.Add(v2Check);
                             }
 
                             lDisarmedLand.Add(v2Check);
@@ -729,7 +730,6 @@ public partial class Game1 : Game
                     // and ciScorePerCaveDisarmed is taken away. If the score would fall below
                     // zero, it is set to 0 instead.
                     resources.m_iScoreCavesDisarmed--;
-                    resources.AddSapranis(-ciScorePerCaveDisarmed);
 
                     if((resources.GetScore() - ciScorePerCaveDisarmed) < 0)
                     {
@@ -746,6 +746,15 @@ public partial class Game1 : Game
 
 
 
+
+                for (int i = 0; i < lDwarfOnSeal.Count; i++)
+                {
+                    int iDwarfIndex = Dwarf_GetIndex(lDwarfOnSeal[i]);
+                    if (iDwarfIndex >= 0)
+                    {
+                        KillDwarf(iDwarfIndex);
+                    }
+                }
 
                 // The sealing tiles become value 3, so later fills treat them as walls. Their
                 // holes, growing grass and static effects are removed.
