@@ -25,6 +25,7 @@ namespace Dwarves
             MouseState newMouseState = Mouse.GetState();
 
             bool lClick = false;
+            if (newMouseState.LeftButton == ButtonState.Released && (xPlayerInteraction).m_bLeftMouse) { lClick = true; (xPlayerInteraction).m_bLeftMouse = false; }
 
             // Normalize the left thumb stick
             Vector2 v2LeftStickNormal = new Vector2(cs.ThumbSticks.Left.X, 
