@@ -776,6 +776,13 @@ namespace Dwarves
                                     Skeleton_Explode(byI--);
                                     if (lOutposts[iIndex].m_iHP <= 0)
                                     {
+                                        for (int iA = 0; iA < lEnemy.Count; iA++)
+                                        {
+                                            if (lEnemy[iA].m_iAction == 7332 + iIndex)
+                                            {
+                                                lEnemy[iA].m_iAction = -2;
+                                            }
+                                        }
                                         Outpost_Destroy(iIndex);
                                     }
                                 }
