@@ -106,9 +106,9 @@ namespace Dwarves
                     // 5..40 scaled units.
                     v2Pos -= new Vector2(fWidth / 2, fHeight / 2);
 
-                    // This is the "turn off tips" button. Only bubble 0 draws it, but the hit test
-                    // runs for every hovered bubble.
-                    if (v2Mouse.X > v2Pos.X - 45 * fScaleVs1280p && v2Mouse.X < v2Pos.X + 100 * fScaleVs1280p &&
+                    // This is the "turn off tips" button. Only bubble 0 draws it, so the hit test
+                    // runs only for bubble 0.
+                    if (i == 0 && v2Mouse.X > v2Pos.X - 45 * fScaleVs1280p && v2Mouse.X < v2Pos.X + 100 * fScaleVs1280p &&
                       v2Mouse.Y > v2Pos.Y + 230 * fScaleVs1280p && v2Mouse.Y < v2Pos.Y + 270 * fScaleVs1280p)
                     {
                         sDebug1 = "Steng NER!!";
@@ -393,7 +393,7 @@ namespace Dwarves
 
                     v2Pos -= new Vector2(fWidth / 2, fHeight / 2);
 
-                    if (v2Mouse.X > v2Pos.X - 45 * fScaleVs1280p && v2Mouse.X < v2Pos.X + 100 * fScaleVs1280p &&
+                    if (i == 0 && v2Mouse.X > v2Pos.X - 45 * fScaleVs1280p && v2Mouse.X < v2Pos.X + 100 * fScaleVs1280p &&
                       v2Mouse.Y > v2Pos.Y + 140 * fScaleVs1280p && v2Mouse.Y < v2Pos.Y + 180 * fScaleVs1280p)
                     {
                         sDebug1 = "Steng NER!!";
