@@ -788,8 +788,8 @@ namespace Dwarves
                         CursorAreaOffset = new Vector2(3, 4);
                     }
 
-                    // X is limited to 0..playFieldWidth-1 minus the offset. Y's upper limit is
-                    // playFieldHeight minus the offset, without the -1.
+                    // X is limited to 0..playFieldWidth-1 minus the offset. Y is limited the
+                    // same way to 0..playFieldHeight-1 minus the offset.
                     if (v2_cursorPosition.X < 0 + CursorAreaOffset.X)
                         v2_cursorPosition.X = 0 + CursorAreaOffset.X;
                     else if (v2_cursorPosition.X > playFieldWidth - 1 - CursorAreaOffset.X)
@@ -797,8 +797,8 @@ namespace Dwarves
 
                     if (v2_cursorPosition.Y < 0 + CursorAreaOffset.Y)
                         v2_cursorPosition.Y = 0 + CursorAreaOffset.Y;
-                    else if (v2_cursorPosition.Y > playFieldHeight - CursorAreaOffset.Y)
-                        v2_cursorPosition.Y = playFieldHeight - CursorAreaOffset.Y;
+                    else if (v2_cursorPosition.Y > playFieldHeight - 1 - CursorAreaOffset.Y)
+                        v2_cursorPosition.Y = playFieldHeight - 1 - CursorAreaOffset.Y;
 
                     // Input_CursorStatus runs after clamping, so it only sees in-field squares.
                     Input_CursorStatus();
