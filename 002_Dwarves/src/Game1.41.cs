@@ -221,10 +221,19 @@ namespace Dwarves
                     }
 
                     spriteBatch.End();
+                    if (bUsePostProcess)
+                    {
+                        device.SetRenderTarget(null);
+                        graphics.GraphicsDevice.BlendState = BlendState.AlphaBlend;
+                        base.GraphicsDevice.Clear(Color.Black);
+                        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
+                        spriteBatch.Draw(ren_GUIRenderTarget, Vector2.Zero, Color.White);
+                        spriteBatch.End();
+                    }
                     base.Draw(gameTime);
 
-                    // The crash screen returns early. This skips the post-process composite, the
-                    // render timer and the FPS count below.
+                    // The crash screen returns early. It copies the GUI target itself and skips
+                    // the render timer and the FPS count below.
                     return;
                 case 0: //GameState 0
                     try
