@@ -353,12 +353,12 @@ namespace Dwarves
         {
             if (bCanPlayVideo)
             {
-                xVideoLibrary.LoadVid("Codex/Video/LeTest");
-
-                xVideoPlayer.IsMuted = true;
-                xVideoPlayer.Play(xVideoLibrary.vidCurrentVid);
                 try
                 {
+                    xVideoLibrary.LoadVid("Codex/Video/LeTest");
+
+                    xVideoPlayer.IsMuted = true;
+                    xVideoPlayer.Play(xVideoLibrary.vidCurrentVid);
                     if (xVideoPlayer.State == MediaState.Stopped)
                     {
                         xVideoPlayer.Play(xVideoLibrary.vidCurrentVid);
@@ -428,8 +428,8 @@ namespace Dwarves
         }
         /// <summary>
         /// Records a tier for a named achievement, queues its popup, unlocks it on the store from
-        /// tier 2 and saves the file. The name must already be a key in dsiAchievementsCollected or
-        /// the lookup throws.
+        /// tier 2 and saves the file. A name that is not a key in dsiAchievementsCollected is
+        /// ignored.
         /// </summary>
         void Achievement_GrantAchievement(string p_sAchievementName, int p_iLevel)
         {
@@ -440,7 +440,8 @@ namespace Dwarves
             }
 
 
-            if (xAchievements.dsiAchievementsCollected[p_sAchievementName] < p_iLevel)
+            if (xAchievements.dsiAchievementsCollected.ContainsKey(p_sAchievementName) &&
+                xAchievements.dsiAchievementsCollected[p_sAchievementName] < p_iLevel)
             {
                 xAchievements.dsiAchievementsCollected[p_sAchievementName] = p_iLevel;
                 // A value of 1 starts the popup animation in Achievement_Render; any later grant
