@@ -212,9 +212,9 @@ namespace Dwarves
                                 int iNumWarriorsLv2OrHigher = 0;
                                 for (int i2 = 0; i2 < lDwarf.Count; i2++)
                                 {
-                                    // The class name comparison is exact. Only levels above 2
-                                    // count, so a level-2 warrior is excluded.
-                                    if (lDwarf[i2].m_sClass == "Warrior" && lDwarf[i2].m_iLevel > 2)
+                                    // The class name comparison is exact. Levels of 2 or higher
+                                    // count, so a level-2 warrior is included.
+                                    if (lDwarf[i2].m_sClass == "Warrior" && lDwarf[i2].m_iLevel >= 2)
                                     {
                                         iNumWarriorsLv2OrHigher++;
                                     }
