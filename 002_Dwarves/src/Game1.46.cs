@@ -349,7 +349,7 @@ namespace Dwarves
                             }
                             else
                             {
-                                if (lLavaFront[i].m_fPartialFlow > 500 && lDwarf[iDeadDwarf].m_fMoveProgress < 400)
+                                if (lLavaFront[i].m_fPartialFlow > 500 && lDwarf[iDeadDwarf].m_fMoveProgress > 600)
                                     KillDwarf(iDeadDwarf, "Lava");
                             }
                         }
