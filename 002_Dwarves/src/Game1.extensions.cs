@@ -234,9 +234,9 @@ namespace Dwarves
                         v2GoToTile = Tutorial_ConvertScreenCoord(test, true);
                         if (xTutorial.bAtTarget)
                         {
-                            // Reaching the second tile sets progress back to 2 rather than on to
-                            // 5. Step 2 then moves it to 3 and turns takeover on again.
-                            xTutorial.iProgressA = 2;
+                            // Reaching the second tile moves progress on to 5, where the held
+                            // mouse is released after a delay.
+                            xTutorial.iProgressA = 5;
                             xTutorial.iDelay = 0;
                         }
                     }
