@@ -52,7 +52,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
             {
                 iIndex = Dwarf_GetIndex(v2Pos + new Vector2(-15 + x, -15 + y), true);
                 // Dwarves already in action 3 are skipped so that one dwarf is not grabbed twice.
-                if (iIndex > -1 && lDwarf[iIndex].m_iAction != 3)
+                if (iIndex > -1 && lDwarf[iIndex].m_iAction != 3 && lLowLifeDwarf.Count < iMaxDwarf)
                 {
                     lLowLifeDwarf.Add(lDwarf[iIndex]);
                 }
@@ -340,12 +340,14 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
             //Kill minions
             if (p_bKillSpawns)
             {
-                for (int x = 0; x < lEnemy.Count; x++)
+                for (int x = lEnemy.Count - 1; x >= 0; x--)
                 {
                     // Minions are matched by the owner ID set in SummonMinion, not by list index.
                     if (lEnemy[x].m_iBossOwner == lEnemy[p_index].m_iBossID)
                     {
                         RemoveElement_Enemy(x);
+                        if (x < p_index)
+                            p_index--;
                     }
                 }
             }
