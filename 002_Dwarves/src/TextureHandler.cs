@@ -589,17 +589,17 @@ namespace Dwarves
         }
 
         /// <summary>
-        /// These three textures are loaded through xInGameContent, so UnloadIngameTextures is the
-        /// call that disposes them, and only bSandboxContentLoaded records them.
+        /// These three textures are loaded through xSandboxContent, so UnloadSandboxTextures is the
+        /// call that disposes them, and bSandboxContentLoaded records them.
         /// </summary>
         public void LoadSandboxTextures()
         {
             if (bSandboxContentLoaded)
                 return;
 
-            GUI_SandboxMain = xInGameContent.Load<Texture2D>("GUI/GUIMainInterface_Sandbox");
-            GUI_SandboxIcons = xInGameContent.Load<Texture2D>("GUI/Sandbox/SandboxIcons");
-            GUI_SandboxSettingsUnderlay = xInGameContent.Load<Texture2D>("GUI/Sandbox/SandboxSetting");
+            GUI_SandboxMain = xSandboxContent.Load<Texture2D>("GUI/GUIMainInterface_Sandbox");
+            GUI_SandboxIcons = xSandboxContent.Load<Texture2D>("GUI/Sandbox/SandboxIcons");
+            GUI_SandboxSettingsUnderlay = xSandboxContent.Load<Texture2D>("GUI/Sandbox/SandboxSetting");
 
             // Set only after all three loads succeed.
             bSandboxContentLoaded = true;
