@@ -43,8 +43,13 @@ namespace Dwarves.Tests
                 Assert.DoesNotContain("(br)", sText);
                 GameHarness.StepUntil(xGame, () => false, 5);
 
+                Texture2D txWalls = xCodex.xImage;
                 GameHarness.Click(xGame, "Interface_Codex", new Vector2(fLeft + 1230 * fNum, 975 * fNum));
                 Assert.True(GameHarness.StepUntil(xGame, () => GameHarness.Get<int>(xGame, "iGameState") == 0, 200));
+
+                // Leaving unloads the Codex's content: the next load of an entry's image is a new one.
+                Assert.True(GameHarness.StepUntil(xGame, () => !xCodex.bUnloading, 100));
+                Assert.NotSame(txWalls, xCodex.CodexContentManager.Load<Texture2D>("Codex/Images/Walls"));
                 Assert.False(File.Exists(Path.Combine(sData, "ErrorLog.txt")));
             }
         }
