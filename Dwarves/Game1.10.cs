@@ -358,9 +358,9 @@ namespace Dwarves {
                                         USoGood_Add(USoGoodMaster.UGood._100KSquares);
                                     }
                                     if (lDwarf[iEntity].m_sClass == "Regular") {
-                                        // iSapranis is the experience for the dwarf. It starts at
+                                        // iExperience is the experience for the dwarf. It starts at
                                         // 1 and is raised by the mineral tier.
-                                        int iSapranis = 1;
+                                        int iExperience = 1;
                                         // The level is divided as an integer, so the bonus rises
                                         // in steps of 0.25 every 5 levels. For example, level 12
                                         // gives 1 + 2 * 0.25 = 1.5, and a mineral worth 10 pays
@@ -369,41 +369,41 @@ namespace Dwarves {
                                         //Reward the player with gold based of various factors, exp for the dwarf.
                                         if (abyGameMapMinerals[iX, iY] == 0 && !xTowerDefense.bIsActive) {
                                             AddDynamicEffect(lDwarf[iEntity].m_v2Position, 0, "Coin", (lDwarf[iEntity].m_iLevel / 5) + 1);
-                                            resources.AddBonanis((lDwarf[iEntity].m_iLevel / 5) + 1);
+                                            resources.AddGold((lDwarf[iEntity].m_iLevel / 5) + 1);
                                             SoundSystem_PlaySound(lDwarf[iEntity].m_v2Position, "RockRemove", SoundSystem.SoundCategory.GroundLevelSounds);
-                                            resources.AddSapranis(ciScorePerSquare / 2);
+                                            resources.AddScore(ciScorePerSquare / 2);
                                         } else if (abyGameMapMinerals[iX, iY] == 1) {
                                             AddDynamicEffect(lDwarf[iEntity].m_v2Position, 0, "Coin", (int)(ciMineralBronze*fractionIncrease));
-                                            resources.AddBonanis((int)(ciMineralBronze * fractionIncrease));
+                                            resources.AddGold((int)(ciMineralBronze * fractionIncrease));
                                             Quest_CheckForUpdate_Minerals((int)(ciMineralBronze * fractionIncrease), 1);
-                                            iSapranis += 5;
+                                            iExperience += 5;
                                             xCurrentGamePointlessData.iGoldMined += (int)(ciMineralBronze * fractionIncrease);
                                             SoundSystem_PlaySound(lDwarf[iEntity].m_v2Position, "MoneyIncrease", SoundSystem.SoundCategory.MidLevelSounds);
-                                            resources.AddSapranis(ciScorePerSquare*5);
+                                            resources.AddScore(ciScorePerSquare*5);
                                         } else if (abyGameMapMinerals[iX, iY] == 2) {
                                             AddDynamicEffect(lDwarf[iEntity].m_v2Position, 0, "Coin", (int)(ciMineralSilver * fractionIncrease));
-                                            resources.AddBonanis((int)(ciMineralSilver * fractionIncrease));
+                                            resources.AddGold((int)(ciMineralSilver * fractionIncrease));
                                             Quest_CheckForUpdate_Minerals((int)(ciMineralSilver * fractionIncrease), 2);
-                                            iSapranis += 10;
+                                            iExperience += 10;
                                             xCurrentGamePointlessData.iGoldMined += (int)(ciMineralSilver * fractionIncrease);
                                             SoundSystem_PlaySound(lDwarf[iEntity].m_v2Position, "MoneyIncrease", SoundSystem.SoundCategory.MidLevelSounds);
-                                            resources.AddSapranis(ciScorePerSquare * 10);
+                                            resources.AddScore(ciScorePerSquare * 10);
                                         } else if (abyGameMapMinerals[iX, iY] == 3) {
                                             AddDynamicEffect(lDwarf[iEntity].m_v2Position, 0, "Coin", (int)(ciMineralGold * fractionIncrease));
-                                            resources.AddBonanis((int)(ciMineralGold * fractionIncrease));
+                                            resources.AddGold((int)(ciMineralGold * fractionIncrease));
                                             Quest_CheckForUpdate_Minerals((int)(ciMineralGold * fractionIncrease), 3);
-                                            iSapranis += 20;
+                                            iExperience += 20;
                                             xCurrentGamePointlessData.iGoldMined += (int)(ciMineralGold * fractionIncrease);
                                             SoundSystem_PlaySound(lDwarf[iEntity].m_v2Position, "MoneyIncrease", SoundSystem.SoundCategory.MidLevelSounds);
-                                            resources.AddSapranis(ciScorePerSquare * 15);
+                                            resources.AddScore(ciScorePerSquare * 15);
                                         } else if (abyGameMapMinerals[iX, iY] == 4) {
                                             AddDynamicEffect(lDwarf[iEntity].m_v2Position, 0, "Coin", (int)(ciMineralCrystal * fractionIncrease));
-                                            resources.AddBonanis((int)(ciMineralCrystal * fractionIncrease));
+                                            resources.AddGold((int)(ciMineralCrystal * fractionIncrease));
                                             Quest_CheckForUpdate_Minerals((int)(ciMineralCrystal * fractionIncrease), 4);
-                                            iSapranis += 40;
+                                            iExperience += 40;
                                             xCurrentGamePointlessData.iGoldMined += (int)(ciMineralCrystal * fractionIncrease);
                                             SoundSystem_PlaySound(lDwarf[iEntity].m_v2Position, "MoneyIncrease", SoundSystem.SoundCategory.MidLevelSounds);
-                                            resources.AddSapranis(ciScorePerSquare * 20);
+                                            resources.AddScore(ciScorePerSquare * 20);
                                         }
                                         // This runs before the mineral cell is cleared further
                                         // down, because both the rewards and this count read the
@@ -420,7 +420,7 @@ namespace Dwarves {
                                                 USoGood_Add(USoGoodMaster.UGood._200Minerals);
                                             }
                                         }
-                                        Dwarf_GrantExp(iEntity, iSapranis);
+                                        Dwarf_GrantExp(iEntity, iExperience);
                                     }
                                     // The map and mineral values are written only after all
                                     // rewards, since the rewards depend on the old mineral value.

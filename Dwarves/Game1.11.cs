@@ -631,7 +631,7 @@ namespace Dwarves
                     int x = (int)lDwarf[i].m_v2Position.X;
                     int y = (int)lDwarf[i].m_v2Position.Y;
                     AddDynamicEffect(lDwarf[i].m_v2Position, 0, "Coin", lTreasure[iIndex].m_iValue);
-                    resources.AddBonanis(lTreasure[iIndex].m_iValue);
+                    resources.AddGold(lTreasure[iIndex].m_iValue);
                     abyGameMapMinerals[x, y] = 0;
                     xCurrentGamePointlessData.iTreasureFound += lTreasure[iIndex].m_iValue;
                 }

@@ -252,7 +252,7 @@ namespace Dwarves
 							}
 							if (bonanisLeft > 0)
 							{
-								resources.AddBonanis(-bonanisLeft);
+								resources.AddGold(-bonanisLeft);
 
 								AddDynamicEffect(lOutposts[i].m_v2Position + new Vector2(1, 0), 0, "SmallRedCoin", bonanisLeft);
 							}
@@ -283,7 +283,7 @@ namespace Dwarves
 							if (li4DirSpawnerHelper.Count > 0)
 							{
 								AddElement_Dwarf(new Vector2(lOutposts[i].m_v2Position.X + 1, lOutposts[i].m_v2Position.Y + 2), li4DirSpawnerHelper[randomizer.Next(li4DirSpawnerHelper.Count)]);
-								resources.AddBonanis(-ciCostBeer);
+								resources.AddGold(-ciCostBeer);
 
 								AddDynamicEffect(lOutposts[i].m_v2Position + new Vector2(1, 2), 0, "RedCoin", ciCostBeer);
 
@@ -625,8 +625,8 @@ namespace Dwarves
 			{
 				xUSoGood.iCurrentFlashCounter++;
 
-				resources.AddBonanis(USoGood_GoldWorth(xUSoGood.lenUGoodQueue[0]));
-				resources.AddSapranis(USoGood_ScoreWorth(xUSoGood.lenUGoodQueue[0]));
+				resources.AddGold(USoGood_GoldWorth(xUSoGood.lenUGoodQueue[0]));
+				resources.AddScore(USoGood_ScoreWorth(xUSoGood.lenUGoodQueue[0]));
 			}
 			else
 				if (xUSoGood.iCurrentFlashCounter > 0)

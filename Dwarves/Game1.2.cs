@@ -96,14 +96,14 @@ public partial class Game1 : Game
 
             // open cave triggers
             if(lCave[p_iCave].m_iType == -1)
-            {   // Sapranis
+            {   // Score
                 // This is the payout for a cave that was already of type -1 or was just capped
                 // above. It spawns nothing.
-                resources.AddSapranis(500);
+                resources.AddScore(500);
             }
             else if (lCave[p_iCave].m_iType == 0)   // water
-                {   // Sapranis
-                resources.AddSapranis(1000);
+                {   // Score
+                resources.AddScore(1000);
                 SoundSystem_PlaySound(p_v2CurrPos, "DwarfUhOh", SoundSystem.SoundCategory.MidLevelSounds);
                 // The tips run in a fixed order, each once per flag: the first water cave shows
                 // the wall tips and a later one shows the solidify tips. Nothing is shown while
@@ -132,8 +132,8 @@ public partial class Game1 : Game
                     xSoundSystem.PlayWarning("WaterLavaTheme");
                 }
                 else if(lCave[p_iCave].m_iType == 1)   // lava
-                {   // Sapranis
-                    resources.AddSapranis(1000);
+                {   // Score
+                    resources.AddScore(1000);
                     SoundSystem_PlaySound(p_v2CurrPos, "DwarfUhOh", SoundSystem.SoundCategory.MidLevelSounds);
                 // The dynamite tips come first, and only while help is active. The solidify tips
                 // follow on a later lava cave once the dynamite flag is set.
@@ -160,8 +160,8 @@ public partial class Game1 : Game
                 xSoundSystem.PlayWarning("WaterLavaTheme");
             }
                 else if(lCave[p_iCave].m_iType == 2)   // shaman boss
-                {   // Sapranis
-                    resources.AddSapranis(2500);
+                {   // Score
+                    resources.AddScore(2500);
                     // The boss spawns at the cave's own origin, while the warning uses the
                     // digger's position p_v2CurrPos.
                     AddElement_Enemy(lCave[p_iCave].m_v2Origin, -1, "Shaman", 1);
@@ -174,16 +174,16 @@ public partial class Game1 : Game
                     BossExplosion(lCave[p_iCave].m_v2Origin, "Shaman");
                 }
                 else if(lCave[p_iCave].m_iType == 5)   // lich boss
-                {   // Sapranis
-                    resources.AddSapranis(2500);
+                {   // Score
+                    resources.AddScore(2500);
                     AddElement_Enemy(lCave[p_iCave].m_v2Origin, -1, "Lich", 1);
                     AddElement_Warning(p_v2CurrPos, 5, "A Dwarf Has Entered A Lich's Cave!", Color.Red);
                     xSoundSystem.PlayWarning("LichTheme");
                     BossExplosion(lCave[p_iCave].m_v2Origin, "Lich");
                 }
                 else if (lCave[p_iCave].m_iType == 6)   // spiderqueen boss
-                {   // Sapranis
-                    resources.AddSapranis(2500);
+                {   // Score
+                    resources.AddScore(2500);
                     AddElement_Enemy(lCave[p_iCave].m_v2Origin, -1, "Spiderqueen", 1);
                     AddElement_Warning(p_v2CurrPos, 5, "A Dwarf Has Entered A Spider Queen's Hive!", Color.Red);
                     xSoundSystem.PlayWarning("SpiderTheme");
@@ -284,8 +284,8 @@ public partial class Game1 : Game
 
                     AddElement_Warning(p_v2CurrPos, 2, "A Dwarf Has Released Some Enemy Minions!", Color.Orange);
 
-                    // Sapranis
-                    resources.AddSapranis(1000);
+                    // Score
+                    resources.AddScore(1000);
 
                     xSoundSystem.PlayWarning("GreenskinTheme");
             }
@@ -719,7 +719,7 @@ public partial class Game1 : Game
                     }
                     else
                     {
-                        resources.AddSapranis(ciScorePerCaveDisarmed / 4);
+                        resources.AddScore(ciScorePerCaveDisarmed / 4);
                     }
 
                     xCurrentGamePointlessData.iCavesDisarmed++;
@@ -733,11 +733,11 @@ public partial class Game1 : Game
 
                     if((resources.GetScore() - ciScorePerCaveDisarmed) < 0)
                     {
-                        resources.SetKakanis(0);
+                        resources.SetScore(0);
                     }
                     else
                     {
-                        resources.AddSapranis(-ciScorePerCaveDisarmed);
+                        resources.AddScore(-ciScorePerCaveDisarmed);
                     }
 
                     Quest_CheckForUpdate_Disarm(p_sType, lVisitedOnceAlreadyChecked.Count);

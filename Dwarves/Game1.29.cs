@@ -31,7 +31,7 @@ namespace Dwarves {
             if (!xOptions.m_bShowTips) xInGameHelp.bHelpActive = false;
 
             // Give some funanis
-            resources.SetFunanis(250); // NEW BALANCING
+            resources.SetGold(250); // NEW BALANCING
 
             if (xTutorial.bIsActive) {
                 xDifficulty.xLGSettings.bRandomCaves = false;
@@ -49,7 +49,7 @@ namespace Dwarves {
                     ciCostGreenArrowStart = 1;
                     ciCostGreenArrow = 1;
 
-                    resources.SetFunanis(100); // NEW BALANCING
+                    resources.SetGold(100); // NEW BALANCING
                     iFrameUpdates++;
 
                     iScrollOffset = 400;	// Scroll down

@@ -305,7 +305,7 @@ namespace Dwarves
                         if ((xPlayerInteraction).m_b360X && sMiscType == "Empty Cave" && SquareCheck_IsClear(v2_cursorPosition) && resources.GetGold() >= ciCostStoneWall) 
                         {
                             AddElement_Wall(v2_cursorPosition); 
-                            resources.AddBonanis(-ciCostStoneWall);
+                            resources.AddGold(-ciCostStoneWall);
                             AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostStoneWall);
                         }
  
@@ -315,7 +315,7 @@ namespace Dwarves
                             // 3 and clears its minerals. Disarm tracing and arrow cutting run
                             // after the map change so they see the new rock.
                             abyGameMap[(int)v2_cursorPosition.X, (int)v2_cursorPosition.Y] = 3; 
-                            resources.AddBonanis(-ciCostSolidify);
+                            resources.AddGold(-ciCostSolidify);
                             abyGameMapMinerals[iMiscX, iMiscY] = 0;
                             AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostSolidify);
                             SquareCheck_TraceForDisarm(v2_cursorPosition);
@@ -380,21 +380,21 @@ namespace Dwarves
                                 // Each menu entry checks the same cell and gold rules as its
                                 // shortcut, and closes the menu only when the purchase goes
                                 // through.
-                                if (Menu_Square.m_iSelected == 1 && sMiscType == "Empty Cave" && SquareCheck_IsClear(v2_cursorPosition) && resources.GetGold() >= ciCostStoneWall) { AddElement_Wall(v2_cursorPosition); Menu_Square.m_bInMenu = false; resources.AddBonanis(-ciCostStoneWall); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostStoneWall); }
-                                else if (Menu_Square.m_iSelected == 2 && resources.GetGold() >= ciCostSolidify && abyGameMap[iMiscX, iMiscY] == 0) { abyGameMap[(int)v2_cursorPosition.X, (int)v2_cursorPosition.Y] = 3; resources.AddBonanis(-ciCostSolidify); abyGameMapMinerals[iMiscX, iMiscY] = 0; Menu_Square.m_bInMenu = false; AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostSolidify); SquareCheck_TraceForDisarm(v2_cursorPosition); RemoveElement_Arrow(v2_cursorPosition); CutArrow(v2_cursorPosition);  }
+                                if (Menu_Square.m_iSelected == 1 && sMiscType == "Empty Cave" && SquareCheck_IsClear(v2_cursorPosition) && resources.GetGold() >= ciCostStoneWall) { AddElement_Wall(v2_cursorPosition); Menu_Square.m_bInMenu = false; resources.AddGold(-ciCostStoneWall); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostStoneWall); }
+                                else if (Menu_Square.m_iSelected == 2 && resources.GetGold() >= ciCostSolidify && abyGameMap[iMiscX, iMiscY] == 0) { abyGameMap[(int)v2_cursorPosition.X, (int)v2_cursorPosition.Y] = 3; resources.AddGold(-ciCostSolidify); abyGameMapMinerals[iMiscX, iMiscY] = 0; Menu_Square.m_bInMenu = false; AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostSolidify); SquareCheck_TraceForDisarm(v2_cursorPosition); RemoveElement_Arrow(v2_cursorPosition); CutArrow(v2_cursorPosition);  }
                                 else if (Menu_Square.m_iSelected == 3) { Menu_Square.m_sSubmenu = "Green Arrows"; Menu_Square.m_iMenuLevel = 2; }
                                 else if (Menu_Square.m_iSelected == 4) { Menu_Square.m_sSubmenu = "Red Arrows"; Menu_Square.m_iMenuLevel = 2; }
-                                else if (Menu_Square.m_iSelected == 5 && SquareCheck_IsClear(v2_cursorPosition) && resources.GetGold() >= ciCostDynamite) { AddElement_Dynamite(v2_cursorPosition); Menu_Square.m_bInMenu = false; resources.AddBonanis(-ciCostDynamite); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostDynamite); }
+                                else if (Menu_Square.m_iSelected == 5 && SquareCheck_IsClear(v2_cursorPosition) && resources.GetGold() >= ciCostDynamite) { AddElement_Dynamite(v2_cursorPosition); Menu_Square.m_bInMenu = false; resources.AddGold(-ciCostDynamite); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostDynamite); }
                             }
                             else if (Menu_Square.m_sSubmenu == "Green Arrows" && resources.GetGold() >= ciCostGreenArrow+ciCostGreenArrowStart) 
                             {
                                 // A green arrow placed from the menu pays the start fee plus one
                                 // cell, and it is refused on a "Boss" cell.
-                                if (Menu_Square.m_iSelected > 0 && SquareCheck_IsClear(v2_cursorPosition, "Arrow") && (xPlayerInteraction).m_sCursorMark != "Boss") { AddElement_Arrow(v2_cursorPosition, Menu_Square.m_iSelected - 1, "Green", 1, "Menu"); Menu_Square.m_bInMenu = false; resources.AddBonanis(-ciCostGreenArrow-ciCostGreenArrowStart); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostGreenArrow + ciCostGreenArrowStart);  }
+                                if (Menu_Square.m_iSelected > 0 && SquareCheck_IsClear(v2_cursorPosition, "Arrow") && (xPlayerInteraction).m_sCursorMark != "Boss") { AddElement_Arrow(v2_cursorPosition, Menu_Square.m_iSelected - 1, "Green", 1, "Menu"); Menu_Square.m_bInMenu = false; resources.AddGold(-ciCostGreenArrow-ciCostGreenArrowStart); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostGreenArrow + ciCostGreenArrowStart);  }
                             }
                             else if (Menu_Square.m_sSubmenu == "Red Arrows" && resources.GetGold() >= ciCostRedArrow)
                             {
-                                if (Menu_Square.m_iSelected > 0 && SquareCheck_IsClear(v2_cursorPosition, "Arrow")) { AddElement_Arrow(v2_cursorPosition, Menu_Square.m_iSelected - 1, "Red", 1, "Menu"); Menu_Square.m_bInMenu = false; resources.AddBonanis(-ciCostRedArrow); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostRedArrow);  }
+                                if (Menu_Square.m_iSelected > 0 && SquareCheck_IsClear(v2_cursorPosition, "Arrow")) { AddElement_Arrow(v2_cursorPosition, Menu_Square.m_iSelected - 1, "Red", 1, "Menu"); Menu_Square.m_bInMenu = false; resources.AddGold(-ciCostRedArrow); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostRedArrow);  }
                             }
                         }
                     }
@@ -432,7 +432,7 @@ namespace Dwarves
                                     // The arrow is only placed and paid for when at least one cell
                                     // was walked. Direction 0 is up, matching the menu, which
                                     // passes the selection minus 1.
-                                    if (j > 0) { AddElement_Arrow(v2Helper, 0, "Green", j, "Drag"); resources.AddBonanis(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
+                                    if (j > 0) { AddElement_Arrow(v2Helper, 0, "Green", j, "Drag"); resources.AddGold(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
                                 }
                                 else if (v2_cursorPosition.Y > v2Helper.Y)
                                 {
@@ -440,7 +440,7 @@ namespace Dwarves
                                     int k = ciCostGreenArrowStart;
                                     for (int m = 1; m <= j; m++) { if (k + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2Helper.X, (int)v2Helper.Y + m] == 3) { j = m - 1; break; } k += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2Helper.X, v2Helper.Y + m - 1)) > -1) { RemoveElement_Arrow(new Vector2(v2Helper.X, v2Helper.Y + m - 1)); } }
                                     // Direction 2 is down, the mirror of the loop above.
-                                    if (j > 0) { AddElement_Arrow(v2Helper, 2, "Green", j, "Drag"); resources.AddBonanis(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
+                                    if (j > 0) { AddElement_Arrow(v2Helper, 2, "Green", j, "Drag"); resources.AddGold(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
                                 }
                             }
                             else if (v2Helper.Y == v2_cursorPosition.Y)
@@ -451,7 +451,7 @@ namespace Dwarves
                                     int k = ciCostGreenArrowStart;
                                     for (int m = 1; m <= j; m++) { if (k + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2Helper.X - m, (int)v2Helper.Y] == 3) { j = m - 1; break; } k += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2Helper.X - m + 1, v2Helper.Y)) > -1) { RemoveElement_Arrow(new Vector2(v2Helper.X - m + 1, v2Helper.Y)); } } 
                                     // Direction 3 is left.
-                                    if (j > 0) { AddElement_Arrow(v2Helper, 3, "Green", j, "Drag"); resources.AddBonanis(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
+                                    if (j > 0) { AddElement_Arrow(v2Helper, 3, "Green", j, "Drag"); resources.AddGold(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
                                 }
                                 else if (v2_cursorPosition.X > v2Helper.X)
                                 {
@@ -459,7 +459,7 @@ namespace Dwarves
                                     int k = ciCostGreenArrowStart;
                                     for (int m = 1; m <= j; m++) { if (k + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2Helper.X + m, (int)v2Helper.Y] == 3) { j = m - 1; break; } k += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2Helper.X + m - 1, v2Helper.Y)) > -1) { RemoveElement_Arrow(new Vector2(v2Helper.X + m - 1, v2Helper.Y)); } }
                                     // Direction 1 is right.
-                                    if (j > 0) { AddElement_Arrow(v2Helper, 1, "Green", j, "Drag"); resources.AddBonanis(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
+                                    if (j > 0) { AddElement_Arrow(v2Helper, 1, "Green", j, "Drag"); resources.AddGold(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
                                 }
                             }
                         }

@@ -184,7 +184,7 @@ namespace Dwarves
                             xCampaignControls.iMissionProgress++;
                             // Funds are set, not added, to 300 before the player gets control back
                             // for the wall quest.
-                            resources.SetFunanis(300);
+                            resources.SetGold(300);
                             xCampaignControls.bRemoveControl = false;
                         }
                         else if (xCampaignControls.iMissionProgress == 7)
@@ -280,7 +280,7 @@ namespace Dwarves
                         {
                             // Funds are set, not added, so the player starts this quest with
                             // exactly 1000 whatever they had before.
-                            resources.SetFunanis(1000);
+                            resources.SetGold(1000);
                             lWarning.Clear();
                             Campaign_ShowTip(xTextureHandler.GUI_CampaignTips_BuildWalls, "Walls");
                             xCampaignControls.bRemoveControl = false;
@@ -386,7 +386,7 @@ namespace Dwarves
 
                             // Funds are set, not added, to 11500 before control returns for the
                             // Solidify quest.
-                            resources.SetFunanis(11500);
+                            resources.SetGold(11500);
                             xCampaignControls.bRemoveControl = false;
 
                             Campaign_ShowTip(xTextureHandler.GUI_CampaignTips_MakeSolid, "Solidify");
@@ -615,7 +615,7 @@ namespace Dwarves
                             Campaign_ShowTip(xTextureHandler.GUI_CampaignTips_CallHome, "CityMenu");
                             // Funds are set, not added, to 300 so a warrior can be bought for this
                             // quest.
-                            resources.SetFunanis(300);
+                            resources.SetGold(300);
 
                             Quest TL_Quest3 = new Quest("Protect the Town", 100, 100, Quest.QuestNames.ThePurpose);
                             QuestObjective CampaignQuest3Objective1 = new QuestObjective();
@@ -863,7 +863,7 @@ namespace Dwarves
                         }
                         //prevent unfun
                         if (resources.GetGold() < ciCostOutpost)
-                            resources.SetFunanis(ciCostOutpost * 5);
+                            resources.SetGold(ciCostOutpost * 5);
                     }
                     #endregion
                     #region Mission 7 - High Score

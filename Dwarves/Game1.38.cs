@@ -39,7 +39,7 @@ namespace Dwarves
                     ciCostGreenArrowStart = 1;
                     ciCostGreenArrow = 1;
                     fZoom = 0.9f;
-                    resources.SetFunanis(100);
+                    resources.SetGold(100);
                     // Writes four 4x4 mineral blocks, one in each corner region, mirrored about
                     // the middle of the 50x50 map. For example, lin=0 and col=0 writes cells
                     // (10,10), (10,40), (40,10) and (40,40). Rows 10-13 and 37-40 are covered.
@@ -94,7 +94,7 @@ namespace Dwarves
                     // only the constant would leave the current countdown untouched.
                     xCity.m_iSpawnCounter = ciDwarfSpawnDelay;
                     fZoom = 0.9f;
-                    resources.SetFunanis(0);
+                    resources.SetGold(0);
                     // Water basin spanning x 12-34 and y 14-16. The next loop adds a narrower
                     // bottom row at y 17, covering x 16-32.
                     for (int x = 0; x < 23; x++)
@@ -152,7 +152,7 @@ namespace Dwarves
                     ciWarriorSpawn = 0;       // no warriors
                     ciDwarfSpawnDelay = 2000000000; //no new dwarfs
                     xCity.m_iSpawnCounter = ciDwarfSpawnDelay;
-                    resources.SetFunanis(0);
+                    resources.SetGold(0);
                     // A lower zoom than the other drills shows more of the map at once.
                     fZoom = 0.6f;
                     for (int x = 0; x < 8; x++)
@@ -210,7 +210,7 @@ namespace Dwarves
                     ciWarriorSpawn = 0;       // no warriors
                     ciDwarfSpawnDelay = 2000000000; //no new dwarfs
                     xCity.m_iSpawnCounter = ciDwarfSpawnDelay;
-                    resources.SetFunanis(100);
+                    resources.SetGold(100);
                     fZoom = 0.45f;
 
                     string caveTypeLeft = "Treasure 500g";
@@ -256,7 +256,7 @@ namespace Dwarves
                     ciWarriorSpawn = 2;
                     ciDwarfSpawnDelay = 2000000000; //no new dwarfs
                     xCity.m_iSpawnCounter = ciDwarfSpawnDelay;
-                    resources.SetFunanis(100);
+                    resources.SetGold(100);
                     fZoom = 0.85f;
                     xCampaignControls.bRemoveControl = true;
                     // Reseeding with a fixed value makes everything drawn from randomizer after
@@ -309,7 +309,7 @@ namespace Dwarves
                     ciWarriorSpawn = 2;
                     ciDwarfSpawnDelay = 2000000000; //no new dwarfs
                     xCity.m_iSpawnCounter = ciDwarfSpawnDelay;
-                    resources.SetFunanis(20000);
+                    resources.SetGold(20000);
                     fZoom = 0.85f;
                     xCampaignControls.bRemoveControl = true;
                     this.randomizer = new Random(1);
@@ -373,7 +373,7 @@ namespace Dwarves
                     xDifficulty.m_bDwarfRespawn = true;
                     xCity.m_v2Position = new Vector2(80.0f, 80.0f);
                     ChangePlayfieldSize(160, 160);
-                    resources.SetFunanis(1000);
+                    resources.SetGold(1000);
                     fZoom = 0.85f;
                     xCampaignControls.bRemoveControl = false;
                     // The caves below use the shorter overload. They are still generated after the
@@ -419,7 +419,7 @@ namespace Dwarves
                     ciDwarfSpawnDelay = 2000000000; //no new dwarfs
                     xCity.m_iSpawnCounter = ciDwarfSpawnDelay;
                     // The starting gold is 0.
-                    resources.SetFunanis(00);
+                    resources.SetGold(00);
                     fZoom = 0.85f;
                     xCampaignControls.bRemoveControl = false;
                     this.randomizer = new Random(1);
@@ -505,7 +505,7 @@ namespace Dwarves
                     // This scales the delay from its current value instead of setting it, so the
                     // result depends on what was assigned before this line.
                     ciDwarfSpawnDelay *= 2;
-                    resources.SetFunanis(2000);
+                    resources.SetGold(2000);
                     fZoom = 0.85f;
                     xCampaignControls.bRemoveControl = false;
                     this.randomizer = new Random(1);
@@ -552,7 +552,7 @@ namespace Dwarves
                     ciCostGreenArrowStart = 1;
                     ciWarriorSpawn = 0;       // no warriors
                     ciDwarfSpawnDelay *= 2;
-                    resources.SetFunanis(2000);
+                    resources.SetGold(2000);
                     fZoom = 0.85f;
                     xCampaignControls.bRemoveControl = false;
                     this.randomizer = new Random(1);
@@ -725,7 +725,7 @@ namespace Dwarves
                 {
                     SetDifficulty("Normal");
                     xDifficulty.m_enTime = Difficulty.TimeSetting.custom;
-                    resources.SetFunanis(500);
+                    resources.SetGold(500);
                     ChangePlayfieldSize(500, 500);
                     xCity.m_v2Position = new Vector2(250.0f, 250.0f);
                     xCampaignControls.bRemoveControl = false;
@@ -742,7 +742,7 @@ namespace Dwarves
                 {
                     SetDifficulty("Normal");
                     xDifficulty.m_enTime = Difficulty.TimeSetting.custom;
-                    resources.SetFunanis(1250);
+                    resources.SetGold(1250);
                     ChangePlayfieldSize(500, 500);
                     xCity.m_v2Position = new Vector2(250.0f, 250.0f);
                     xCampaignControls.bRemoveControl = false;
@@ -759,7 +759,7 @@ namespace Dwarves
                 {
                     SetDifficulty("Normal");
                     xDifficulty.m_enTime = Difficulty.TimeSetting.custom;
-                    resources.SetFunanis(500);
+                    resources.SetGold(500);
                     ChangePlayfieldSize(500, 500);
                     // Mission 5 also forces the game speed to 5.0.
                     xOptions.m_fForcedGameSpeed = 5.0f;
@@ -786,7 +786,7 @@ namespace Dwarves
                     // the new value, so no dwarf spawns at the start.
                     ciDwarfSpawnDelay *= 1000;
                     xCity.m_iSpawnCounter = ciDwarfSpawnDelay;
-                    resources.SetFunanis(1500);
+                    resources.SetGold(1500);
                     fZoom = 0.85f;
                     xCampaignControls.bRemoveControl = false;
                     this.randomizer = new Random(1);
@@ -876,7 +876,7 @@ namespace Dwarves
                     ciWarriorSpawn = 0;       // no warriors
                     ciDwarfSpawnDelay *= 1000;
                     xCity.m_iSpawnCounter = ciDwarfSpawnDelay;
-                    resources.SetFunanis(1500);
+                    resources.SetGold(1500);
                     fZoom = 0.85f;
                     xCampaignControls.bRemoveControl = false;
                     this.randomizer = new Random(1);
@@ -899,7 +899,7 @@ namespace Dwarves
                     ChangePlayfieldSize(700, 700);
                     xCity.m_iTimeLeft = 18900;
                     ciWarriorSpawn = 0;       // no warriors
-                    resources.SetFunanis(1500);
+                    resources.SetGold(1500);
                     fZoom = 0.85f;
                     xCampaignControls.bRemoveControl = false;
                 }

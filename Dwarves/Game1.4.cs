@@ -373,7 +373,7 @@ namespace Dwarves
                             sKeyboardState.IsKeyDown(Keys.O) == true)
                         {
                             bDebug = true;
-                            resources.AddBonanis(10000);
+                            resources.AddGold(10000);
                         }
                         else if (sKeyboardState.IsKeyDown(Keys.P) == true)
                         {
@@ -405,7 +405,7 @@ namespace Dwarves
                              if (xCampaignControls.bCampaignActive == true)
                                  Campaign_Win();
                              else
-                                resources.SetKakanis(50000000);
+                                resources.SetScore(50000000);
                          }
                          else if (sKeyboardState.IsKeyDown(Keys.J) == true)
                          {
@@ -988,7 +988,7 @@ namespace Dwarves
                             Enemy_GetIndex(v2_cursorPosition, true) == -1)
                         {
                             AddElement_Wall(v2_cursorPosition);
-                            resources.AddBonanis(-ciCostStoneWall);
+                            resources.AddGold(-ciCostStoneWall);
                             xCurrentGamePointlessData.iGoldSpent += ciCostStoneWall;
                             AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostStoneWall);
                             // On Hard and above, every wall raises the next wall's cost by one. 10
@@ -1019,7 +1019,7 @@ namespace Dwarves
                             // After raising the square to 3, minerals are cleared and any arrow on
                             // it is removed and cut, so nothing remains on the solid square.
                             abyGameMap[(int)v2_cursorPosition.X, (int)v2_cursorPosition.Y] = 3;
-                            resources.AddBonanis(-ciCostSolidify);
+                            resources.AddGold(-ciCostSolidify);
                             xCurrentGamePointlessData.iGoldSpent += ciCostSolidify;
                             abyGameMapMinerals[(int)v2_cursorPosition.X, (int)v2_cursorPosition.Y] = 0;
                             AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostSolidify);
@@ -1077,7 +1077,7 @@ namespace Dwarves
                                 AddElement_Dynamite(v2_cursorPosition);
                                 Menu_Square.m_bInMenu = false;
                                 Menu_Square.m_sOnCursor = "";
-                                resources.AddBonanis(-ciCostDynamite);
+                                resources.AddGold(-ciCostDynamite);
                                 xCurrentGamePointlessData.iGoldSpent += ciCostDynamite;
                                 AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostDynamite);
 
@@ -1201,7 +1201,7 @@ namespace Dwarves
                                 AddElement_Outpost(v2_cursorPosition - new Vector2(1, 2));
                                 Menu_Square.m_bInMenu = false;
                                 Menu_Square.m_sOnCursor = "";
-                                resources.AddBonanis(-ciCostOutpost);
+                                resources.AddGold(-ciCostOutpost);
                                 xCurrentGamePointlessData.iGoldSpent += ciCostOutpost;
                                 AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostOutpost);
                                 xSoundSystem.PlayInterfaceSound("BuildOutpost");
@@ -1281,7 +1281,7 @@ namespace Dwarves
                             if (resources.GetGold() >= TowerDefenseControls.ciArrowTowerCost &&
                                 TowerDefense_TryAddTower(v2_cursorPosition))
                             {
-                                resources.AddBonanis(-TowerDefenseControls.ciArrowTowerCost);
+                                resources.AddGold(-TowerDefenseControls.ciArrowTowerCost);
                                 AddElement_Tower(v2_cursorPosition, TDTower.TowerType.Arrow);
                                 // A placed tower's 2x2 squares get map value 3. Selling a tower
                                 // sets them back to 0.
@@ -1299,7 +1299,7 @@ namespace Dwarves
                             if (resources.GetGold() >= TowerDefenseControls.ciPhotonTowerCost &&
                                 TowerDefense_TryAddTower(v2_cursorPosition))
                             {
-                                resources.AddBonanis(-TowerDefenseControls.ciPhotonTowerCost);
+                                resources.AddGold(-TowerDefenseControls.ciPhotonTowerCost);
                                 AddElement_Tower(v2_cursorPosition, TDTower.TowerType.Photon);
                                 for (int i = 0; i < 2; i++)
                                 {
@@ -1315,7 +1315,7 @@ namespace Dwarves
                             if (resources.GetGold() >= TowerDefenseControls.ciMeleeTowerCost &&
                                 TowerDefense_TryAddTower(v2_cursorPosition))
                             {
-                                resources.AddBonanis(-TowerDefenseControls.ciMeleeTowerCost);
+                                resources.AddGold(-TowerDefenseControls.ciMeleeTowerCost);
                                 AddElement_Tower(v2_cursorPosition, TDTower.TowerType.Melee);
                                 xTowerDefense.bHasSpikeTower = true;
                                 for (int i = 0; i < 2; i++)
@@ -1332,7 +1332,7 @@ namespace Dwarves
                             if (resources.GetGold() >= TowerDefenseControls.ciFireTowerCost &&
                                 TowerDefense_TryAddTower(v2_cursorPosition))
                             {
-                                resources.AddBonanis(-TowerDefenseControls.ciFireTowerCost);
+                                resources.AddGold(-TowerDefenseControls.ciFireTowerCost);
                                 AddElement_Tower(v2_cursorPosition, TDTower.TowerType.Fire);
                                 for (int i = 0; i < 2; i++)
                                 {
@@ -1348,7 +1348,7 @@ namespace Dwarves
                             if (resources.GetGold() >= TowerDefenseControls.ciLichTowerCost &&
                                 TowerDefense_TryAddTower(v2_cursorPosition))
                             {
-                                resources.AddBonanis(-TowerDefenseControls.ciLichTowerCost);
+                                resources.AddGold(-TowerDefenseControls.ciLichTowerCost);
                                 AddElement_Tower(v2_cursorPosition, TDTower.TowerType.Lich);
                                 for (int i = 0; i < 2; i++)
                                 {
@@ -1364,7 +1364,7 @@ namespace Dwarves
                             if (resources.GetGold() >= TowerDefenseControls.ciSpiderTowerCost &&
                                 TowerDefense_TryAddTower(v2_cursorPosition))
                             {
-                                resources.AddBonanis(-TowerDefenseControls.ciSpiderTowerCost);
+                                resources.AddGold(-TowerDefenseControls.ciSpiderTowerCost);
                                 AddElement_Tower(v2_cursorPosition, TDTower.TowerType.Spider);
                                 for (int i = 0; i < 2; i++)
                                 {
@@ -1380,7 +1380,7 @@ namespace Dwarves
                             if (resources.GetGold() >= TowerDefenseControls.ciMissileTowerCost &&
                                 TowerDefense_TryAddTower(v2_cursorPosition))
                             {
-                                resources.AddBonanis(-TowerDefenseControls.ciMissileTowerCost);
+                                resources.AddGold(-TowerDefenseControls.ciMissileTowerCost);
                                 AddElement_Tower(v2_cursorPosition, TDTower.TowerType.Missile);
                                 for (int i = 0; i < 2; i++)
                                 {
@@ -1396,7 +1396,7 @@ namespace Dwarves
                             if (resources.GetGold() >= TowerDefenseControls.ciLightningTowerCost &&
                                 TowerDefense_TryAddTower(v2_cursorPosition))
                             {
-                                resources.AddBonanis(-TowerDefenseControls.ciLightningTowerCost);
+                                resources.AddGold(-TowerDefenseControls.ciLightningTowerCost);
                                 AddElement_Tower(v2_cursorPosition, TDTower.TowerType.El);
                                 for (int i = 0; i < 2; i++)
                                 {
@@ -1763,7 +1763,7 @@ namespace Dwarves
                                 {
                                     AddElement_Wall(v2_cursorPosition);
                                     Menu_Square.m_bInMenu = false;
-                                    resources.AddBonanis(-ciCostStoneWall);
+                                    resources.AddGold(-ciCostStoneWall);
                                     xCurrentGamePointlessData.iGoldSpent += ciCostStoneWall;
                                     AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostStoneWall);
                                 }
@@ -1771,7 +1771,7 @@ namespace Dwarves
                                     abyGameMap[iIntegerX, iIntegerY] == 0 && abyGameMapDisarmed[iIntegerX, iIntegerY] == 0)
                                 {
                                     abyGameMap[(int)v2_cursorPosition.X, (int)v2_cursorPosition.Y] = 3;
-                                    resources.AddBonanis(-ciCostSolidify);
+                                    resources.AddGold(-ciCostSolidify);
                                     xCurrentGamePointlessData.iGoldSpent += ciCostSolidify;
                                     abyGameMapMinerals[iIntegerX, iIntegerY] = 0;
                                     Menu_Square.m_bInMenu = false;
@@ -1795,7 +1795,7 @@ namespace Dwarves
                                 {
                                     AddElement_Dynamite(v2_cursorPosition);
                                     Menu_Square.m_bInMenu = false;
-                                    resources.AddBonanis(-ciCostDynamite);
+                                    resources.AddGold(-ciCostDynamite);
                                     xCurrentGamePointlessData.iGoldSpent += ciCostDynamite;
                                     AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostDynamite);
                                 }
@@ -1809,7 +1809,7 @@ namespace Dwarves
                                 if (Menu_Square.m_iSelected == 1 && resources.GetGold() >= ciCostWarrior &&
                                     xCity.m_iWarriors < xCity.m_iMaxWarriors)
                                 {
-                                    resources.AddBonanis(-ciCostWarrior);
+                                    resources.AddGold(-ciCostWarrior);
                                     xCurrentGamePointlessData.iGoldSpent += ciCostWarrior;
                                     xCity.m_iBuyQueue += 1;
                                     xCity.m_iWarriors += 1;
@@ -1953,7 +1953,7 @@ namespace Dwarves
                                     if (Menu_Square.m_iSelected == 1 && resources.GetGold() >= ciCostWarrior &&
                                         lOutposts[iOutpost].m_iWarriors < lOutposts[iOutpost].m_iMaxWarriors)
                                     {
-                                        resources.AddBonanis(-ciCostWarrior);
+                                        resources.AddGold(-ciCostWarrior);
                                         xCurrentGamePointlessData.iGoldSpent += ciCostWarrior;
                                         lOutposts[iOutpost].m_iBuyQueue += 1;
                                         lOutposts[iOutpost].m_iWarriors += 1;
@@ -2161,7 +2161,7 @@ namespace Dwarves
                                         // stop at level 4.
                                         if (xTower.iLevel < 4 && resources.GetGold() >= xTower.aiUpgradeCost[xTower.iLevel])
                                         {
-                                            resources.AddBonanis(-xTower.aiUpgradeCost[xTower.iLevel]);
+                                            resources.AddGold(-xTower.aiUpgradeCost[xTower.iLevel]);
                                             AddDynamicEffect(xTower.v2Position, 0, "RedCoin", xTower.aiUpgradeCost[xTower.iLevel]);
                                             xTower.iLevel += 1;
                                         }
@@ -2172,7 +2172,7 @@ namespace Dwarves
                                         // Selling refunds by current level and clears the 2x2
                                         // squares. RemoveAt shifts later towers down by one, so
                                         // the stored selection and hover indexes are reset.
-                                        resources.AddBonanis(xTower.aiSellValue[xTower.iLevel]);
+                                        resources.AddGold(xTower.aiSellValue[xTower.iLevel]);
                                         AddDynamicEffect(xTower.v2Position, 0, "Coin", xTower.aiSellValue[xTower.iLevel]);
                                         int IntegerX = (int)xTower.v2Position.X;
                                         int IntegerY = (int)xTower.v2Position.Y;
@@ -2245,7 +2245,7 @@ namespace Dwarves
                                 {
                                     AddElement_Arrow(v2_cursorPosition, Menu_Square.m_iSelected - 1, "Green", 1, "Menu");
                                     Menu_Square.m_bInMenu = false;
-                                    resources.AddBonanis(-(ciCostGreenArrow + ciCostGreenArrowStart));
+                                    resources.AddGold(-(ciCostGreenArrow + ciCostGreenArrowStart));
                                     xCurrentGamePointlessData.iGoldSpent += (ciCostGreenArrow + ciCostGreenArrowStart);
                                     AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostGreenArrow + ciCostGreenArrowStart);
                                 }
@@ -2256,7 +2256,7 @@ namespace Dwarves
                                 {
                                     AddElement_Arrow(v2_cursorPosition, Menu_Square.m_iSelected - 1, "Red", 1, "Menu");
                                     Menu_Square.m_bInMenu = false;
-                                    resources.AddBonanis(-ciCostRedArrow);
+                                    resources.AddGold(-ciCostRedArrow);
                                     AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostRedArrow);
                                 }
                             }
@@ -2397,7 +2397,7 @@ namespace Dwarves
                                 Arrow_FuckThisUp(xPlayerInteraction.m_xArrow1);
                                 AddElement_Arrow(xPlayerInteraction.m_xArrow1.m_v2Position, xPlayerInteraction.m_xArrow1.m_iDirection, "",
                                     xPlayerInteraction.m_xArrow1.m_iLength, "Drag", xPlayerInteraction.m_iRenewArrow1);
-                                resources.AddBonanis(-xPlayerInteraction.m_iArrowsTotalCost);
+                                resources.AddGold(-xPlayerInteraction.m_iArrowsTotalCost);
                                 xCurrentGamePointlessData.iGoldSpent += xPlayerInteraction.m_iArrowsTotalCost;
                                 xCurrentGamePointlessData.iArrowLengths += xPlayerInteraction.m_xArrow1.m_iLength;
                                 if (xPlayerInteraction.m_xArrow2 != null)

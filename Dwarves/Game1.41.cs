@@ -697,10 +697,10 @@ namespace Dwarves
                     }
                 }
                 // Tower defense gold is shown as a coin effect and also credited through
-                // AddBonanis. Every tower defense kill lowers the enemies-left count, whatever the
+                // AddGold. Every tower defense kill lowers the enemies-left count, whatever the
                 // source.
                 AddDynamicEffect(lEnemy[i].m_v2Position, 0, "Coin", lEnemy[i].m_iTDGold);
-                resources.AddBonanis(lEnemy[i].m_iTDGold);
+                resources.AddGold(lEnemy[i].m_iTDGold);
                 xTowerDefense.iEnemiesLeft--;
             }
             if (p_sSource == "Water")
@@ -717,7 +717,7 @@ namespace Dwarves
                 {
                     USoGood_Add(USoGoodMaster.UGood._15Enemies);
                 }
-                resources.AddSapranis(lEnemy[i].m_iScoreWorth);
+                resources.AddScore(lEnemy[i].m_iScoreWorth);
             }
 
             if (lEnemy[i].m_sEnemyType == "Goblin")

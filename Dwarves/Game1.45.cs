@@ -601,7 +601,7 @@ namespace Dwarves
 
 
             if ((xDifficulty.m_bRushMode) && ((iFrameUpdates % ( 10)) == 0))
-                resources.AddBonanis(1);
+                resources.AddGold(1);
 
             if ((iFrameUpdates % 60) == 0)
             {

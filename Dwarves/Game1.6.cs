@@ -329,7 +329,7 @@ namespace Dwarves
                         {
                             if (xPlayerInteraction.m_bMouseDownOnGui)
                             {
-                                resources.AddBonanis(100);
+                                resources.AddGold(100);
                             }
                             else
                             {

@@ -47,7 +47,7 @@ namespace Dwarves
 				ciDwarfSpawnDelay = 2000000000;
 				xCity.m_iSpawnCounter = ciDwarfSpawnDelay;
 				xCity.m_v2Position = new Vector2(50,50);
-				resources.SetFunanis(1000);
+				resources.SetGold(1000);
 				fZoom = 0.5f;
 				Vector2 v2Tower = new Vector2(30, 30);
 				

@@ -619,10 +619,10 @@ namespace Dwarves
             AddDynamicEffect(p_v2Position, 0, "Flash");
             resources.m_iScoreSquares++;
             iStateProgressB++;
-            // Only in game state 2 does a point also pay 5 Sapranis and 5 floating score.
+            // Only in game state 2 does a point also pay 5 score and 5 floating score.
             if (iGameState == 2)
             {
-                resources.AddSapranis(5);
+                resources.AddScore(5);
                 resources.m_iScoreFloating += 5;
             }
         }

@@ -10,10 +10,10 @@ using ProtoBuf;
 
 namespace Dwarves
 {
-    public class Resources // Mongaanis
+    public class Resources
     {
 
-        private int m_iGold; // Funanis, bulk value
+        private int m_iGold; // bulk value
         public int m_iCityExp;
         public int m_iCityWidth;
         public int m_iCityMaxWidth = 30;
@@ -25,7 +25,7 @@ namespace Dwarves
         public float m_fDeathPenalty;
 
         // =====================================score=================================================
-        public int m_iScoreFloating; // Sapranis, floating value
+        public int m_iScoreFloating; // floating value
         private int m_iScoreActual;
         #region new accounting system
         public int m_iGoldAdd;
@@ -67,7 +67,7 @@ namespace Dwarves
         public bool m_bOver25KG;
         public bool m_bOver50KG;
 
-        public void SetKakanis(int p_iScore)
+        public void SetScore(int p_iScore)
         {
             m_iScoreActual = p_iScore;
             m_iScoreAdd = 0;
@@ -92,7 +92,7 @@ namespace Dwarves
         {
             return m_iGold + m_iGoldAdd;
         }
-        public void AddSapranis(int p_lScore)
+        public void AddScore(int p_lScore)
         {
             m_iScoreAdd += p_lScore;
             m_bScoreAccount = true;
@@ -102,7 +102,7 @@ namespace Dwarves
             return (m_iScoreAdd + m_iScoreActual);
         }
 
-        public void AddBonanis(int p_iGoldToAdd)
+        public void AddGold(int p_iGoldToAdd)
         {
             m_iGoldAdd += p_iGoldToAdd;
             m_bAccounter = true;
@@ -122,7 +122,7 @@ namespace Dwarves
                 m_bScoreChecksumsBroken = true;
         }
 
-        public void SetFunanis(int p_iGold)
+        public void SetGold(int p_iGold)
         {
             m_iGold = p_iGold;
             m_iGChecksum1 = m_iGold % 27;

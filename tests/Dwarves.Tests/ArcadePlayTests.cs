@@ -98,7 +98,7 @@ namespace Dwarves.Tests
                 List<Dynamite> lDynamite = GameHarness.Get<List<Dynamite>>(xGame, "lDynamite");
                 List<Outpost> lOutposts = GameHarness.Get<List<Outpost>>(xGame, "lOutposts");
                 List<Dwarf> lDwarf = GameHarness.Get<List<Dwarf>>(xGame, "lDwarf");
-                xResources.AddBonanis(5000);
+                xResources.AddGold(5000);
 
                 // W, then a press on a clear cave square: the charge is laid there for its price
                 // and the tool is put away.

@@ -128,7 +128,7 @@ namespace Dwarves.Tests
                 Assert.Equal(iGold, xResources.GetGold());
 
                 Vector2 v2Cave = GameHarness.FindEmptyCave(xGame, 60);
-                xResources.AddBonanis(-xResources.GetGold());
+                xResources.AddGold(-xResources.GetGold());
                 GameHarness.OnSquare(xGame, v2Cave, "Held", Keys.LeftShift);
                 Assert.Empty(GameHarness.Get<List<StoneWall>>(xGame, "lStoneWall"));
                 Assert.Equal(1, GameHarness.Get<byte[,]>(xGame, "abyGameMap")[(int)v2Cave.X, (int)v2Cave.Y]);
@@ -304,7 +304,7 @@ namespace Dwarves.Tests
                 GameHarness.StartArcade(xGame, 1, 1);
                 GameHarness.CloseIntroCard(xGame);
                 Achievements xAchievements = GameHarness.Get<Achievements>(xGame, "xAchievements");
-                GameHarness.Get<Resources>(xGame, "resources").AddBonanis(25000);
+                GameHarness.Get<Resources>(xGame, "resources").AddGold(25000);
                 xGame.RunOneFrame();
                 Assert.Equal(2, xAchievements.dsiAchievementsCollected["For the Hoard"]);
                 Assert.Contains(xAchievements.lxWonAchievements, x => x.sID == "For the Hoard");

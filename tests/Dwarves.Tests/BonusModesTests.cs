@@ -192,7 +192,7 @@ namespace Dwarves.Tests
                 }
                 Assert.True(v2Spot.X >= 0);
                 byte[,] abyMap = GameHarness.Get<byte[,]>(xGame, "abyGameMap");
-                GameHarness.Get<Resources>(xGame, "resources").AddBonanis(-TowerDefenseControls.ciArrowTowerCost);
+                GameHarness.Get<Resources>(xGame, "resources").AddGold(-TowerDefenseControls.ciArrowTowerCost);
                 GameHarness.Call(xGame, "AddElement_Tower", v2Spot, TDTower.TowerType.Arrow);
                 for (int i = 0; i < 4; i++)
                 {
