@@ -234,7 +234,7 @@ namespace Dwarves
 		
 		int iResolutionsBelowRange;
 		
-#if false // repeats of Game1.39.cs, which holds them with their initializers
+#if false // repeats of Game1.Initialize.cs, which holds them with their initializers
 		System.Random randomizer;
 		
 		Difficulty xDifficulty;

@@ -13,7 +13,7 @@ namespace Dwarves
 {
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
-#if false // repeats of the fields in Game1.code.cs and Game1.39.cs
+#if false // repeats of the fields in Game1.FieldsAndBossUpdates.cs and Game1.Initialize.cs
         // SPRITE BATCH
         SpriteBatch spriteBatch;
 
