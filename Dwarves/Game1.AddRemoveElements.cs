@@ -12,7 +12,7 @@ namespace Dwarves
 			// arrow at (3,5) leaves the old one with length 3.
 			for (int i = 0; i < lArrow.Count; i++)
 			{
-				int num = lArrow[i].m_iLength;
+				int iCutOffLength = lArrow[i].m_iLength;
 				if (lArrow[i].m_v2Position.X == p_v2Position.X)
 				{
 					if (lArrow[i].m_v2Position.Y < p_v2Position.Y)
@@ -29,14 +29,14 @@ namespace Dwarves
 								p_iLength = p_iRenewLength;
 							}
 						}
-						// num ends as the part of the old arrow that was cut off: 5 - 3 = 2 in the
+						// iCutOffLength ends as the part of the old arrow that was cut off: 5 - 3 = 2 in the
 						// example above. Arrows that were not trimmed give 0.
-						num -= lArrow[i].m_iLength;
+						iCutOffLength -= lArrow[i].m_iLength;
 						// Only placements from the menu take over the cut-off tail as their own
 						// length, and only when the direction matches the trimmed arrow.
-						if (p_sSource == "Menu" && p_iDirection == lArrow[i].m_iDirection && p_iLength < num)
+						if (p_sSource == "Menu" && p_iDirection == lArrow[i].m_iDirection && p_iLength < iCutOffLength)
 						{
-							p_iLength = num;
+							p_iLength = iCutOffLength;
 						}
 					}
 					else if (lArrow[i].m_v2Position.Y > p_v2Position.Y)
@@ -55,10 +55,10 @@ namespace Dwarves
 								p_iLength = p_iRenewLength;
 							}
 						}
-						num -= lArrow[i].m_iLength;
-						if (p_sSource == "Menu" && p_iDirection == lArrow[i].m_iDirection && p_iLength < num)
+						iCutOffLength -= lArrow[i].m_iLength;
+						if (p_sSource == "Menu" && p_iDirection == lArrow[i].m_iDirection && p_iLength < iCutOffLength)
 						{
-							p_iLength = num;
+							p_iLength = iCutOffLength;
 						}
 					}
 					else if (lArrow[i].m_iDirection == p_iDirection && p_iLength < p_iRenewLength)
@@ -85,10 +85,10 @@ namespace Dwarves
 								p_iLength = p_iRenewLength;
 							}
 						}
-						num -= lArrow[i].m_iLength;
-						if (p_sSource == "Menu" && p_iDirection == lArrow[i].m_iDirection && p_iLength < num)
+						iCutOffLength -= lArrow[i].m_iLength;
+						if (p_sSource == "Menu" && p_iDirection == lArrow[i].m_iDirection && p_iLength < iCutOffLength)
 						{
-							p_iLength = num;
+							p_iLength = iCutOffLength;
 						}
 					}
 					else if (lArrow[i].m_v2Position.X > p_v2Position.X)
@@ -105,10 +105,10 @@ namespace Dwarves
 								p_iLength = p_iRenewLength;
 							}
 						}
-						num -= lArrow[i].m_iLength;
-						if (p_sSource == "Menu" && p_iDirection == lArrow[i].m_iDirection && p_iLength < num)
+						iCutOffLength -= lArrow[i].m_iLength;
+						if (p_sSource == "Menu" && p_iDirection == lArrow[i].m_iDirection && p_iLength < iCutOffLength)
 						{
-							p_iLength = num;
+							p_iLength = iCutOffLength;
 						}
 					}
 					else if (lArrow[i].m_iDirection == p_iDirection && p_iLength < p_iRenewLength)
@@ -135,10 +135,10 @@ namespace Dwarves
 			// The new arrow is added after the trimming, so it is never trimmed by itself.
 			lArrow.Add(new Arrow(p_v2Position, p_iDirection, p_sColor, p_iLength));
 			// A dwarf standing on the square leaves any fight so that it can follow the new arrow.
-			int num2 = Dwarf_GetIndex(p_v2Position);
-			if (num2 > -1)
+			int iDwarfIndex = Dwarf_GetIndex(p_v2Position);
+			if (iDwarfIndex > -1)
 			{
-				Dwarf_BreakEngagement(num2, "Arrow");
+				Dwarf_BreakEngagement(iDwarfIndex, "Arrow");
 			}
 			if (xTowerDefense.bIsActive)
 			{
@@ -212,18 +212,18 @@ namespace Dwarves
 
 		private void RemoveElement_Arrow(Microsoft.Xna.Framework.Vector2 p_v2Position)
 		{
-			int num = -1;
+			int iArrowIndex = -1;
 			for (int i = 0; i < lArrow.Count; i++)
 			{
 				if (lArrow[i].m_v2Position == p_v2Position)
 				{
-					num = i;
+					iArrowIndex = i;
 					break;
 				}
 			}
-			if (num >= 0)
+			if (iArrowIndex >= 0)
 			{
-				RemoveElement_Arrow(num);
+				RemoveElement_Arrow(iArrowIndex);
 			}
 		}
 
@@ -293,22 +293,22 @@ namespace Dwarves
 			}
 			// Lava or water fronts on the square are drained into the hole and leave a static
 			// effect that points their way.
-			int num = LavaFront_GetIndex(p_v2Position);
-			if (num > -1)
+			int iLavaFrontIndex = LavaFront_GetIndex(p_v2Position);
+			if (iLavaFrontIndex > -1)
 			{
-				AddStaticEffect(p_v2Position, lLavaFront[num].m_iDirection, "LavaHole");
-				RemoveElement_Lava(num);
+				AddStaticEffect(p_v2Position, lLavaFront[iLavaFrontIndex].m_iDirection, "LavaHole");
+				RemoveElement_Lava(iLavaFrontIndex);
 			}
-			int num2 = WaterFront_GetIndex(p_v2Position);
-			if (num2 > -1)
+			int iWaterFrontIndex = WaterFront_GetIndex(p_v2Position);
+			if (iWaterFrontIndex > -1)
 			{
-				AddStaticEffect(p_v2Position, lWaterFront[num2].m_iDirection, "WaterHole");
-				RemoveElement_Water(num2);
+				AddStaticEffect(p_v2Position, lWaterFront[iWaterFrontIndex].m_iDirection, "WaterHole");
+				RemoveElement_Water(iWaterFrontIndex);
 			}
-			int num3 = Dwarf_GetIndex(p_v2Position);
-			if (num3 >= 0)
+			int iDwarfIndex = Dwarf_GetIndex(p_v2Position);
+			if (iDwarfIndex >= 0)
 			{
-				KillDwarf(num3);
+				KillDwarf(iDwarfIndex);
 			}
 			// Within m_iCityWidth of the city centre (city position + 1), a hole begins to grow
 			// grass.
@@ -340,28 +340,28 @@ namespace Dwarves
 
 		private void RemoveElement_Dynamite(Microsoft.Xna.Framework.Vector2 p_v2Position)
 		{
-			int num = -1;
+			int iDynamiteIndex = -1;
 			for (int i = 0; i < lDynamite.Count; i++)
 			{
 				if (lDynamite[i].m_v2Position == p_v2Position)
 				{
-					num = i;
+					iDynamiteIndex = i;
 					break;
 				}
 			}
-			if (num >= 0)
+			if (iDynamiteIndex >= 0)
 			{
-				lDynamite.RemoveAt(num);
+				lDynamite.RemoveAt(iDynamiteIndex);
 			}
 		}
 
 		private void AddElement_Mine(Microsoft.Xna.Framework.Vector2 p_v2Position)
 		{
 			lMine.Add(new Mine(p_v2Position));
-			int num = Dwarf_GetIndex(p_v2Position);
-			if (num >= 0 && lDwarf[num].m_iAction == 1)
+			int iDwarfIndex = Dwarf_GetIndex(p_v2Position);
+			if (iDwarfIndex >= 0 && lDwarf[iDwarfIndex].m_iAction == 1)
 			{
-				Dwarf_ObtainDirective(num);
+				Dwarf_ObtainDirective(iDwarfIndex);
 			}
 		}
 
@@ -372,18 +372,18 @@ namespace Dwarves
 
 		private void RemoveElement_Mine(Microsoft.Xna.Framework.Vector2 p_v2Position)
 		{
-			int num = -1;
+			int iMineIndex = -1;
 			for (int i = 0; i < lMine.Count; i++)
 			{
 				if (lMine[i].m_v2Position == p_v2Position)
 				{
-					num = i;
+					iMineIndex = i;
 					break;
 				}
 			}
-			if (num >= 0)
+			if (iMineIndex >= 0)
 			{
-				lMine.RemoveAt(num);
+				lMine.RemoveAt(iMineIndex);
 			}
 		}
 
@@ -391,15 +391,15 @@ namespace Dwarves
 		{
 			// Before a duel starts, any backstab that already holds either fighter is cleared, so
 			// no fighter is in a duel and a backstab at once.
-			int num = BackStab_GetIndex(p_v2PositionDwarf, "Dwarf");
-			if (num >= 0 && lBackStab[num].m_sBackStabber == "Dwarf")
+			int iBackStabIndex = BackStab_GetIndex(p_v2PositionDwarf, "Dwarf");
+			if (iBackStabIndex >= 0 && lBackStab[iBackStabIndex].m_sBackStabber == "Dwarf")
 			{
-				RemoveElement_BackStab(num);
+				RemoveElement_BackStab(iBackStabIndex);
 			}
-			num = BackStab_GetIndex(p_v2PositionEnemy, "Enemy");
-			if (num >= 0 && lBackStab[num].m_sBackStabber != "Dwarf")
+			iBackStabIndex = BackStab_GetIndex(p_v2PositionEnemy, "Enemy");
+			if (iBackStabIndex >= 0 && lBackStab[iBackStabIndex].m_sBackStabber != "Dwarf")
 			{
-				RemoveElement_BackStab(num);
+				RemoveElement_BackStab(iBackStabIndex);
 			}
 			lDuel.Add(new Duel(p_v2PositionDwarf, p_v2PositionEnemy, p_sEnemyType, p_sEnemyCategory));
 		}
@@ -411,29 +411,29 @@ namespace Dwarves
 		/// </summary>
 		private void RemoveElement_Duel(int p_i)
 		{
-			int num = BackStab_GetIndex(lDuel[p_i].m_v2PositionDwarf, "Dwarf");
-			if (num > -1)
+			int iBackStabIndex = BackStab_GetIndex(lDuel[p_i].m_v2PositionDwarf, "Dwarf");
+			if (iBackStabIndex > -1)
 			{
-				if (lBackStab[num].m_sBackStabber != "Dwarf")
+				if (lBackStab[iBackStabIndex].m_sBackStabber != "Dwarf")
 				{
-					int num2 = Dwarf_GetIndex(lBackStab[num].m_v2PositionDwarf);
-					if (num2 > -1)
+					int iDwarfIndex = Dwarf_GetIndex(lBackStab[iBackStabIndex].m_v2PositionDwarf);
+					if (iDwarfIndex > -1)
 					{
-						lDwarf[num2].m_iAction = 1337;
-						AddElement_Duel(lBackStab[num].m_v2PositionDwarf, lBackStab[num].m_v2PositionEnemy, lBackStab[num].m_sEnemyType, lBackStab[num].m_sEnemyCategory);
+						lDwarf[iDwarfIndex].m_iAction = 1337;
+						AddElement_Duel(lBackStab[iBackStabIndex].m_v2PositionDwarf, lBackStab[iBackStabIndex].m_v2PositionEnemy, lBackStab[iBackStabIndex].m_sEnemyType, lBackStab[iBackStabIndex].m_sEnemyCategory);
 					}
 				}
 			}
 			else
 			{
-				num = BackStab_GetIndex(lDuel[p_i].m_v2PositionEnemy, "Enemy");
-				if (num > -1 && lBackStab[num].m_sBackStabber == "Dwarf")
+				iBackStabIndex = BackStab_GetIndex(lDuel[p_i].m_v2PositionEnemy, "Enemy");
+				if (iBackStabIndex > -1 && lBackStab[iBackStabIndex].m_sBackStabber == "Dwarf")
 				{
-					int num3 = Enemy_GetIndex(lBackStab[num].m_v2PositionEnemy);
-					if (num3 > -1)
+					int iEnemyIndex = Enemy_GetIndex(lBackStab[iBackStabIndex].m_v2PositionEnemy);
+					if (iEnemyIndex > -1)
 					{
-						lEnemy[num3].m_iAction = 1337;
-						AddElement_Duel(lBackStab[num].m_v2PositionDwarf, lBackStab[num].m_v2PositionEnemy, lBackStab[num].m_sEnemyType, lBackStab[num].m_sEnemyCategory);
+						lEnemy[iEnemyIndex].m_iAction = 1337;
+						AddElement_Duel(lBackStab[iBackStabIndex].m_v2PositionDwarf, lBackStab[iBackStabIndex].m_v2PositionEnemy, lBackStab[iBackStabIndex].m_sEnemyType, lBackStab[iBackStabIndex].m_sEnemyCategory);
 					}
 				}
 			}
@@ -445,19 +445,19 @@ namespace Dwarves
 		{
 			if (lBackStab[i].m_sBackStabber != "Dwarf")
 			{
-				int num = Dwarf_GetIndex(lBackStab[i].m_v2PositionDwarf);
-				if (num > -1)
+				int iDwarfIndex = Dwarf_GetIndex(lBackStab[i].m_v2PositionDwarf);
+				if (iDwarfIndex > -1)
 				{
-					lDwarf[num].m_iAction = 1337;
+					lDwarf[iDwarfIndex].m_iAction = 1337;
 					AddElement_Duel(lBackStab[i].m_v2PositionDwarf, lBackStab[i].m_v2PositionEnemy, lBackStab[i].m_sEnemyType, lBackStab[i].m_sEnemyCategory);
 				}
 			}
 			else
 			{
-				int num2 = Enemy_GetIndex(lBackStab[i].m_v2PositionEnemy);
-				if (num2 > -1)
+				int iEnemyIndex = Enemy_GetIndex(lBackStab[i].m_v2PositionEnemy);
+				if (iEnemyIndex > -1)
 				{
-					lEnemy[num2].m_iAction = 1337;
+					lEnemy[iEnemyIndex].m_iAction = 1337;
 					AddElement_Duel(lBackStab[i].m_v2PositionDwarf, lBackStab[i].m_v2PositionEnemy, lBackStab[i].m_sEnemyType, lBackStab[i].m_sEnemyCategory);
 				}
 			}
@@ -465,29 +465,29 @@ namespace Dwarves
 
 		private void RemoveElement_Duel(Microsoft.Xna.Framework.Vector2 p_v2Position)
 		{
-			int num = -1;
+			int iDuelIndex = -1;
 			for (int i = 0; i < lDuel.Count; i++)
 			{
 				if (lDuel[i].m_v2PositionDwarf == p_v2Position)
 				{
-					num = i;
+					iDuelIndex = i;
 					break;
 				}
 			}
-			if (num == -1)
+			if (iDuelIndex == -1)
 			{
 				for (int j = 0; j < lDuel.Count; j++)
 				{
 					if (lDuel[j].m_v2PositionEnemy == p_v2Position)
 					{
-						num = j;
+						iDuelIndex = j;
 						break;
 					}
 				}
 			}
-			if (num >= 0)
+			if (iDuelIndex >= 0)
 			{
-				RemoveElement_Duel(num);
+				RemoveElement_Duel(iDuelIndex);
 			}
 		}
 
@@ -503,12 +503,12 @@ namespace Dwarves
 
 		/// <summary>
 		/// Every backstab with this dwarf position is removed, and then every backstab with this
-		/// enemy position. Writing i-- keeps the scan from skipping the entry that moves up. num is
+		/// enemy position. Writing i-- keeps the scan from skipping the entry that moves up. iBackStabIndex is
 		/// never assigned, so the enemy pass always runs.
 		/// </summary>
 		private void RemoveElement_BackStab(Microsoft.Xna.Framework.Vector2 p_v2Position)
 		{
-			int num = -1;
+			int iBackStabIndex = -1;
 			for (int i = 0; i < lBackStab.Count; i++)
 			{
 				if (lBackStab[i].m_v2PositionDwarf == p_v2Position)
@@ -516,7 +516,7 @@ namespace Dwarves
 					lBackStab.RemoveAt(i--);
 				}
 			}
-			if (num != -1)
+			if (iBackStabIndex != -1)
 			{
 				return;
 			}
@@ -541,18 +541,18 @@ namespace Dwarves
 
 		private void RemoveElement_Treasure(Microsoft.Xna.Framework.Vector2 p_v2Position)
 		{
-			int num = -1;
+			int iTreasureIndex = -1;
 			for (int i = 0; i < lTreasure.Count; i++)
 			{
 				if (lTreasure[i].m_v2Position == p_v2Position)
 				{
-					num = i;
+					iTreasureIndex = i;
 					break;
 				}
 			}
-			if (num >= 0)
+			if (iTreasureIndex >= 0)
 			{
-				lTreasure.RemoveAt(num);
+				lTreasure.RemoveAt(iTreasureIndex);
 			}
 		}
 
@@ -619,16 +619,16 @@ namespace Dwarves
 
 		private void AddElement_GrowingGrass(Microsoft.Xna.Framework.Vector2 p_v2Position)
 		{
-			int num = -1;
+			int iGrassIndex = -1;
 			for (int i = 0; i < lGrowingGrass.Count; i++)
 			{
 				if (lGrowingGrass[i].m_v2Position == p_v2Position)
 				{
-					num = i;
+					iGrassIndex = i;
 					break;
 				}
 			}
-			if (num < 0)
+			if (iGrassIndex < 0)
 			{
 				// The grass timer gets shorter as the difficulty value goes up. For example,
 				// difficulty 1 gives 63 * 3 * 15 = 2835. A difficulty value of 4 gives 0. The
@@ -639,18 +639,18 @@ namespace Dwarves
 
 		private void RemoveElement_GrowingGrass(Microsoft.Xna.Framework.Vector2 p_v2Position)
 		{
-			int num = -1;
+			int iGrassIndex = -1;
 			for (int i = 0; i < lGrowingGrass.Count; i++)
 			{
 				if (lGrowingGrass[i].m_v2Position == p_v2Position)
 				{
-					num = i;
+					iGrassIndex = i;
 					break;
 				}
 			}
-			if (num >= 0)
+			if (iGrassIndex >= 0)
 			{
-				RemoveElement_GrowingGrass(num);
+				RemoveElement_GrowingGrass(iGrassIndex);
 			}
 		}
 
@@ -675,18 +675,18 @@ namespace Dwarves
 		/// </summary>
 		private void RemoveStaticEffect(Microsoft.Xna.Framework.Vector2 p_v2Position)
 		{
-			int num = -1;
+			int iEffectIndex = -1;
 			for (int i = 0; i < lStaticEffects.Count; i++)
 			{
 				if (lStaticEffects[i].m_v2Position == p_v2Position)
 				{
-					num = i;
+					iEffectIndex = i;
 					break;
 				}
 			}
-			if (num >= 0)
+			if (iEffectIndex >= 0)
 			{
-				RemoveStaticEffect(num);
+				RemoveStaticEffect(iEffectIndex);
 				RemoveStaticEffect(p_v2Position);
 			}
 		}
@@ -834,27 +834,27 @@ namespace Dwarves
 				Menu_Score.iLeadboardEntryCount = _xSteamLeaderboards.GetCurrentLBEntryCount();
 				xHighScore.xCurrentList.Clear();
 				_xSteamLeaderboards.BuildCurrentLeaderboardNames();
-				int lengthOfArray = _xSteamLeaderboards.GetLengthOfArray();
-				Menu_Score.iScoreLength = lengthOfArray;
-				int num = 1;
+				int iArrayLength = _xSteamLeaderboards.GetLengthOfArray();
+				Menu_Score.iScoreLength = iArrayLength;
+				int iRank = 1;
 				// There are always ten rows. Missing ones are filled with "-Empty-" entries,
 				// ranked on from the last real rank, except in search mode 3, which shows only
 				// real entries.
 				for (int i = 0; i < 10; i++)
 				{
-					if (i < lengthOfArray)
+					if (i < iArrayLength)
 					{
-						num = _xSteamLeaderboards.GetRankAtPosition(i);
-						HighScoreEntry item = new HighScoreEntry(_xSteamLeaderboards.GetNameAtPosition(i), (long)_xSteamLeaderboards.GetScoreAtPosition(i), num);
-						xHighScore.xCurrentList.Add(item);
+						iRank = _xSteamLeaderboards.GetRankAtPosition(i);
+						HighScoreEntry xEntry = new HighScoreEntry(_xSteamLeaderboards.GetNameAtPosition(i), (long)_xSteamLeaderboards.GetScoreAtPosition(i), iRank);
+						xHighScore.xCurrentList.Add(xEntry);
 						continue;
 					}
 					if (Menu_Score.m_iChoiseLv5 == 3)
 					{
 						break;
 					}
-					HighScoreEntry item2 = new HighScoreEntry("-Empty-", 0L, ++num);
-					xHighScore.xCurrentList.Add(item2);
+					HighScoreEntry xEmptyEntry = new HighScoreEntry("-Empty-", 0L, ++iRank);
+					xHighScore.xCurrentList.Add(xEmptyEntry);
 				}
 				// Any entry with an empty name sends a new request. Since bScoreLoaded is reset
 				// there, the table is built again on a later poll.
