@@ -72,19 +72,19 @@ namespace Dwarves
 			float fScreenHeight = (float)this.screenHeight;
 			// Scale factor from virtual to screen pixels, e.g. 768/1024 = 0.75 on a 768-high
 			// screen.
-			float num = fScreenHeight / fBaseHeight;
+			float fScale = fScreenHeight / fBaseHeight;
 			float fCategoryHeight = this.fontCodexCategory.MeasureString("N").Y;
 			float fEntryHeight = this.fontCodexEntry.MeasureString("N").Y;
-			float num3 = 5f;
+			float fEntrySpacing = 5f;
 			float fListWidth = 550f;
 			// Left edge of a panel that is 1.25 screen-heights wide, centred horizontally; on
 			// 1920x1080 that is 960 - 675 = 285.
-			Vector2 vector0 = new Vector2((float)(this.screenWidth / 2) - (float)this.screenHeight * fWidthRatio / 2f, 0f);
+			Vector2 v2PanelOrigin = new Vector2((float)(this.screenWidth / 2) - (float)this.screenHeight * fWidthRatio / 2f, 0f);
 			// (-1,-1) means nothing in the list is under the mouse, so MenuSelect.Y is negative
 			// and no list click applies.
-			Vector2 vector = new Vector2(-1f, -1f);
-			Vector2 m_v2MousePos = this.xPlayerInteraction.m_v2MousePos;
-			if(m_v2MousePos.X > vector0.X + 625f * num && m_v2MousePos.X < vector0.X + 1245f * num && m_v2MousePos.Y > 30f * num && m_v2MousePos.Y < 390f * num)
+			Vector2 v2HoverSelect = new Vector2(-1f, -1f);
+			Vector2 v2MousePos = this.xPlayerInteraction.m_v2MousePos;
+			if(v2MousePos.X > v2PanelOrigin.X + 625f * fScale && v2MousePos.X < v2PanelOrigin.X + 1245f * fScale && v2MousePos.Y > 30f * fScale && v2MousePos.Y < 390f * fScale)
 			{
 				this.xCodexControls.bVideoHover = true;
 			}
@@ -92,7 +92,7 @@ namespace Dwarves
 			{
 				this.xCodexControls.bVideoHover = false;
 			}
-			if(m_v2MousePos.X > vector0.X + 1175f * num && m_v2MousePos.X < vector0.X + 1285f * num && m_v2MousePos.Y > 920f * num && m_v2MousePos.Y < 1030f * num)
+			if(v2MousePos.X > v2PanelOrigin.X + 1175f * fScale && v2MousePos.X < v2PanelOrigin.X + 1285f * fScale && v2MousePos.Y > 920f * fScale && v2MousePos.Y < 1030f * fScale)
 			{
 				this.xCodexControls.bBackHover = true;
 			}
@@ -102,34 +102,34 @@ namespace Dwarves
 			}
 			// Walks the list in the same order and spacing as RenderCodex, starting at y = 30 plus
 			// the scroll offset (zero or negative), so hit rows line up with drawn rows.
-			float num4 = 30f + this.xCodexControls.fScroll;
+			float fRowY = 30f + this.xCodexControls.fScroll;
 			for(int i = 0; i < this.xCodexControls.CodexCollection.lxCodexCategories.Count; i++)
 			{
 				CodexCategory codexCategory = this.xCodexControls.CodexCollection.lxCodexCategories[i];
-				if(m_v2MousePos.X > vector0.X && m_v2MousePos.X < vector0.X + fListWidth * num && m_v2MousePos.Y > num4 * num && m_v2MousePos.Y < (num4 + fCategoryHeight) * num)
+				if(v2MousePos.X > v2PanelOrigin.X && v2MousePos.X < v2PanelOrigin.X + fListWidth * fScale && v2MousePos.Y > fRowY * fScale && v2MousePos.Y < (fRowY + fCategoryHeight) * fScale)
 				{
 					// In MenuSelect, Y = 0 marks a category header and Y = j + 1 marks entry j of
 					// category X.
-					vector = new Vector2((float)i, 0f);
+					v2HoverSelect = new Vector2((float)i, 0f);
 				}
-				num4 += fCategoryHeight;
+				fRowY += fCategoryHeight;
 				// Collapsed categories add only their header height, as in the renderer.
 				if(this.xCodexControls.lbCategoryExpanded[i])
 				{
 					for(int j = 0; j < codexCategory.lxCodexEntries.Count; j++)
 					{
-						if(m_v2MousePos.X > vector0.X && m_v2MousePos.X < vector0.X + fListWidth * num && m_v2MousePos.Y > num4 * num && m_v2MousePos.Y < (num4 + fEntryHeight) * num)
+						if(v2MousePos.X > v2PanelOrigin.X && v2MousePos.X < v2PanelOrigin.X + fListWidth * fScale && v2MousePos.Y > fRowY * fScale && v2MousePos.Y < (fRowY + fEntryHeight) * fScale)
 						{
-							vector = new Vector2((float)i, (float)(j + 1));
+							v2HoverSelect = new Vector2((float)i, (float)(j + 1));
 						}
 						// The 5-pixel gap is added after the entry here but before it in
 						// RenderCodex, so the hit box sits slightly lower than the drawn row.
-						num4 += num3 + fEntryHeight;
+						fRowY += fEntrySpacing + fEntryHeight;
 					}
 				}
 			}
-			this.xCodexControls.MenuSelect = vector;
-			if(m_v2MousePos.X > vector0.X + (fListWidth + 10f) * num && m_v2MousePos.X < vector0.X + (fListWidth + 10f + 38f) * num && m_v2MousePos.Y > 15f * num && m_v2MousePos.Y < 75f * num)
+			this.xCodexControls.MenuSelect = v2HoverSelect;
+			if(v2MousePos.X > v2PanelOrigin.X + (fListWidth + 10f) * fScale && v2MousePos.X < v2PanelOrigin.X + (fListWidth + 10f + 38f) * fScale && v2MousePos.Y > 15f * fScale && v2MousePos.Y < 75f * fScale)
 			{
 				this.xCodexControls.bScrollUpSelected = true;
 			}
@@ -137,7 +137,7 @@ namespace Dwarves
 			{
 				this.xCodexControls.bScrollUpSelected = false;
 			}
-			if(m_v2MousePos.X > vector0.X + (fListWidth + 10f) * num && m_v2MousePos.X < vector0.X + (fListWidth + 10f + 38f) * num && m_v2MousePos.Y > (fBaseHeight - 75f) * num && m_v2MousePos.Y < (fBaseHeight - 75f + 60f) * num)
+			if(v2MousePos.X > v2PanelOrigin.X + (fListWidth + 10f) * fScale && v2MousePos.X < v2PanelOrigin.X + (fListWidth + 10f + 38f) * fScale && v2MousePos.Y > (fBaseHeight - 75f) * fScale && v2MousePos.Y < (fBaseHeight - 75f + 60f) * fScale)
 			{
 				this.xCodexControls.bScrollDownSelected = true;
 			}
@@ -147,13 +147,13 @@ namespace Dwarves
 			}
 			// Top of the scroll thumb track in virtual units; the thumb can travel 735 units below
 			// this.
-			Vector2 vector2 = new Vector2(fListWidth + 10f, 65f);
+			Vector2 v2ThumbPos = new Vector2(fListWidth + 10f, 65f);
 			if(this.xCodexControls.bScrollBarPressed)
 			{
 				// Dragging maps mouse movement to scroll through the track ratio: with
 				// fScrollHeight 1470, moving the mouse 10 virtual units scrolls 20. Moving the
 				// mouse up gives a larger fScroll.
-				this.xCodexControls.fScroll = this.xCodexControls.fScrollSnapshot + (this.xCodexControls.v2MouseSnapshot.Y - m_v2MousePos.Y) * (this.xCodexControls.fScrollHeight / 735f) / num;
+				this.xCodexControls.fScroll = this.xCodexControls.fScrollSnapshot + (this.xCodexControls.v2MouseSnapshot.Y - v2MousePos.Y) * (this.xCodexControls.fScrollHeight / 735f) / fScale;
 			}
 			else if(this.xCodexControls.bScrollNonBarHover)
 			{
@@ -161,9 +161,9 @@ namespace Dwarves
 				this.xCodexControls.bScrollNonBarHover = false;
 				// Centres the thumb on the mouse: 70 is about half the 157-unit thumb, and the
 				// result is negated because fScroll counts down from zero.
-				this.xCodexControls.fScroll = -((m_v2MousePos.Y / num - vector2.Y - 70f) / 735f * this.xCodexControls.fScrollHeight);
+				this.xCodexControls.fScroll = -((v2MousePos.Y / fScale - v2ThumbPos.Y - 70f) / 735f * this.xCodexControls.fScrollHeight);
 				this.xCodexControls.fScrollSnapshot = this.xCodexControls.fScroll;
-				this.xCodexControls.v2MouseSnapshot = m_v2MousePos;
+				this.xCodexControls.v2MouseSnapshot = v2MousePos;
 			}
 			else if(this.xPlayerInteraction.m_bLeftMouse)
 			{
@@ -197,15 +197,15 @@ namespace Dwarves
 			// placement below applies.
 			if(-this.xCodexControls.fScroll > this.xCodexControls.fScrollHeight)
 			{
-				vector2.Y = vector2.Y + 735f;
+				v2ThumbPos.Y = v2ThumbPos.Y + 735f;
 			}
 			else if(this.xCodexControls.fScrollHeight > 0f)
 			{
 				// The thumb offset is the scroll fraction times 735, e.g. fScroll -200 of 400 puts
 				// it 367.5 below the track top.
-				vector2.Y = vector2.Y + -this.xCodexControls.fScroll / this.xCodexControls.fScrollHeight * 735f;
+				v2ThumbPos.Y = v2ThumbPos.Y + -this.xCodexControls.fScroll / this.xCodexControls.fScrollHeight * 735f;
 			}
-			if(m_v2MousePos.X > vector0.X + vector2.X * num && m_v2MousePos.X < vector0.X + (vector2.X + 38f) * num && m_v2MousePos.Y > vector2.Y * num && m_v2MousePos.Y < (vector2.Y + 157f) * num)
+			if(v2MousePos.X > v2PanelOrigin.X + v2ThumbPos.X * fScale && v2MousePos.X < v2PanelOrigin.X + (v2ThumbPos.X + 38f) * fScale && v2MousePos.Y > v2ThumbPos.Y * fScale && v2MousePos.Y < (v2ThumbPos.Y + 157f) * fScale)
 			{
 				this.xCodexControls.bScrollBarSelected = true;
 			}
@@ -299,13 +299,13 @@ namespace Dwarves
 				if(this.xCodexControls.bScrollBarSelected)
 				{
 					this.xCodexControls.bScrollBarPressed = true;
-					this.xCodexControls.v2MouseSnapshot = m_v2MousePos;
+					this.xCodexControls.v2MouseSnapshot = v2MousePos;
 					this.xCodexControls.fScrollSnapshot = this.xCodexControls.fScroll;
 					return;
 				}
 				// A click on the scroll track outside the thumb and between the arrows only sets a
 				// flag; the jump happens on the next frame in the branch above.
-				if (m_v2MousePos.X > vector0.X + vector2.X * num && m_v2MousePos.X < vector0.X + (vector2.X + 38f) * num && (!(m_v2MousePos.Y > vector2.Y * num) || !(m_v2MousePos.Y < (vector2.Y + 157f) * num)) && m_v2MousePos.Y > 75f * num && m_v2MousePos.Y < (fBaseHeight - 75f) * num)
+				if (v2MousePos.X > v2PanelOrigin.X + v2ThumbPos.X * fScale && v2MousePos.X < v2PanelOrigin.X + (v2ThumbPos.X + 38f) * fScale && (!(v2MousePos.Y > v2ThumbPos.Y * fScale) || !(v2MousePos.Y < (v2ThumbPos.Y + 157f) * fScale)) && v2MousePos.Y > 75f * fScale && v2MousePos.Y < (fBaseHeight - 75f) * fScale)
 				{
 					this.xCodexControls.bScrollNonBarHover = true;
 				}
@@ -365,147 +365,147 @@ namespace Dwarves
 		/// </summary>
 		private void RenderCodex()
 		{
-			Rectangle destinationRectangle = new Rectangle(23, 216, 60, 57);
-			Rectangle destinationRectangle2 = new Rectangle(23, 40, 60, 57);
-			Color color = new Color(247, 166, 25);
+			Rectangle rCollapsedIconSource = new Rectangle(23, 216, 60, 57);
+			Rectangle rExpandedIconSource = new Rectangle(23, 40, 60, 57);
+			Color cTextColor = new Color(247, 166, 25);
 
-			float num = 1024f;
-			float num2 = (float)this.screenHeight;
-			float num3 = num2 / num;
-			float num4 = (float)this.screenWidth / (float)this.screenHeight;
-			float num5 = this.fontCodexCategory.MeasureString("N").Y;
-			float num6 = this.fontCodexEntry.MeasureString("N").Y;
-			float num7 = 70f;
-			float num8 = 5f;
-			float num9 = 5f;
-			float num10 = 105f;
-			float num11 = 550f;
+			float fBaseHeight = 1024f;
+			float fScreenHeight = (float)this.screenHeight;
+			float fScale = fScreenHeight / fBaseHeight;
+			float fAspectRatio = (float)this.screenWidth / (float)this.screenHeight;
+			float fCategoryHeight = this.fontCodexCategory.MeasureString("N").Y;
+			float fEntryHeight = this.fontCodexEntry.MeasureString("N").Y;
+			float fTextLeft = 70f;
+			float fIconLeft = 5f;
+			float fEntrySpacing = 5f;
+			float fEntryLeft = 105f;
+			float fListWidth = 550f;
 			float fWidthRatio = 1.25f;
-			Vector2 vector = new Vector2((float)(this.screenWidth / 2) - (float)this.screenHeight * fWidthRatio / 2f, 0f);
-			float num12 = 1f;
+			Vector2 v2PanelOrigin = new Vector2((float)(this.screenWidth / 2) - (float)this.screenHeight * fWidthRatio / 2f, 0f);
+			float fBackgroundScale = 1f;
 			// The background art is scaled by height/1080, while the widgets use height/1024.
-			num12 = num2 / 1080;
-			this.spriteBatch.Draw(this.xTextureHandler.GUI_Codex_Background, vector, null, Color.White, 0f, new Vector2(285f, 0f), num12, SpriteEffects.None, 1f);
-			this.spriteBatch.Draw(this.xTextureHandler.GUI_Background_Stripe, vector, null, Color.White, 0f, new Vector2(285f, 0f), new Vector2(1f, 1500f) * num12, SpriteEffects.None, 0f);
+			fBackgroundScale = fScreenHeight / 1080;
+			this.spriteBatch.Draw(this.xTextureHandler.GUI_Codex_Background, v2PanelOrigin, null, Color.White, 0f, new Vector2(285f, 0f), fBackgroundScale, SpriteEffects.None, 1f);
+			this.spriteBatch.Draw(this.xTextureHandler.GUI_Background_Stripe, v2PanelOrigin, null, Color.White, 0f, new Vector2(285f, 0f), new Vector2(1f, 1500f) * fBackgroundScale, SpriteEffects.None, 0f);
 			if(!this.xCodexControls.bBackHover)
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(1175f, 920f) * num3, new Rectangle?(new Rectangle(657, 15, 110, 110)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 0f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(1175f, 920f) * fScale, new Rectangle?(new Rectangle(657, 15, 110, 110)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 0f);
 			}
 			else
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(1175f, 920f) * num3, new Rectangle?(new Rectangle(777, 15, 110, 110)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 0f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(1175f, 920f) * fScale, new Rectangle?(new Rectangle(777, 15, 110, 110)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 0f);
 			}
 			// Same walk as the hit-testing in Interface_Codex; changing the spacing here needs a
 			// matching change there.
-			float num13 = 30f + this.xCodexControls.fScroll;
+			float fRowY = 30f + this.xCodexControls.fScroll;
 			for(int i = 0; i < this.xCodexControls.CodexCollection.lxCodexCategories.Count; i++)
 			{
 				CodexCategory codexCategory = this.xCodexControls.CodexCollection.lxCodexCategories[i];
-				Color color2 = color;
+				Color cCategoryColor = cTextColor;
 				if(this.xCodexControls.MenuSelect == new Vector2((float)i, 0f))
 				{
-					this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num7 - 10f, num13 - 5f) * num3, new Rectangle?(new Rectangle(162, 84, 480, 80)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+					this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fTextLeft - 10f, fRowY - 5f) * fScale, new Rectangle?(new Rectangle(162, 84, 480, 80)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 				}
 				if(this.xCodexControls.lbCategoryExpanded[i])
 				{
-					this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num8, num13) * num3, new Rectangle?(destinationRectangle2), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+					this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fIconLeft, fRowY) * fScale, new Rectangle?(rExpandedIconSource), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 				}
 				else
 				{
-					this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num8, num13) * num3, new Rectangle?(destinationRectangle), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
-					this.spriteBatch.DrawString(this.fontCodexCategory, codexCategory.sCategoryName, vector + new Vector2(num7, num13) * num3, color2, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
-					num13 += num5;
+					this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fIconLeft, fRowY) * fScale, new Rectangle?(rCollapsedIconSource), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
+					this.spriteBatch.DrawString(this.fontCodexCategory, codexCategory.sCategoryName, v2PanelOrigin + new Vector2(fTextLeft, fRowY) * fScale, cCategoryColor, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
+					fRowY += fCategoryHeight;
 					continue;
 				}
-				this.spriteBatch.DrawString(this.fontCodexCategory, codexCategory.sCategoryName, vector + new Vector2(num7, num13) * num3, color2, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
-				num13 += num5;
+				this.spriteBatch.DrawString(this.fontCodexCategory, codexCategory.sCategoryName, v2PanelOrigin + new Vector2(fTextLeft, fRowY) * fScale, cCategoryColor, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
+				fRowY += fCategoryHeight;
 				for(int j = 0; j < codexCategory.lxCodexEntries.Count; j++)
 				{
-					Color color3 = color;
-					num13 += num9;
+					Color cEntryColor = cTextColor;
+					fRowY += fEntrySpacing;
 					if(this.xCodexControls.MenuChoise == new Vector2((float)i, (float)(j + 1)))
 					{
-						this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num7 - 10f, num13 - 5f) * num3, new Rectangle?(new Rectangle(162, 164, 480, 65)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
-						color3 = Color.Black;
+						this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fTextLeft - 10f, fRowY - 5f) * fScale, new Rectangle?(new Rectangle(162, 164, 480, 65)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
+						cEntryColor = Color.Black;
 					}
 					else
 					{
 						if(this.xCodexControls.MenuSelect == new Vector2((float)i, (float)(j + 1)))
 						{
-							this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num7 - 10f, num13 - 5f) * num3, new Rectangle?(new Rectangle(162, 236, 480, 65)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+							this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fTextLeft - 10f, fRowY - 5f) * fScale, new Rectangle?(new Rectangle(162, 236, 480, 65)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 						}
 					}
-					this.spriteBatch.DrawString(this.fontCodexEntry, codexCategory.lxCodexEntries[j].sEntryName, vector + new Vector2(num10, num13) * num3, color3, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
-					num13 += num6;
+					this.spriteBatch.DrawString(this.fontCodexEntry, codexCategory.lxCodexEntries[j].sEntryName, v2PanelOrigin + new Vector2(fEntryLeft, fRowY) * fScale, cEntryColor, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
+					fRowY += fEntryHeight;
 				}
 				this.sDebug1 += "\n\n";
 			}
-			this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(-23f, 20f) * num3, new Rectangle?(new Rectangle(0, 8, 23, 989)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
-			this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(1280f, 20f) * num3, new Rectangle?(new Rectangle(0, 8, 23, 989)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
-			this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num11, 10f) * num3, new Rectangle?(new Rectangle(83, 13, 61, 1000)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+			this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(-23f, 20f) * fScale, new Rectangle?(new Rectangle(0, 8, 23, 989)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
+			this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(1280f, 20f) * fScale, new Rectangle?(new Rectangle(0, 8, 23, 989)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
+			this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fListWidth, 10f) * fScale, new Rectangle?(new Rectangle(83, 13, 61, 1000)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 			if(this.xCodexControls.bScrollUpPressed)
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num11 + 10f, 15f) * num3, new Rectangle?(new Rectangle(222, 337, 38, 57)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fListWidth + 10f, 15f) * fScale, new Rectangle?(new Rectangle(222, 337, 38, 57)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 			}
 			else if(this.xCodexControls.bScrollUpSelected)
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num11 + 10f, 15f) * num3, new Rectangle?(new Rectangle(186, 337, 38, 57)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fListWidth + 10f, 15f) * fScale, new Rectangle?(new Rectangle(186, 337, 38, 57)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 			}
 			else
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num11 + 10f, 15f) * num3, new Rectangle?(new Rectangle(150, 337, 38, 57)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fListWidth + 10f, 15f) * fScale, new Rectangle?(new Rectangle(150, 337, 38, 57)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 			}
 			if(this.xCodexControls.bScrollDownPressed)
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num11 + 10f, num - 75f) * num3, new Rectangle?(new Rectangle(222, 337, 38, 57)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.FlipVertically, 1f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fListWidth + 10f, fBaseHeight - 75f) * fScale, new Rectangle?(new Rectangle(222, 337, 38, 57)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.FlipVertically, 1f);
 			}
 			else if(this.xCodexControls.bScrollDownSelected)
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num11 + 10f, num - 75f) * num3, new Rectangle?(new Rectangle(186, 337, 38, 57)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.FlipVertically, 1f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fListWidth + 10f, fBaseHeight - 75f) * fScale, new Rectangle?(new Rectangle(186, 337, 38, 57)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.FlipVertically, 1f);
 			}
 			else
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(num11 + 10f, num - 75f) * num3, new Rectangle?(new Rectangle(150, 337, 38, 57)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.FlipVertically, 1f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(fListWidth + 10f, fBaseHeight - 75f) * fScale, new Rectangle?(new Rectangle(150, 337, 38, 57)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.FlipVertically, 1f);
 			}
-			Vector2 vector2 = new Vector2(num11 + 10f, 65f);
+			Vector2 v2ThumbPos = new Vector2(fListWidth + 10f, 65f);
 			// Total list height without the scroll offset; the scroll range is whatever is more
 			// than 1024 - 50, and never below zero.
-			float num14 = num13 - this.xCodexControls.fScroll;
-			float num15 = num14 - num + 50f;
-			if(num15 < 0f)
+			float fListHeight = fRowY - this.xCodexControls.fScroll;
+			float fScrollRange = fListHeight - fBaseHeight + 50f;
+			if(fScrollRange < 0f)
 			{
-				num15 = 0f;
+				fScrollRange = 0f;
 			}
-			if(-this.xCodexControls.fScroll > num15)
+			if(-this.xCodexControls.fScroll > fScrollRange)
 			{
-				vector2.Y = vector2.Y + 735f;
+				v2ThumbPos.Y = v2ThumbPos.Y + 735f;
 			}
-			else if(num15 > 0f)
+			else if(fScrollRange > 0f)
 			{
-				vector2.Y = vector2.Y + -this.xCodexControls.fScroll / num15 * 735f;
+				v2ThumbPos.Y = v2ThumbPos.Y + -this.xCodexControls.fScroll / fScrollRange * 735f;
 			}
-			this.xCodexControls.fScrollHeight = num15;
+			this.xCodexControls.fScrollHeight = fScrollRange;
 			if(this.xCodexControls.bScrollBarPressed)
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + vector2 * num3, new Rectangle?(new Rectangle(225, 393, 38, 157)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + v2ThumbPos * fScale, new Rectangle?(new Rectangle(225, 393, 38, 157)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 			}
 			else if(this.xCodexControls.bScrollBarSelected)
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + vector2 * num3, new Rectangle?(new Rectangle(186, 393, 38, 157)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + v2ThumbPos * fScale, new Rectangle?(new Rectangle(186, 393, 38, 157)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 			}
 			else
 			{
-				this.spriteBatch.Draw(this.txGUICodexMenu, vector + vector2 * num3, new Rectangle?(new Rectangle(150, 393, 38, 157)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+				this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + v2ThumbPos * fScale, new Rectangle?(new Rectangle(150, 393, 38, 157)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 			}
 			CodexEntry codexEntry = this.xCodexControls.CodexCollection.lxCodexCategories[(int)this.xCodexControls.MenuChoise.X].lxCodexEntries[(int)this.xCodexControls.MenuChoise.Y - 1];
-			Color white = Color.White;
+			Color cImageTint = Color.White;
 			// A video still is dimmed until the mouse is over it, and always stays dimmed where
 			// video cannot play.
 			if(codexEntry.sAssetType == "Video" && (!this.xCodexControls.bVideoHover || !this.bCanPlayVideo))
 			{
-				white = Color.LightGray;
+				cImageTint = Color.LightGray;
 			}
-			this.spriteBatch.Draw(this.xCodexControls.xImage, vector + new Vector2(625f, 30f) * num3, null, white, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+			this.spriteBatch.Draw(this.xCodexControls.xImage, v2PanelOrigin + new Vector2(625f, 30f) * fScale, null, cImageTint, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 			if(codexEntry.sAssetType == "Video" && this.bCanPlayVideo)
 			{
 				// When the window is inactive, live video frames are not fetched; the last
@@ -518,41 +518,41 @@ namespace Dwarves
 					{
 						if(this.xCodexControls.bVideoHover)
 						{
-							this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(830f, 135f) * num3, new Rectangle?(new Rectangle(291, 546, 191, 184)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+							this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(830f, 135f) * fScale, new Rectangle?(new Rectangle(291, 546, 191, 184)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 						}
 						else
 						{
-							this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(830f, 135f) * num3, new Rectangle?(new Rectangle(291, 357, 191, 184)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+							this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(830f, 135f) * fScale, new Rectangle?(new Rectangle(291, 357, 191, 184)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 						}
 					}
 					else
 					{
 						this.xCodexControls.xVideoImage = this.xVideoPlayer.GetTexture();
-						this.spriteBatch.Draw(this.xCodexControls.xVideoImage, vector + new Vector2(625f, 30f) * num3, null, Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+						this.spriteBatch.Draw(this.xCodexControls.xVideoImage, v2PanelOrigin + new Vector2(625f, 30f) * fScale, null, Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 					}
 				}
 				else if(this.xCodexControls.xVideoImage == this.xCodexControls.xImage || this.xCodexControls.xVideoImage == null)
 				{
-					this.spriteBatch.Draw(this.txGUICodexMenu, vector + new Vector2(830f, 135f) * num3, new Rectangle?(new Rectangle(291, 357, 191, 184)), Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+					this.spriteBatch.Draw(this.txGUICodexMenu, v2PanelOrigin + new Vector2(830f, 135f) * fScale, new Rectangle?(new Rectangle(291, 357, 191, 184)), Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 				}
 				else
 				{
-					this.spriteBatch.Draw(this.xCodexControls.xVideoImage, vector + new Vector2(625f, 30f) * num3, null, Color.White, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+					this.spriteBatch.Draw(this.xCodexControls.xVideoImage, v2PanelOrigin + new Vector2(625f, 30f) * fScale, null, Color.White, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 				}
 			}
 			string sDescription = codexEntry.sEntryDescription;
 			sDescription = this.String_CutToSize(sDescription, 640, this.fontCodexDescription);
-			this.spriteBatch.DrawString(this.fontCodexDescription, sDescription, vector + new Vector2(625f, 400f) * num3, color, 0f, Vector2.Zero, num3, SpriteEffects.None, 1f);
+			this.spriteBatch.DrawString(this.fontCodexDescription, sDescription, v2PanelOrigin + new Vector2(625f, 400f) * fScale, cTextColor, 0f, Vector2.Zero, fScale, SpriteEffects.None, 1f);
 			// The animation is drawn only at an aspect ratio of 1.6 or more, where there is room
 			// to the right of the panel.
-			if(num4 >= 1.6f)
+			if(fAspectRatio >= 1.6f)
 			{
 				// Animation advances one frame every 5 updates over 40 frames laid out in 10
 				// columns and 4 rows of 128x256 cells, e.g. frame 23 is column 3, row 2.
 				int iFrame = this.iTrueFrameUpdates / 5 % 40;
 				int iColumn = iFrame % 10;
-				int num16 = iFrame / 10;
-				this.spriteBatch.Draw(this.xTextureHandler.GUI_CodexDancingDwarfs, vector + new Vector2(1300f, 685f) * num3, new Rectangle?(new Rectangle(iColumn * 128, num16 * 256, 128, 256)), Color.White, 0f, Vector2.Zero, num3 * 1.3f, SpriteEffects.FlipHorizontally, 1f);
+				int iRow = iFrame / 10;
+				this.spriteBatch.Draw(this.xTextureHandler.GUI_CodexDancingDwarfs, v2PanelOrigin + new Vector2(1300f, 685f) * fScale, new Rectangle?(new Rectangle(iColumn * 128, iRow * 256, 128, 256)), Color.White, 0f, Vector2.Zero, fScale * 1.3f, SpriteEffects.FlipHorizontally, 1f);
 			}
 			if(this.iMainMenu == 11)
 			{
