@@ -46,16 +46,16 @@ namespace Dwarves
                 // The eye event only happens in one of every five 240 update windows, so it shows
                 // for 240 updates and then stays off for 960.
                 frame = iTrueFrameUpdates % 240;
-                float a = 1f; //First 1.3 seconds fade in
+                float fEyeAlpha = 1f; //First 1.3 seconds fade in
                 // Alpha ramps 0 to 1 over updates 0 to 79, holds at 1 until 160, then ramps back
                 // down: at frame 200 it is (80 - 40) / 80 = 0.5.
-                if (frame < 80) a = frame / 80f;
+                if (frame < 80) fEyeAlpha = frame / 80f;
                 //Last 1.3 seconds fade out, and 4/5's of the time there's no event
-                else if (frame > 160) a = (80 - (frame - 160)) / 80f;
+                else if (frame > 160) fEyeAlpha = (80 - (frame - 160)) / 80f;
                 // Scene pieces are placed by scaling the authored position and adding the shift,
                 // so the offset must be multiplied before the shift is added, never after.
                 spriteBatch.Draw(xTextureHandler.GUI_MainMenuDragonEyes, v2BackgroundShift + new Vector2(1055, 435) * iScreenScaleWidth,
-                    null, new Color(Color.White, a), 0, Vector2.Zero, iScreenScaleWidth * 1f, SpriteEffects.None, 1f);
+                    null, new Color(Color.White, fEyeAlpha), 0, Vector2.Zero, iScreenScaleWidth * 1f, SpriteEffects.None, 1f);
             }
 
             //Score Highlight
@@ -106,17 +106,17 @@ namespace Dwarves
             frame = iTrueFrameUpdates / 7 % 15;
             // Sheets of this kind hold 15 cells in 5 columns by 3 rows; frame 7 is column 2, row
             // 1.
-            int j = frame % 5;
-            int k = frame / 5;
-            spriteBatch.Draw(xTextureHandler.GUI_MainMenuMosspigg, v2BackgroundShift + new Vector2(502, 450) * iScreenScaleWidth, new Rectangle(j * 40, k * 75, 40, 75),
+            int iColumn = frame % 5;
+            int iRow = frame / 5;
+            spriteBatch.Draw(xTextureHandler.GUI_MainMenuMosspigg, v2BackgroundShift + new Vector2(502, 450) * iScreenScaleWidth, new Rectangle(iColumn * 40, iRow * 75, 40, 75),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 2, SpriteEffects.None, 1f);
 
             //Bush
             frame = iTrueFrameUpdates / 6 % 15;
             // Same 5 by 3 layout; the bush steps every 6 updates, so a full loop takes 90 updates.
-            j = frame % 5;
-            k = frame / 5;
-            spriteBatch.Draw(xTextureHandler.GUI_MainMenuBush, v2BackgroundShift + new Vector2(650, 528) * iScreenScaleWidth, new Rectangle(j * 200, k * 100, 200, 100),
+            iColumn = frame % 5;
+            iRow = frame / 5;
+            spriteBatch.Draw(xTextureHandler.GUI_MainMenuBush, v2BackgroundShift + new Vector2(650, 528) * iScreenScaleWidth, new Rectangle(iColumn * 200, iRow * 100, 200, 100),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1f, SpriteEffects.None, 1f);
 
 
@@ -124,33 +124,33 @@ namespace Dwarves
             //Lizard
             frame = iTrueFrameUpdates / 5 % 15;
             // Same 5 by 3 layout, stepping every 5 updates.
-            j = frame % 5;
-            k = frame / 5;
-            spriteBatch.Draw(xTextureHandler.GUI_MainMenuLizard, v2BackgroundShift + new Vector2(720, 150) * iScreenScaleWidth, new Rectangle(j * 50, k * 50, 50, 50),
+            iColumn = frame % 5;
+            iRow = frame / 5;
+            spriteBatch.Draw(xTextureHandler.GUI_MainMenuLizard, v2BackgroundShift + new Vector2(720, 150) * iScreenScaleWidth, new Rectangle(iColumn * 50, iRow * 50, 50, 50),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1.6f, SpriteEffects.None, 1f);
 
             //Fire
             frame = iTrueFrameUpdates / 5 % 15;
             // The three fires share one frame index, so they always flicker in step.
-            j = frame % 5;
-            k = frame / 5;
+            iColumn = frame % 5;
+            iRow = frame / 5;
             // A 40 by 80 cell drawn at three times scale, i.e. 120 by 240 in canvas space.
-            spriteBatch.Draw(xTextureHandler.GUI_MainMenuFire, v2BackgroundShift + new Vector2(1265, 373) * iScreenScaleWidth, new Rectangle(j * 40, k * 80, 40, 80),
+            spriteBatch.Draw(xTextureHandler.GUI_MainMenuFire, v2BackgroundShift + new Vector2(1265, 373) * iScreenScaleWidth, new Rectangle(iColumn * 40, iRow * 80, 40, 80),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 3, SpriteEffects.None, 1f);
             // Second fire, same cell as the first.
-            spriteBatch.Draw(xTextureHandler.GUI_MainMenuFire, v2BackgroundShift + new Vector2(1380, 331) * iScreenScaleWidth, new Rectangle(j * 40, k * 80, 40, 80),
+            spriteBatch.Draw(xTextureHandler.GUI_MainMenuFire, v2BackgroundShift + new Vector2(1380, 331) * iScreenScaleWidth, new Rectangle(iColumn * 40, iRow * 80, 40, 80),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 3, SpriteEffects.None, 1f);
             // Third fire, same cell as the first.
-            spriteBatch.Draw(xTextureHandler.GUI_MainMenuFire, v2BackgroundShift + new Vector2(1536, 326) * iScreenScaleWidth, new Rectangle(j * 40, k * 80, 40, 80),
+            spriteBatch.Draw(xTextureHandler.GUI_MainMenuFire, v2BackgroundShift + new Vector2(1536, 326) * iScreenScaleWidth, new Rectangle(iColumn * 40, iRow * 80, 40, 80),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 3, SpriteEffects.None, 1f);
 
             //Lots of Dwarfs
             frame = iTrueFrameUpdates / 4 % 15;
             // Steps every 4 updates, the fastest loop in the scene: 60 updates per cycle.
-            j = frame % 5;
-            k = frame / 5;
+            iColumn = frame % 5;
+            iRow = frame / 5;
             // Cells are 380 by 208 in the same 5 by 3 grid.
-            spriteBatch.Draw(xTextureHandler.GUI_MainMenuLotsofDwarfs, v2BackgroundShift + new Vector2(1040, 540) * iScreenScaleWidth, new Rectangle(j * 380, k * 208, 380, 208),
+            spriteBatch.Draw(xTextureHandler.GUI_MainMenuLotsofDwarfs, v2BackgroundShift + new Vector2(1040, 540) * iScreenScaleWidth, new Rectangle(iColumn * 380, iRow * 208, 380, 208),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1, SpriteEffects.None, 1f);
 
             //Door Animation
@@ -158,23 +158,23 @@ namespace Dwarves
             else frame = (int)(Menu_Main.m_iDoorAnimation / 60f * 14f);
             // m_iDoorAnimation is mapped from 0..60 to frames 0..14: 30 gives (int)(0.5 * 14) = 7.
             // Values above 64 would index past the 15 cell grid.
-            j = frame % 5;
-            k = frame / 5;
+            iColumn = frame % 5;
+            iRow = frame / 5;
             // Cells are 222 by 466, drawn at 1.3 times scale.
-            spriteBatch.Draw(xTextureHandler.GUI_MainMenuDoor, v2BackgroundShift + new Vector2(1660, 110) * iScreenScaleWidth, new Rectangle(j * 222, k * 466, 222, 466),
+            spriteBatch.Draw(xTextureHandler.GUI_MainMenuDoor, v2BackgroundShift + new Vector2(1660, 110) * iScreenScaleWidth, new Rectangle(iColumn * 222, iRow * 466, 222, 466),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1.3f, SpriteEffects.None, 1f);
 
             //Dwarflord
             frame = iTrueFrameUpdates / 5 % 15;
             // Computed before the selection check but only used when the lord is animated.
-            j = frame % 5;
-            k = frame / 5;
+            iColumn = frame % 5;
+            iRow = frame / 5;
             // Level one index 7 (campaign) freezes the lord on cell 0 while the selection overlay
             // is drawn with the flag below.
             if (Menu_Main.m_iSelectedLv1 != 7)
             {
                 // Idle animation when campaign is not selected.
-                spriteBatch.Draw(xTextureHandler.GUI_MainMenuDwarflord, v2BackgroundShift + new Vector2(1280, 320) * iScreenScaleWidth, new Rectangle(j * 300, k * 400, 300, 400),
+                spriteBatch.Draw(xTextureHandler.GUI_MainMenuDwarflord, v2BackgroundShift + new Vector2(1280, 320) * iScreenScaleWidth, new Rectangle(iColumn * 300, iRow * 400, 300, 400),
                     Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1.2f, SpriteEffects.None, 1f);
             }
             else
@@ -187,13 +187,13 @@ namespace Dwarves
             frame = iTrueFrameUpdates / 7 % 15;
             // The flag follows the same rule as the lord: it is animated unless campaign is
             // selected.
-            j = frame % 5;
-            k = frame / 5;
+            iColumn = frame % 5;
+            iRow = frame / 5;
             // Index 7 is the campaign entry.
             if (Menu_Main.m_iSelectedLv1 != 7)
             {
                 // Cells are 280 by 90.
-                spriteBatch.Draw(xTextureHandler.GUI_MainMenuFlag, v2BackgroundShift + new Vector2(1545, 395) * iScreenScaleWidth, new Rectangle(j * 280, k * 90, 280, 90),
+                spriteBatch.Draw(xTextureHandler.GUI_MainMenuFlag, v2BackgroundShift + new Vector2(1545, 395) * iScreenScaleWidth, new Rectangle(iColumn * 280, iRow * 90, 280, 90),
                     Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1f, SpriteEffects.None, 1f);
             }
             else
@@ -210,19 +210,19 @@ namespace Dwarves
             //Drow
             frame = iTrueFrameUpdates / 5 % 15;
             // Same 5 by 3 grid, 100 by 190 cells.
-            j = frame % 5;
-            k = frame / 5;
+            iColumn = frame % 5;
+            iRow = frame / 5;
             // Drawn at 1.2 times scale.
-            spriteBatch.Draw(xTextureHandler.GUI_MainMenuDrow, v2BackgroundShift + new Vector2(830, 520) * iScreenScaleWidth, new Rectangle(j * 100, k * 190, 100, 190),
+            spriteBatch.Draw(xTextureHandler.GUI_MainMenuDrow, v2BackgroundShift + new Vector2(830, 520) * iScreenScaleWidth, new Rectangle(iColumn * 100, iRow * 190, 100, 190),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1.2f, SpriteEffects.None, 1f);
 
                 // This sheet uses 4 columns, unlike the 5 column sheets above; frames 0 to 14 span
                 // rows 0 to 3, row 3 holding only 3 cells.
                 frame = iTrueFrameUpdates / 5 % 15; //10 - 15
                 // Column index for the 4 wide sheet.
-                j = frame % 4;
+                iColumn = frame % 4;
                 // Row index for the 4 wide sheet.
-                k = frame / 4;
+                iRow = frame / 4;
 
             // Level one index 3 (bonus modes) freezes the sign and overlays its highlight.
             if (Menu_Main.m_iSelectedLv1 != 3)
@@ -230,15 +230,15 @@ namespace Dwarves
                 // The spark sheet replaces the normal one for 75 updates out of every 750.
                 if ((iTrueFrameUpdates / 75) % 10 == 0) //Every 10th event, only without a selection
                 {
-                    // Spark variant uses the same cell grid as the plain sheet, so j and k carry
+                    // Spark variant uses the same cell grid as the plain sheet, so iColumn and iRow carry
                     // over.
-                    spriteBatch.Draw(xTextureHandler.GUI_MainMenuSkirmish_Spark, v2BackgroundShift + new Vector2(365, 270) * iScreenScaleWidth, new Rectangle(j * 417, k * 452, 417, 452),
+                    spriteBatch.Draw(xTextureHandler.GUI_MainMenuSkirmish_Spark, v2BackgroundShift + new Vector2(365, 270) * iScreenScaleWidth, new Rectangle(iColumn * 417, iRow * 452, 417, 452),
                     Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1.4f, SpriteEffects.None, 1f);
                 }
                 else
                 {
                     // Plain animated variant.
-                    spriteBatch.Draw(xTextureHandler.GUI_MainMenuSkirmish, v2BackgroundShift + new Vector2(365, 270) * iScreenScaleWidth, new Rectangle(j * 417, k * 452, 417, 452),
+                    spriteBatch.Draw(xTextureHandler.GUI_MainMenuSkirmish, v2BackgroundShift + new Vector2(365, 270) * iScreenScaleWidth, new Rectangle(iColumn * 417, iRow * 452, 417, 452),
                         Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1.4f, SpriteEffects.None, 1f);
                 }
             }
@@ -255,13 +255,13 @@ namespace Dwarves
             //Water
             frame = iTrueFrameUpdates / 5 % 15;
             // This sheet is 3 columns by 5 rows of 550 by 300 cells, unlike the others.
-            j = frame % 3;
+            iColumn = frame % 3;
             // Row index for the 3 wide sheet.
-            k = frame / 3;
+            iRow = frame / 3;
             // Water rises 2.5 canvas pixels per step of m_iWaterAnimation, starting at y 980; at
             // 100 it sits at 730. At 0 it is not drawn at all.
             if (Menu_Main.m_iWaterAnimation > 0)
-                spriteBatch.Draw(xTextureHandler.GUI_MainMenuWater, v2BackgroundShift + new Vector2(145, 980 - Menu_Main.m_iWaterAnimation * 2.5f) * iScreenScaleWidth, new Rectangle(j * 550, k * 300, 550, 300),
+                spriteBatch.Draw(xTextureHandler.GUI_MainMenuWater, v2BackgroundShift + new Vector2(145, 980 - Menu_Main.m_iWaterAnimation * 2.5f) * iScreenScaleWidth, new Rectangle(iColumn * 550, iRow * 300, 550, 300),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1, SpriteEffects.None, 1f);
 
             //Midground
@@ -270,10 +270,10 @@ namespace Dwarves
             //Bushs
             frame = iTrueFrameUpdates / 7 % 15;
             // Same 5 by 3 grid, 241 by 190 cells.
-            j = frame % 5;
-            k = frame / 5;
+            iColumn = frame % 5;
+            iRow = frame / 5;
             // Drawn after the midground so it covers it, and before the foreground.
-            spriteBatch.Draw(xTextureHandler.GUI_MainMenuBushF, v2BackgroundShift + new Vector2(615, 680) * iScreenScaleWidth, new Rectangle(j * 241, k * 190, 241, 190),
+            spriteBatch.Draw(xTextureHandler.GUI_MainMenuBushF, v2BackgroundShift + new Vector2(615, 680) * iScreenScaleWidth, new Rectangle(iColumn * 241, iRow * 190, 241, 190),
                 Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1f);
 
             //Foreground
@@ -282,13 +282,13 @@ namespace Dwarves
             //Codex
             frame = iTrueFrameUpdates / 7 % 15;
             // The codex shares the 241 by 190 cell size with the front bushes.
-            j = frame % 5;
-            k = frame / 5;
+            iColumn = frame % 5;
+            iRow = frame / 5;
             // Level one index 2 (codex) freezes the book and overlays its highlight.
             if (Menu_Main.m_iSelectedLv1 != 2)
             {
                 // Animated codex.
-                spriteBatch.Draw(xTextureHandler.GUI_MainMenuCodex_A, v2BackgroundShift + new Vector2(1600, 720) * iScreenScaleWidth, new Rectangle(j * 241, k * 190, 241, 190),
+                spriteBatch.Draw(xTextureHandler.GUI_MainMenuCodex_A, v2BackgroundShift + new Vector2(1600, 720) * iScreenScaleWidth, new Rectangle(iColumn * 241, iRow * 190, 241, 190),
                     Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1f, SpriteEffects.None, 1f);
             }
             else
@@ -318,21 +318,21 @@ namespace Dwarves
                 // arcade (index 1) is selected.
                 frame = iTrueFrameUpdates / 7 % 24; //8 - 24
                 // Column index for the 6 wide sheet.
-                j = frame % 6;
+                iColumn = frame % 6;
                 // Row index for the 6 wide sheet.
-                k = frame / 6;
+                iRow = frame / 6;
                 // Arcade screen placement.
-                spriteBatch.Draw(xTextureHandler.GUI_MainMenuArcadescreen, v2BackgroundShift + new Vector2(970, 710) * iScreenScaleWidth, new Rectangle(j * 100, k * 68, 100, 68),
+                spriteBatch.Draw(xTextureHandler.GUI_MainMenuArcadescreen, v2BackgroundShift + new Vector2(970, 710) * iScreenScaleWidth, new Rectangle(iColumn * 100, iRow * 68, 100, 68),
                     Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1f, SpriteEffects.None, 1f);
 
                 //Arcade Tophandle
                 frame = iTrueFrameUpdates / 7 % 6;
                 // 6 frames in 3 columns by 2 rows of 150 by 68 cells.
-                j = frame % 3;
+                iColumn = frame % 3;
                 // Row index for the 3 wide stick sheet.
-                k = frame / 3;
+                iRow = frame / 3;
                 // Stick drawn after the screen.
-                spriteBatch.Draw(xTextureHandler.GUI_MainMenuStick, v2BackgroundShift + new Vector2(937, 775) * iScreenScaleWidth, new Rectangle(j * 150, k * 68, 150, 68),
+                spriteBatch.Draw(xTextureHandler.GUI_MainMenuStick, v2BackgroundShift + new Vector2(937, 775) * iScreenScaleWidth, new Rectangle(iColumn * 150, iRow * 68, 150, 68),
                     Color.White, 0, Vector2.Zero, iScreenScaleWidth * 1f, SpriteEffects.None, 1f);
 
                 //Arcade Machine
@@ -371,61 +371,61 @@ namespace Dwarves
                 // down.
                 Vector2 v2CreditsPos = new Vector2(screenWidth / 2, screenHeight / 2 + 60f * iScreenScaleWidth);
                 // Fade factor for the credits page.
-                float f = 1f;
+                float fCreditsAlpha = 1f;
                 // The page fades in over its first 30 hover updates: at 15 it is at half opacity.
-                if (Menu_Main.m_iCreditsHover < 30) f = Menu_Main.m_iCreditsHover / 30f;
+                if (Menu_Main.m_iCreditsHover < 30) fCreditsAlpha = Menu_Main.m_iCreditsHover / 30f;
 
                 // Holds the page title; every page sets it before drawing.
-                string s = "";
+                string sPageTitle = "";
                 // One color with the fade alpha is used for every credits element.
-                Color c = new Color(Color.White, f);
+                Color cCreditsColor = new Color(Color.White, fCreditsAlpha);
                 // The panel is centered with its origin 25 pixels right of its middle, so it sits
                 // 25 scaled pixels left of screen center.
-                spriteBatch.Draw(xTextureHandler.GUI_MainMenuCreditsBackground, new Vector2(screenWidth / 2, screenHeight / 2), null, c, 0f, new Vector2(xTextureHandler.GUI_MainMenuCreditsBackground.Width / 2 + 25, xTextureHandler.GUI_MainMenuCreditsBackground.Height / 2),
+                spriteBatch.Draw(xTextureHandler.GUI_MainMenuCreditsBackground, new Vector2(screenWidth / 2, screenHeight / 2), null, cCreditsColor, 0f, new Vector2(xTextureHandler.GUI_MainMenuCreditsBackground.Width / 2 + 25, xTextureHandler.GUI_MainMenuCreditsBackground.Height / 2),
                     iScreenScaleWidth * 1.2f, SpriteEffects.None, 1f);
                 // Page 0: development logo and title.
                 if (Menu_Main.m_iCreditsLoop % iCreditAllocation == 0)
                 {
                     // The logo is drawn centered on its own middle, shifted 30 canvas pixels
                     // right.
-                    spriteBatch.Draw(xTextureHandler.GUI_MainMenuPo2Logo, v2CreditsPos + new Vector2(30f, 0f) * iScreenScaleWidth, null, c, 0f,
+                    spriteBatch.Draw(xTextureHandler.GUI_MainMenuPo2Logo, v2CreditsPos + new Vector2(30f, 0f) * iScreenScaleWidth, null, cCreditsColor, 0f,
                                new Vector2(xTextureHandler.GUI_MainMenuPo2Logo.Width, xTextureHandler.GUI_MainMenuPo2Logo.Height) / 2f,
                                iScreenScaleWidth * 0.8f, SpriteEffects.None, 1f);
                     // Title text for page 0.
-                    s = "Development";
+                    sPageTitle = "Development";
                     // Titles are centered 310 canvas pixels above the credits center by using half
                     // their measured size as origin.
-                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, s, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
-                    c, 0f,
-                    libFonts.ScoreMenuTopTitle.MeasureString(s) / 2f,
+                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, sPageTitle, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
+                    cCreditsColor, 0f,
+                    libFonts.ScoreMenuTopTitle.MeasureString(sPageTitle) / 2f,
                     iScreenScaleWidth * 1.2f, SpriteEffects.None, 1f);
                 }
                 else if (Menu_Main.m_iCreditsLoop % iCreditAllocation == 1)
                 {
                     // Page 1: publishing logo.
-                    spriteBatch.Draw(xTextureHandler.GUI_MainMenu_Tripwire, v2CreditsPos, null, c, 0f,
+                    spriteBatch.Draw(xTextureHandler.GUI_MainMenu_Tripwire, v2CreditsPos, null, cCreditsColor, 0f,
                         new Vector2(xTextureHandler.GUI_MainMenu_Tripwire.Width, xTextureHandler.GUI_MainMenu_Tripwire.Height) / 2f,
                         iScreenScaleWidth * 0.8f, SpriteEffects.None, 1f);
                     // Title text for page 1.
-                    s = "Publishing";
+                    sPageTitle = "Publishing";
                     // Same title placement as every page.
-                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, s, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
-                    c, 0f,
-                    libFonts.ScoreMenuTopTitle.MeasureString(s) / 2f,
+                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, sPageTitle, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
+                    cCreditsColor, 0f,
+                    libFonts.ScoreMenuTopTitle.MeasureString(sPageTitle) / 2f,
                     iScreenScaleWidth * 1.2f, SpriteEffects.None, 1f);
                 }
                 else if (Menu_Main.m_iCreditsLoop % iCreditAllocation == 2)
                 {
                     // Page 2: music; the title is drawn before the logo here, which does not
                     // change the result since they do not overlap.
-                    s = "Music";
+                    sPageTitle = "Music";
                     // Same title placement as every page.
-                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, s, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
-                    c, 0f,
-                    libFonts.ScoreMenuTopTitle.MeasureString(s) / 2f,
+                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, sPageTitle, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
+                    cCreditsColor, 0f,
+                    libFonts.ScoreMenuTopTitle.MeasureString(sPageTitle) / 2f,
                     iScreenScaleWidth * 1.2f, SpriteEffects.None, 1f);
                     // Drawn at full scale, unlike the other logos at 0.8.
-                    spriteBatch.Draw(xTextureHandler.Logo_Tonescroll, v2CreditsPos, null, c, 0f,
+                    spriteBatch.Draw(xTextureHandler.Logo_Tonescroll, v2CreditsPos, null, cCreditsColor, 0f,
                         new Vector2(xTextureHandler.Logo_Tonescroll.Width, xTextureHandler.Logo_Tonescroll.Height) / 2f,
                         iScreenScaleWidth * 1f, SpriteEffects.None, 1f);
                 }
@@ -435,61 +435,61 @@ namespace Dwarves
                     // each time it finishes for as long as this page stays open.
                     if (!xSoundSystem.IsPlayingVoice()) xSoundSystem.PlayVoiceCue("DiggyHole");
                     // Logo is raised 65 canvas pixels and drawn at 1.5 times scale.
-                    spriteBatch.Draw(xTextureHandler.GUI_MainMenu_Yogscast, v2CreditsPos - new Vector2(0f, 65f) * iScreenScaleWidth, null, c, 0f,
+                    spriteBatch.Draw(xTextureHandler.GUI_MainMenu_Yogscast, v2CreditsPos - new Vector2(0f, 65f) * iScreenScaleWidth, null, cCreditsColor, 0f,
                         new Vector2(xTextureHandler.GUI_MainMenu_Yogscast.Width, xTextureHandler.GUI_MainMenu_Yogscast.Height) / 2f,
                         iScreenScaleWidth * 1.5f, SpriteEffects.None, 1f);
                     // Title text for page 3.
-                    s = "Voices";
+                    sPageTitle = "Voices";
                                        // Same title placement as every page.
-                                       spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, s, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
-                    c, 0f,
-                    libFonts.ScoreMenuTopTitle.MeasureString(s) / 2f,
+                                       spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, sPageTitle, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
+                    cCreditsColor, 0f,
+                    libFonts.ScoreMenuTopTitle.MeasureString(sPageTitle) / 2f,
                     iScreenScaleWidth * 1.2f, SpriteEffects.None, 1f);
                 }
                 else if (Menu_Main.m_iCreditsLoop % iCreditAllocation == 4)
                 {
                     // Page 4: sound design logo.
-                    spriteBatch.Draw(xTextureHandler.Logo_ElectricBloo, v2CreditsPos, null, c, 0f,
+                    spriteBatch.Draw(xTextureHandler.Logo_ElectricBloo, v2CreditsPos, null, cCreditsColor, 0f,
                         new Vector2(xTextureHandler.Logo_ElectricBloo.Width, xTextureHandler.Logo_ElectricBloo.Height) / 2f,
                         iScreenScaleWidth * 0.8f, SpriteEffects.None, 1f);
                     // Title text for page 4.
-                    s = "Sound Design";
+                    sPageTitle = "Sound Design";
                     // Same title placement as every page.
-                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, s, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
-                    c, 0f,
-                    libFonts.ScoreMenuTopTitle.MeasureString(s) / 2f,
+                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, sPageTitle, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
+                    cCreditsColor, 0f,
+                    libFonts.ScoreMenuTopTitle.MeasureString(sPageTitle) / 2f,
                     iScreenScaleWidth * 1.2f, SpriteEffects.None, 1f);
                 }
                 else if (Menu_Main.m_iCreditsLoop % iCreditAllocation == 5)
                 {
                     // Page 5: a wrapped list of names with no logo.
-                    s = "Sound Contributors";
+                    sPageTitle = "Sound Contributors";
                     // Same title placement as every page.
-                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, s, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
-                    c, 0f,
-                    libFonts.ScoreMenuTopTitle.MeasureString(s) / 2f,
+                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, sPageTitle, v2CreditsPos - new Vector2(0f, 310f) * iScreenScaleWidth,
+                    cCreditsColor, 0f,
+                    libFonts.ScoreMenuTopTitle.MeasureString(sPageTitle) / 2f,
                     iScreenScaleWidth * 1.2f, SpriteEffects.None, 1f);
                     // Names repeat in this list; they are drawn as they stand.
-                    string s2 = "Sndwright, FxPebble, rivetpaw, tromp777, Larkfield42, pendulane, mossy_fern, k1tt3nz, Lumen_Q, ReTuned, Sparkwell, good_morning, MarkWendel, " +
+                    string sContributors = "Sndwright, FxPebble, rivetpaw, tromp777, Larkfield42, pendulane, mossy_fern, k1tt3nz, Lumen_Q, ReTuned, Sparkwell, good_morning, MarkWendel, " +
                     "Nils Verhoff, zerplink, Grain , jomble, starsoft, Oredan, Glints_, flush41, Bounceotron, kelmorland, vandroit, HarbourTales, tolli, kebra, Bugle, obscura, KTrandOne, annabelk, Arnold_Pembry, WaveMan, " +
                     "felsaide, qwinlar, rumorio, dspoon, FxPebble, klangman, Ostel, ranvi, pulltomend, Noble, xyzsounddesign, digibirdmusic, Tomas Verendi, Pavo, ornast, mintheron, " +
                     "olivart, soundopia, kelmorland, Tqx5104, FxPebble, ancientry, frozenkits, SoftWAV, wobben, Gerold Marsk, mediaflux, tornmedia, kublai featherstone, samwarrick, pupka, mintheron, " +
                     "heraa, HarbourTales, zerplink, A_dealio, Limbo's Noise Guy, GeroldMarsk, Hum-dee, sponja,  Boris, scratchknee31, QRVU, " +
                     " Dunmore, chipspoon, QuickZ, GlitcHsProfile,  p_U_p, vandrel,  southern42,  tjfarrow,  guy, DJ Kairo, slowdaughter";
                     // Wraps the list to 1500 pixels measured in this font.
-                    s2 = String_CutToSize(s2, 1500, libFonts.MenuButtonFont);
+                    sContributors = String_CutToSize(sContributors, 1500, libFonts.MenuButtonFont);
                     // Placed in scene space, not relative to the credits center like the other
                     // pages.
-                    Vector2 v2End = v2BackgroundShift + new Vector2(250, 400) * iScreenScaleWidth;
+                    Vector2 v2ContributorsPos = v2BackgroundShift + new Vector2(250, 400) * iScreenScaleWidth;
                     // The list is drawn at plain scale while the other texts use 1.2.
-                    spriteBatch.DrawString(libFonts.MenuButtonFont, s2, v2End,
-                    c, 0f,
+                    spriteBatch.DrawString(libFonts.MenuButtonFont, sContributors, v2ContributorsPos,
+                    cCreditsColor, 0f,
                     Vector2.Zero,
                     iScreenScaleWidth, SpriteEffects.None, 1f);
                 }
                 // Hint line shown on every page, faded with the rest.
                 spriteBatch.DrawString(libFonts.MenuButtonFont, "Credits - Click to cycle through the amazing participants!", v2BackgroundShift + new Vector2(450, 900) * iScreenScaleWidth,
-                    c, 0f,
+                    cCreditsColor, 0f,
                     Vector2.Zero,
                     iScreenScaleWidth * 1.2f, SpriteEffects.None, 1f);
             }
@@ -594,12 +594,12 @@ namespace Dwarves
                     spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                     else spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                     // Label for the first button.
-                    string s = "5min";
+                    string sLabel = "5min";
                     // The difficulty label replaces the time label for the arcade and endless
                     // lists.
-                    if (Menu_Main.m_sSubmenu == "Arcade" || Menu_Main.m_sSubmenu == "Endless") s = "Easy";
+                    if (Menu_Main.m_sSubmenu == "Arcade" || Menu_Main.m_sSubmenu == "Endless") sLabel = "Easy";
                     // Labels are centered on the button by half their measured size.
-                    spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                    spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                     // When only 15 minutes is allowed, buttons 2 to 4 of the time list are drawn
                     // gray; the color is reset after the fourth.
@@ -607,7 +607,7 @@ namespace Dwarves
                     // State row for button 2.
                     if (Menu_Main.m_iChoise == 2) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 2) yoffset = 1; else yoffset = 0;
                      // Label for button 2.
-                     if (Menu_Main.m_sSubmenu == "Arcade" || Menu_Main.m_sSubmenu == "Endless") s = "Normal"; else s = "15min";
+                     if (Menu_Main.m_sSubmenu == "Arcade" || Menu_Main.m_sSubmenu == "Endless") sLabel = "Normal"; else sLabel = "15min";
                     // Center of button 2.
                     v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 - 60 * iScreenScaleWidth);
                     // Both branches draw the same sprite.
@@ -616,12 +616,12 @@ namespace Dwarves
                     else
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                     // Button 2 label.
-                    spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                    spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                     // State row for button 3.
                     if (Menu_Main.m_iChoise == 3) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 3) yoffset = 1; else yoffset = 0;
                      // Label for button 3.
-                     if (Menu_Main.m_sSubmenu == "Arcade" || Menu_Main.m_sSubmenu == "Endless") s = "Hard"; else s = "30min";
+                     if (Menu_Main.m_sSubmenu == "Arcade" || Menu_Main.m_sSubmenu == "Endless") sLabel = "Hard"; else sLabel = "30min";
                     // Center of button 3.
                     v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 + 60 * iScreenScaleWidth);
                     // Both branches draw the same sprite.
@@ -630,12 +630,12 @@ namespace Dwarves
                     else
                     spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                     // Button 3 label.
-                    spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                    spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                     // State row for button 4.
                     if (Menu_Main.m_iChoise == 4) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 4) yoffset = 1; else yoffset = 0;
                      // Label for button 4.
-                     if (Menu_Main.m_sSubmenu == "Arcade" || Menu_Main.m_sSubmenu == "Endless") s = "B-Hardcore"; else s = "60min";
+                     if (Menu_Main.m_sSubmenu == "Arcade" || Menu_Main.m_sSubmenu == "Endless") sLabel = "B-Hardcore"; else sLabel = "60min";
                     // Center of button 4.
                     v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 + 180 * iScreenScaleWidth);
                     // Both branches draw the same sprite.
@@ -644,7 +644,7 @@ namespace Dwarves
                     else
                     spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                     // Button 4 label.
-                    spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                    spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                     // Restores white so later text is not gray.
                     if (bOnly15min && Menu_Main.m_sSubmenu == "TimeSelect") cFontColor = Color.White;
@@ -668,58 +668,58 @@ namespace Dwarves
                         // State row for Sandbox.
                         if (Menu_Main.m_iChoise == 1) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 1) yoffset = 1; else yoffset = 0;
                         // Sandbox label.
-                        string s = "Sandbox";
+                        string sLabel = "Sandbox";
                         // Topmost of five positions.
                         Vector2 v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 - 240 * iScreenScaleWidth);
                         // Sandbox button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Sandbox label drawn centered.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                         // State row for Rush Mode.
                         if (Menu_Main.m_iChoise == 2) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 2) yoffset = 1; else yoffset = 0;
                         // Rush Mode label.
-                        s = "Rush Mode";
+                        sLabel = "Rush Mode";
                         // Second of five positions.
                         v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 - 120 * iScreenScaleWidth);
                         // Rush Mode button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Rush Mode label drawn centered.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                         // State row for Endless.
                         if (Menu_Main.m_iChoise == 3) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 3) yoffset = 1; else yoffset = 0;
                         // Endless label.
-                        s = "Endless";
+                        sLabel = "Endless";
                         // Middle of five positions.
                         v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 + 00 * iScreenScaleWidth);
                         // Endless button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Endless label drawn centered.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                         // State row for Dark Mode.
                         if (Menu_Main.m_iChoise == 4) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 4) yoffset = 1; else yoffset = 0;
                         // Dark Mode label.
-                        s = "Dark Mode";
+                        sLabel = "Dark Mode";
                         // Fourth of five positions.
                         v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 + 120 * iScreenScaleWidth);
                         // Dark Mode button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Dark Mode label drawn centered.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
 
                         // Entry 5; its info bubble text is set under a different heading below.
                         if (Menu_Main.m_iChoise == 5) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 5) yoffset = 1; else yoffset = 0;
                         // Carnival label.
-                        s = "Carnival!";
+                        sLabel = "Carnival!";
                         // Bottom of five positions.
                         v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 + 240 * iScreenScaleWidth);
                         // Carnival button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Carnival label drawn centered.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
 
                     }
@@ -739,46 +739,46 @@ namespace Dwarves
                         // State row for Sandbox.
                         if (Menu_Main.m_iChoise == 1) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 1) yoffset = 1; else yoffset = 0;
                         // Sandbox label.
-                        string s = "Sandbox";
+                        string sLabel = "Sandbox";
                         // Top of four positions.
                         Vector2 v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 - 180 * iScreenScaleWidth);
                         // Sandbox button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Sandbox label drawn centered.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                         // State row for Rush Mode.
                         if (Menu_Main.m_iChoise == 2) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 2) yoffset = 1; else yoffset = 0;
                         // Rush Mode label.
-                        s = "Rush Mode";
+                        sLabel = "Rush Mode";
                         // Second of four positions.
                         v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 - 60 * iScreenScaleWidth);
                         // Rush Mode button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Rush Mode label drawn centered.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                         // State row for Endless.
                         if (Menu_Main.m_iChoise == 3) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 3) yoffset = 1; else yoffset = 0;
                         // Endless label.
-                        s = "Endless";
+                        sLabel = "Endless";
                         // Third of four positions.
                         v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 + 60 * iScreenScaleWidth);
                         // Endless button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Endless label drawn centered.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                         // State row for Dark Mode.
                         if (Menu_Main.m_iChoise == 4) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 4) yoffset = 1; else yoffset = 0;
                         // Dark Mode label.
-                        s = "Dark Mode";
+                        sLabel = "Dark Mode";
                         // Bottom of four positions.
                         v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 + 180 * iScreenScaleWidth);
                         // Dark Mode button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Dark Mode label drawn centered.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
                     }
                 }
                 else if (Menu_Main.m_sSubmenu == "CampaignA")//Basically the same as arcade, except for less options
@@ -797,32 +797,32 @@ namespace Dwarves
                     // State row for Tutorial.
                     if (Menu_Main.m_iChoise == 1) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 1) yoffset = 1; else yoffset = 0;
                     // Tutorial label.
-                    string s = "Tutorial";
+                    string sLabel = "Tutorial";
                     // Buttons sit 80 canvas pixels above and below center.
                     Vector2 v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 - 80 * iScreenScaleWidth);
                     // Tutorial button.
                     spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                     // Tutorial label drawn centered.
-                    spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                    spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
 
                     // State row for Challenges.
                     if (Menu_Main.m_iChoise == 2) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 2) yoffset = 1; else yoffset = 0;
                     // Challenges label.
-                    s = "Challenges";
+                    sLabel = "Challenges";
                     // Lower of the two positions.
                     v2CenterOnScreen = new Vector2(screenWidth / 2, screenHeight / 2 + 80 * iScreenScaleWidth);
                     // Challenges button.
                     spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                     // Challenges label drawn centered.
-                    spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
+                    spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0, libFonts.MenuButtonFont.MeasureString(sLabel) / 2f, iScreenScaleWidth * 1.5f, SpriteEffects.None, 1);
                 }
                 else if (Menu_Main.m_sSubmenu == "CampaignTutorial")
                 {
                     // Mission list panel anchored at a fixed canvas point, drawn from its top
                     // left.
-                    Vector2 v2frame = new Vector2(45, 220) * iScreenScaleWidth;
+                    Vector2 v2ListFramePos = new Vector2(45, 220) * iScreenScaleWidth;
                     // Panel stretched 1.3 times vertically.
-                    spriteBatch.Draw(txPauseMenu, v2frame, new Rectangle(0, 0, 480, 640), cAlpha, 0, Vector2.Zero, fSinus * iScreenScaleWidth * new Vector2(1, 1.3f),
+                    spriteBatch.Draw(txPauseMenu, v2ListFramePos, new Rectangle(0, 0, 480, 640), cAlpha, 0, Vector2.Zero, fSinus * iScreenScaleWidth * new Vector2(1, 1.3f),
                             SpriteEffects.None, 1);
                     // Button state row, as above.
                     int yoffset;
@@ -833,7 +833,7 @@ namespace Dwarves
                     // Center of the current mission button.
                     Vector2 v2CenterOnScreen;
                     // Text of the current label.
-                    string s;
+                    string sMissionText;
 
                     //Level buttons
                     for (int i = 0; i < xTutorialDefinitions.lxMissionDefinitions.Count; i++)
@@ -841,19 +841,19 @@ namespace Dwarves
                         // Buttons are numbered from 1, so entry i is matched against i + 1.
                         if (Menu_Main.m_iChoise == i + 1) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == i + 1) yoffset = 1; else yoffset = 0;
                         // Button label comes from the mission name.
-                        s = xTutorialDefinitions.lxMissionDefinitions[i].sName;
+                        sMissionText = xTutorialDefinitions.lxMissionDefinitions[i].sName;
                         // Buttons are spaced 60 canvas pixels apart; the list is not clipped, so a
                         // long list runs past the panel.
-                        v2CenterOnScreen = v2frame + new Vector2(230, 120 + 60 * i) * iScreenScaleWidth;
+                        v2CenterOnScreen = v2ListFramePos + new Vector2(230, 120 + 60 * i) * iScreenScaleWidth;
                         // Mission button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Labels here use plain scale, not 1.5.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0,
-                            libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sMissionText, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0,
+                            libFonts.MenuButtonFont.MeasureString(sMissionText) / 2f, iScreenScaleWidth, SpriteEffects.None, 1);
                     }
 
                     //Mission Frame
-                    Vector2 v2MissionFramePos = v2frame + new Vector2(500, 0) * iScreenScaleWidth;
+                    Vector2 v2MissionFramePos = v2ListFramePos + new Vector2(500, 0) * iScreenScaleWidth;
                     // Details frame stretched twice as wide and 1.3 times as tall.
                     spriteBatch.Draw(txPauseMenu, v2MissionFramePos, new Rectangle(875, 0, 680, 650), cAlpha, 0, Vector2.Zero, fSinus * iScreenScaleWidth * new Vector2(2, 1.3f),
                             SpriteEffects.None, 1);
@@ -865,25 +865,25 @@ namespace Dwarves
                     spriteBatch.Draw(txPauseMenu, v2MissionFramePos + new Vector2(587, 205) * iScreenScaleWidth, new Rectangle(980, 776, 229, 199), cAlpha, 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1);
 
                     //Texts
-                    s = xTutorialDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sName;
+                    sMissionText = xTutorialDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sName;
                     // m_iActiveCampaignMission indexes the list directly, so it must stay within
                     // the mission count.
-                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, s, v2MissionFramePos + new Vector2(660, 125) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, libFonts.ScoreMenuTopTitle.MeasureString(s) / 2f, iScreenScaleWidth, SpriteEffects.None, 1f);
+                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, sMissionText, v2MissionFramePos + new Vector2(660, 125) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, libFonts.ScoreMenuTopTitle.MeasureString(sMissionText) / 2f, iScreenScaleWidth, SpriteEffects.None, 1f);
                     // The objective text is prefixed with a label.
-                    s = "Main Objective: " + xTutorialDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sMainObjective;
+                    sMissionText = "Main Objective: " + xTutorialDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sMainObjective;
                     // Wrapped to 970 pixels in this font.
-                    s = String_CutToSize(s, 970, libFonts.ScoreMenuTopChoise);
+                    sMissionText = String_CutToSize(sMissionText, 970, libFonts.ScoreMenuTopChoise);
                     // Objective text drawn from its top left.
-                    spriteBatch.DrawString(libFonts.ScoreMenuTopChoise, s, v2MissionFramePos + new Vector2(155, 440) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1f);
+                    spriteBatch.DrawString(libFonts.ScoreMenuTopChoise, sMissionText, v2MissionFramePos + new Vector2(155, 440) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1f);
 
                 }
                 else if (Menu_Main.m_sSubmenu == "CampaignChallenges")
                 {
                     // Same layout as the tutorial list, but with challenge definitions and rating
                     // icons greyed by progress.
-                    Vector2 v2frame = new Vector2(45, 220) * iScreenScaleWidth;
+                    Vector2 v2ListFramePos = new Vector2(45, 220) * iScreenScaleWidth;
                     // Panel stretched 1.3 times vertically.
-                    spriteBatch.Draw(txPauseMenu, v2frame, new Rectangle(0, 0, 480, 640), cAlpha, 0, Vector2.Zero, fSinus * iScreenScaleWidth * new Vector2(1, 1.3f),
+                    spriteBatch.Draw(txPauseMenu, v2ListFramePos, new Rectangle(0, 0, 480, 640), cAlpha, 0, Vector2.Zero, fSinus * iScreenScaleWidth * new Vector2(1, 1.3f),
                             SpriteEffects.None, 1);
                     // Button state row, as above.
                     int yoffset;
@@ -894,7 +894,7 @@ namespace Dwarves
                     // Center of the current mission button.
                     Vector2 v2CenterOnScreen;
                     // Text of the current label.
-                    string s;
+                    string sMissionText;
 
                     //Level buttons
                     for (int i = 0; i < xChallengeDefinitions.lxMissionDefinitions.Count; i++)
@@ -902,28 +902,28 @@ namespace Dwarves
                         // Buttons are numbered from 1.
                         if (Menu_Main.m_iChoise == i + 1) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == i + 1) yoffset = 1; else yoffset = 0;
                         // Button label from the challenge name.
-                        s = xChallengeDefinitions.lxMissionDefinitions[i].sName;
+                        sMissionText = xChallengeDefinitions.lxMissionDefinitions[i].sName;
                         // Buttons are 60 canvas pixels apart.
-                        v2CenterOnScreen = v2frame + new Vector2(230, 120 + 60 * i) * iScreenScaleWidth;
+                        v2CenterOnScreen = v2ListFramePos + new Vector2(230, 120 + 60 * i) * iScreenScaleWidth;
                         // Challenge button.
                         spriteBatch.Draw(txPauseMenu, v2CenterOnScreen, new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, v2Scale * iScreenScaleWidth, SpriteEffects.None, 1);
                         // Labels here use plain scale.
-                        spriteBatch.DrawString(libFonts.MenuButtonFont, s, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0,
-                            libFonts.MenuButtonFont.MeasureString(s) / 2f, iScreenScaleWidth, SpriteEffects.None, 1);
+                        spriteBatch.DrawString(libFonts.MenuButtonFont, sMissionText, v2CenterOnScreen, new Color(cFontColor, fAlpha), 0,
+                            libFonts.MenuButtonFont.MeasureString(sMissionText) / 2f, iScreenScaleWidth, SpriteEffects.None, 1);
                     }
 
                     //Mission Frame
-                    Vector2 v2MissionFramePos = v2frame + new Vector2(500, 0) * iScreenScaleWidth;
+                    Vector2 v2MissionFramePos = v2ListFramePos + new Vector2(500, 0) * iScreenScaleWidth;
                     // Details frame stretched twice as wide and 1.3 times as tall.
                     spriteBatch.Draw(txPauseMenu, v2MissionFramePos, new Rectangle(875, 0, 680, 650), cAlpha, 0, Vector2.Zero, fSinus * iScreenScaleWidth * new Vector2(2, 1.3f),
                             SpriteEffects.None, 1);
                     //Mission Rate Framets
 
-                    Color c1 = Color.White;
+                    Color cRating1 = Color.White;
                     // Rating colors start white and are greyed by the checks below.
-                    Color c2 = Color.White;
+                    Color cRating2 = Color.White;
                     // Third rating color.
-                    Color c3 = Color.White;
+                    Color cRating3 = Color.White;
 
                     // Completed count greys icons from the top: 2 greys only the third, 0 greys
                     // all three. liChallengesCompleted is indexed by the same mission index as the
@@ -931,23 +931,23 @@ namespace Dwarves
                     if (xPointlessData.liChallengesCompleted[Menu_Main.m_iActiveCampaignMission] < 3)
                     {
                         // Fewer than three greys the third icon.
-                        c3 = new Color(Color.Gray, 0.4f);
+                        cRating3 = new Color(Color.Gray, 0.4f);
                         // Check for the second icon.
                         if (xPointlessData.liChallengesCompleted[Menu_Main.m_iActiveCampaignMission] < 2)
                         {
                             // Fewer than two greys the second icon.
-                            c2 = new Color(Color.Gray, 0.4f);
+                            cRating2 = new Color(Color.Gray, 0.4f);
                             // Zero greys the first icon.
-                            if (xPointlessData.liChallengesCompleted[Menu_Main.m_iActiveCampaignMission] < 1) c1 = new Color(Color.Gray, 0.4f);
+                            if (xPointlessData.liChallengesCompleted[Menu_Main.m_iActiveCampaignMission] < 1) cRating1 = new Color(Color.Gray, 0.4f);
                         }
                     }
 
                     // First rating icon with its completion color.
-                    spriteBatch.Draw(txPauseMenu, v2MissionFramePos + new Vector2(555, 155) * iScreenScaleWidth, new Rectangle(1472, 725, 195, 290), c1, 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, v2MissionFramePos + new Vector2(555, 155) * iScreenScaleWidth, new Rectangle(1472, 725, 195, 290), cRating1, 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1);
                     // Second rating icon with its completion color.
-                    spriteBatch.Draw(txPauseMenu, v2MissionFramePos + new Vector2(518, 205) * iScreenScaleWidth, new Rectangle(1241, 776, 229, 199), c2, 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, v2MissionFramePos + new Vector2(518, 205) * iScreenScaleWidth, new Rectangle(1241, 776, 229, 199), cRating2, 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1);
                     // Third rating icon with its completion color.
-                    spriteBatch.Draw(txPauseMenu, v2MissionFramePos + new Vector2(587, 205) * iScreenScaleWidth, new Rectangle(980, 776, 229, 199), c3, 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, v2MissionFramePos + new Vector2(587, 205) * iScreenScaleWidth, new Rectangle(980, 776, 229, 199), cRating3, 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1);
 
                     // Small 0.3 scale icons mark the three objective rows: one, two and three
                     // icons, always white.
@@ -964,28 +964,28 @@ namespace Dwarves
                     spriteBatch.Draw(txPauseMenu, v2MissionFramePos + new Vector2(135, 670) * iScreenScaleWidth, new Rectangle(980, 776, 229, 199), Color.White, 0, Vector2.Zero, iScreenScaleWidth * 0.3f, SpriteEffects.None, 1);
 
                     //Texts
-                    s = xChallengeDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sName;
+                    sMissionText = xChallengeDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sName;
                     // Mission name centered in the frame.
-                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, s, v2MissionFramePos + new Vector2(660, 125) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, libFonts.ScoreMenuTopTitle.MeasureString(s) / 2f, iScreenScaleWidth, SpriteEffects.None, 1f);
+                    spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, sMissionText, v2MissionFramePos + new Vector2(660, 125) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, libFonts.ScoreMenuTopTitle.MeasureString(sMissionText) / 2f, iScreenScaleWidth, SpriteEffects.None, 1f);
                     // Null objective texts fall back to empty so the wrap and draw below get a
                     // string.
-                    s = xChallengeDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sMainObjective ?? "";
+                    sMissionText = xChallengeDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sMainObjective ?? "";
                     // All three objective lines wrap to 930 pixels in one font.
-                    SpriteFont sF = libFonts.ScoreMenuTopChoise; s = String_CutToSize(s, 930, sF);
+                    SpriteFont xObjectiveFont = libFonts.ScoreMenuTopChoise; sMissionText = String_CutToSize(sMissionText, 930, xObjectiveFont);
                     // First objective line.
-                    spriteBatch.DrawString(sF, s, v2MissionFramePos + new Vector2(200, 440) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1f);
+                    spriteBatch.DrawString(xObjectiveFont, sMissionText, v2MissionFramePos + new Vector2(200, 440) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1f);
                     // Second objective text, with null treated as empty.
-                    s = xChallengeDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sTwoAxe ?? "";
+                    sMissionText = xChallengeDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sTwoAxe ?? "";
                     // Wrap for the second objective.
-                    s = String_CutToSize(s, 930, sF);
+                    sMissionText = String_CutToSize(sMissionText, 930, xObjectiveFont);
                     // Second objective line, 105 canvas pixels below the first.
-                    spriteBatch.DrawString(sF, s, v2MissionFramePos + new Vector2(200, 545) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1f);
+                    spriteBatch.DrawString(xObjectiveFont, sMissionText, v2MissionFramePos + new Vector2(200, 545) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1f);
                     // Third objective text, with null treated as empty.
-                    s = xChallengeDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sThreeAxe ?? "";
+                    sMissionText = xChallengeDefinitions.lxMissionDefinitions[Menu_Main.m_iActiveCampaignMission].sThreeAxe ?? "";
                     // Wrap for the third objective.
-                    s = String_CutToSize(s, 930, sF);
+                    sMissionText = String_CutToSize(sMissionText, 930, xObjectiveFont);
                     // Third objective line.
-                    spriteBatch.DrawString(sF, s, v2MissionFramePos + new Vector2(200, 650) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1f);
+                    spriteBatch.DrawString(xObjectiveFont, sMissionText, v2MissionFramePos + new Vector2(200, 650) * iScreenScaleWidth, new Color(cFontColor, fAlpha), 0, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1f);
 
                 }
                 else if (Menu_Main.m_sSubmenu == "WannaTutorial")
@@ -993,11 +993,11 @@ namespace Dwarves
 
                     // This prompt is laid out in raw screen pixels with a fixed scale of 1, so it
                     // does not follow the screen scale.
-                    float fSi = 1f;
+                    float fPromptScale = 1f;
                     // Horizontal scale of 0.5 gives half width buttons.
-                    Vector2 v2OR = new Vector2(0.5f, 1f);
+                    Vector2 v2ButtonScale = new Vector2(0.5f, 1f);
                      // Panel shortened to 0.8 height and pushed 50 pixels down.
-                     spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2, screenHeight / 2 +50), new Rectangle(0, 0, 480, 640), cAlpha, 0, new Vector2(240, 320), fSinus * fSi * new Vector2(1, 0.8f),
+                     spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2, screenHeight / 2 +50), new Rectangle(0, 0, 480, 640), cAlpha, 0, new Vector2(240, 320), fSinus * fPromptScale * new Vector2(1, 0.8f),
                             SpriteEffects.None, 1);
                     // Origin at the center of a 316 by 84 button.
                     Vector2 v2Origins = new Vector2(158, 42);
@@ -1012,18 +1012,18 @@ namespace Dwarves
                     // State row for the play button.
                     if (Menu_Main.m_iChoise == 1) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 1) yoffset = 1; else yoffset = 0;
                     // Play button left of center.
-                    spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2-93, screenHeight / 2 + 215*fSi), new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, fSi*v2OR, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2-93, screenHeight / 2 + 215*fPromptScale), new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, fPromptScale*v2ButtonScale, SpriteEffects.None, 1);
                     // State row for the skip button.
                     if (Menu_Main.m_iChoise == 2) yoffset = 2; else if (Menu_Main.m_iSelectedLv2 == 2) yoffset = 1; else yoffset = 0;
                     // Skip button right of center.
-                    spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2+80, screenHeight / 2 + 215 * fSi), new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, fSi*v2OR, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2+80, screenHeight / 2 + 215 * fPromptScale), new Rectangle(525, 120 + 84 * yoffset, 316, 84), cAlpha, 0, v2Origins, fPromptScale*v2ButtonScale, SpriteEffects.None, 1);
 
                     // Labels are centered by subtracting half their measured size, with a 2 pixel
                     // nudge down.
-                    spriteBatch.DrawString(fontMenu, "Play Tutorial", new Vector2(screenWidth / 2 - 93 - fontMenu.MeasureString("Play Tutorial").X / 2, screenHeight / 2 + 215 * fSi -
+                    spriteBatch.DrawString(fontMenu, "Play Tutorial", new Vector2(screenWidth / 2 - 93 - fontMenu.MeasureString("Play Tutorial").X / 2, screenHeight / 2 + 215 * fPromptScale -
                         fontMenu.MeasureString("Play Tutorial").Y / 2 + 2), new Color(cFontColor, fAlpha));
                     // Skip label centered the same way.
-                    spriteBatch.DrawString(fontMenu, "Skip Tutorial", new Vector2(screenWidth / 2 + 80 - fontMenu.MeasureString("Skip Tutorial").X / 2, screenHeight / 2 + 215 * fSi -
+                    spriteBatch.DrawString(fontMenu, "Skip Tutorial", new Vector2(screenWidth / 2 + 80 - fontMenu.MeasureString("Skip Tutorial").X / 2, screenHeight / 2 + 215 * fPromptScale -
                         fontMenu.MeasureString("Skip Tutorial").Y / 2 + 2), new Color(cFontColor, fAlpha));
                 }
             }
@@ -1032,11 +1032,11 @@ namespace Dwarves
             if (Menu_Main.m_iInfoBubbleFade > 0)
             {
                 // Header color, replaced below.
-                Color c = Color.White;
+                Color cHeaderColor = Color.White;
                 // Bubble alpha follows the fade counter over 20 steps and is capped at 1.
-                float f = Menu_Main.m_iInfoBubbleFade / 20f;
+                float fBubbleAlpha = Menu_Main.m_iInfoBubbleFade / 20f;
                 // Cap for the alpha.
-                if (f > 1) f = 1;
+                if (fBubbleAlpha > 1) fBubbleAlpha = 1;
                 // A hovered submenu button takes priority over the hovered top level item for the
                 // bubble text.
                 if (Menu_Main.m_iSelectedLv2 > 0)
@@ -1229,19 +1229,19 @@ namespace Dwarves
                 }
                 // Unmatched indexes keep the previous texts, so the bubble can keep showing the
                 // last item while fading out.
-                c = Menu_Main.m_cInfoBubbleColor;
+                cHeaderColor = Menu_Main.m_cInfoBubbleColor;
                 // Bubble centered at 1/2.7 of the screen width, squashed to 0.75 height, at 60
                 // percent of the fade.
-                spriteBatch.Draw(xTextureHandler.GUI_MainMenu_Infobox, new Vector2(screenWidth / 2.7f, 130 * iScreenScaleWidth), null, new Color(Color.White, 0.6f * f), 0f,
+                spriteBatch.Draw(xTextureHandler.GUI_MainMenu_Infobox, new Vector2(screenWidth / 2.7f, 130 * iScreenScaleWidth), null, new Color(Color.White, 0.6f * fBubbleAlpha), 0f,
                     new Vector2(xTextureHandler.GUI_MainMenu_Infobox.Width, xTextureHandler.GUI_MainMenu_Infobox.Height) / 2f, new Vector2(1f, 0.75f) * iScreenScaleWidth, SpriteEffects.None, 1f);
                 // Header uses the stored bubble color; the message below is always white.
-                spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, Menu_Main.m_sInfoBubbleHeader, new Vector2(screenWidth / 2.7f, 80 * iScreenScaleWidth), new Color(c, f), 0f,
+                spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, Menu_Main.m_sInfoBubbleHeader, new Vector2(screenWidth / 2.7f, 80 * iScreenScaleWidth), new Color(cHeaderColor, fBubbleAlpha), 0f,
                     libFonts.ScoreMenuTopTitle.MeasureString(Menu_Main.m_sInfoBubbleHeader) / 2f, iScreenScaleWidth, SpriteEffects.None, 1f);
                 // Message wraps to 900 pixels and starts 450 scaled pixels left of the bubble
                 // center.
                 string sInfoBubbleMessage = String_CutToSize(Menu_Main.m_sInfoBubbleMessage, 900, libFonts.ScoreMenuTopChoise);
                 // Message drawn at the fade alpha.
-                spriteBatch.DrawString(libFonts.ScoreMenuTopChoise, sInfoBubbleMessage, new Vector2(screenWidth / 2.7f -450* iScreenScaleWidth, 110 * iScreenScaleWidth), new Color(Color.White, f), 0f, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(libFonts.ScoreMenuTopChoise, sInfoBubbleMessage, new Vector2(screenWidth / 2.7f -450* iScreenScaleWidth, 110 * iScreenScaleWidth), new Color(Color.White, fBubbleAlpha), 0f, Vector2.Zero, iScreenScaleWidth, SpriteEffects.None, 1f);
             }
 
             //Version display
