@@ -31,7 +31,7 @@ namespace Dwarves
         /// </summary>
         public Dictionary<string, int> dsiAchievementsCollected = new Dictionary<string, int>(); // {Fzuash-ID, highest level}
 
-        public List<AchievementFzuash> lxWonAchievements = new List<AchievementFzuash>();
+        public List<WonAchievement> lxWonAchievements = new List<WonAchievement>();
 
         public bool bSquaresDug1, bSquaresDug2, bSquaresDug3;
 
@@ -44,7 +44,7 @@ namespace Dwarves
         public Rectangle recIconSource;
     }
 
-    public class AchievementFzuash
+    public class WonAchievement
     {
         public string sID;
         public int iLevel;
@@ -53,7 +53,7 @@ namespace Dwarves
         /// Stores the ID and level exactly as they are given, with no check for a null ID or a
         /// negative level.
         /// </summary>
-        public AchievementFzuash(string p_sID, int p_iLevel)
+        public WonAchievement(string p_sID, int p_iLevel)
         {
 
             sID = p_sID;

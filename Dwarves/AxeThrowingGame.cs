@@ -81,7 +81,7 @@ namespace Dwarves
 			/// Idle animation steps every 3 ticks, the throw every 2, both over 16 frames; at tick
 			/// 35 idle is frame 11 and throw frame 1.
 			/// </summary>
-			public void UpdateShit()
+			public void UpdateAnimation()
 			{
 				if (!bInAxeThrow)
 				{
@@ -110,27 +110,27 @@ namespace Dwarves
 				txTexture = p_txTexture;
 			}
 			
-			public void UpdateShit()
+			public void UpdateAnimation()
 			{
 				iFrame = (iTickITickIKuk / 3) % 16;
 				iTickITickIKuk++;
 			}
 		}
 		
-		public class CrowdLol
+		public class CrowdMember
 		{
 			public Texture2D txTexture;
 			public Vector2 v2Pos;
 			public int iFrame;
 			public int iTickITickIKuk;
 			
-			public void UpdateShit()
+			public void UpdateAnimation()
 			{
 				iFrame = (iTickITickIKuk / 3) % 16;
 				iTickITickIKuk++;
 			}
 			
-			public CrowdLol(Vector2 p_v2Pos, Texture2D p_txTexture)
+			public CrowdMember(Vector2 p_v2Pos, Texture2D p_txTexture)
 			{
 				v2Pos = p_v2Pos;
 				txTexture = p_txTexture;
@@ -176,7 +176,7 @@ namespace Dwarves
 			/// fCycle runs 0 to 1 in 0.04 steps, so a full raise or lower takes 25 updates; iFrame
 			/// is fCycle * 4, which gives 0 to 4.
 			/// </summary>
-			public void UpdateShit()
+			public void UpdateAnimation()
 			{				
 				iFrame = (int)(fCycle * 4);
 				// fTimeUp counts down every update, but only ends the up phase once bIsUp is set.
@@ -230,7 +230,7 @@ namespace Dwarves
 		
 		public int iRemainingAxes = 10;
 		public List<Axe> lxAxes = new List<Axe>();
-		public List<CrowdLol> lxCrowd = new List<CrowdLol>();
+		public List<CrowdMember> lxCrowd = new List<CrowdMember>();
 		public List<Pole> lxPoles = new List<Pole>();
 		
 		public List<TextEffect> lxTextEffects = new List<TextEffect>();

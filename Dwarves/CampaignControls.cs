@@ -26,7 +26,7 @@ namespace Dwarves
         public int iTimer = 0;
         public int iMissionProgress = 0;
 
-        public int iUglyCodeRMe = -1;
+        public int iVoicedByCreditTimer = -1;
 
         public bool bInSpeech = false;
         public string sSpeechID;
@@ -78,10 +78,10 @@ namespace Dwarves
             iSpeechProgress = 0;
         }
 
-        public CampaignControls(Dictionary<string, Speech> p_dLolKnoe)
+        public CampaignControls(Dictionary<string, Speech> p_dxSpeeches)
         {
             // The dictionary is shared by reference, not copied.
-            dxSpeeches = p_dLolKnoe;
+            dxSpeeches = p_dxSpeeches;
         }
     }
 

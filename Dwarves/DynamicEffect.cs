@@ -16,7 +16,7 @@ namespace Dwarves
 
 		public int m_iAltValA;
 
-		public float m_iAltValB;
+		public float m_fAltValB;
 
 		public string m_sType;
 
@@ -24,13 +24,13 @@ namespace Dwarves
 
 		public int m_iLayer;
 
-		public DynamicEffect(Vector2 p_v2Position, int p_iDirection, string p_sType, int p_iAltValueA, float p_iAltValueB)
+		public DynamicEffect(Vector2 p_v2Position, int p_iDirection, string p_sType, int p_iAltValueA, float p_fAltValueB)
 		{
 			this.m_v2Position = p_v2Position;
 			this.m_iDirection = p_iDirection;
 			this.m_sType = p_sType;
 			this.m_iAltValA = p_iAltValueA;
-			this.m_iAltValB = p_iAltValueB;
+			this.m_fAltValB = p_fAltValueB;
 			// Only MrDig is lifted to layer 1 here; every other type stays on layer 0.
 			if (p_sType == "MrDig")
 			{
@@ -51,7 +51,7 @@ namespace Dwarves
 			if (p_sType == "FlameRed")
 			{
 				this.m_iAltValA = 30;
-				this.m_iAltValB = p_iAltValue;
+				this.m_fAltValB = p_iAltValue;
 			}
 		}
 

@@ -322,17 +322,17 @@ namespace Dwarves
         {
             if (xGamestateFade.iFadeState == 1)
             {
-                Color c_Fuck = new Color(Color.Black, ((float)xGamestateFade.iFadeProgress / (float)xGamestateFade.iFadeDuration));
+                Color cFade = new Color(Color.Black, ((float)xGamestateFade.iFadeProgress / (float)xGamestateFade.iFadeDuration));
 
 
-                spriteBatch.Draw(txNoTex, new Rectangle(0, 0, screenWidth, screenHeight), c_Fuck);
+                spriteBatch.Draw(txNoTex, new Rectangle(0, 0, screenWidth, screenHeight), cFade);
             }
             else if (xGamestateFade.iFadeState == 2)
             {
-                Color c_Fuck = new Color(Color.Black, (1.0f - ((float)xGamestateFade.iFadeProgress / (float)xGamestateFade.iFadeDuration)));
+                Color cFade = new Color(Color.Black, (1.0f - ((float)xGamestateFade.iFadeProgress / (float)xGamestateFade.iFadeDuration)));
 
 
-                spriteBatch.Draw(txNoTex, new Rectangle(0, 0, screenWidth, screenHeight), c_Fuck);
+                spriteBatch.Draw(txNoTex, new Rectangle(0, 0, screenWidth, screenHeight), cFade);
 
 
                 
@@ -449,7 +449,7 @@ namespace Dwarves
                 // lxWonAchievements.
                 xAchievements.iShowAchievementLoop++;
 
-                xAchievements.lxWonAchievements.Add(new AchievementFzuash(p_sAchievementName,p_iLevel));
+                xAchievements.lxWonAchievements.Add(new WonAchievement(p_sAchievementName,p_iLevel));
 
                 // ADD ACHIEVEMENT TO STEAM!
 
@@ -693,9 +693,9 @@ namespace Dwarves
                 this.spriteBatch.End();
 
                 // Runs 0 to 1 across frames 30 to 70, e.g. frame 50 gives 0.5.
-                float fQuesoTime = ((float)xAchievements.iShowAchievementLoop - iAdvanceLoopC) / (iAdvanceLoopD - iAdvanceLoopC);
+                float fGleamProgress = ((float)xAchievements.iShowAchievementLoop - iAdvanceLoopC) / (iAdvanceLoopD - iAdvanceLoopC);
 
-                fxGleam.Parameters["foo"].SetValue(fQuesoTime);
+                fxGleam.Parameters["foo"].SetValue(fGleamProgress);
                 fxGleam.Parameters["gleamWidth"].SetValue(0.025f);
 
                 // XNA 4: the sprite batch applies the effect's pass itself.

@@ -33,15 +33,15 @@ namespace Dwarves
 
             fZoom = 1.0f;
 
-            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdLol(new Vector2(236f, 855f), xTextureHandler.AxeThrow_Cheer04));
-            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdLol(new Vector2(994f, 902f), xTextureHandler.AxeThrow_Cheer02));
-            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdLol(new Vector2(288f, 965f), xTextureHandler.AxeThrow_Cheer01));
-            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdLol(new Vector2(416f, 1007f), xTextureHandler.AxeThrow_Cheer03));
-            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdLol(new Vector2(600f, 955f), xTextureHandler.AxeThrow_Cheer01));
-            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdLol(new Vector2(718f, 958f), xTextureHandler.AxeThrow_Cheer05));
-            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdLol(new Vector2(661f, 1024f), xTextureHandler.AxeThrow_Cheer01));
-            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdLol(new Vector2(873f, 975f), xTextureHandler.AxeThrow_Cheer05));
-            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdLol(new Vector2(953f, 755f), xTextureHandler.AxeThrow_TheDude));
+            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdMember(new Vector2(236f, 855f), xTextureHandler.AxeThrow_Cheer04));
+            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdMember(new Vector2(994f, 902f), xTextureHandler.AxeThrow_Cheer02));
+            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdMember(new Vector2(288f, 965f), xTextureHandler.AxeThrow_Cheer01));
+            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdMember(new Vector2(416f, 1007f), xTextureHandler.AxeThrow_Cheer03));
+            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdMember(new Vector2(600f, 955f), xTextureHandler.AxeThrow_Cheer01));
+            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdMember(new Vector2(718f, 958f), xTextureHandler.AxeThrow_Cheer05));
+            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdMember(new Vector2(661f, 1024f), xTextureHandler.AxeThrow_Cheer01));
+            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdMember(new Vector2(873f, 975f), xTextureHandler.AxeThrow_Cheer05));
+            xAxeThrow.lxCrowd.Add(new AxeThrowingGame.CrowdMember(new Vector2(953f, 755f), xTextureHandler.AxeThrow_TheDude));
 
             for (int i = 0; i < 6; i++)
             {
@@ -299,7 +299,7 @@ namespace Dwarves
             }
 
             // update
-            xChar.UpdateShit();
+            xChar.UpdateAnimation();
 
             xAxeThrow.iSpawnCooldown--;
             float fAxeSpeed = 10.0f;
@@ -317,7 +317,7 @@ namespace Dwarves
             for (int i = 0; i < xAxeThrow.lxAxes.Count; i++)
             {
                 AxeThrowingGame.Axe thisAxe = xAxeThrow.lxAxes[i];
-                thisAxe.UpdateShit();
+                thisAxe.UpdateAnimation();
                 thisAxe.v2Pos += thisAxe.v2Dir * fAxeSpeed;
                 // The field is bounded by -50 to 1350 horizontally and -50 to 1100 vertically.
                 if (thisAxe.v2Pos.X < -50 || thisAxe.v2Pos.X > 1200+150 || thisAxe.v2Pos.Y < -50 || thisAxe.v2Pos.Y > 1100)
@@ -330,20 +330,20 @@ namespace Dwarves
 
             for (int i = 0; i < xAxeThrow.lxCrowd.Count; i++)
             {
-                xAxeThrow.lxCrowd[i].UpdateShit();
+                xAxeThrow.lxCrowd[i].UpdateAnimation();
             }
 
             for (int i = 0; i < xAxeThrow.lxPoles.Count; i++)
             {
                 // A lowered, idle pole rises with a 1 in 300 chance each frame, and only while
-                // fTimeUp is below 300. The new value of 180 is set before UpdateShit runs this
+                // fTimeUp is below 300. The new value of 180 is set before UpdateAnimation runs this
                 // frame.
                 if (xAxeThrow.lxPoles[i].bIsUp == false && xAxeThrow.lxPoles[i].iMoving == 0 && xAxeThrow.lxPoles[i].fTimeUp < 300 && randomizer.Next(300) == 0)
                 {
                     xAxeThrow.lxPoles[i].iMoving = 1;
                     xAxeThrow.lxPoles[i].fTimeUp = 180;
                 }
-                xAxeThrow.lxPoles[i].UpdateShit();
+                xAxeThrow.lxPoles[i].UpdateAnimation();
             }
 
             for (int i = 0; i < xAxeThrow.lxLaneOfTargets.Count; i++)

@@ -37,7 +37,7 @@ namespace Dwarves
                         if (xCampaignControls.iMissionProgress == 0 && xCampaignControls.iTimer == 60)
                         {
                             Campaign_SetSpeech("Campaign 1 Welcome");
-                            xCampaignControls.iUglyCodeRMe = 0;
+                            xCampaignControls.iVoicedByCreditTimer = 0;
                             xCampaignControls.iMissionProgress += 1;
                         }
                         else if (xCampaignControls.iMissionProgress == 1 && xCampaignControls.iTimer == 120)

@@ -275,14 +275,14 @@ namespace Dwarves
                         // RenderPlayfield is always entered with no batch open. The Begin()
                         // afterwards uses default settings (AlphaBlend, Deferred), not the
                         // Immediate mode used at the start of Draw.
-                        bRenderLikeARetard = true;
+                        bRestartBatchAroundPlayfield = true;
 
-                        if (bRenderLikeARetard)
+                        if (bRestartBatchAroundPlayfield)
                         {
                             spriteBatch.End();
                         }
                         RenderPlayfield();
-                        if (bRenderLikeARetard)
+                        if (bRestartBatchAroundPlayfield)
                         {
                             spriteBatch.Begin();
                         }
@@ -379,14 +379,14 @@ namespace Dwarves
                     }
                     break;
                 case 6: //GameState 6
-                    bRenderLikeARetard = true;
+                    bRestartBatchAroundPlayfield = true;
 
-                    if (bRenderLikeARetard)
+                    if (bRestartBatchAroundPlayfield)
                     {
                         spriteBatch.End();
                     }
                     RenderPlayfield();
-                    if (bRenderLikeARetard)
+                    if (bRestartBatchAroundPlayfield)
                     {
                         spriteBatch.Begin();
                     }

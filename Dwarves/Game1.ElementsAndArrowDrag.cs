@@ -78,7 +78,7 @@ namespace Dwarves
         /// Removes the arrow element from every tile the arrow covers, starting at its origin and
         /// stepping along its direction.
         /// </summary>
-        public void Arrow_FuckThisUp(Arrow xArrow)
+        public void Arrow_ClearTiles(Arrow xArrow)
         {
             Vector2 v2Direction = DirectionToVector2(xArrow.m_iDirection);
             for (int i = 0; i < xArrow.m_iLength; i++)

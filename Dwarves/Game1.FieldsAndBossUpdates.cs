@@ -61,8 +61,8 @@ namespace Dwarves
 		Microsoft.Xna.Framework.Graphics.RenderTarget2D ren_GUIRenderTarget;
 		Microsoft.Xna.Framework.Graphics.RenderTarget2D ren_FogOfWarRenderTarget;
 		
-		short iBugiBugi;
-		bool bLolDown;
+		short iCrashKeyCount;
+		bool bCrashKeyHeld;
 		int iCrashCounter;
 		
 		Microsoft.Xna.Framework.Graphics.SpriteFont font;
@@ -83,7 +83,7 @@ namespace Dwarves
 		int iDebugDeactivator;
 		bool bDebugDeactivatorKey;
 		bool bUseBalanceConfig;
-		bool bRenderLikeARetard;
+		bool bRestartBatchAroundPlayfield;
 		bool bUsing360Mode;
 		int iTrueFrameUpdates;
 		PlayerIndex xControllingPlayer;

@@ -8,8 +8,8 @@ namespace Dwarves {
         /// Maps each achievement to its card picture. Any value not listed falls back to
         /// GUI_Tips_TurnOff instead of throwing.
         /// </summary>
-        private Texture2D USoGood_GetTexture(USoGoodMaster.UGood p_enLol) {
-            switch(p_enLol) {
+        private Texture2D USoGood_GetTexture(USoGoodMaster.UGood p_enBonus) {
+            switch(p_enBonus) {
                 case USoGoodMaster.UGood._15Enemies: { return xTextureHandler.GUI_USoGood_15Minions; }
                 case USoGoodMaster.UGood._500Squares: { return xTextureHandler.GUI_USoGood_500Squares; }
                 case USoGoodMaster.UGood._1KSquares: { return xTextureHandler.GUI_USoGood_1KSquares; }

@@ -95,7 +95,7 @@ namespace Dwarves
         Stopwatch Timer = new Stopwatch();
         Stopwatch Timer2 = new Stopwatch();
         LinkedList<Vector2> ren_lv2FogTargets = new LinkedList<Vector2>();
-        string sBugoBugo = "";
+        string sCrashKeysTyped = "";
 
         #region State-of-the-Game-Variables
         /*

@@ -1231,10 +1231,10 @@ namespace Dwarves
                             // The stored outpost index is range-checked because the outpost list
                             // may have changed since the strike was chosen. The target must lie
                             // within the cannon radius of the outpost centre.
-                            if (xPlayerInteraction.m_iOutpostOfCannonStrikeDoomBlaster2k >= 0 &&
-                                xPlayerInteraction.m_iOutpostOfCannonStrikeDoomBlaster2k < lOutposts.Count &&
+                            if (xPlayerInteraction.m_iCannonStrikeOutpost >= 0 &&
+                                xPlayerInteraction.m_iCannonStrikeOutpost < lOutposts.Count &&
                                 TordavoMath.Collision_CheckCircular(v2_cursorPosition, 1f,
-                                    lOutposts[xPlayerInteraction.m_iOutpostOfCannonStrikeDoomBlaster2k].m_v2Position + new Vector2(1f, 1f),
+                                    lOutposts[xPlayerInteraction.m_iCannonStrikeOutpost].m_v2Position + new Vector2(1f, 1f),
                                     ciOutpostCannonRadius))
                             {
                                 List<int> liShootingDwarves = new List<int>();
@@ -1242,10 +1242,10 @@ namespace Dwarves
                                 for (int i = 0; i < lDwarf.Count; i++)
                                 {
                                     sDebug3 = "IF14_" + i;
-                                    if (lDwarf[i].m_iHomeBase == xPlayerInteraction.m_iOutpostOfCannonStrikeDoomBlaster2k &&
+                                    if (lDwarf[i].m_iHomeBase == xPlayerInteraction.m_iCannonStrikeOutpost &&
                                         lDwarf[i].m_iAction != 3)
                                     {
-                                        int iOutpostNumber = xPlayerInteraction.m_iOutpostOfCannonStrikeDoomBlaster2k;
+                                        int iOutpostNumber = xPlayerInteraction.m_iCannonStrikeOutpost;
                                         // Only warriors from that outpost, not in action 3,
                                         // standing within -2..+3 squares of its origin can fire.
                                         if (lDwarf[i].m_v2Position.X >= lOutposts[iOutpostNumber].m_v2Position.X - 2 &&
@@ -2089,7 +2089,7 @@ namespace Dwarves
                                     {
                                         // The outpost is remembered, the menu closes, and the next
                                         // tool click fires its cannons.
-                                        xPlayerInteraction.m_iOutpostOfCannonStrikeDoomBlaster2k = iOutpost;
+                                        xPlayerInteraction.m_iCannonStrikeOutpost = iOutpost;
                                         Menu_Square.m_bInMenu = false;
                                         Menu_Square.m_sOnCursor = "CannonStrike";
                                     }
@@ -2394,7 +2394,7 @@ namespace Dwarves
                                 abyGameMapOverlay[(int)xPlayerInteraction.m_xArrow1.m_v2Position.X,
                                                   (int)xPlayerInteraction.m_xArrow1.m_v2Position.Y] == 0)
                             {
-                                Arrow_FuckThisUp(xPlayerInteraction.m_xArrow1);
+                                Arrow_ClearTiles(xPlayerInteraction.m_xArrow1);
                                 AddElement_Arrow(xPlayerInteraction.m_xArrow1.m_v2Position, xPlayerInteraction.m_xArrow1.m_iDirection, "",
                                     xPlayerInteraction.m_xArrow1.m_iLength, "Drag", xPlayerInteraction.m_iRenewArrow1);
                                 resources.AddGold(-xPlayerInteraction.m_iArrowsTotalCost);

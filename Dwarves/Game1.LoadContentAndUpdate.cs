@@ -110,13 +110,13 @@ namespace Dwarves
                             // Keeps the loaded data aside, starts a fresh object with a correctly
                             // sized list, then merges the old values back in, so other saved
                             // fields survive a broken list.
-                            PointlessData xHugeFattyTemp = xPointlessData;
+                            PointlessData xOldData = xPointlessData;
                             xPointlessData = new PointlessData();
                             for (int i = 0; i < xChallengeDefinitions.lxMissionDefinitions.Count; i++)
                             {
                                 xPointlessData.liChallengesCompleted.Add(0);
                             }
-                            xPointlessData.Merge(xHugeFattyTemp);
+                            xPointlessData.Merge(xOldData);
                         }
 
                         // A missing table, or one of the wrong size, is thrown away and replaced
@@ -666,39 +666,39 @@ namespace Dwarves
                 KeyboardState ksLol = Keyboard.GetState();
                 if (ksLol.IsKeyDown(Keys.H))
                 {
-                    if (!bLolDown)
+                    if (!bCrashKeyHeld)
                     {
-                        iBugiBugi ++;
-                        sBugoBugo += "H";
+                        iCrashKeyCount ++;
+                        sCrashKeysTyped += "H";
                     }
-                    bLolDown = true;
+                    bCrashKeyHeld = true;
                 }else if (ksLol.IsKeyDown(Keys.I))
                 {
-                    if (!bLolDown)
+                    if (!bCrashKeyHeld)
                     {
-                        iBugiBugi++;
-                        sBugoBugo += "I";
+                        iCrashKeyCount++;
+                        sCrashKeysTyped += "I";
                     }
-                    bLolDown = true;
+                    bCrashKeyHeld = true;
                 }else if (ksLol.IsKeyDown(Keys.O))
                 {
-                    if (!bLolDown)
+                    if (!bCrashKeyHeld)
                     {
-                        iBugiBugi++;
-                        sBugoBugo += "O";
+                        iCrashKeyCount++;
+                        sCrashKeysTyped += "O";
                     }
-                    bLolDown = true;
+                    bCrashKeyHeld = true;
                 }
-                else { bLolDown = false; }
+                else { bCrashKeyHeld = false; }
 
                 // After four counted key presses, the report is sent with the typed letters added.
                 // Setting the count to -40 keeps it from firing again before the exit takes
                 // effect.
-                if (iBugiBugi >= 4)
+                if (iCrashKeyCount >= 4)
                 {
-                    iBugiBugi = -40;
+                    iCrashKeyCount = -40;
                     
-                    SendCrashReport(exceptionFatalError.ToString(),sBugoBugo + "_");
+                    SendCrashReport(exceptionFatalError.ToString(),sCrashKeysTyped + "_");
                     base.Exit();
                 }
 

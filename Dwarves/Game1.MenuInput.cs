@@ -462,11 +462,11 @@ namespace Dwarves
         }
         
         
-        private void MenuConfirmedInput(int p_iKnoe)
+        private void MenuConfirmedInput(int p_iChoice)
         {
             // Only the confirmed restart (2) acts here. It reloads the level with the chosen
             // difficulty and then clears the confirmation.
-            if(p_iKnoe == 2)
+            if(p_iChoice == 2)
             {            
                 SetDifficulty(xOptions.m_sDifficulty);
                 iMenuFadeOut = 1000;
@@ -479,23 +479,23 @@ namespace Dwarves
             }
         }
         
-        private void MenuInput(int p_iKnoe)
+        private void MenuInput(int p_iChoice)
         {
             // While a fade-out is running (any value other than -1), menu input is ignored. This
             // keeps a second choice from starting during the fade.
             if (iMenuFadeOut != -1) return;
 
-            if (p_iKnoe == 1 || p_iKnoe == 6) // Resume
+            if (p_iChoice == 1 || p_iChoice == 6) // Resume
             {
                 iMenuFadeOut = 1000;
             }
-            if (p_iKnoe == 2) // Restart
+            if (p_iChoice == 2) // Restart
             {
                 // Asks for confirmation first; the restart itself happens in MenuConfirmedInput.
                 Menu_Pause.m_iUSure = 2;
                 
             }
-            if (p_iKnoe == 3) // Options
+            if (p_iChoice == 3) // Options
             {
                 Menu_Options.m_bFullscreen = graphics.IsFullScreen;
                 if (xOptions.m_bShowTooltips)
@@ -529,11 +529,11 @@ namespace Dwarves
                 xGamestateFade.iTargetGameState = 5;
                 xGamestateFade.iFadeState = 1;
             }
-            if (p_iKnoe == -1) // Zurück
+            if (p_iChoice == -1) // Zurück
             {
                 xGamestateFade.SwitchState(3);
             }
-            if (p_iKnoe == 7) // Sandbox
+            if (p_iChoice == 7) // Sandbox
             {
 
                 SetDifficulty(xOptions.m_sDifficulty);
@@ -545,7 +545,7 @@ namespace Dwarves
                 xGamestateFade.iFadeState = 1;
                 xGamestateFade.iTargetGameState = 1;
             }
-            if (p_iKnoe == 4 || p_iKnoe == 8) // Quit O 
+            if (p_iChoice == 4 || p_iChoice == 8) // Quit O 
             {
                 iMainMenu = 0;
 
@@ -557,12 +557,12 @@ namespace Dwarves
             // Exit choices 5 and 9 do nothing while bNoExit is set.
             if (bNoExit == false)
             {
-                if (p_iKnoe == 5 || p_iKnoe == 9)
+                if (p_iChoice == 5 || p_iChoice == 9)
                 {
                     this.Exit();
                 }
             }
-            if (p_iKnoe == 10) // Options Save and Go Solo
+            if (p_iChoice == 10) // Options Save and Go Solo
             {
                 Options_Commit();
                 SaveOptionsFile();
@@ -570,12 +570,12 @@ namespace Dwarves
                 xGamestateFade.iTargetGameState = Menu_Options.m_iSource;
                 xGamestateFade.iFadeState = 1;
             }
-            if (p_iKnoe == 11) // Options Save and Stay
+            if (p_iChoice == 11) // Options Save and Stay
             {
                 Options_Commit();
                 SaveOptionsFile();
             }
-            if (p_iKnoe == 12) // Options Abort
+            if (p_iChoice == 12) // Options Abort
             {
                 Options_Restore();
 

@@ -816,14 +816,14 @@ namespace Dwarves
         /// Sends the report as a GET query string and reads the response fully so the connection is
         /// released. All failures are swallowed so a crash report can never raise a second error.
         /// </summary>
-        public void SendCrashReport(string p_sMessage, string p_sPreLol)
+        public void SendCrashReport(string p_sMessage, string p_sPrefix)
         {
             try
             {
                 string sAddress =
                     "http://crashreports.example/dwarfs/addcrashreport.php?Version=" +
                     this.csVersion + "&Message=" +
-                    this.iTrueFrameUpdates + "_" + p_sPreLol + sDebugStringSave +
+                    this.iTrueFrameUpdates + "_" + p_sPrefix + sDebugStringSave +
                     "_" + p_sMessage;
                 System.Net.WebRequest xRequest = System.Net.WebRequest.Create(sAddress);
                 using (System.Net.WebResponse xGetResult = xRequest.GetResponse())

@@ -823,13 +823,13 @@ namespace Dwarves
         {
             Point p1 = new Point(x1, y1);
             Point p2 = new Point(x2, y2);
-            bool bEcksTimesY = Math.Abs(p2.Y - p1.Y) > Math.Abs(p2.X - p1.X);
+            bool bSteep = Math.Abs(p2.Y - p1.Y) > Math.Abs(p2.X - p1.X);
 
             Point temp;
 
             // Steep lines swap X and Y so the loop always steps one unit along the longer axis;
             // the swap is undone when indexing the map.
-            if (bEcksTimesY)
+            if (bSteep)
             {
                 temp = new Point(p1.X, p1.Y);
                 p1 = new Point(temp.Y, temp.X);
@@ -879,7 +879,7 @@ namespace Dwarves
                     error -= deltax;
                 }
 
-                if (bEcksTimesY)
+                if (bSteep)
                 {
                     ytil = y;
                     xtil = x;
@@ -1062,7 +1062,7 @@ namespace Dwarves
                 iTemp = Arrow_GetIndex(v2CurrPos);
                 if (iTemp >= 0)
                 {
-                    TowerDefense_DwarfPathArrowBreakLolz(iTemp, v2CurrPos);
+                    TowerDefense_FollowArrowPath(iTemp, v2CurrPos);
                     break;
                 }
 
@@ -1074,7 +1074,7 @@ namespace Dwarves
             xTowerDefense.xDiggingDwarf.m_v2PathFindTarget.Clear();
             xTowerDefense.xDiggingDwarf.m_v2PathFindTarget.Add(xCity.m_v2Position + new Vector2(1, 1));
         }
-        public void TowerDefense_DwarfPathArrowBreakLolz(int iArrow, Vector2 v2CurrPos)
+        public void TowerDefense_FollowArrowPath(int iArrow, Vector2 v2CurrPos)
         {
             // Prevent recursive loop ; check if we have a visited arrow in our pathfind already
             if (xTowerDefense.liVisitedArrows.Contains(iArrow))
@@ -1102,7 +1102,7 @@ namespace Dwarves
             iArrow = Arrow_GetIndex(v2CurrPos);
             if (iArrow >= 0)
             {
-                TowerDefense_DwarfPathArrowBreakLolz(iArrow, v2CurrPos);
+                TowerDefense_FollowArrowPath(iArrow, v2CurrPos);
                 return;
             }
 
@@ -1117,7 +1117,7 @@ namespace Dwarves
                 iArrow = Arrow_GetIndex(v2CurrPos);
                 if (iArrow >= 0)
                 {
-                    TowerDefense_DwarfPathArrowBreakLolz(iArrow, v2CurrPos);
+                    TowerDefense_FollowArrowPath(iArrow, v2CurrPos);
                     return;
                 }
 

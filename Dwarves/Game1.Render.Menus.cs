@@ -8,7 +8,7 @@ namespace Dwarves {
         private void RenderOptionsMenu() {
             sDebug1 = "";
 
-            Color colorTabsQql = new Color(247, 166, 25);
+            Color cMenuOrange = new Color(247, 166, 25);
 
             // scaleBackgrounds maps the 1024-unit design height to the real screen height. At 1080
             // px it is about 1.055.
@@ -37,7 +37,7 @@ namespace Dwarves {
             // The title is centred using the measured size of "Score", not "Options", so its
             // alignment follows that word's width.
             this.spriteBatch.DrawString(libFonts.ScoreMenuTopTitle, "Options", vecOptionsMenuPositioningCenter + new Vector2(640f, 60f) * scaleBackgrounds,
-                colorTabsQql, 0f, libFonts.ScoreMenuTopTitle.MeasureString("Score") / 2f, scaleBackgrounds * 1.2f, SpriteEffects.None, 1f);
+                cMenuOrange, 0f, libFonts.ScoreMenuTopTitle.MeasureString("Score") / 2f, scaleBackgrounds * 1.2f, SpriteEffects.None, 1f);
 
 
             // The vertical strip from the sheet is rotated 90 degrees about its centre so it
@@ -89,7 +89,7 @@ namespace Dwarves {
             // The chosen tab's label turns black to contrast with its highlight frame. Every other
             // label uses the orange tab colour. Each label resets the colour before drawing, so
             // only one label is ever black.
-            Color colorMenuChoise = colorTabsQql;
+            Color colorMenuChoise = cMenuOrange;
 
             if (Menu_Options.m_iChoiseLv1 == 1) {
                 colorMenuChoise = Color.Black;
@@ -98,23 +98,23 @@ namespace Dwarves {
             this.spriteBatch.DrawString(libFonts.ScoreMenuTopChoise, "Graphics", vecOptionsMenuPositioningCenter + new Vector2(280f, 125f) * scaleBackgrounds,
                 colorMenuChoise, 0f, libFonts.ScoreMenuTopChoise.MeasureString("Graphics") / 2f, scaleBackgrounds, SpriteEffects.None, 1f);
 
-            if (Menu_Options.m_iChoiseLv1 == 2) { colorMenuChoise = Color.Black; } else { colorMenuChoise = colorTabsQql; }
+            if (Menu_Options.m_iChoiseLv1 == 2) { colorMenuChoise = Color.Black; } else { colorMenuChoise = cMenuOrange; }
             this.spriteBatch.DrawString(libFonts.ScoreMenuTopChoise, "Sound", vecOptionsMenuPositioningCenter + new Vector2(630f, 125f) * scaleBackgrounds,
                 colorMenuChoise, 0f, libFonts.ScoreMenuTopChoise.MeasureString("Sound") / 2f, scaleBackgrounds, SpriteEffects.None, 1f);
 
-            if (Menu_Options.m_iChoiseLv1 == 3) { colorMenuChoise = Color.Black; } else { colorMenuChoise = colorTabsQql; }
+            if (Menu_Options.m_iChoiseLv1 == 3) { colorMenuChoise = Color.Black; } else { colorMenuChoise = cMenuOrange; }
             this.spriteBatch.DrawString(libFonts.ScoreMenuTopChoise, "Gameplay", vecOptionsMenuPositioningCenter + new Vector2(980f, 125f) * scaleBackgrounds,
                 colorMenuChoise, 0f, libFonts.ScoreMenuTopChoise.MeasureString("Gameplay") / 2f, scaleBackgrounds, SpriteEffects.None, 1f);
 
-            if (Menu_Options.m_iChoiseLv1 == 4) { colorMenuChoise = Color.Black; } else { colorMenuChoise = colorTabsQql; }
+            if (Menu_Options.m_iChoiseLv1 == 4) { colorMenuChoise = Color.Black; } else { colorMenuChoise = cMenuOrange; }
             this.spriteBatch.DrawString(libFonts.ScoreMenuTopChoise, "Confirm", vecOptionsMenuPositioningCenter + new Vector2(280f, 945f) * scaleBackgrounds,
                 colorMenuChoise, 0f, libFonts.ScoreMenuTopChoise.MeasureString("Confirm") / 2f, scaleBackgrounds, SpriteEffects.None, 1f);
 
-            if (Menu_Options.m_iChoiseLv1 == 5) { colorMenuChoise = Color.Black; } else { colorMenuChoise = colorTabsQql; }
+            if (Menu_Options.m_iChoiseLv1 == 5) { colorMenuChoise = Color.Black; } else { colorMenuChoise = cMenuOrange; }
             this.spriteBatch.DrawString(libFonts.ScoreMenuTopChoise, "Apply", vecOptionsMenuPositioningCenter + new Vector2(630f, 945f) * scaleBackgrounds,
                 colorMenuChoise, 0f, libFonts.ScoreMenuTopChoise.MeasureString("Apply") / 2f, scaleBackgrounds, SpriteEffects.None, 1f);
 
-            if (Menu_Options.m_iChoiseLv1 == 6) { colorMenuChoise = Color.Black; } else { colorMenuChoise = colorTabsQql; }
+            if (Menu_Options.m_iChoiseLv1 == 6) { colorMenuChoise = Color.Black; } else { colorMenuChoise = cMenuOrange; }
             this.spriteBatch.DrawString(libFonts.ScoreMenuTopChoise, "Cancel", vecOptionsMenuPositioningCenter + new Vector2(980f, 945f) * scaleBackgrounds,
                 colorMenuChoise, 0f, libFonts.ScoreMenuTopChoise.MeasureString("Cancel") / 2f, scaleBackgrounds, SpriteEffects.None, 1f);
 
@@ -160,7 +160,7 @@ namespace Dwarves {
                 string stlSlideWarningF = "(" + stlSlideWarning + " sec)";
                 // These value labels use the plain font at its native size with no
                 // scaleBackgrounds, so they do not grow with the screen.
-                this.spriteBatch.DrawString(font, stlSlideWarningF, vecOptionsMenuPositioningCenter + new Vector2(637f, 345f) * scaleBackgrounds, colorTabsQql);
+                this.spriteBatch.DrawString(font, stlSlideWarningF, vecOptionsMenuPositioningCenter + new Vector2(637f, 345f) * scaleBackgrounds, cMenuOrange);
 
                 // Each slider knob has three states taken from the same sheet row: pressed (source
                 // x 567) takes priority over hovered (536), and otherwise idle (505). Slider
@@ -223,7 +223,7 @@ namespace Dwarves {
                 float flStepResolutionSpacing = 50f;
                 this.spriteBatch.DrawString(libFonts.ScoreMenuScoreFont, Menu_Options.m_sCurrentResolution,
                     vecOptionsMenuPositioningCenter + new Vector2(419f, 190f) * scaleBackgrounds,
-                    colorTabsQql, 0f, Vector2.Zero, scaleBackgrounds, SpriteEffects.None, 1f);
+                    cMenuOrange, 0f, Vector2.Zero, scaleBackgrounds, SpriteEffects.None, 1f);
                 if (Menu_Options.m_bResolutionDropdown) {
                     // Each dropdown row is 50 units tall and starts at y = 234. The row background
                     // is drawn before the highlight and the text, so both stay visible on top of
@@ -244,7 +244,7 @@ namespace Dwarves {
                         }
                         this.spriteBatch.DrawString(libFonts.ScoreMenuScoreFont, lsResolutionList[q],
                     new Vector2(vecMenuResolutions.X + 5f * scaleBackgrounds, vecMenuResolutions.Y + (5f + flStepResolutionSpacing + flStepResolutionSpacing * (float)(q)) * scaleBackgrounds),
-                    colorTabsQql, 0f, Vector2.Zero, scaleBackgrounds, SpriteEffects.None, 1f);
+                    cMenuOrange, 0f, Vector2.Zero, scaleBackgrounds, SpriteEffects.None, 1f);
                     }
                     // A closing strip is drawn just after the last row to cap the dropdown. An
                     // empty list places it directly under the current resolution.
@@ -265,22 +265,22 @@ namespace Dwarves {
                 double flVolumeMaster = (int)(xOptions.m_fMasterVolume * 100f);
                 string stlVolumeMaster = flVolumeMaster.ToString();
                 string stlVolumeMasterF = "(" + stlVolumeMaster + " %)";
-                this.spriteBatch.DrawString(font, stlVolumeMasterF, vecOptionsMenuPositioningCenter + new Vector2(775f, 195f) * scaleBackgrounds, colorTabsQql);
+                this.spriteBatch.DrawString(font, stlVolumeMasterF, vecOptionsMenuPositioningCenter + new Vector2(775f, 195f) * scaleBackgrounds, cMenuOrange);
 
                 double flSoundEffect = (int)(xOptions.m_fMusicVolume * 100f);
                 string stlSoundEffect = flSoundEffect.ToString();
                 string stlSoundEffectF = "(" + stlSoundEffect + " %)";
-                this.spriteBatch.DrawString(font, stlSoundEffectF, vecOptionsMenuPositioningCenter + new Vector2(775f, 285f) * scaleBackgrounds, colorTabsQql);
+                this.spriteBatch.DrawString(font, stlSoundEffectF, vecOptionsMenuPositioningCenter + new Vector2(775f, 285f) * scaleBackgrounds, cMenuOrange);
 
                 double flSoundEffectVolume = (int)(xOptions.m_fFxVolume * 100f);
                 string stlSoundEffectVolume = flSoundEffectVolume.ToString();
                 string stlSoundEffectVolumeF = "(" + stlSoundEffectVolume + " %)";
-                this.spriteBatch.DrawString(font, stlSoundEffectVolumeF, vecOptionsMenuPositioningCenter + new Vector2(775f, 370f) * scaleBackgrounds, colorTabsQql);
+                this.spriteBatch.DrawString(font, stlSoundEffectVolumeF, vecOptionsMenuPositioningCenter + new Vector2(775f, 370f) * scaleBackgrounds, cMenuOrange);
 
                 double flVoiceRecordedSounds = (int)(xOptions.m_fVoiceVolume * 100f);
                 string stlVoiceRecordedSounds = flVoiceRecordedSounds.ToString();
                 string stlVoiceRecordedSoundsF = "(" + stlVoiceRecordedSounds + " %)";
-                this.spriteBatch.DrawString(font, stlVoiceRecordedSoundsF, vecOptionsMenuPositioningCenter + new Vector2(775f, 455f) * scaleBackgrounds, colorTabsQql);
+                this.spriteBatch.DrawString(font, stlVoiceRecordedSoundsF, vecOptionsMenuPositioningCenter + new Vector2(775f, 455f) * scaleBackgrounds, cMenuOrange);
 
                 if (Menu_Options.m_iSliderDown == 1) {
                     this.spriteBatch.Draw(txGUICodexMenu, vecOptionsMenuPositioningCenter + new Vector2(495f + 255f * xOptions.m_fMasterVolume, 210f) * scaleBackgrounds,
@@ -366,7 +366,7 @@ namespace Dwarves {
                     stlSliderTooltipDurationF = "(Disabled)";
                 }
 
-                this.spriteBatch.DrawString(font, stlSliderTooltipDurationF, vecOptionsMenuPositioningCenter + new Vector2(775f, 195f) * scaleBackgrounds, colorTabsQql);
+                this.spriteBatch.DrawString(font, stlSliderTooltipDurationF, vecOptionsMenuPositioningCenter + new Vector2(775f, 195f) * scaleBackgrounds, cMenuOrange);
 
                 // Pathing speed multiplier is value * 6 + 4, so a 0..1 slider spans 4x to 10x. For
                 // example, 0.25 gives 5.5x.
@@ -376,7 +376,7 @@ namespace Dwarves {
                     stlPathingSpeedMult += ",0";
                 }
                 string stlPathingSpeedMultF = "(" + stlPathingSpeedMult + "x)";
-                this.spriteBatch.DrawString(font, stlPathingSpeedMultF, vecOptionsMenuPositioningCenter + new Vector2(915f, 697f) * scaleBackgrounds, colorTabsQql);
+                this.spriteBatch.DrawString(font, stlPathingSpeedMultF, vecOptionsMenuPositioningCenter + new Vector2(915f, 697f) * scaleBackgrounds, cMenuOrange);
 
                 if (Menu_Options.m_iSliderDown == 1) {
                     this.spriteBatch.Draw(txGUICodexMenu, vecOptionsMenuPositioningCenter + new Vector2(495f + 255f * Menu_Options.m_fSliderTooltip, 210f) * scaleBackgrounds,

@@ -13,10 +13,10 @@ namespace Dwarves
             KeyboardState keyState = Keyboard.GetState();
 
             #region Renders bottom area
-            // When bRenderLikeARetard is set, the sprite batch is restarted in AlphaBlend/Deferred
+            // When bRestartBatchAroundPlayfield is set, the sprite batch is restarted in AlphaBlend/Deferred
             // with SaveStateMode.None. The cooldown clock further down ends and restarts the batch
             // the same way around its shader pass.
-            if (bRenderLikeARetard)
+            if (bRestartBatchAroundPlayfield)
             {
                 spriteBatch.End();
                 spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
@@ -422,7 +422,7 @@ namespace Dwarves
             {
                 // The slowdown clock shows its cooldown through a shader only while the cooldown
                 // is running and no slowdown is in progress.
-                if (bRenderLikeARetard && xPlayerInteraction.m_iSlowDownCooldown > 0 && xPlayerInteraction.m_fSlowDownProgress == 0)
+                if (bRestartBatchAroundPlayfield && xPlayerInteraction.m_iSlowDownCooldown > 0 && xPlayerInteraction.m_fSlowDownProgress == 0)
                 {
                     spriteBatch.Draw(txGUIMainInterface, v2TimerSection, new Rectangle(39, 43, 64, 62), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
 

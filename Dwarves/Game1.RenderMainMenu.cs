@@ -78,7 +78,7 @@ namespace Dwarves
                 if (randomizer.Next(4) == 0) v2Twink = new Vector2(1131 + randomizer.Next(83), 571 + randomizer.Next(44));
                 else v2Twink = new Vector2(1188 + randomizer.Next(95), 466 + randomizer.Next(121));
                 // Each twinkle lives 60 to 79 updates.
-                Menu_Main.lxTreasureTwinkle.Add(new MainMenuTreasureTwinkleSpillevinkel(v2Twink, 60 + randomizer.Next(20)));
+                Menu_Main.lxTreasureTwinkle.Add(new MainMenuTreasureTwinkle(v2Twink, 60 + randomizer.Next(20)));
             }
             else Menu_Main.iTimeToNextTwinkle--;
             // The index is stepped back after RemoveAt so the element that slides into slot i is

@@ -837,7 +837,7 @@ namespace Dwarves
             foreach (GrowingGrass xGrass in lGrowingGrass)
             {
                 xGrass.m_v2CautionOnScreen = new Vector2(-1000, -1000);
-                if (!xGrass.m_bLol)
+                if (!xGrass.m_bHoleGrownShut)
                 {
                     xGrass.m_v2CautionOnScreen = Render_ClampToScreen(xGrass.m_v2Position * ciBlockWidth + new Vector2(ciBlockWidth / 2, -ciBlockWidth / 2), p_v2TrueViewPort, 30);
                     spriteBatch.Draw(txAttention, xGrass.m_v2CautionOnScreen, null, Color.LightGreen, 0f, new Vector2(txAttention.Width, txAttention.Height) / 2f, fGUIScale, SpriteEffects.None, 0f);

@@ -238,23 +238,23 @@ namespace Dwarves
 						// warriors train and 200 is charged.
 						if (resources.GetGold() >= ciCostTraining && iFrameUpdates % 126 == 0)
 						{
-							int bonanisLeft = 0;
+							int iGoldSpent = 0;
 							for (int w = 0; w < lDwarf.Count; w++)
 							{
 								if (lDwarf[w].m_sClass != "Warrior" || lDwarf[w].m_iHomeBase != i)
 									continue;
 
 								Dwarf_GrantExp(w, 1);
-								bonanisLeft += ciCostTraining;
+								iGoldSpent += ciCostTraining;
 
-								if (resources.GetGold() - bonanisLeft < ciCostTraining)
+								if (resources.GetGold() - iGoldSpent < ciCostTraining)
 									break;
 							}
-							if (bonanisLeft > 0)
+							if (iGoldSpent > 0)
 							{
-								resources.AddGold(-bonanisLeft);
+								resources.AddGold(-iGoldSpent);
 
-								AddDynamicEffect(lOutposts[i].m_v2Position + new Vector2(1, 0), 0, "SmallRedCoin", bonanisLeft);
+								AddDynamicEffect(lOutposts[i].m_v2Position + new Vector2(1, 0), 0, "SmallRedCoin", iGoldSpent);
 							}
 						}
 
@@ -577,11 +577,11 @@ namespace Dwarves
 				{
 					// The flame leaves the square's centre in its direction, AltValB half squares
 					// long; the longest (top level) range burns blue
-					Texture2D txFlame = xEffect.m_iAltValB >= 8 ? xTextureHandler.TowerDefense_Tower4BlueFlame : xTextureHandler.TowerDefense_Tower4RedFlame;
+					Texture2D txFlame = xEffect.m_fAltValB >= 8 ? xTextureHandler.TowerDefense_Tower4BlueFlame : xTextureHandler.TowerDefense_Tower4RedFlame;
 					int iFrames = Math.Max(1, txFlame.Width / txFlame.Height);
 					int iFrame = Math.Min(iFrames - 1, (int)(fTime * iFrames));
 					spriteBatch.Draw(txFlame, v2Square + v2StdOffset, new Rectangle(iFrame * txFlame.Height, 0, txFlame.Height, txFlame.Height), Color.White, xEffect.m_iDirection * MathHelper.PiOver2,
-						new Vector2(txFlame.Height / 2f, txFlame.Height), new Vector2(1f, xEffect.m_iAltValB * 29f / txFlame.Height), SpriteEffects.None, 0f);
+						new Vector2(txFlame.Height / 2f, txFlame.Height), new Vector2(1f, xEffect.m_fAltValB * 29f / txFlame.Height), SpriteEffects.None, 0f);
 				}
 			}
 
@@ -643,17 +643,17 @@ namespace Dwarves
 				}
 		}
 
-		private void USoGood_Add(USoGoodMaster.UGood p_enLol)
+		private void USoGood_Add(USoGoodMaster.UGood p_enBonus)
 		{
 			// Sandbox and tutorial never queue bonuses, so they pay nothing there.
 			if (xSandboxControls.bSandboxActive || xTutorial.bIsActive)
 				return;
-			xUSoGood.lenUGoodQueue.Add(p_enLol);
+			xUSoGood.lenUGoodQueue.Add(p_enBonus);
 		}
 
-		private int USoGood_ScoreWorth(USoGoodMaster.UGood p_enLol)
+		private int USoGood_ScoreWorth(USoGoodMaster.UGood p_enBonus)
 		{
-			switch (p_enLol)
+			switch (p_enBonus)
 			{
 				case USoGoodMaster.UGood._15Enemies:
 					return 5000;
@@ -720,9 +720,9 @@ namespace Dwarves
 			return 1337;
 		}
 
-		private int USoGood_GoldWorth(USoGoodMaster.UGood p_enLol)
+		private int USoGood_GoldWorth(USoGoodMaster.UGood p_enBonus)
 		{
-			switch (p_enLol)
+			switch (p_enBonus)
 			{
 				case USoGoodMaster.UGood._15Enemies:
 					return 150;

@@ -107,12 +107,12 @@ namespace Dwarves
 		/// Fractional coordinates are compared as they are, so an X of 99.5 on a width of 100
 		/// passes.
 		/// </summary>
-		private bool Array_BoundCheck(byte[,] abyLol, Vector2 v2Pos)
+		private bool Array_BoundCheck(byte[,] abyMap, Vector2 v2Pos)
 		{
 			if(v2Pos.X < 0) return false;
 			if(v2Pos.Y < 0) return false;
-			int iMaxX = abyLol.GetLength(0);
-			int iMaxY = abyLol.GetLength(1);
+			int iMaxX = abyMap.GetLength(0);
+			int iMaxY = abyMap.GetLength(1);
 			if(v2Pos.X >= iMaxX) return false;
 			if(v2Pos.Y >= iMaxY) return false;
 			return true;
@@ -352,11 +352,11 @@ namespace Dwarves
 
             // This counter runs from 0 up to 600 frames and then parks at -1. Escape also parks
             // it.
-            if (xCampaignControls.iUglyCodeRMe >= 0)
+            if (xCampaignControls.iVoicedByCreditTimer >= 0)
             {
-                xCampaignControls.iUglyCodeRMe += 1;
-                if (xCampaignControls.iUglyCodeRMe >= 600)
-                    xCampaignControls.iUglyCodeRMe = -1;
+                xCampaignControls.iVoicedByCreditTimer += 1;
+                if (xCampaignControls.iVoicedByCreditTimer >= 600)
+                    xCampaignControls.iVoicedByCreditTimer = -1;
             }
 
             Vector2 v2Pos = new Vector2(screenWidth / 2 + 333, screenHeight - screenHeight / 4 - 120);
@@ -383,7 +383,7 @@ namespace Dwarves
                     // method then block further input until the fade resets it to -1.
                     this.iMenuFadeOut = 1000;
                     xSoundSystem.InterruptVoiceCue();
-                    xCampaignControls.iUglyCodeRMe = -1;
+                    xCampaignControls.iVoicedByCreditTimer = -1;
                     return;
                 }
             }

@@ -169,7 +169,7 @@ namespace Dwarves
                 {
                     if (((int)lDynamicEffects[i].m_fCounter % 800 == 1) || ((xOptions.m_fGameSpeed > 1.0f) && ((int)lDynamicEffects[i].m_fCounter % 800 <= xOptions.m_fSpeedUpMultiplier)))
                     {
-                        lDynamicEffects[i].m_iAltValB = 1;
+                        lDynamicEffects[i].m_fAltValB = 1;
                         Vector2 temp = lDynamicEffects[i].m_v2Position * 58 + v2StdOffset;
                         AddParticleEffect(temp, "LavaWaterSteam");
                         lDynamicEffects.RemoveAt(i--);
@@ -534,9 +534,9 @@ namespace Dwarves
                 {
                     lGrowingGrass[i].m_fLifeTime--;
 
-                    if ((!lGrowingGrass[i].m_bLol) && (lGrowingGrass[i].m_fLifeTime <= lGrowingGrass[i].m_fLifeTimeMax * 0.33f))
+                    if ((!lGrowingGrass[i].m_bHoleGrownShut) && (lGrowingGrass[i].m_fLifeTime <= lGrowingGrass[i].m_fLifeTimeMax * 0.33f))
                     {
-                        lGrowingGrass[i].m_bLol = true;
+                        lGrowingGrass[i].m_bHoleGrownShut = true;
                         RemoveElement_Hole(lGrowingGrass[i].m_v2Position);
                         abyGameMap[(int)lGrowingGrass[i].m_v2Position.X, (int)lGrowingGrass[i].m_v2Position.Y] = 1;
                         CheckSurroundings((int)(lGrowingGrass[i].m_v2Position.X), (int)(lGrowingGrass[i].m_v2Position.Y), "GrowingGrass", i);

@@ -103,16 +103,16 @@ namespace Dwarves
             // The voiced-by credit runs over a 600-count window. It fades in over the first 60
             // counts, is fully shown up to 540, then fades out; 570 gives an alpha of 0.5. A
             // negative value hides it.
-            if (xCampaignControls.iUglyCodeRMe >= 0)
+            if (xCampaignControls.iVoicedByCreditTimer >= 0)
             {
                 float fCredAlpha = 1;
-                if (xCampaignControls.iUglyCodeRMe < 60)
+                if (xCampaignControls.iVoicedByCreditTimer < 60)
                 {
-                    fCredAlpha = xCampaignControls.iUglyCodeRMe / (float)60;
+                    fCredAlpha = xCampaignControls.iVoicedByCreditTimer / (float)60;
                 }
-                else if (xCampaignControls.iUglyCodeRMe > 540)
+                else if (xCampaignControls.iVoicedByCreditTimer > 540)
                 {
-                    fCredAlpha = (600 - xCampaignControls.iUglyCodeRMe) / (float)60;
+                    fCredAlpha = (600 - xCampaignControls.iVoicedByCreditTimer) / (float)60;
                 }
                 spriteBatch.Draw(xTextureHandler.GUI_Campaign_VoicedBy, vCenter + new Vector2(-210, -170), null, new Color(Color.White, fCredAlpha), 0, Vector2.Zero, 1, SpriteEffects.None, 1);
             }
@@ -413,7 +413,7 @@ namespace Dwarves
                 iMenuFadeOut = 1000;
                 // Setting this to -1 hides the voiced-by credit for the rest of the speech, since
                 // the credit is only drawn while the value is at least 0.
-                xCampaignControls.iUglyCodeRMe = -1;
+                xCampaignControls.iVoicedByCreditTimer = -1;
             }
             else
             {

@@ -696,12 +696,12 @@ namespace Dwarves
 
                 //Now the root one
 
-                foreach (KeyValuePair<string, AchievementDefinition> pizza in xAchievements.xAchievementCollection.lxAchievementDefinitions)
+                foreach (KeyValuePair<string, AchievementDefinition> kvpAchievement in xAchievements.xAchievementCollection.lxAchievementDefinitions)
                 {
                     // Medals after this key belong to the carnival minigame. Without bHasCarnival
                     // the loop stops here, so every later entry is hidden as well, not only this
                     // one. This depends on the dictionary returning entries in a fixed order.
-                    if (pizza.Key == "Stupid Achievement")
+                    if (kvpAchievement.Key == "Stupid Achievement")
                     {
                         if (!bHasCarnival) { break; }
 
@@ -715,10 +715,10 @@ namespace Dwarves
                     // For example, level 3 gives row 0 and level 1 gives row 262. A level above 3
                     // would give a negative source Y. A key that is missing from
                     // dsiAchievementsCollected makes the indexer throw.
-                    if (xAchievements.dsiAchievementsCollected[pizza.Key] > 0)
+                    if (xAchievements.dsiAchievementsCollected[kvpAchievement.Key] > 0)
                     {
-                        spriteBatch.Draw(xTextureHandler.Achievements_InScore, pos + new Vector2(1030, 115 + offSet) * modX, new Rectangle(1075, (3 - xAchievements.dsiAchievementsCollected[pizza.Key]) * 131, 106, 131), Color.White, 0, Vector2.Zero, modX, SpriteEffects.None, 1f);
-                        spriteBatch.Draw(xTextureHandler.Achievements_IconSheet, pos + new Vector2(103, 152 + offSet) * modX, Achievement_GetSourceRect(pizza.Value.iAssetPosition), Color.White, 0, Vector2.Zero, modX * 1.25f, SpriteEffects.None, 1f);
+                        spriteBatch.Draw(xTextureHandler.Achievements_InScore, pos + new Vector2(1030, 115 + offSet) * modX, new Rectangle(1075, (3 - xAchievements.dsiAchievementsCollected[kvpAchievement.Key]) * 131, 106, 131), Color.White, 0, Vector2.Zero, modX, SpriteEffects.None, 1f);
+                        spriteBatch.Draw(xTextureHandler.Achievements_IconSheet, pos + new Vector2(103, 152 + offSet) * modX, Achievement_GetSourceRect(kvpAchievement.Value.iAssetPosition), Color.White, 0, Vector2.Zero, modX * 1.25f, SpriteEffects.None, 1f);
                     }
                     else {
                         // An uncollected medal shows icon slot 15 from the sheet instead of its
@@ -726,35 +726,35 @@ namespace Dwarves
                         spriteBatch.Draw(xTextureHandler.Achievements_IconSheet, pos + new Vector2(103, 152 + offSet) * modX, Achievement_GetSourceRect(15), Color.White, 0, Vector2.Zero, modX * 1.25f, SpriteEffects.None, 1f);
                     }
 
-                    spriteBatch.DrawString(libFonts.ScoreMenuSecondChoise, pizza.Value.sName, pos + new Vector2(260, 160 + offSet) * modX, Color.LightGray, 0, Vector2.Zero, modX, SpriteEffects.None, 1f);
+                    spriteBatch.DrawString(libFonts.ScoreMenuSecondChoise, kvpAchievement.Value.sName, pos + new Vector2(260, 160 + offSet) * modX, Color.LightGray, 0, Vector2.Zero, modX, SpriteEffects.None, 1f);
 
                     // Integer division, so a value below 4 becomes 0. Example: iValue 10 gives 2,
                     // then 4 at level 1, and 8 at level 2 or 3. The result is not used in the
                     // drawing that follows.
-                    int wantedValue = pizza.Value.iValue / 4;
+                    int wantedValue = kvpAchievement.Value.iValue / 4;
 
 
-                    string wantedDescription = pizza.Value.sDescriptionLv1;
+                    string wantedDescription = kvpAchievement.Value.sDescriptionLv1;
                     // The description shown is the next level to reach. Level 0 shows Lv1, level 1
                     // shows Lv2, level 2 shows Lv3, and level 3 or higher shows the cleared text.
-                    if (xAchievements.dsiAchievementsCollected[pizza.Key] >= 3) { 
+                    if (xAchievements.dsiAchievementsCollected[kvpAchievement.Key] >= 3) { 
                         
-                        wantedDescription = pizza.Value.sDescriptionClr;
+                        wantedDescription = kvpAchievement.Value.sDescriptionClr;
 
                         wantedValue *= 4;
                     }
-                    else if (xAchievements.dsiAchievementsCollected[pizza.Key] >= 2)
+                    else if (xAchievements.dsiAchievementsCollected[kvpAchievement.Key] >= 2)
                     {
-                        wantedDescription = pizza.Value.sDescriptionLv3;
+                        wantedDescription = kvpAchievement.Value.sDescriptionLv3;
                         wantedValue *= 4;
                     }
-                    else if (xAchievements.dsiAchievementsCollected[pizza.Key] >= 1)
+                    else if (xAchievements.dsiAchievementsCollected[kvpAchievement.Key] >= 1)
                     {
-                        wantedDescription = pizza.Value.sDescriptionLv2;
+                        wantedDescription = kvpAchievement.Value.sDescriptionLv2;
                         wantedValue *= 2;
                     }
 
-                    spriteBatch.DrawString(libFonts.ScoreMenuSecondChoise, pizza.Value.sName, pos + new Vector2(260, 160 + offSet) * modX, Color.LightGray, 0, Vector2.Zero, modX, SpriteEffects.None, 1f);
+                    spriteBatch.DrawString(libFonts.ScoreMenuSecondChoise, kvpAchievement.Value.sName, pos + new Vector2(260, 160 + offSet) * modX, Color.LightGray, 0, Vector2.Zero, modX, SpriteEffects.None, 1f);
 
                     wantedDescription = ScoreMenuParseAchievement(wantedDescription);
                     // Wraps the text to 700 pixels of the unscaled font so long descriptions fit

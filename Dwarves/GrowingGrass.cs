@@ -19,6 +19,6 @@ namespace Dwarves
             m_fLifeTime = m_fLifeTimeMax = p_fLifeTime;
         }
         public Vector2 m_v2CautionOnScreen;
-        public bool m_bLol = false;
+        public bool m_bHoleGrownShut = false;
     }
 }

@@ -47,10 +47,10 @@ namespace Dwarves
         public bool m_bInMenu = false;
         public bool m_bPlayerWelcomed = false;
 
-        public List<MainMenuTreasureTwinkleSpillevinkel> lxTreasureTwinkle = new List<MainMenuTreasureTwinkleSpillevinkel>();
+        public List<MainMenuTreasureTwinkle> lxTreasureTwinkle = new List<MainMenuTreasureTwinkle>();
         public int iTimeToNextTwinkle = 0;
     }
-    public class MainMenuTreasureTwinkleSpillevinkel
+    public class MainMenuTreasureTwinkle
     {
         public Vector2 v2Pos;
         public int iCounter;
@@ -60,7 +60,7 @@ namespace Dwarves
         /// The counter starts at 0 and p_iExistTime sets the counter value at which the twinkle
         /// ends.
         /// </summary>
-        public MainMenuTreasureTwinkleSpillevinkel(Vector2 p_v2Pos, int p_iExistTime)
+        public MainMenuTreasureTwinkle(Vector2 p_v2Pos, int p_iExistTime)
         {
             this.v2Pos = p_v2Pos;
             this.iCounter = 0;
@@ -405,7 +405,7 @@ namespace Dwarves
         public int m_iArrowsTotalCost = 0;
         public int m_iRenewArrow1 = 0;
         public int m_iRenewArrow2 = 0;
-        public int m_iOutpostOfCannonStrikeDoomBlaster2k = 0;
+        public int m_iCannonStrikeOutpost = 0;
         public string m_sMouseAnimation;
         public bool m_bMouseIsVisible = true;
         public bool m_bRightMouse = false;
