@@ -13,7 +13,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using floatVector2 = Microsoft.Xna.Framework.Vector2;
 using SteamWrap;
 
 
@@ -372,7 +371,7 @@ namespace Dwarves
         /// </summary>
         /// <param name="v2BossPos">The boss position.</param>
         /// <param name="v2DwarfPos">The Dwarf position.</param>
-        private floatVector2 DwarfWarrior_FindBossSpot(floatVector2 v2BossPos, floatVector2 v2DwarfPos)
+        private Vector2 DwarfWarrior_FindBossSpot(Vector2 v2BossPos, Vector2 v2DwarfPos)
         {
             // A square that holds no enemy gives Vector2.Zero at once.
             int iBossIndex = Enemy_GetIndex(v2BossPos);
@@ -381,41 +380,41 @@ namespace Dwarves
             {
                 // The eight offsets ring a 2x2 block anchored at v2BossPos, using two squares on
                 // each side and leaving out the corners.
-                List<floatVector2> xSpotList = new List<floatVector2>();
+                List<Vector2> xSpotList = new List<Vector2>();
 
                 // Each candidate is kept only if SquareCheck_NoDwarfOrEnemy accepts it, with the
                 // same flags every time.
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(-1, 0)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(-1, 0)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(-1, 0));
+                    xSpotList.Add(v2BossPos + new Vector2(-1, 0));
                 } //if
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(-1, +1)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(-1, +1)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(-1, +1));
+                    xSpotList.Add(v2BossPos + new Vector2(-1, +1));
                 } //if
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(0, -1)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(0, -1)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(0, -1));
+                    xSpotList.Add(v2BossPos + new Vector2(0, -1));
                 } //if
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(+1, -1)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(+1, -1)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(+1, -1));
+                    xSpotList.Add(v2BossPos + new Vector2(+1, -1));
                 } //if
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(+2, 0)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(+2, 0)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(+2, 0));
+                    xSpotList.Add(v2BossPos + new Vector2(+2, 0));
                 } //if
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(+2, +1)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(+2, +1)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(+2, +1));
+                    xSpotList.Add(v2BossPos + new Vector2(+2, +1));
                 } //if
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(0, +2)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(0, +2)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(0, +2));
+                    xSpotList.Add(v2BossPos + new Vector2(0, +2));
                 } //if
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(+1, +2)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(+1, +2)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(+1, +2));
+                    xSpotList.Add(v2BossPos + new Vector2(+1, +2));
                 } //if
 
                 //At this point, if the going gets too rough, we'll change the spot
@@ -426,15 +425,15 @@ namespace Dwarves
                 }
 
                 //Now we have to find the closest square among those empty close square
-                floatVector2 v2RetVal = xSpotList[0];
+                Vector2 v2RetVal = xSpotList[0];
                 // Squared distance keeps the same ordering as true distance without a square root.
-                float fBestDistance = floatVector2.DistanceSquared(v2DwarfPos, xSpotList[0]);
+                float fBestDistance = Vector2.DistanceSquared(v2DwarfPos, xSpotList[0]);
 
                 // Because the comparison is strict, ties go to the spot listed first: left side,
                 // then top, right, bottom.
                 for (int i = 1; i < xSpotList.Count; i++)
                 {
-                    float fDistance = floatVector2.DistanceSquared(v2DwarfPos, xSpotList[i]);
+                    float fDistance = Vector2.DistanceSquared(v2DwarfPos, xSpotList[i]);
 
                     // For a dwarf at (5,5) and a boss at (6,5), (5,5) scores 0 and beats (6,4) at
                     // 2.
@@ -458,70 +457,70 @@ namespace Dwarves
         /// three squares on each side with no corners, and the same free-square and closest-spot
         /// rules apply.
         /// </summary>
-        private floatVector2 DwarfWarrior_FindDragonBossSpot(floatVector2 v2BossPos, floatVector2 v2DwarfPos)
+        private Vector2 DwarfWarrior_FindDragonBossSpot(Vector2 v2BossPos, Vector2 v2DwarfPos)
         {
             // An unknown boss square gives Vector2.Zero.
             int miBossIndex = Enemy_GetIndex(v2BossPos);
 
             if (miBossIndex != -1)
             {
-                List<floatVector2> xSpotList = new List<floatVector2>();
+                List<Vector2> xSpotList = new List<Vector2>();
 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(-1, 0)), true, false)) //Free left?                    
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(-1, 0)), true, false)) //Free left?                    
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(-1, 0));
+                    xSpotList.Add(v2BossPos + new Vector2(-1, 0));
                 } //if                       
 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(-1, 1)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(-1, 1)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(-1, 1));
+                    xSpotList.Add(v2BossPos + new Vector2(-1, 1));
                 } //if 
 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(-1, 2)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(-1, 2)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(-1, 2));
+                    xSpotList.Add(v2BossPos + new Vector2(-1, 2));
                 } //if 
 
                 //CheckUp
 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(0, -1)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(0, -1)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(0, -1));
+                    xSpotList.Add(v2BossPos + new Vector2(0, -1));
                 } //if 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(1, -1)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(1, -1)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(1, -1));
+                    xSpotList.Add(v2BossPos + new Vector2(1, -1));
                 } //if 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(2, -1)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(2, -1)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(2, -1));
+                    xSpotList.Add(v2BossPos + new Vector2(2, -1));
                 } //if 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(3, 0)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(3, 0)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(3, 0));
+                    xSpotList.Add(v2BossPos + new Vector2(3, 0));
                 } //if 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(3, 1)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(3, 1)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(3, 1));
+                    xSpotList.Add(v2BossPos + new Vector2(3, 1));
                 } //if 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(3, 2)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(3, 2)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(3, 2));
+                    xSpotList.Add(v2BossPos + new Vector2(3, 2));
                 } //if 
 
                 /////downCheck
 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(0, 3)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(0, 3)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(0, 3));
+                    xSpotList.Add(v2BossPos + new Vector2(0, 3));
                 } //if 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(1, 3)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(1, 3)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(1, 3));
+                    xSpotList.Add(v2BossPos + new Vector2(1, 3));
                 } //if 
-                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new floatVector2(2, 3)), true, false))
+                if (SquareCheck_NoDwarfOrEnemy((v2BossPos + new Vector2(2, 3)), true, false))
                 {
-                    xSpotList.Add(v2BossPos + new floatVector2(2, 3));
+                    xSpotList.Add(v2BossPos + new Vector2(2, 3));
                 } //if 
 
                 //At this point if the going gets too rough I'll change the spot
@@ -534,14 +533,14 @@ namespace Dwarves
 
                 //Now we have to find the closest square among those empty close square
 
-                floatVector2 v2RetVal = xSpotList[0];
-                float fBestDistance = floatVector2.DistanceSquared(v2DwarfPos, xSpotList[0]);
+                Vector2 v2RetVal = xSpotList[0];
+                float fBestDistance = Vector2.DistanceSquared(v2DwarfPos, xSpotList[0]);
 
                 // Ties go to the earliest listed spot: left column, then top row, right column,
                 // bottom row.
                 for (int i = 1; i < xSpotList.Count; i++)
                 {
-                    float fDistance = floatVector2.DistanceSquared(v2DwarfPos, xSpotList[i]);
+                    float fDistance = Vector2.DistanceSquared(v2DwarfPos, xSpotList[i]);
 
                     if (fDistance < fBestDistance)
                     {

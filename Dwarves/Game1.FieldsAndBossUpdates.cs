@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System.Collections.Generic;
-using FloatingPointVector2 = Microsoft.Xna.Framework.Vector2;
 using System.Threading;
 
 namespace Dwarves
@@ -101,8 +100,8 @@ namespace Dwarves
 		int iStateProgressB;
 		int iMenuFade;
 		
-		FloatingPointVector2 v2Debug1;
-		FloatingPointVector2 v2Debug2;
+		Vector2 v2Debug1;
+		Vector2 v2Debug2;
 		
 		string sDebug1;
 		string sDebug2;
@@ -114,7 +113,7 @@ namespace Dwarves
 		int frameTime;
 		float currentFPS;
 		
-		FloatingPointVector2 v2ViewPort;
+		Vector2 v2ViewPort;
 		
 		VideoPlayer xVideoPlayer;
 		VideoLibrary xVideoLibrary;
@@ -195,10 +194,10 @@ namespace Dwarves
 		bool bPauseButton;
 		bool b_rightMouseFlag;
 		bool b_scrollToggle;
-		FloatingPointVector2 v2_rightMouseOrigin;
-		FloatingPointVector2 v2_snapShotViewPort;
+		Vector2 v2_rightMouseOrigin;
+		Vector2 v2_snapShotViewPort;
 		bool b_leftMouseFlag;
-		FloatingPointVector2 v2_cursorPosition;
+		Vector2 v2_cursorPosition;
 		int iScrollOffset;
 		int iPreviousScroll;
 		int iKeyboardScroll;
@@ -255,7 +254,7 @@ namespace Dwarves
 			// loop breaks on the first warrior found.
 			if (lEnemy[i].m_iCounter % 20 == 0)
 			{
-				FloatingPointVector2 v2DwarfPosition;
+				Vector2 v2DwarfPosition;
 				
 				for(int i2 = 0; i2 < lDwarf.Count; i2++)
 				{
@@ -555,13 +554,13 @@ namespace Dwarves
 					{
 						int iRand = randomizer.Next(4);
 						if (iRand == 0)
-							AddDynamicEffect(xCity.m_v2Position + new FloatingPointVector2(2,3), 0, "LichPhantom");
+							AddDynamicEffect(xCity.m_v2Position + new Vector2(2,3), 0, "LichPhantom");
 						else if (iRand == 1)
-							AddDynamicEffect(xCity.m_v2Position + new FloatingPointVector2(0,2), 1, "LichPhantom");
+							AddDynamicEffect(xCity.m_v2Position + new Vector2(0,2), 1, "LichPhantom");
 						else if (iRand == 2)
-							AddDynamicEffect(xCity.m_v2Position + new FloatingPointVector2(1,0), 2, "LichPhantom");
+							AddDynamicEffect(xCity.m_v2Position + new Vector2(1,0), 2, "LichPhantom");
 						else
-							AddDynamicEffect(xCity.m_v2Position + new FloatingPointVector2(3,1), 3, "LichPhantom");
+							AddDynamicEffect(xCity.m_v2Position + new Vector2(3,1), 3, "LichPhantom");
 					}
 					lEnemy[i].m_sAnimation = "Fight";
 					

@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using SteamWrap;
 #endregion
-using dDwarfs = Dwarves;
 namespace Dwarves
 {
     /// <summary>
@@ -844,15 +843,15 @@ namespace Dwarves
         public Vector2 DirectionToVector2(int p_iDirection)
         {
             p_iDirection %= 4;
-            if (p_iDirection == (int)dDwarfs.Direction.North)
+            if (p_iDirection == (int)Direction.North)
             {
                 return new Vector2(0, -1);
             }
-            else if (p_iDirection == (int)dDwarfs.Direction.South)
+            else if (p_iDirection == (int)Direction.South)
             {
                 return new Vector2(0, 1);
             }
-            else if (p_iDirection == (int)dDwarfs.Direction.East)
+            else if (p_iDirection == (int)Direction.East)
             {
                 return new Vector2(1, 0);
             }
@@ -870,17 +869,17 @@ namespace Dwarves
         {
             if (p_v2Direction == new Vector2(0, -1))
             {
-                return (int)dDwarfs.Direction.North;
+                return (int)Direction.North;
             }
             if (p_v2Direction == new Vector2(0, 1))
             {
-                return (int)dDwarfs.Direction.South;
+                return (int)Direction.South;
             }
             if (p_v2Direction == new Vector2(1, 0))
             {
-                return (int)dDwarfs.Direction.East;
+                return (int)Direction.East;
             }
-            return (int)dDwarfs.Direction.West;
+            return (int)Direction.West;
         }
     }    
 }

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 
-using cnArrow = Dwarves.Dwarf.Direction;
 namespace Dwarves
 {
     /// <summary>
@@ -234,19 +233,19 @@ namespace Dwarves
 
                             // The arrow frames point up when not rotated, and the others are
                             // quarter turns clockwise from there.
-                            if (xArrow2Use.m_iDirection == cnArrow.Up)
+                            if (xArrow2Use.m_iDirection == Dwarf.Direction.Up)
                             {
                                 fRotationUsed = 0.0f;
                             }
-                            else if (xArrow2Use.m_iDirection == cnArrow.Down)
+                            else if (xArrow2Use.m_iDirection == Dwarf.Direction.Down)
                             {
                                 fRotationUsed = MathHelper.Pi;
                             }
-                            else if (xArrow2Use.m_iDirection == cnArrow.Right)
+                            else if (xArrow2Use.m_iDirection == Dwarf.Direction.Right)
                             {
                                 fRotationUsed = MathHelper.PiOver2;
                             }
-                            else if (xArrow2Use.m_iDirection == cnArrow.Left)
+                            else if (xArrow2Use.m_iDirection == Dwarf.Direction.Left)
                             {
                                 fRotationUsed = MathHelper.Pi + MathHelper.PiOver2;
                             }
@@ -264,19 +263,19 @@ namespace Dwarves
                             // next to the start.
                             for (int iItter = 1; iItter < iTempLength; ++iItter)
                             {
-                                if (xArrow2Use.m_iDirection == cnArrow.Up)
+                                if (xArrow2Use.m_iDirection == Dwarf.Direction.Up)
                                 {
                                     fPosY -= 1;
                                 }
-                                else if (xArrow2Use.m_iDirection == cnArrow.Down)
+                                else if (xArrow2Use.m_iDirection == Dwarf.Direction.Down)
                                 {
                                     fPosY += 1;
                                 }
-                                else if (xArrow2Use.m_iDirection == cnArrow.Right)
+                                else if (xArrow2Use.m_iDirection == Dwarf.Direction.Right)
                                 {
                                     fPosX += 1;
                                 }
-                                else if (xArrow2Use.m_iDirection == cnArrow.Left)
+                                else if (xArrow2Use.m_iDirection == Dwarf.Direction.Left)
                                 {
                                     fPosX -= 1;
                                 }
@@ -299,19 +298,19 @@ namespace Dwarves
                             }
 
                             // One more step past the last body tile gives the tip's tile.
-                            if (xArrow2Use.m_iDirection == cnArrow.Up)
+                            if (xArrow2Use.m_iDirection == Dwarf.Direction.Up)
                             {
                                 fPosY -= 1;
                             }
-                            else if (xArrow2Use.m_iDirection == cnArrow.Down)
+                            else if (xArrow2Use.m_iDirection == Dwarf.Direction.Down)
                             {
                                 fPosY += 1;
                             }
-                            else if (xArrow2Use.m_iDirection == cnArrow.Right)
+                            else if (xArrow2Use.m_iDirection == Dwarf.Direction.Right)
                             {
                                 fPosX += 1;
                             }
-                            else if (xArrow2Use.m_iDirection == cnArrow.Left)
+                            else if (xArrow2Use.m_iDirection == Dwarf.Direction.Left)
                             {
                                 fPosX -= 1;
                             }

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
 
-using GameStates = Dwarves.GameStateFade.GameState;
+using GameState = Dwarves.GameStateFade.GameState;
 namespace Dwarves
 {
     public partial class Game1 : Game
@@ -20,7 +20,7 @@ namespace Dwarves
             string sMessage = "";
             string sCategory = "";
             #region GeneralUI
-            if (iGameState == (int)GameStates.Game)
+            if (iGameState == (int)GameState.Game)
             {
                 // The Town Hall marking applies only outside the menu. Inside the menu the submenu
                 // checks below take over.
