@@ -42,7 +42,7 @@ namespace Dwarves
 			/// <summary>
 			/// The bool only picks this overload for a combo effect; its value is ignored.
 			/// </summary>
-			public TextEffect(Vector2 p_v2Pos, int p_iExistTime, int p_iNumber, bool bCP)
+			public TextEffect(Vector2 p_v2Pos, int p_iExistTime, int p_iNumber, bool p_bIsCombo)
 			{
 				v2Pos = p_v2Pos;
 				iExistTime = p_iExistTime;
