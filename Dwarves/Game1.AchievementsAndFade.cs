@@ -585,10 +585,10 @@ namespace Dwarves
         /// </summary>
         Rectangle Achievement_GetSourceRect(int iPos)
         {
-            int pux = (iPos % 10);
-            int puy = (iPos / 10);
+            int iColumn = (iPos % 10);
+            int iRow = (iPos / 10);
 
-            return new Rectangle((104 * pux) + 1, (104 * puy) + 1, 102, 102);
+            return new Rectangle((104 * iColumn) + 1, (104 * iRow) + 1, 102, 102);
 
 
         }
@@ -784,15 +784,15 @@ namespace Dwarves
 
             xHighScore = new HighScore();
 
-            FileStream fsfs = new FileStream(sFilePathAchievements, FileMode.OpenOrCreate, FileAccess.ReadWrite);
-            StreamReader srsr = new StreamReader(fsfs);
+            FileStream xFileStream = new FileStream(sFilePathAchievements, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            StreamReader xReader = new StreamReader(xFileStream);
 
-            while (!srsr.EndOfStream)
+            while (!xReader.EndOfStream)
             {
                 // Each record is one digit for the tier followed directly by the achievement name,
                 // e.g. "2Diggy Kong" gives level 2 for "Diggy Kong". Lines starting with '!' are
                 // filler and '0' means not earned, so both are skipped.
-                string sLine = srsr.ReadLine();
+                string sLine = xReader.ReadLine();
                 if (sLine.Length > 0 && sLine[0] != '0' && sLine[0] != '!')
                 {
                     // Any leading character other than '2' or '3' is read as tier 1.
@@ -813,7 +813,7 @@ namespace Dwarves
                 }
             }
 
-            srsr.Close();
+            xReader.Close();
 
             
         }
@@ -842,38 +842,38 @@ namespace Dwarves
                 }
                 else
                 {
-                    string sS1 = p_sString.Substring(iPos + 1, 1);
-                    string sS2 = p_sString.Substring(iPos2 - 1, 1);
-                    if (sS1 == "f")
+                    string sPlaceholderType = p_sString.Substring(iPos + 1, 1);
+                    string sPlaceholderIndex = p_sString.Substring(iPos2 - 1, 1);
+                    if (sPlaceholderType == "f")
                     {
-                        int j = (int)Convert.ToDouble(sS2);
+                        int j = (int)Convert.ToDouble(sPlaceholderIndex);
                         string sAdd = "" + p_xObjective.lfAltVals[j];
 
                         // Replace swaps every copy of the same placeholder at once, so the loop
                         // ends when none are left.
                         p_sString = p_sString.Replace(p_sString.Substring(iPos, iPos2 - iPos + 1), sAdd);
                     }
-                    else if (sS1 == "v")
+                    else if (sPlaceholderType == "v")
                     {
-                        int j = (int)Convert.ToDouble(sS2);
+                        int j = (int)Convert.ToDouble(sPlaceholderIndex);
                         string sAdd = "" + p_xObjective.lv2AltVals[j];
 
                         p_sString = p_sString.Replace(p_sString.Substring(iPos, iPos2 - iPos + 1), sAdd);
                     }
-                    else if (sS1 == "t")
+                    else if (sPlaceholderType == "t")
                     {
-                        int j = (int)Convert.ToDouble(sS2);
-                        int h = (int)p_xObjective.lfAltVals[j];
+                        int j = (int)Convert.ToDouble(sPlaceholderIndex);
+                        int iFrames = (int)p_xObjective.lfAltVals[j];
 
                         // Divides the value by 63 to get a count, then splits it into minutes and
                         // seconds. For example 7560 gives 120, printed as "2:00".
-                        int iMin = (h / 63);
+                        int iTotalSeconds = (iFrames / 63);
                         string sExtra = "";
-                        if (iMin%60 < 10)
+                        if (iTotalSeconds%60 < 10)
                         {
                             sExtra = "0";
                         }
-                        string sAdd = (iMin / 60) + ":" + sExtra + (iMin % 60);
+                        string sAdd = (iTotalSeconds / 60) + ":" + sExtra + (iTotalSeconds % 60);
 
                         p_sString = p_sString.Replace(p_sString.Substring(iPos, iPos2 - iPos + 1), sAdd);
                     }
