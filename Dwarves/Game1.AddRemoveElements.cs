@@ -845,16 +845,14 @@ namespace Dwarves
 					if (i < iArrayLength)
 					{
 						iRank = _xSteamLeaderboards.GetRankAtPosition(i);
-						HighScoreEntry xEntry = new HighScoreEntry(_xSteamLeaderboards.GetNameAtPosition(i), (long)_xSteamLeaderboards.GetScoreAtPosition(i), iRank);
-						xHighScore.xCurrentList.Add(xEntry);
+						xHighScore.xCurrentList.Add(new HighScoreEntry(_xSteamLeaderboards.GetNameAtPosition(i), (long)_xSteamLeaderboards.GetScoreAtPosition(i), iRank));
 						continue;
 					}
 					if (Menu_Score.m_iChoiseLv5 == 3)
 					{
 						break;
 					}
-					HighScoreEntry xEmptyEntry = new HighScoreEntry("-Empty-", 0L, ++iRank);
-					xHighScore.xCurrentList.Add(xEmptyEntry);
+					xHighScore.xCurrentList.Add(new HighScoreEntry("-Empty-", 0L, ++iRank));
 				}
 				// Any entry with an empty name sends a new request. Since bScoreLoaded is reset
 				// there, the table is built again on a later poll.
