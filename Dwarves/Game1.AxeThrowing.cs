@@ -90,9 +90,9 @@ namespace Dwarves
             {
                 if (iMenuFadeOut <= 0)
                 {
-                    MouseState mouseStatee = Mouse.GetState();
-                    int mouseX = mouseStatee.X;
-                    int mouseY = mouseStatee.Y;
+                    MouseState xMouseState = Mouse.GetState();
+                    int mouseX = xMouseState.X;
+                    int mouseY = xMouseState.Y;
 
                     bool bIsNotSelected = false;
                     if (Menu_Pause.m_iSelected == 0)
@@ -171,16 +171,16 @@ namespace Dwarves
                         xPlayerInteraction.m_bLeftMouseDown = false;
                         xSoundSystem.PlayInterfaceSound("MenuClick");
                     }
-                    iPreviousScroll = mouseStatee.ScrollWheelValue;
+                    iPreviousScroll = xMouseState.ScrollWheelValue;
                 }
             }
             else if (iMainMenu == 2) // input for gameover menu
             {
                 if (iMenuFadeOut <= 0)
                 {
-                    MouseState mouseStatee = Mouse.GetState();
-                    int mouseX = mouseStatee.X;
-                    int mouseY = mouseStatee.Y;
+                    MouseState xMouseState = Mouse.GetState();
+                    int mouseX = xMouseState.X;
+                    int mouseY = xMouseState.Y;
 
                     bool bIsNotSelected = false;
                     if (Menu_Pause.m_iSelected == 0)
@@ -236,7 +236,7 @@ namespace Dwarves
                         xPlayerInteraction.m_bLeftMouseDown = false;
                         xSoundSystem.PlayInterfaceSound("MenuClick");
                     }
-                    iPreviousScroll = mouseStatee.ScrollWheelValue;
+                    iPreviousScroll = xMouseState.ScrollWheelValue;
                 }
             }
 
@@ -407,8 +407,7 @@ namespace Dwarves
                         startingPos = new Vector2(243, height);
                     }
 
-                    AxeThrowingGame.Target tgt = new AxeThrowingGame.Target(startingPos, direction, velo, sTargetType);
-                    xAxeThrow.lxLaneOfTargets[iLanes].Add(tgt);
+                    xAxeThrow.lxLaneOfTargets[iLanes].Add(new AxeThrowingGame.Target(startingPos, direction, velo, sTargetType));
                 }
                 else
                 {
@@ -556,8 +555,7 @@ namespace Dwarves
 
                     xSoundSystem.PlaySound("TowerArrowWeak");
 
-                    AxeThrowingGame.Axe tmpAxe = new AxeThrowingGame.Axe(addToAxe, DirectionToVector2(xChar.iDir), tmpAxeImg);
-                    xAxeThrow.lxAxes.Add(tmpAxe);
+                    xAxeThrow.lxAxes.Add(new AxeThrowingGame.Axe(addToAxe, DirectionToVector2(xChar.iDir), tmpAxeImg));
                 }
 
                 // The throw ends when the animation wraps back to frame 0 after the axe was
