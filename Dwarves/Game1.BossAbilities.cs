@@ -153,27 +153,27 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
                         // The strength is a roll of 0 to 4, plus p_iStrength, plus the difficulty.
                         // For example, strength 2, difficulty 1 and a roll of 3 give 6, which
                         // means tier 2.
-                        int iGobboStr = randomizer.Next(5) + p_iStrength;
-                        iGobboStr += (int)xDifficulty.m_enDifficulty;
+                        int iGoblinStrength = randomizer.Next(5) + p_iStrength;
+                        iGoblinStrength += (int)xDifficulty.m_enDifficulty;
 
-                        int iGobboStig = 1;
+                        int iGoblinTier = 1;
                         // Tiers: below 4 is tier 1, 4 to 6 is tier 2, 7 to 8 is tier 3, and 9 or
                         // more is tier 4.
-                        if (iGobboStr < 4)
+                        if (iGoblinStrength < 4)
                         {
-                            iGobboStig = 1;
+                            iGoblinTier = 1;
                         }
-                        else if (iGobboStr < 7)
+                        else if (iGoblinStrength < 7)
                         {
-                            iGobboStig = 2;
+                            iGoblinTier = 2;
                         }
-                        else if (iGobboStr < 9)
+                        else if (iGoblinStrength < 9)
                         {
-                            iGobboStig = 3;
+                            iGoblinTier = 3;
                         }
                         else
                         {
-                            iGobboStig = 4;
+                            iGoblinTier = 4;
                         }
 
                         int iRand = randomizer.Next(lMinionSquare.Count);
@@ -183,13 +183,13 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
                         // reached.
                         lMinionSquare.RemoveAt(iRand);
 
-                        AddElement_Enemy(v2Pos, 0, "Spawn_Goblin", iGobboStig);
+                        AddElement_Enemy(v2Pos, 0, "Spawn_Goblin", iGoblinTier);
                         // The new minion is found again by position. This works because the square
                         // was checked free of all enemies before spawning.
-                        int h = Enemy_GetIndex(v2Pos);
+                        int iMinion = Enemy_GetIndex(v2Pos);
                         // Tagging the minion with the boss ID is what lets Boss_AbortSummon find
                         // it and remove it later.
-                        lEnemy[h].m_iBossOwner = lEnemy[i].m_iBossID;
+                        lEnemy[iMinion].m_iBossOwner = lEnemy[i].m_iBossID;
                         lEnemy[i].m_iMinionsSpawning++;
                     }
                 }
@@ -202,8 +202,8 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
                     lMinionSquare.RemoveAt(iRand);
 
                     AddElement_Enemy(v2Pos, 0, "Spawn_Water", 1);
-                    int h = Enemy_GetIndex(v2Pos);
-                    lEnemy[h].m_iBossOwner = lEnemy[i].m_iBossID;
+                    int iMinion = Enemy_GetIndex(v2Pos);
+                    lEnemy[iMinion].m_iBossOwner = lEnemy[i].m_iBossID;
                     lEnemy[i].m_iMinionsSpawning++;
                 }
 
@@ -223,66 +223,66 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
     /// </summary>
     private void BossExplosion(Vector2 p_v2Position, string p_sBossType)
     {
-        Vector2 v2 = new Vector2();
+        Vector2 v2Square = new Vector2();
 
         for (int x = 0; x < 4; x++)
         {
-            v2 = new Vector2(p_v2Position.X - 1 + x, p_v2Position.Y - 1);
+            v2Square = new Vector2(p_v2Position.X - 1 + x, p_v2Position.Y - 1);
 
-            if (BossExplosion_SquareCheck(v2))
+            if (BossExplosion_SquareCheck(v2Square))
             {
-                abyGameMap[(int)v2.X, (int)v2.Y] = 1;
-                abyGameMapMinerals[(int)v2.X, (int)v2.Y] = 0;
+                abyGameMap[(int)v2Square.X, (int)v2Square.Y] = 1;
+                abyGameMapMinerals[(int)v2Square.X, (int)v2Square.Y] = 0;
             }
         }
         for (int x = 0; x < 4; x++)
         {
-            v2 = new Vector2(p_v2Position.X - 1 + x, p_v2Position.Y + 2);
+            v2Square = new Vector2(p_v2Position.X - 1 + x, p_v2Position.Y + 2);
 
-            if (BossExplosion_SquareCheck(v2))
+            if (BossExplosion_SquareCheck(v2Square))
             {
-                abyGameMap[(int)v2.X, (int)v2.Y] = 1;
-                abyGameMapMinerals[(int)v2.X, (int)v2.Y] = 0;
+                abyGameMap[(int)v2Square.X, (int)v2Square.Y] = 1;
+                abyGameMapMinerals[(int)v2Square.X, (int)v2Square.Y] = 0;
             }
         }
         for (int y = 0; y < 6; y++)
         {
-            v2 = new Vector2(p_v2Position.X - 2 + y, p_v2Position.Y);
+            v2Square = new Vector2(p_v2Position.X - 2 + y, p_v2Position.Y);
 
-            if (BossExplosion_SquareCheck(v2))
+            if (BossExplosion_SquareCheck(v2Square))
             {
-                abyGameMap[(int)v2.X, (int)v2.Y] = 1;
-                abyGameMapMinerals[(int)v2.X, (int)v2.Y] = 0;
+                abyGameMap[(int)v2Square.X, (int)v2Square.Y] = 1;
+                abyGameMapMinerals[(int)v2Square.X, (int)v2Square.Y] = 0;
             }
         }
         for (int y = 0; y < 6; y++)
         {
-            v2 = new Vector2(p_v2Position.X - 2 + y, p_v2Position.Y + 1);
+            v2Square = new Vector2(p_v2Position.X - 2 + y, p_v2Position.Y + 1);
 
-            if (BossExplosion_SquareCheck(v2))
+            if (BossExplosion_SquareCheck(v2Square))
             {
-                abyGameMap[(int)v2.X, (int)v2.Y] = 1;
-                abyGameMapMinerals[(int)v2.X, (int)v2.Y] = 0;
+                abyGameMap[(int)v2Square.X, (int)v2Square.Y] = 1;
+                abyGameMapMinerals[(int)v2Square.X, (int)v2Square.Y] = 0;
             }
         }
         for (int y = 0; y < 2; y++)
         {
-            v2 = new Vector2(p_v2Position.X + y, p_v2Position.Y - 2);
+            v2Square = new Vector2(p_v2Position.X + y, p_v2Position.Y - 2);
 
-            if (BossExplosion_SquareCheck(v2))
+            if (BossExplosion_SquareCheck(v2Square))
             {
-                abyGameMap[(int)v2.X, (int)v2.Y] = 1;
-                abyGameMapMinerals[(int)v2.X, (int)v2.Y] = 0;
+                abyGameMap[(int)v2Square.X, (int)v2Square.Y] = 1;
+                abyGameMapMinerals[(int)v2Square.X, (int)v2Square.Y] = 0;
             }
         }
         for (int y = 0; y < 2; y++)
         {
-            v2 = new Vector2(p_v2Position.X + y, p_v2Position.Y + 3);
+            v2Square = new Vector2(p_v2Position.X + y, p_v2Position.Y + 3);
 
-            if (BossExplosion_SquareCheck(v2))
+            if (BossExplosion_SquareCheck(v2Square))
             {
-                abyGameMap[(int)v2.X, (int)v2.Y] = 1;
-                abyGameMapMinerals[(int)v2.X, (int)v2.Y] = 0;
+                abyGameMap[(int)v2Square.X, (int)v2Square.Y] = 1;
+                abyGameMapMinerals[(int)v2Square.X, (int)v2Square.Y] = 0;
             }
         }
 
@@ -365,8 +365,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
     {
         // The duration is stored in update ticks at 63 per second. For example, 3 seconds gives
         // 189.
-        int iDuration = p_iDurationsInSeconds * 63;
-        lDwarf[p_iDwarf].m_iWebbed = iDuration;
+        lDwarf[p_iDwarf].m_iWebbed = p_iDurationsInSeconds * 63;
         lDwarf[p_iDwarf].m_fMoveSpeed = 1f;
         lDwarf[p_iDwarf].m_fMoveSpeedTrue = 1f;
         lDwarf[p_iDwarf].m_fMoveSpeedArrow = 1;
@@ -797,12 +796,12 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
         }
     }
 
-    private int SquareCheck_Allowed(Vector2 v2T)
+    private int SquareCheck_Allowed(Vector2 p_v2Position)
     {
         //checks type of square, like lava
         //OUTPUT: 0=No, 9 = Normal, 10 = No entry
         //page WALK: 467/467/XNA
-        return SquareCheck_Allowed((int)v2T.X, (int)v2T.Y);
+        return SquareCheck_Allowed((int)p_v2Position.X, (int)p_v2Position.Y);
     }
 
     /// <summary>
@@ -815,9 +814,9 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
         //page WALK: 467/467/XNA
 
         if (abyGameMapNoEntry[p_iX, p_iY] == 1)
-            return (int)10;
+            return 10;
         else if (abyGameMap[p_iX, p_iY] == 1)
-            return (int)9;
+            return 9;
         else
             return 0;
     }
@@ -835,20 +834,20 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
         return false;
     }
 
-    private bool SquareCheck_IsClear(Vector2 v2T)
+    private bool SquareCheck_IsClear(Vector2 p_v2Position)
     {
         //check type of square, like lava
         //page WALK: 467/467/XNA
 
-        return SquareCheck_IsClear((int)v2T.X, (int)v2T.Y, "All");
+        return SquareCheck_IsClear((int)p_v2Position.X, (int)p_v2Position.Y, "All");
     }
 
-    private bool SquareCheck_IsClear(Vector2 v2T, string p_sCase)
+    private bool SquareCheck_IsClear(Vector2 p_v2Position, string p_sCase)
     {
         //check type of square, like lava
         //page WALK: 467/467/XNA
 
-        return SquareCheck_IsClear((int)v2T.X, (int)v2T.Y, p_sCase);
+        return SquareCheck_IsClear((int)p_v2Position.X, (int)p_v2Position.Y, p_sCase);
     }
 
     private bool SquareCheck_IsClear(int p_iX, int p_iY)
