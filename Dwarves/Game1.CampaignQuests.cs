@@ -153,7 +153,7 @@ namespace Dwarves
                         {
                             // Map cell coordinates are multiplied by 58 wherever a camera target
                             // is given. For example, a row of 20 becomes 1160.
-                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, 20) * 58, 15, 0.6f, 0.005f);
+                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, 20) * ciBlockWidth, 15, 0.6f, 0.005f);
                             xCampaignControls.iMissionProgress += 1;
                             // Player control stays removed until step 6 clears bRemoveControl, so
                             // the camera move and the crisis speeches play out first.
@@ -253,7 +253,7 @@ namespace Dwarves
                         }
                         else if (xCampaignControls.iMissionProgress == 12 && xCampaignControls.iTimer == 30)
                         {
-                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, 85) * 58, 25, 0.6f, 0.005f);
+                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, 85) * ciBlockWidth, 25, 0.6f, 0.005f);
                             xCampaignControls.iMissionProgress += 1;
                         }
                         else if (xCampaignControls.iMissionProgress == 13 && xCampaignControls.xCameraTarget.bInPosition == true)
@@ -366,7 +366,7 @@ namespace Dwarves
                         }
                         else if (xCampaignControls.iMissionProgress == 1)
                         {
-                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, 20) * 58, 15, 0.6f, 0.005f);
+                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, 20) * ciBlockWidth, 15, 0.6f, 0.005f);
                             xCampaignControls.iMissionProgress += 1;
                             xCampaignControls.bRemoveControl = true;
                         }
@@ -534,7 +534,7 @@ namespace Dwarves
                         }
                         else if (xCampaignControls.iMissionProgress == 1)
                         {
-                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, 60) * 58, 15, 0.75f, 0.005f);
+                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, 60) * ciBlockWidth, 15, 0.75f, 0.005f);
                             xCampaignControls.iMissionProgress += 1;
                             xCampaignControls.iTimer = 0;
                         }
@@ -550,7 +550,7 @@ namespace Dwarves
                         }
                         else if (xCampaignControls.iMissionProgress == 4)
                         {
-                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, xCity.m_v2Position.Y + 1) * 58, 15, 0.75f, 0.005f);
+                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, xCity.m_v2Position.Y + 1) * ciBlockWidth, 15, 0.75f, 0.005f);
                             xCampaignControls.iMissionProgress += 1;
                             xCampaignControls.iTimer = 0;
                         }
@@ -591,7 +591,7 @@ namespace Dwarves
                         }
                         else if (xCampaignControls.iMissionProgress == 9)
                         {
-                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, 20) * 58, 15, 0.75f, 0.005f);
+                            Campaign_SetAutoPilot(new Vector2(xCity.m_v2Position.X + 1, 20) * ciBlockWidth, 15, 0.75f, 0.005f);
                             xCampaignControls.iMissionProgress += 1;
                             xCampaignControls.iTimer = 0;
                         }
@@ -671,7 +671,7 @@ namespace Dwarves
                             xCampaignControls.iMissionProgress = 1;
                             // The camera is sent to the first dwarf, so at least one dwarf must
                             // exist when this mission starts.
-                            Campaign_SetAutoPilot(lDwarf[0].m_v2Position * 58, 5, 0.75f, 0.005f);
+                            Campaign_SetAutoPilot(lDwarf[0].m_v2Position * ciBlockWidth, 5, 0.75f, 0.005f);
                         }
                         else if (xCampaignControls.iMissionProgress == 1 && xCampaignControls.xCameraTarget.bInPosition == true)
                         {
@@ -794,7 +794,7 @@ namespace Dwarves
                             xCampaignControls.iMissionProgress++;
                             xCampaignControls.bRemoveControl = true;
                             xCampaignControls.iTimer = 0;
-                            Campaign_SetAutoPilot(new Vector2(10, 47) * 58, 10, 0.85f, 0.005f);
+                            Campaign_SetAutoPilot(new Vector2(10, 47) * ciBlockWidth, 10, 0.85f, 0.005f);
                         }
                         else if (xCampaignControls.iMissionProgress == 12 && xCampaignControls.xCameraTarget.bInPosition == true)
                         {
@@ -873,7 +873,7 @@ namespace Dwarves
                         {
                             Campaign_SetSpeech("Tutorial 7 Welcome");
                             xCampaignControls.iMissionProgress = 1;
-                            Campaign_SetAutoPilot(xCity.m_v2Position * 58, 5, 0.3f, 0.008f);
+                            Campaign_SetAutoPilot(xCity.m_v2Position * ciBlockWidth, 5, 0.3f, 0.008f);
                             xCampaignControls.bRemoveControl = true;
                         }
                         else if (xCampaignControls.iMissionProgress == 1 && xCampaignControls.xCameraTarget.bInPosition == true)
@@ -946,7 +946,7 @@ namespace Dwarves
                     {
                         Campaign_SetSpeech("Campaign 7 Welcome");
                         xCampaignControls.iMissionProgress = 1;
-                        Campaign_SetAutoPilot(xCity.m_v2Position * 58, 5, 0.5f, 0.005f);
+                        Campaign_SetAutoPilot(xCity.m_v2Position * ciBlockWidth, 5, 0.5f, 0.005f);
                         xCampaignControls.bRemoveControl = true;
                     }
                     else if (xCampaignControls.iMissionProgress == 1 && xCampaignControls.xCameraTarget.bInPosition == true)
@@ -1018,17 +1018,17 @@ namespace Dwarves
                         AddElement_Enemy(new Vector2(50, 31), 2, "Shaman", 1);
                         // The explosion is placed at (51, 32), the middle of the 5x5 block, rather
                         // than at the Shaman's spawn cell (50, 31).
-                        AddParticleEffect(new Vector2(51, 32) * 58 + v2StdOffset, "Boss Summon Explosion");
+                        AddParticleEffect(new Vector2(51, 32) * ciBlockWidth + v2StdOffset, "Boss Summon Explosion");
                         AddElement_Enemy(new Vector2(52, 31), 2, "Goblin", 4);
-                        AddParticleEffect(new Vector2(52, 31) * 58 + v2StdOffset, "Minion Summon Explosion");
+                        AddParticleEffect(new Vector2(52, 31) * ciBlockWidth + v2StdOffset, "Minion Summon Explosion");
                         AddElement_Enemy(new Vector2(52, 32), 2, "Goblin", 4);
-                        AddParticleEffect(new Vector2(52, 32) * 58 + v2StdOffset, "Minion Summon Explosion");
+                        AddParticleEffect(new Vector2(52, 32) * ciBlockWidth + v2StdOffset, "Minion Summon Explosion");
                         AddElement_Enemy(new Vector2(51, 33), 2, "Goblin", 4);
-                        AddParticleEffect(new Vector2(51, 33) * 58 + v2StdOffset, "Minion Summon Explosion");
+                        AddParticleEffect(new Vector2(51, 33) * ciBlockWidth + v2StdOffset, "Minion Summon Explosion");
                         xCampaignControls.bRemoveControl = true;
                         // World positions here are map cells times 58 plus v2StdOffset. For
                         // example, cell (51, 32) scales to (2958, 1856) before the offset.
-                        Campaign_SetAutoPilot(new Vector2(51, 32) * 58 + v2StdOffset, 8, 0.6f, 0.005f);
+                        Campaign_SetAutoPilot(new Vector2(51, 32) * ciBlockWidth + v2StdOffset, 8, 0.6f, 0.005f);
                         xCampaignControls.bRemoveControl = true;
                         xCampaignControls.iMissionProgress += 1;
                     }
@@ -1136,7 +1136,7 @@ namespace Dwarves
                     {
                         Campaign_SetSpeech("Campaign 8 Welcome");
                         xCampaignControls.iMissionProgress = 1;
-                        Campaign_SetAutoPilot(xCity.m_v2Position * 58, 5, 0.3f, 0.008f);
+                        Campaign_SetAutoPilot(xCity.m_v2Position * ciBlockWidth, 5, 0.3f, 0.008f);
                         xCampaignControls.bRemoveControl = true;
                     }
                     else if (xCampaignControls.iMissionProgress == 1 && xCampaignControls.xCameraTarget.bInPosition == true)
@@ -1210,7 +1210,7 @@ namespace Dwarves
                     {
                         Campaign_SetSpeech("Campaign 9 Welcome");
                         xCampaignControls.iMissionProgress = 1;
-                        Campaign_SetAutoPilot(xCity.m_v2Position * 58, 5, 0.3f, 0.008f);
+                        Campaign_SetAutoPilot(xCity.m_v2Position * ciBlockWidth, 5, 0.3f, 0.008f);
                         xCampaignControls.bRemoveControl = true;
                     }
                     else if (xCampaignControls.iMissionProgress == 1 && xCampaignControls.xCameraTarget.bInPosition == true)
@@ -1284,7 +1284,7 @@ namespace Dwarves
                     {
                         Campaign_SetSpeech("Campaign 10 Welcome");
                         xCampaignControls.iMissionProgress = 1;
-                        Campaign_SetAutoPilot(xCity.m_v2Position * 58, 5, 0.3f, 0.008f);
+                        Campaign_SetAutoPilot(xCity.m_v2Position * ciBlockWidth, 5, 0.3f, 0.008f);
                         xCampaignControls.bRemoveControl = true;
                     }
                     else if (xCampaignControls.iMissionProgress == 1 && xCampaignControls.xCameraTarget.bInPosition == true)
@@ -1367,7 +1367,7 @@ namespace Dwarves
                         xCampaignControls.iMissionProgress = 1;
                         // This mission pans more slowly than the other challenges, with a last
                         // argument of 0.0016 against 0.008.
-                        Campaign_SetAutoPilot(xCity.m_v2Position * 58, 5, 0.3f, 0.0016f);
+                        Campaign_SetAutoPilot(xCity.m_v2Position * ciBlockWidth, 5, 0.3f, 0.0016f);
                         xCampaignControls.bRemoveControl = true;
                     }
                     else if (xCampaignControls.iMissionProgress == 1 && xCampaignControls.xCameraTarget.bInPosition == true)
