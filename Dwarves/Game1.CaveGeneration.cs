@@ -790,13 +790,13 @@ namespace Dwarves
         /// </summary>
         private void LevelGeneration_DrawStraightLine(Vector2 v2Origin, Vector2 v2Direction, int iLength, string sSquareType = "Empty")
         {
-            byte iValue = 1;
-            if (sSquareType == "Rock") { iValue = 3; }
-            else if (sSquareType == "Empty") { iValue = 1; }
-            else { iValue = 2; }
+            byte bySquareValue = 1;
+            if (sSquareType == "Rock") { bySquareValue = 3; }
+            else if (sSquareType == "Empty") { bySquareValue = 1; }
+            else { bySquareValue = 2; }
             for (int i = 0; i < iLength; i++)
             {
-                abyGameMap[(int)v2Origin.X, (int)v2Origin.Y] = iValue;
+                abyGameMap[(int)v2Origin.X, (int)v2Origin.Y] = bySquareValue;
                 CheckSurroundings((int)v2Origin.X, (int)v2Origin.Y);
                 v2Origin +=v2Direction;
             }
@@ -807,7 +807,7 @@ namespace Dwarves
         /// at x1 between the matching mirrored point's y and y1. Radii below 1 give zero steps and
         /// draw nothing.
         /// </summary>
-        private void LevelGeneration_DrawFilledCircle(Vector2 v2Origin, float fRadius, byte iWithWhat)
+        private void LevelGeneration_DrawFilledCircle(Vector2 v2Origin, float fRadius, byte p_byWithWhat)
         {
 
             int iRadius = (int)fRadius;
@@ -832,10 +832,10 @@ namespace Dwarves
 
                 for (int k = iGameY2; k < iGameY1; k++)
                 {
-                    abyGameMap[iGameX1, k] = iWithWhat;
+                    abyGameMap[iGameX1, k] = p_byWithWhat;
                 }
-                abyGameMap[iGameX1, iGameY1] = iWithWhat;
-                abyGameMap[iGameX2, iGameY2] = iWithWhat;
+                abyGameMap[iGameX1, iGameY1] = p_byWithWhat;
+                abyGameMap[iGameX2, iGameY2] = p_byWithWhat;
             }
         }
 
@@ -843,11 +843,11 @@ namespace Dwarves
         /// Uses &lt;= on Right and Bottom, so one extra column and row beyond the Rectangle's width
         /// and height are filled. For example, X 0, Width 3 fills x 0..3.
         /// </summary>
-        private void LevelGeneration_DrawFilledRectangle(Rectangle p_rec, byte byWithWhat)
+        private void LevelGeneration_DrawFilledRectangle(Rectangle p_recArea, byte byWithWhat)
         {
-            for (int iX = p_rec.Left; iX <= p_rec.Right; iX++)
+            for (int iX = p_recArea.Left; iX <= p_recArea.Right; iX++)
             { 
-                for (int iY = p_rec.Top; iY <= p_rec.Bottom; iY++)
+                for (int iY = p_recArea.Top; iY <= p_recArea.Bottom; iY++)
                 { 
                     abyGameMap[iX, iY] = byWithWhat; 
                 }
