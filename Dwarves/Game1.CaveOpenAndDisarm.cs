@@ -193,92 +193,92 @@ public partial class Game1 : Game
                 {   // number, type
                     // Next(4) returns 0 to 3, so between 1 and 4 spawn entries are made.
                     int minionNum = randomizer.Next(4) + 1;
-                    Vector2 cavePos = Vector2.Zero;
-                    string customerString = "";
-                    int numString = 1;
+                    Vector2 v2SpawnOffset = Vector2.Zero;
+                    string sEnemyType = "";
+                    int iEnemyLevel = 1;
 
                     for (int i = 0; i < minionNum; i++)
                     {
                         // The first entry spawns on the cave origin and later ones are offset from
-                        // it. Each entry can itself hold several units through numString.
+                        // it. Each entry can itself hold several units through iEnemyLevel.
                         if(i == 1)
                         {
-                            cavePos = new Vector2(1, 0);
+                            v2SpawnOffset = new Vector2(1, 0);
                         }
                         else if(i == 2)
                         {
-                            cavePos = new Vector2(1, 1);
+                            v2SpawnOffset = new Vector2(1, 1);
                         }
                         else if(i == 3)
                         {
-                            cavePos = new Vector2(1, 1);
+                            v2SpawnOffset = new Vector2(1, 1);
                         }
 
                         // The tier rises with the cave index and adds two random terms. For
                         // example, p_iCave 120 gives 1 + 2 + (Next(3) - 2, so -2 to 0) + Next(5),
                         // so 0 to 4, which spans 1 to 7. Low indices can go below 1, hence the
                         // clamp.
-                        int t = 1 + (p_iCave / 60) + (randomizer.Next(p_iCave / 50 + 1) - 2) + randomizer.Next(5);
+                        int iTier = 1 + (p_iCave / 60) + (randomizer.Next(p_iCave / 50 + 1) - 2) + randomizer.Next(5);
 
                         // Without this clamp, early caves could roll 0 or less and match no entry
                         // in the table below.
-                        if (t < 1)
+                        if (iTier < 1)
                         {
-                            t = 1;
+                            iTier = 1;
                         }
 
-                        if (t == 1)
+                        if (iTier == 1)
                         {
-                            customerString = "Goblin";
-                            numString = 1;
+                            sEnemyType = "Goblin";
+                            iEnemyLevel = 1;
                         }
-                        else if (t == 2)
+                        else if (iTier == 2)
                         {
-                            customerString = "Goblin";
-                            numString = 2;
+                            sEnemyType = "Goblin";
+                            iEnemyLevel = 2;
                         }
-                        else if (t == 3)
+                        else if (iTier == 3)
                         {
-                            customerString = "Spawn_SmallSpider";
-                            numString = 1;
+                            sEnemyType = "Spawn_SmallSpider";
+                            iEnemyLevel = 1;
                         }
-                        else if (t == 4)
+                        else if (iTier == 4)
                         {
-                            customerString = "Goblin";
-                            numString = 3;
+                            sEnemyType = "Goblin";
+                            iEnemyLevel = 3;
                         }
-                        else if (t == 5)
+                        else if (iTier == 5)
                         {
-                            customerString = "Goblin";
-                            numString = 4;
+                            sEnemyType = "Goblin";
+                            iEnemyLevel = 4;
                         }
-                        else if (t == 6)
+                        else if (iTier == 6)
                         {
-                            customerString = "Spawn_LargeSpider";
-                            numString = 1;
+                            sEnemyType = "Spawn_LargeSpider";
+                            iEnemyLevel = 1;
                         }
-                        else if (t == 7)
+                        else if (iTier == 7)
                         {
-                            customerString = "Drow";
-                            numString = 1;
+                            sEnemyType = "Drow";
+                            iEnemyLevel = 1;
                         }
-                        else if (t == 8)
+                        else if (iTier == 8)
                         {
-                            customerString = "Skeleton";
-                            numString = 1;
+                            sEnemyType = "Skeleton";
+                            iEnemyLevel = 1;
                         }
-                        else if (t == 9)
+                        else if (iTier == 9)
                         {
-                            customerString = "Zombie";
-                            numString = 1;
+                            sEnemyType = "Zombie";
+                            iEnemyLevel = 1;
                         }
-                        else if (t >= 10)
+                        else if (iTier >= 10)
                         {
-                            customerString = "Blob";
-                            numString = 1;
+                            sEnemyType = "Blob";
+                            iEnemyLevel = 1;
                         }
 
-                        AddElement_Enemy(lCave[p_iCave].m_v2Origin + cavePos, 0, customerString, numString);
+                        AddElement_Enemy(lCave[p_iCave].m_v2Origin + v2SpawnOffset, 0, sEnemyType, iEnemyLevel);
 
                     }
 
@@ -312,9 +312,9 @@ public partial class Game1 : Game
         /// </summary>
         void SquareCheck_TraceForDisarm(Vector2 p_v2Position)
         {
-            List<int> lWaterIdentificates = new List<int>();
-            List<int> lLavaIdentificates = new List<int>();
-            List<int> lOverlayIdentificates = new List<int>();
+            List<int> liWaterIDs = new List<int>();
+            List<int> liLavaIDs = new List<int>();
+            List<int> liOverlayIDs = new List<int>();
 
             // Coordinates outside the field are clamped onto the edge row or column. Edge tiles
             // can therefore be visited many times, and the id lists below keep each source to one
@@ -353,9 +353,9 @@ public partial class Game1 : Game
                         // A tile holding several of these is tested only as the first one it has.
                         if (abyGameMapOverlay[iCurX, iCurY] > 0)    // Overlay, dvs inga grottöppningar
                         {
-                            for (int i = 0; i < lOverlayIdentificates.Count; i++)
+                            for (int i = 0; i < liOverlayIDs.Count; i++)
                             {
-                                if (lOverlayIdentificates[i] == abyGameMapOverlay[iCurX, iCurY])
+                                if (liOverlayIDs[i] == abyGameMapOverlay[iCurX, iCurY])
                                 {
                                     bLoopCheck = true;
                                 }
@@ -367,14 +367,14 @@ public partial class Game1 : Game
                                 // failed source is not retried in the same scan.
                                 SquareCheck_DisarmCheck(new Vector2(iCurX, iCurY), "Overlay");
 
-                                lOverlayIdentificates.Add((int)abyGameMapOverlay[iCurX, iCurY]);
+                                liOverlayIDs.Add((int)abyGameMapOverlay[iCurX, iCurY]);
                             }
                         }
                         else if (abyGameMapWater[iCurX, iCurY] > 0)
                         {
-                            for (int i = 0; i < lWaterIdentificates.Count; i++)
+                            for (int i = 0; i < liWaterIDs.Count; i++)
                             {
-                                if (lWaterIdentificates[i] == abyGameMapWater[iCurX, iCurY])
+                                if (liWaterIDs[i] == abyGameMapWater[iCurX, iCurY])
                                 {
                                     bLoopCheck = true;
                                 }
@@ -384,14 +384,14 @@ public partial class Game1 : Game
                             {
                                 SquareCheck_DisarmCheck(new Vector2(iCurX, iCurY), "Water");
 
-                                lWaterIdentificates.Add((int)abyGameMapWater[iCurX, iCurY]);
+                                liWaterIDs.Add((int)abyGameMapWater[iCurX, iCurY]);
                             }
                         }
                         else if (abyGameMapLava[iCurX, iCurY] > 0)
                         {
-                            for (int i = 0; i < lLavaIdentificates.Count; i++)
+                            for (int i = 0; i < liLavaIDs.Count; i++)
                             {
-                                if (lLavaIdentificates[i] == abyGameMapLava[iCurX, iCurY])
+                                if (liLavaIDs[i] == abyGameMapLava[iCurX, iCurY])
                                 {
                                     bLoopCheck = true;
                                 }
@@ -401,7 +401,7 @@ public partial class Game1 : Game
                             {
                                 SquareCheck_DisarmCheck(new Vector2(iCurX, iCurY), "Lava");
 
-                                lLavaIdentificates.Add((int)abyGameMapLava[iCurX, iCurY]);
+                                liLavaIDs.Add((int)abyGameMapLava[iCurX, iCurY]);
                             }
                         }
                     }
@@ -636,8 +636,7 @@ public partial class Game1 : Game
                         {
                             // In this phase a dwarf standing on a sealing hole next to the area is
                             // noted here and killed before the hole is sealed.
-                            int iDwarfIndex = Dwarf_GetIndex(v2Check);
-                            if (iDwarfIndex >= 0)
+                            if (Dwarf_GetIndex(v2Check) >= 0)
                             {
                                 lDwarfOnSeal.Add(v2Check);
                             }
@@ -879,10 +878,10 @@ public partial class Game1 : Game
         /// <summary>
         /// Bounds are inclusive: 0 to width - 1 and 0 to height - 1 are inside.
         /// </summary>
-        bool SquareCheck_IsInsidePlayfield(Vector2 pv2)
+        bool SquareCheck_IsInsidePlayfield(Vector2 p_v2Position)
         {
-            if (pv2.X < 0 || pv2.X > (playFieldWidth - 1) ||
-                pv2.Y < 0 || pv2.Y > (playFieldHeight - 1))
+            if (p_v2Position.X < 0 || p_v2Position.X > (playFieldWidth - 1) ||
+                p_v2Position.Y < 0 || p_v2Position.Y > (playFieldHeight - 1))
             {
                 return false;
             }
