@@ -18,7 +18,7 @@ namespace Dwarves
 
         protected override void Draw(GameTime gameTime)
         {
-            String t_String1;
+            String sMessage;
             
 
             bDidRender = true;
@@ -88,15 +88,15 @@ namespace Dwarves
                     iStateProgressB++;
                     #endregion GarbageCheck
                     #region Variables of No Consequence
-                    int ia, i1, i2, i3, i4, i5, i6;
+                    int iGlowFadeInStart, iGlowFadeOutStart, iLogoFadeOutStart, iTripwireFadeInStart, iTripwireFadeOutStart, iNorbefenFadeInStart, iNorbefenFadeOutStart;
                     float fl1, fl2, fl3, fl4, fl5;
-                    ia = 15;
-                    i1 = 45;
-                    i2 = 200;
-                    i3 = 300;
-                    i4 = 450;
-                    i5 = 550;
-                    i6 = 650;
+                    iGlowFadeInStart = 15;
+                    iGlowFadeOutStart = 45;
+                    iLogoFadeOutStart = 200;
+                    iTripwireFadeInStart = 300;
+                    iTripwireFadeOutStart = 450;
+                    iNorbefenFadeInStart = 550;
+                    iNorbefenFadeOutStart = 650;
                     #endregion
                     #region Render-Intro Stuff
 
@@ -106,58 +106,58 @@ namespace Dwarves
                     // 301-340 fade the first splash in and 451-520 fade it out. Frame 550 draws
                     // nothing. Frames 551-590 fade the second splash in, and it fades out over 70
                     // frames after frame 650.
-                    if (iStateProgressB > i6)
+                    if (iStateProgressB > iNorbefenFadeOutStart)
                     {
-                        fl1 = 1 - ((iStateProgressB-i6) / 70f);
+                        fl1 = 1 - ((iStateProgressB-iNorbefenFadeOutStart) / 70f);
                         spriteBatch.Draw(xTextureHandler.Logo_Norbefen, new Vector2(screenWidth / 2, screenHeight / 2), null, new Color(Color.White, fl1), 0, new Vector2(xTextureHandler.Logo_Norbefen.Width,xTextureHandler.Logo_Norbefen.Height) / 2, 1, SpriteEffects.None, 1f);
                     }
-                    else if (iStateProgressB > i5)
+                    else if (iStateProgressB > iNorbefenFadeInStart)
                     {
-                        fl2 = (iStateProgressB - i5) / 40f;
+                        fl2 = (iStateProgressB - iNorbefenFadeInStart) / 40f;
                         if (fl2 > 1)
                         {
                             fl2 = 1;
                         }
                         spriteBatch.Draw(xTextureHandler.Logo_Norbefen, new Vector2(screenWidth / 2, screenHeight / 2), null, new Color(Color.White, fl2), 0, new Vector2(xTextureHandler.Logo_Norbefen.Width, xTextureHandler.Logo_Norbefen.Height) / 2, 1, SpriteEffects.None, 1f);
                     }
-                    else if (iStateProgressB == i5)
+                    else if (iStateProgressB == iNorbefenFadeInStart)
                     {
 
                     }
-                    else if (iStateProgressB > i4)
+                    else if (iStateProgressB > iTripwireFadeOutStart)
                     {
-                        fl3 = 1 - ((iStateProgressB - i4) / 70f);
+                        fl3 = 1 - ((iStateProgressB - iTripwireFadeOutStart) / 70f);
                         spriteBatch.Draw(xTextureHandler.GUI_MainMenu_Tripwire, new Vector2(screenWidth / 2, screenHeight / 2), null, new Color(Color.White, fl3), 0, new Vector2(xTextureHandler.GUI_MainMenu_Tripwire.Width, xTextureHandler.GUI_MainMenu_Tripwire.Height) / 2, 1, SpriteEffects.None, 1f);
                     }
-                    else if (iStateProgressB > i3)
+                    else if (iStateProgressB > iTripwireFadeInStart)
                     {
-                        fl4 = (iStateProgressB - i3) / 40f;
+                        fl4 = (iStateProgressB - iTripwireFadeInStart) / 40f;
                         if (fl4 > 1)
                         {
                             fl4 = 1;
                         }
                         spriteBatch.Draw(xTextureHandler.GUI_MainMenu_Tripwire, new Vector2(screenWidth / 2, screenHeight / 2), null, new Color(Color.White, fl4), 0, new Vector2(xTextureHandler.GUI_MainMenu_Tripwire.Width, xTextureHandler.GUI_MainMenu_Tripwire.Height) / 2, 1, SpriteEffects.None, 1f);
                     }
-                    else if (iStateProgressB > i2)
+                    else if (iStateProgressB > iLogoFadeOutStart)
                     {
-                        fl5 = 1 - ((iStateProgressB - i2) / 70f);
+                        fl5 = 1 - ((iStateProgressB - iLogoFadeOutStart) / 70f);
                         // Only the first frame of this band switches the music, so it starts once
                         // rather than every frame.
-                        if (iStateProgressB == i2 + 1)
+                        if (iStateProgressB == iLogoFadeOutStart + 1)
                         {
                             xSoundSystem.SwitchMusic("TitleMusicX", "None");
                         }
                         spriteBatch.Draw(xTextureHandler.GUI_MainMenu_LogoNeutral, new Vector2(screenWidth / 2, screenHeight / 2), null, new Color(Color.White, fl5), 0, new Vector2(300, 200), 1, SpriteEffects.None, 1f);
                         spriteBatch.Draw(xTextureHandler.GUI_MainMenu_LogoText, new Vector2(screenWidth / 2, (screenHeight / 2)+150), null, new Color(Color.White, fl5), 0, new Vector2(300, 50), 1, SpriteEffects.None, 1f);
                     }
-                    else if (iStateProgressB > i1)
+                    else if (iStateProgressB > iGlowFadeOutStart)
                     {
                         // The glow fades out over 50 frames. At frame 70 alpha is 1 - 25/50 = 0.5.
-                        fl1 = 1 - ((iStateProgressB-i1) / 50f);
+                        fl1 = 1 - ((iStateProgressB-iGlowFadeOutStart) / 50f);
                         // The text fade starts 50 frames after the glow fade. At frame 95 alpha is
                         // 0, and at frame 170 it is 1 (75/75). Before frame 95 the value is
                         // negative.
-                        fl2 = (iStateProgressB - i1-50) / 75f;
+                        fl2 = (iStateProgressB - iGlowFadeOutStart-50) / 75f;
                         if (fl2 > 1)
                         {
                             fl2 = 1;
@@ -166,16 +166,16 @@ namespace Dwarves
                         spriteBatch.Draw(xTextureHandler.GUI_MainMenu_LogoGlow, new Vector2(screenWidth / 2, screenHeight / 2), null, new Color(Color.White, fl1), 0, new Vector2(300, 200), 1, SpriteEffects.None, 1f);
                         spriteBatch.Draw(xTextureHandler.GUI_MainMenu_LogoText, new Vector2(screenWidth / 2, (screenHeight / 2) + 150), null, new Color(Color.White, fl2), 0, new Vector2(300, 50), 1, SpriteEffects.None, 1f);
                     }
-                    else if (iStateProgressB > ia)
+                    else if (iStateProgressB > iGlowFadeInStart)
                     {
-                        fl3 = (iStateProgressB - ia) / 20f;
+                        fl3 = (iStateProgressB - iGlowFadeInStart) / 20f;
                         if (fl3 > 1)
                         {
                             fl3 = 1;
                         }
                         spriteBatch.Draw(xTextureHandler.GUI_MainMenu_LogoGlow, new Vector2(screenWidth / 2, screenHeight / 2), null, new Color(Color.White, fl3), 0, new Vector2(300, 200), 1, SpriteEffects.None, 1f);
                     }
-                    else if (iStateProgressB == ia)
+                    else if (iStateProgressB == iGlowFadeInStart)
                     {
                         // Runs only on the frame where the counter is exactly 15, so the video
                         // test thread starts once. Leaving the intro also waits for
@@ -190,7 +190,7 @@ namespace Dwarves
                     #endregion
                     // Needs at least 750 frames and a finished video test. All three progress
                     // fields are reset so the menu state starts clean.
-                    if (iStateProgressB >= i6 +100 && bVideoTestCompleted)
+                    if (iStateProgressB >= iNorbefenFadeOutStart +100 && bVideoTestCompleted)
                     {
                         iGameState = 0;
                         iStateProgressA = 0;
@@ -363,10 +363,10 @@ namespace Dwarves
                     }
                     else if(xCity.m_bEndlessDeathActive)
                     {
-                        t_String1 = "Game will end in " + (xCity.m_iEndlessDeathCountdown / 60) + " seconds!";
-                        t_String1 = "You can press F2 to end the game!";
+                        sMessage = "Game will end in " + (xCity.m_iEndlessDeathCountdown / 60) + " seconds!";
+                        sMessage = "You can press F2 to end the game!";
                         spriteBatch.DrawString(fontLarge, "All Caves Explored!", new Vector2(screenWidth / 2, 100), Color.White, 0, fontLarge.MeasureString("All Caves Explored!") / 2, 1.0f, SpriteEffects.None, 1f);
-                        spriteBatch.DrawString(fontLarge, t_String1, new Vector2(screenWidth / 2, 150), Color.White, 0, fontLarge.MeasureString(t_String1) / 2, 1.0f, SpriteEffects.None, 1f);
+                        spriteBatch.DrawString(fontLarge, sMessage, new Vector2(screenWidth / 2, 150), Color.White, 0, fontLarge.MeasureString(sMessage) / 2, 1.0f, SpriteEffects.None, 1f);
 
                     }
                     if (xCampaignControls.bCampaignActive)
@@ -423,8 +423,8 @@ namespace Dwarves
                     {
                         fScaleFactor = 2.0f;
                     }
-                    t_String1 = "Squares Discovered: " + resources.m_iScoreSquares;
-                    spriteBatch.DrawString(fontLarge, t_String1, new Vector2(screenWidth / 2, screenHeight / 2), Color.White, 0, fontLarge.MeasureString(t_String1) / 2, fScaleFactor * fGUIScale, SpriteEffects.None, 1f);
+                    sMessage = "Squares Discovered: " + resources.m_iScoreSquares;
+                    spriteBatch.DrawString(fontLarge, sMessage, new Vector2(screenWidth / 2, screenHeight / 2), Color.White, 0, fontLarge.MeasureString(sMessage) / 2, fScaleFactor * fGUIScale, SpriteEffects.None, 1f);
                 }
                 else if (iMainMenu == 2)
                 {
