@@ -23,9 +23,9 @@ namespace Dwarves
                 int iIndexE = -1;
 
                 string sEnemyType = lDuel[i].m_sEnemyType;
-                // The variable is named evasion but holds the enemy's to-hit value. It is used
+                // The variable holds the enemy's to-hit value. It is used
                 // later as the enemy's attack chance against the dwarf's evasion.
-                int iEnemyEvasion = 0;
+                int iEnemyToHit = 0;
                 // The enemy's HP is copied here so that damage can be applied to this local first.
                 // It is written back to the enemy only if the enemy survives the swing.
                 int iEnemyHP = 0;                
@@ -33,7 +33,7 @@ namespace Dwarves
                 iIndexE = Enemy_GetIndex( lDuel[i].m_v2PositionEnemy );
                 if ( iIndexE >= 0 )
                 {
-                    iEnemyEvasion = lEnemy[iIndexE].m_iToHit;
+                    iEnemyToHit = lEnemy[iIndexE].m_iToHit;
                     iEnemyHP = lEnemy[iIndexE].m_iHP;
                 }
 
@@ -277,7 +277,7 @@ namespace Dwarves
                             if ( lDuel[i].m_sEnemyCategory == "Minion" )
                             {                               
                                 /* Enemy Attacks */
-                                if ( randomizer.Next( 100 ) < iEnemyEvasion - lDwarf[iIndexD].m_iEvasion )
+                                if ( randomizer.Next( 100 ) < iEnemyToHit - lDwarf[iIndexD].m_iEvasion )
                                 {
                                     int iDamage = lEnemy[iIndexE].m_iAttack + randomizer.Next( lEnemy[iIndexE].m_iAttack / 5 );
                                     lDwarf[iIndexD].m_iHP -= iDamage;
@@ -300,7 +300,7 @@ namespace Dwarves
                                     int iDamage;
                                     // The direct blow has the same hit formula as a minion's, but
                                     // uses the caster's sounds.
-                                    if ( randomizer.Next( 100 ) < iEnemyEvasion - lDwarf[iIndexD].m_iEvasion )
+                                    if ( randomizer.Next( 100 ) < iEnemyToHit - lDwarf[iIndexD].m_iEvasion )
                                     {
                                         iDamage = lEnemy[iIndexE].m_iAttack + randomizer.Next( lEnemy[iIndexE].m_iAttack / 5 );
                                         lDwarf[iIndexD].m_iHP -= iDamage;
@@ -347,7 +347,7 @@ namespace Dwarves
                                     // no splash damage is dealt.
                                     if ( iCheckDwarfIndex > -1 )
                                     {
-                                        if ( randomizer.Next( 100 ) < iEnemyEvasion - lDwarf[iCheckDwarfIndex].m_iEvasion )
+                                        if ( randomizer.Next( 100 ) < iEnemyToHit - lDwarf[iCheckDwarfIndex].m_iEvasion )
                                         {
                                             iDamage = lEnemy[iIndexE].m_iAttack + randomizer.Next( lEnemy[iIndexE].m_iAttack / 5 );
                                             lDwarf[iCheckDwarfIndex].m_iHP -= iDamage;
@@ -386,7 +386,7 @@ namespace Dwarves
                                     if ( lEnemy[iIndexE].m_sAnimation == "Attack" )
                                     {
                                         /* Enemy Attacks */
-                                        if ( randomizer.Next( 100 ) < iEnemyEvasion - lDwarf[iIndexD].m_iEvasion )
+                                        if ( randomizer.Next( 100 ) < iEnemyToHit - lDwarf[iIndexD].m_iEvasion )
                                         {
                                             int iDamage = lEnemy[iIndexE].m_iAttack + randomizer.Next( lEnemy[iIndexE].m_iAttack / 5 );
                                             lDwarf[iIndexD].m_iHP -= iDamage;
@@ -461,13 +461,13 @@ namespace Dwarves
                 int iIndexE = -1;
                 
                 string sEnemyType = lBackStab[i].m_sEnemyType;
-                int iEnemyEvasion = 0;
+                int iEnemyToHit = 0;
                 int iEnemyHP = 0;
                 
                 iIndexE = Enemy_GetIndex( lBackStab[i].m_v2PositionEnemy );
                 if ( iIndexE >= 0 )
                 {
-                    iEnemyEvasion = lEnemy[iIndexE].m_iToHit;
+                    iEnemyToHit = lEnemy[iIndexE].m_iToHit;
                     iEnemyHP = lEnemy[iIndexE].m_iHP;
                 }
 
@@ -611,7 +611,7 @@ namespace Dwarves
                             lBackStab[i].m_iBackStabProgress = 100;                                
 
                             /* Enemy Attacks */
-                            if ( randomizer.Next( 100 ) < iEnemyEvasion - lDwarf[iIndexD].m_iEvasion / 2 )
+                            if ( randomizer.Next( 100 ) < iEnemyToHit - lDwarf[iIndexD].m_iEvasion / 2 )
                             {
                                 int iDamage = lEnemy[iIndexE].m_iAttack + randomizer.Next( lEnemy[iIndexE].m_iAttack / 5 );
                                 lDwarf[iIndexD].m_iHP -= iDamage;
