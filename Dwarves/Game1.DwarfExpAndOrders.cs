@@ -460,9 +460,9 @@ namespace Dwarves
         private Vector2 DwarfWarrior_FindDragonBossSpot(Vector2 v2BossPos, Vector2 v2DwarfPos)
         {
             // An unknown boss square gives Vector2.Zero.
-            int miBossIndex = Enemy_GetIndex(v2BossPos);
+            int iBossIndex = Enemy_GetIndex(v2BossPos);
 
-            if (miBossIndex != -1)
+            if (iBossIndex != -1)
             {
                 List<Vector2> xSpotList = new List<Vector2>();
 
