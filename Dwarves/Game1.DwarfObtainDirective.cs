@@ -30,8 +30,8 @@ namespace Dwarves
             FogOfWar_AddVisibility(lDwarf[i].m_v2Position, 9);
             //Teleport miners back from the void
             Vector2 v2bufferpos;
-            // iimm and jjmm are reused later as the home-base index and the outpost loop counter.
-            int iimm; int jjmm; Vector2 v2buffmaxpos; int itdirection;
+            // iBaseIndex and iOutpost are reused later as the home-base index and the outpost loop counter.
+            int iBaseIndex; int iOutpost; Vector2 v2SpawnSquare; int itdirection;
             //beaming back to city
             if (lDwarf[i].m_iTransfer == 1)
             {
@@ -116,44 +116,44 @@ namespace Dwarves
                     // This is the same spawn-square selection as the city branch, applied to the
                     // target outpost. The fixed order and the Vector2.Zero sentinel work the same
                     // way.
-                    iimm = lDwarf[i].m_iTargetBase;
+                    iBaseIndex = lDwarf[i].m_iTargetBase;
                     //SpawnPoint Selector
-                    v2buffmaxpos = Vector2.Zero;
-                    int bestvalue_mm = -1;
-                    if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[iimm].m_v2Position.X + 1, lOutposts[iimm].m_v2Position.Y + 3), true, true) == true)
+                    v2SpawnSquare = Vector2.Zero;
+                    int iSpawnDirection = -1;
+                    if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[iBaseIndex].m_v2Position.X + 1, lOutposts[iBaseIndex].m_v2Position.Y + 3), true, true) == true)
                     {
-                        v2buffmaxpos = new Vector2(lOutposts[iimm].m_v2Position.X + 1, lOutposts[iimm].m_v2Position.Y + 3);
-                        bestvalue_mm = 2;
+                        v2SpawnSquare = new Vector2(lOutposts[iBaseIndex].m_v2Position.X + 1, lOutposts[iBaseIndex].m_v2Position.Y + 3);
+                        iSpawnDirection = 2;
                     }
-                    else if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[iimm].m_v2Position.X + 1, lOutposts[iimm].m_v2Position.Y + 1), true, true) == true)
+                    else if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[iBaseIndex].m_v2Position.X + 1, lOutposts[iBaseIndex].m_v2Position.Y + 1), true, true) == true)
                     {
-                        v2buffmaxpos = new Vector2(lOutposts[iimm].m_v2Position.X + 1, lOutposts[iimm].m_v2Position.Y + 1);
-                        bestvalue_mm = 0;
+                        v2SpawnSquare = new Vector2(lOutposts[iBaseIndex].m_v2Position.X + 1, lOutposts[iBaseIndex].m_v2Position.Y + 1);
+                        iSpawnDirection = 0;
                     }
-                    else if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[iimm].m_v2Position.X + 0, lOutposts[iimm].m_v2Position.Y + 2), true, true) == true)
+                    else if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[iBaseIndex].m_v2Position.X + 0, lOutposts[iBaseIndex].m_v2Position.Y + 2), true, true) == true)
                     {
-                        v2buffmaxpos = new Vector2(lOutposts[iimm].m_v2Position.X + 0, lOutposts[iimm].m_v2Position.Y + 2);
-                        bestvalue_mm = 3;
+                        v2SpawnSquare = new Vector2(lOutposts[iBaseIndex].m_v2Position.X + 0, lOutposts[iBaseIndex].m_v2Position.Y + 2);
+                        iSpawnDirection = 3;
                     }
-                    else if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[iimm].m_v2Position.X + 2, lOutposts[iimm].m_v2Position.Y + 2), true, true) == true)
+                    else if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[iBaseIndex].m_v2Position.X + 2, lOutposts[iBaseIndex].m_v2Position.Y + 2), true, true) == true)
                     {
-                        v2buffmaxpos = new Vector2(lOutposts[iimm].m_v2Position.X + 2, lOutposts[iimm].m_v2Position.Y + 2);
-                        bestvalue_mm = 1;
+                        v2SpawnSquare = new Vector2(lOutposts[iBaseIndex].m_v2Position.X + 2, lOutposts[iBaseIndex].m_v2Position.Y + 2);
+                        iSpawnDirection = 1;
                     }
 
-                    if (v2buffmaxpos != Vector2.Zero)
+                    if (v2SpawnSquare != Vector2.Zero)
                     {
                         //Effect
                         AddDynamicEffect(lDwarf[i].m_v2Position, lDwarf[i].m_iDirection, "Fading Dwarf");
                         //Fix position, hide unit and turn on transfermode 2
-                        lDwarf[i].m_v2Position = new Vector2(lOutposts[iimm].m_v2Position.X + 1, lOutposts[iimm].m_v2Position.Y + 2);
-                        // For example, bestvalue_mm 0 from centre (X+1, Y+2) gives the buffer
+                        lDwarf[i].m_v2Position = new Vector2(lOutposts[iBaseIndex].m_v2Position.X + 1, lOutposts[iBaseIndex].m_v2Position.Y + 2);
+                        // For example, iSpawnDirection 0 from centre (X+1, Y+2) gives the buffer
                         // square (X+1, Y+1).
-                        lDwarf[i].m_v2BufferPosition = lDwarf[i].m_v2Position + DirectionToVector2(bestvalue_mm);
+                        lDwarf[i].m_v2BufferPosition = lDwarf[i].m_v2Position + DirectionToVector2(iSpawnDirection);
                         lDwarf[i].m_iTransfer = 2;
                         //reset action
                         lDwarf[i].m_iAction = 0;
-                        lDwarf[i].m_iDirection = bestvalue_mm;
+                        lDwarf[i].m_iDirection = iSpawnDirection;
                         lDwarf[i].m_fMoveProgress = 0;
 
                         //counter changes
@@ -169,12 +169,12 @@ namespace Dwarves
                         }
                         // The home base is switched to the destination, but its warrior count is
                         // not incremented here.
-                        lDwarf[i].m_iHomeBase = iimm;
-                        lOutposts[iimm].m_iQueueIn--;
-                        if (lOutposts[iimm].m_iQueueIn == 0)
+                        lDwarf[i].m_iHomeBase = iBaseIndex;
+                        lOutposts[iBaseIndex].m_iQueueIn--;
+                        if (lOutposts[iBaseIndex].m_iQueueIn == 0)
                         {
-                            abyGameMapNoEntry[(int)lOutposts[iimm].m_v2Position.X + 1, (int)lOutposts[iimm].m_v2Position.Y + 2] = 0;
-                            abyGameMapNoEntry[(int)lOutposts[iimm].m_v2Position.X + 1, (int)lOutposts[iimm].m_v2Position.Y + 3] = 0;
+                            abyGameMapNoEntry[(int)lOutposts[iBaseIndex].m_v2Position.X + 1, (int)lOutposts[iBaseIndex].m_v2Position.Y + 2] = 0;
+                            abyGameMapNoEntry[(int)lOutposts[iBaseIndex].m_v2Position.X + 1, (int)lOutposts[iBaseIndex].m_v2Position.Y + 3] = 0;
                         }
 
                         Dwarf_SetFootprint(i);
@@ -214,15 +214,15 @@ namespace Dwarves
                 // Destroyed outposts are skipped. The loop does not break, so with overlapping
                 // outposts every one that qualifies gets the unit, and the last one becomes its
                 // home.
-                for (jjmm = 0; jjmm < lOutposts.Count; jjmm++) //Outposts
+                for (iOutpost = 0; iOutpost < lOutposts.Count; iOutpost++) //Outposts
                 {
-                    if (lOutposts[jjmm].m_bIsDestroyed == false &&
-                        lDwarf[i].m_v2Position.X >= lOutposts[jjmm].m_v2Position.X - 1 && lDwarf[i].m_v2Position.X <= lOutposts[jjmm].m_v2Position.X + 3 &&
-                        lDwarf[i].m_v2Position.Y >= lOutposts[jjmm].m_v2Position.Y - 1 && lDwarf[i].m_v2Position.Y <= lOutposts[jjmm].m_v2Position.Y + 3 &&
-                        lOutposts[jjmm].m_iWarriors < lOutposts[jjmm].m_iMaxWarriors)
+                    if (lOutposts[iOutpost].m_bIsDestroyed == false &&
+                        lDwarf[i].m_v2Position.X >= lOutposts[iOutpost].m_v2Position.X - 1 && lDwarf[i].m_v2Position.X <= lOutposts[iOutpost].m_v2Position.X + 3 &&
+                        lDwarf[i].m_v2Position.Y >= lOutposts[iOutpost].m_v2Position.Y - 1 && lDwarf[i].m_v2Position.Y <= lOutposts[iOutpost].m_v2Position.Y + 3 &&
+                        lOutposts[iOutpost].m_iWarriors < lOutposts[iOutpost].m_iMaxWarriors)
                     {
-                        lDwarf[i].m_iHomeBase = jjmm;
-                        lOutposts[jjmm].m_iWarriors++;
+                        lDwarf[i].m_iHomeBase = iOutpost;
+                        lOutposts[iOutpost].m_iWarriors++;
                         lDwarf[i].m_bIsLost = false;
                         lDwarf[i].m_iPacify = 0;
                         lDwarf[i].m_iBubble = 20;
@@ -318,9 +318,9 @@ namespace Dwarves
                 else
                 {
                     // For an outpost home, m_iHomeBase must still index a live entry in lOutposts.
-                    iimm = lDwarf[i].m_iHomeBase;
-                    if (lDwarf[i].m_v2Position.X >= lOutposts[iimm].m_v2Position.X - 1 && lDwarf[i].m_v2Position.X <= lOutposts[iimm].m_v2Position.X + 3 &&
-                               lDwarf[i].m_v2Position.Y >= lOutposts[iimm].m_v2Position.Y - 1 && lDwarf[i].m_v2Position.Y <= lOutposts[iimm].m_v2Position.Y + 3)
+                    iBaseIndex = lDwarf[i].m_iHomeBase;
+                    if (lDwarf[i].m_v2Position.X >= lOutposts[iBaseIndex].m_v2Position.X - 1 && lDwarf[i].m_v2Position.X <= lOutposts[iBaseIndex].m_v2Position.X + 3 &&
+                               lDwarf[i].m_v2Position.Y >= lOutposts[iBaseIndex].m_v2Position.Y - 1 && lDwarf[i].m_v2Position.Y <= lOutposts[iBaseIndex].m_v2Position.Y + 3)
                     {
                         lDwarf[i].m_sObjective = "";
                         Dwarf_CleanPathfind(i);
@@ -579,7 +579,7 @@ namespace Dwarves
                 AddElement_Hole(lDwarf[i].m_v2Position);
                 // Tile coordinates are turned into pixels at 58 pixels per tile plus the standard
                 // offset.
-                AddParticleEffect(lDwarf[i].m_v2Position * 58 + v2StdOffset, "Dynamite Explosion");
+                AddParticleEffect(lDwarf[i].m_v2Position * ciBlockWidth + v2StdOffset, "Dynamite Explosion");
                 //This should preferably come before you leave footprints... or CleanFootprint, but setting my own footprint at the end seems to work.
                 Dwarf_SetFootprint(i);
                 KillDwarf(i);
@@ -595,7 +595,7 @@ namespace Dwarves
             {
                 sDebug3 = "A Dog is A Dog is A Dog!!";
                 RemoveElement_Dynamite(iIndex);
-                AddParticleEffect(lDwarf[i].m_v2Position * 58 + v2StdOffset, "Dynamite Explosion");
+                AddParticleEffect(lDwarf[i].m_v2Position * ciBlockWidth + v2StdOffset, "Dynamite Explosion");
                 //This should preferably come before you leave footprints... or CleanFootprint, but setting my own footprint at the end seems to work.
                 Dwarf_SetFootprint(i);
                 sDebug3 = "Smog smog smog!";
@@ -683,7 +683,7 @@ namespace Dwarves
                 }
             }
 
-            string ssState = "";
+            string sState = "";
             bool bWallAhead = false;
             int iWhichBranch = 0;
             // The opposite direction is computed modulo 4. For example, facing 1 (right) gives 3
@@ -702,30 +702,30 @@ namespace Dwarves
                 iWhichDir = -1;
             }
 
-            int x1mm, x2mm;
+            int iPrimary, iSecondary;
             // Regular units steer toward an adjacent mineral, checking up, down, right, left in
             // that order. Other adjacent minerals are queued as target squares. The map is indexed
             // at ±1 without bounds checks, which assumes the unit never stands on the map border.
             if (lDwarf[i].m_sClass == "Regular")
             {
-                x1mm = (int)lDwarf[i].m_v2Position.X;
-                x2mm = (int)lDwarf[i].m_v2Position.Y;
-                if (abyGameMapMinerals[x1mm, x2mm - 1] > 0)
+                iPrimary = (int)lDwarf[i].m_v2Position.X;
+                iSecondary = (int)lDwarf[i].m_v2Position.Y;
+                if (abyGameMapMinerals[iPrimary, iSecondary - 1] > 0)
                 {
                     lDwarf[i].m_iPreferredDirection = 0;
                     lDwarf[i].m_iDirectionOCD = 2;
                 }
-                else if (abyGameMapMinerals[x1mm, x2mm + 1] > 0)
+                else if (abyGameMapMinerals[iPrimary, iSecondary + 1] > 0)
                 {
                     lDwarf[i].m_iPreferredDirection = 2;
                     lDwarf[i].m_iDirectionOCD = 2;
                 }
-                else if (abyGameMapMinerals[x1mm + 1, x2mm] > 0)
+                else if (abyGameMapMinerals[iPrimary + 1, iSecondary] > 0)
                 {
                     lDwarf[i].m_iPreferredDirection = 1;
                     lDwarf[i].m_iDirectionOCD = 2;
                 }
-                else if (abyGameMapMinerals[x1mm - 1, x2mm] > 0)
+                else if (abyGameMapMinerals[iPrimary - 1, iSecondary] > 0)
                 {
                     lDwarf[i].m_iPreferredDirection = 3;
                     lDwarf[i].m_iDirectionOCD = 2;
@@ -759,17 +759,17 @@ namespace Dwarves
                     }
                 }
                 // Up is not queued, unlike the other three sides.
-                if (abyGameMapMinerals[x1mm, x2mm + 1] > 0 && lDwarf[i].m_iPreferredDirection != 2)
+                if (abyGameMapMinerals[iPrimary, iSecondary + 1] > 0 && lDwarf[i].m_iPreferredDirection != 2)
                 {
-                    Dwarf_AddTargetSquare(new Vector2(x1mm, x2mm + 1), i);
+                    Dwarf_AddTargetSquare(new Vector2(iPrimary, iSecondary + 1), i);
                 }
-                if (abyGameMapMinerals[x1mm + 1, x2mm] > 0 && lDwarf[i].m_iPreferredDirection != 1)
+                if (abyGameMapMinerals[iPrimary + 1, iSecondary] > 0 && lDwarf[i].m_iPreferredDirection != 1)
                 {
-                    Dwarf_AddTargetSquare(new Vector2(x1mm + 1, x2mm), i);
+                    Dwarf_AddTargetSquare(new Vector2(iPrimary + 1, iSecondary), i);
                 }
-                if (abyGameMapMinerals[x1mm - 1, x2mm] > 0 && lDwarf[i].m_iPreferredDirection != 3)
+                if (abyGameMapMinerals[iPrimary - 1, iSecondary] > 0 && lDwarf[i].m_iPreferredDirection != 3)
                 {
-                    Dwarf_AddTargetSquare(new Vector2(x1mm - 1, x2mm), i);
+                    Dwarf_AddTargetSquare(new Vector2(iPrimary - 1, iSecondary), i);
                 }
             }
             //Arrow System.
@@ -852,7 +852,7 @@ namespace Dwarves
             // exits by break when a square is accepted, or by return after more than 4 attempts.
             while (true)
             {
-                ssState = "Continue";
+                sState = "Continue";
 
                 if (iWhichBranch > 4)
                 {
@@ -892,13 +892,13 @@ namespace Dwarves
                     lDwarf[i].m_iPreferredDirection = -1;
                     lDwarf[i].m_iDirectionOCD = 0;
                     bScrapForcedDirection = true;
-                    int ii = 0;
+                    int iNewDirection = 0;
                     if (iWhichBranch == 1)
                     {
                         // The branch numbers map to turns: 1 turns fully around to the current
                         // facing, 2 and 3 go to either side of the reverse, and 4 uses iCamefrom,
                         // i.e. back the way it came.
-                        ii = iCamefrom + 2;
+                        iNewDirection = iCamefrom + 2;
                         if (lDwarf[i].m_iAbandonTarget > 0)
                         {
                             lDwarf[i].m_iAbandonTarget--;
@@ -906,28 +906,28 @@ namespace Dwarves
                     }
                     else if (iWhichBranch == 2)
                     {
-                        ii = iCamefrom + iWhichDir;
+                        iNewDirection = iCamefrom + iWhichDir;
                     }
                     else if (iWhichBranch == 3)
                     {
-                        ii = iCamefrom + (-iWhichDir);
+                        iNewDirection = iCamefrom + (-iWhichDir);
                     }
                     else if (iWhichBranch == 4)
                     {
-                        ii = iCamefrom;
+                        iNewDirection = iCamefrom;
                     }
 
 
                     // Wraps the sum into 0 to 3, since the sums range from -1 to 5.
-                    if (ii > 3)
+                    if (iNewDirection > 3)
                     {
-                        ii = ii - 4;
+                        iNewDirection = iNewDirection - 4;
                     }
-                    else if (ii < 0)
+                    else if (iNewDirection < 0)
                     {
-                        ii = ii + 4;
+                        iNewDirection = iNewDirection + 4;
                     }
-                    lDwarf[i].m_iDirection = ii;
+                    lDwarf[i].m_iDirection = iNewDirection;
                 }
 
                 // A forbidden direction counts as a failed attempt without probing the map.
@@ -961,12 +961,12 @@ namespace Dwarves
                     // next fallback branch.
                     bWallAhead = true;
                     iWhichBranch++;
-                    // SquareCheck_Allowed returning 10 means the square is out of play. ssState
+                    // SquareCheck_Allowed returning 10 means the square is out of play. sState
                     // stays "Continue" and this direction is skipped.
                     if (SquareCheck_Allowed(ix, iy) != 10)
                     {
-                        ssState = "";
-                        ssState = CheckPosition(ix, iy, i, "Dwarf");
+                        sState = "";
+                        sState = CheckPosition(ix, iy, i, "Dwarf");
                         
                         Vector2 v2CheckPos = new Vector2(ix, iy);
                         //dwarf-dwarf collision
@@ -976,7 +976,7 @@ namespace Dwarves
                         // blocks.
                         if (iWho > -1 && lDwarf[iWho].m_iAction != 0)
                         {
-                            ssState = "Dwarf";
+                            sState = "Dwarf";
                         }
                         //Goblin collision when planning to walk (you wont hit a goblin from a tunnel)
                         iWho = Enemy_GetIndex(v2CheckPos);
@@ -984,18 +984,18 @@ namespace Dwarves
                         // Underground enemies never block.
                         if (iWho > -1 && lEnemy[iWho].m_bUnderGround == false)
                         {
-                            ssState = "Goblin";
+                            sState = "Goblin";
                         }
                         iWho = Enemy_GetIndex(v2CheckPos,true);
                         if (iWho > -1 && lEnemy[iWho].m_bUnderGround == false)
                         {
-                            ssState = "Goblin";
+                            sState = "Goblin";
                         }
                         //check if there is a dwarf walking in a way that collids with your way
                         iWho = Dwarf_GetIndex(v2CheckPos, true);
                         if (iWho > -1 && iWho != i)
                         {
-                            ssState = "Dwarf";
+                            sState = "Dwarf";
                         }
 
                         // A warrior near its base may not leave the allowed zone while
@@ -1027,36 +1027,36 @@ namespace Dwarves
                                          iy >= xCity.m_v2Position.Y + 1 - resources.m_iCityWidth && iy <= xCity.m_v2Position.Y + 1 + resources.m_iCityWidth && offlimits == false)
                                         && !(lDwarf[i].m_iDirectionOCD > 0 && lDwarf[i].m_iSpeedBoostOverride <= 0) && lDwarf[i].m_iPathPriority == 0)
                                     {
-                                        ssState = "Continue";
+                                        sState = "Continue";
                                         goto CheckState;
                                     }
                                 }
                             }
                             else
                             {
-                                int iiii = lDwarf[i].m_iHomeBase;
+                                int iHomeOutpost = lDwarf[i].m_iHomeBase;
 
-                                if (lDwarf[i].m_v2Position.X >= lOutposts[iiii].m_v2Position.X - 1 && lDwarf[i].m_v2Position.X <= lOutposts[iiii].m_v2Position.X + 3 &&  //OutPost
-                                   lDwarf[i].m_v2Position.Y >= lOutposts[iiii].m_v2Position.Y - 1 && lDwarf[i].m_v2Position.Y <= lOutposts[iiii].m_v2Position.Y + 3)
+                                if (lDwarf[i].m_v2Position.X >= lOutposts[iHomeOutpost].m_v2Position.X - 1 && lDwarf[i].m_v2Position.X <= lOutposts[iHomeOutpost].m_v2Position.X + 3 &&  //OutPost
+                                   lDwarf[i].m_v2Position.Y >= lOutposts[iHomeOutpost].m_v2Position.Y - 1 && lDwarf[i].m_v2Position.Y <= lOutposts[iHomeOutpost].m_v2Position.Y + 3)
                                 {
                                     bool offlimits = false;
-                                    if (lDwarf[i].m_v2Position != new Vector2(lOutposts[iiii].m_v2Position.X + 1, lOutposts[iiii].m_v2Position.Y + 1))
+                                    if (lDwarf[i].m_v2Position != new Vector2(lOutposts[iHomeOutpost].m_v2Position.X + 1, lOutposts[iHomeOutpost].m_v2Position.Y + 1))
                                     {
                                         for (int row = 0; row < 3; row++)
                                         {
                                             for (int col = 0; col < 3; col++)
                                             {
-                                                if (ix == lOutposts[iiii].m_v2Position.X + row && iy == lOutposts[iiii].m_v2Position.Y + col) { offlimits = true; }
+                                                if (ix == lOutposts[iHomeOutpost].m_v2Position.X + row && iy == lOutposts[iHomeOutpost].m_v2Position.Y + col) { offlimits = true; }
                                             }
                                         }
                                     }
 
-                                    if (!(ix >= lOutposts[iiii].m_v2Position.X + 1 - 2 && ix <= lOutposts[iiii].m_v2Position.X + 1 + 2 &&
-                                        iy >= lOutposts[iiii].m_v2Position.Y + 1 - 2 && iy <= lOutposts[iiii].m_v2Position.Y + 1 + 2 && offlimits == false))
+                                    if (!(ix >= lOutposts[iHomeOutpost].m_v2Position.X + 1 - 2 && ix <= lOutposts[iHomeOutpost].m_v2Position.X + 1 + 2 &&
+                                        iy >= lOutposts[iHomeOutpost].m_v2Position.Y + 1 - 2 && iy <= lOutposts[iHomeOutpost].m_v2Position.Y + 1 + 2 && offlimits == false))
                                     {
                                         if ((lDwarf[i].m_iDirectionOCD <= 0 || lDwarf[i].m_iSpeedBoostOverride > 0) && lDwarf[i].m_iPathPriority == 0)
                                         {
-                                            ssState = "Continue";
+                                            sState = "Continue";
                                             goto CheckState;
                                         }
                                     }
@@ -1067,15 +1067,15 @@ namespace Dwarves
                             // dwarf in its way. Its OCD is raised by one so the heading survives
                             // this decision. A priority-2 path is marked for replanning; a
                             // priority-1 path is dropped.
-                            if (ssState == "Dwarf" && (lDwarf[i].m_iDirectionOCD > 0 && lDwarf[i].m_iSpeedBoostOverride <= 0 || lDwarf[i].m_iPathPriority >= 2))
+                            if (sState == "Dwarf" && (lDwarf[i].m_iDirectionOCD > 0 && lDwarf[i].m_iSpeedBoostOverride <= 0 || lDwarf[i].m_iPathPriority >= 2))
                             {
                                 //Check if the incoming dwarf is regular or warrior. If its a warrior, warrior gay te right of way, if not, regular gets written off for a while before trying again?
-                                int iwho2 = Dwarf_GetIndex(new Vector2(ix, iy), true);
+                                int iBlocker = Dwarf_GetIndex(new Vector2(ix, iy), true);
                                 // The blocker may be recorded only at its current square, not at
                                 // its moving square.
-                                if (iwho2 == -1) //huh?
+                                if (iBlocker == -1) //huh?
                                 {
-                                    iwho2 = Dwarf_GetIndex(new Vector2(ix, iy));
+                                    iBlocker = Dwarf_GetIndex(new Vector2(ix, iy));
                                 }
                                 //He is a wapenglas fabriek worker
                                 lDwarf[i].m_iAction = -1;
@@ -1097,15 +1097,15 @@ namespace Dwarves
                                 // A regular blocker walking the same way is nudged clockwise for
                                 // two decisions, unless it is already heading where the warrior
                                 // is. The new heading wraps from 3 to 0.
-                                if (lDwarf[iwho2].m_sClass == "Regular" && lDwarf[iwho2].m_iDirection == lDwarf[i].m_iDirection) //And both of them are trying to walk in the same direction
+                                if (lDwarf[iBlocker].m_sClass == "Regular" && lDwarf[iBlocker].m_iDirection == lDwarf[i].m_iDirection) //And both of them are trying to walk in the same direction
                                 {
-                                    if (lDwarf[iwho2].m_iPreferredDirection != lDwarf[i].m_iDirection || lDwarf[iwho2].m_iPreferredDirection == -1)
+                                    if (lDwarf[iBlocker].m_iPreferredDirection != lDwarf[i].m_iDirection || lDwarf[iBlocker].m_iPreferredDirection == -1)
                                     {
-                                        lDwarf[iwho2].m_iDirectionOCD = 2;
-                                        lDwarf[iwho2].m_iPreferredDirection++; //Turn him right if hes not in a hurry as well. See if you can run around him.
-                                        if (lDwarf[iwho2].m_iPreferredDirection > 3)
+                                        lDwarf[iBlocker].m_iDirectionOCD = 2;
+                                        lDwarf[iBlocker].m_iPreferredDirection++; //Turn him right if hes not in a hurry as well. See if you can run around him.
+                                        if (lDwarf[iBlocker].m_iPreferredDirection > 3)
                                         {
-                                            lDwarf[iwho2].m_iPreferredDirection = 0;
+                                            lDwarf[iBlocker].m_iPreferredDirection = 0;
                                         }
                                     }
                                 }
@@ -1121,19 +1121,19 @@ namespace Dwarves
                             // Regular against regular: the one with more OCD waits. The blocker is
                             // pushed clockwise, and if it was digging (action 1 or 2) its dig is
                             // cancelled with -2.
-                            if (ssState == "Dwarf" && lDwarf[i].m_iDirectionOCD > 0)
+                            if (sState == "Dwarf" && lDwarf[i].m_iDirectionOCD > 0)
                             {
                                 //OCD regular dwarf bumps into less OCD regular dwarf
 
                                 //Check if the incoming dwarf has less OCD. If it has more OCD, you wait for him.
                                 //Its the Sanitation Worker in the wapenglas prison.
-                                int iwho2 = Dwarf_GetIndex(new Vector2(ix, iy), true);
-                                if (iwho2 == -1) //huh?
+                                int iBlocker = Dwarf_GetIndex(new Vector2(ix, iy), true);
+                                if (iBlocker == -1) //huh?
                                 {
-                                    iwho2 = Dwarf_GetIndex(new Vector2(ix, iy));
+                                    iBlocker = Dwarf_GetIndex(new Vector2(ix, iy));
                                 }
 
-                                if (lDwarf[iwho2].m_sClass == "Regular" && lDwarf[iwho2].m_iDirectionOCD < lDwarf[i].m_iDirectionOCD)
+                                if (lDwarf[iBlocker].m_sClass == "Regular" && lDwarf[iBlocker].m_iDirectionOCD < lDwarf[i].m_iDirectionOCD)
                                 {
                                     //He is a wapenglas fabriek worker
                                     lDwarf[i].m_iAction = -1;
@@ -1144,20 +1144,20 @@ namespace Dwarves
                                     lDwarf[i].m_sAnimation = "Waiting";
                                     lDwarf[i].m_iDirectionOCD++;
 
-                                    if (lDwarf[iwho2].m_iDirection == lDwarf[i].m_iDirection) //And both of them are trying to walk in the same direction
+                                    if (lDwarf[iBlocker].m_iDirection == lDwarf[i].m_iDirection) //And both of them are trying to walk in the same direction
                                     {
-                                        if (lDwarf[iwho2].m_iPreferredDirection == lDwarf[i].m_iDirection || lDwarf[iwho2].m_iPreferredDirection == -1)
+                                        if (lDwarf[iBlocker].m_iPreferredDirection == lDwarf[i].m_iDirection || lDwarf[iBlocker].m_iPreferredDirection == -1)
                                         {
-                                            lDwarf[iwho2].m_iDirectionOCD = 2;
-                                            lDwarf[iwho2].m_iPreferredDirection++; //Turn him right if hes not in a hurry as well. See if you can run around him.
-                                            if (lDwarf[iwho2].m_iPreferredDirection > 3)
+                                            lDwarf[iBlocker].m_iDirectionOCD = 2;
+                                            lDwarf[iBlocker].m_iPreferredDirection++; //Turn him right if hes not in a hurry as well. See if you can run around him.
+                                            if (lDwarf[iBlocker].m_iPreferredDirection > 3)
                                             {
-                                                lDwarf[iwho2].m_iPreferredDirection = 0;
+                                                lDwarf[iBlocker].m_iPreferredDirection = 0;
                                             }
 
-                                            if (lDwarf[iwho2].m_iAction == 1 || lDwarf[iwho2].m_iAction == 2)
+                                            if (lDwarf[iBlocker].m_iAction == 1 || lDwarf[iBlocker].m_iAction == 2)
                                             {
-                                                lDwarf[iwho2].m_iAction = -2;
+                                                lDwarf[iBlocker].m_iAction = -2;
                                             }
                                         }
                                     }
@@ -1174,19 +1174,19 @@ namespace Dwarves
             // check so the blocking logic is skipped.
             CheckState:
 
-                if (ssState == "Dwarf")
+                if (sState == "Dwarf")
                 {
                     //If its a dwarf.. ignore the rest of the code.. Already called it an event and performed an action.
                     continue;
                 }
 
-                if (ssState == "Continue")
+                if (sState == "Continue")
                 {
                     //the way is blocked or off limits, try another direction
                     continue;
                 }
                 //something is in the way, decide what to do with it
-                else if (ssState == "Goblin" || ssState == "Boss")
+                else if (sState == "Goblin" || sState == "Boss")
                 {
                     // While pacified, the unit looks for another direction rather than stepping
                     // into an enemy.
@@ -1202,7 +1202,7 @@ namespace Dwarves
                 {
                     // A free-roaming or boosted warrior does not dig ordinary walls or uncovered
                     // holes unless it is on a directed path. A warrior never digs stone.
-                    if (ssState == "Wall" || ssState == "Uncovered Hole")
+                    if (sState == "Wall" || sState == "Uncovered Hole")
                     {
                         if (lDwarf[i].m_iSpeedBoostOverride > 0 ||
                         lDwarf[i].m_iDirectionOCD == 0)
@@ -1214,7 +1214,7 @@ namespace Dwarves
                         }
                     }
 
-                    if (ssState == "Stone Wall")
+                    if (sState == "Stone Wall")
                     {
                         continue;
                     }
@@ -1235,7 +1235,7 @@ namespace Dwarves
             }
 
             // Action 1 digs an ordinary wall; action 2 digs stone.
-            if (ssState == "Wall")
+            if (sState == "Wall")
             {
                 lDwarf[i].m_iAction = 1;
                 if (lDwarf[i].m_sAnimation != "Digging")
@@ -1244,7 +1244,7 @@ namespace Dwarves
                 }
                 lDwarf[i].m_sAnimation = "Digging";
             }
-            if (ssState == "Stone Wall")
+            if (sState == "Stone Wall")
             {
                 lDwarf[i].m_iAction = 2;
                 if (lDwarf[i].m_sAnimation != "Digging")
@@ -1254,7 +1254,7 @@ namespace Dwarves
                 lDwarf[i].m_sAnimation = "Digging";
             }
 
-            if (ssState == "Goblin" || ssState == "Boss")
+            if (sState == "Goblin" || sState == "Boss")
             {
                 //Attacking a not attacking unit
                 if (Duel_GetIndex(lDwarf[i].m_v2BufferPosition, "Enemy") == -1)
@@ -1299,7 +1299,7 @@ namespace Dwarves
             }
 
             //turnback
-            if (ssState == "Turn Back")
+            if (sState == "Turn Back")
             {
                 // "Turn Back" checks the square directly behind the unit. If that is not an empty
                 // cave either, the unit waits this tick.
@@ -1309,26 +1309,26 @@ namespace Dwarves
                     iBackwards = iBackwards + 4;
                 }
 
-                x1mm = (int)lDwarf[i].m_v2Position.X;
-                x2mm = (int)lDwarf[i].m_v2Position.Y;
+                iPrimary = (int)lDwarf[i].m_v2Position.X;
+                iSecondary = (int)lDwarf[i].m_v2Position.Y;
                 lDwarf[i].m_iDirection = iBackwards;
                 if (lDwarf[i].m_iDirection == 0)
                 {
-                    x2mm--;
+                    iSecondary--;
                 }
                 if (lDwarf[i].m_iDirection == 1)
                 {
-                    x1mm++;
+                    iPrimary++;
                 }
                 if (lDwarf[i].m_iDirection == 2)
                 {
-                    x2mm++;
+                    iSecondary++;
                 }
                 if (lDwarf[i].m_iDirection == 3)
                 {
-                    x1mm--;
+                    iPrimary--;
                 }
-                if (CheckPosition(x1mm, x2mm, i, "Dwarf") != "Empty Cave")
+                if (CheckPosition(iPrimary, iSecondary, i, "Dwarf") != "Empty Cave")
                 {
                     //I am blocked infront, backwards and sideways. This maze must've been formed behind me.. Dang you!
                     lDwarf[i].m_iAction = -1;
@@ -1363,211 +1363,211 @@ namespace Dwarves
             {
                 lDwarf[i].m_iCaution = 0;
 
-                int icc;
-                int jjj;
-                icc = (int)lDwarf[i].m_v2BufferPosition.X;
-                jjj = (int)lDwarf[i].m_v2BufferPosition.Y;
+                int iNextX;
+                int iNextY;
+                iNextX = (int)lDwarf[i].m_v2BufferPosition.X;
+                iNextY = (int)lDwarf[i].m_v2BufferPosition.Y;
                 // Nothing is scanned when the next square is a hole, and the caution stays 0.
-                if (Hole_ExistAt(icc, jjj) == false)
+                if (Hole_ExistAt(iNextX, iNextY) == false)
                 {
-                    for (x1mm = 0; x1mm < 3; x1mm++)
+                    for (iPrimary = 0; iPrimary < 3; iPrimary++)
                     {
-                        if (abyGameMap[icc - x1mm, jjj] == 3)
+                        if (abyGameMap[iNextX - iPrimary, iNextY] == 3)
                         {
                             break;
                         }
 
-                        if (abyGameMapDisarmed[icc - x1mm, jjj] == 0 && abyGameMapWater[icc - x1mm, jjj] > 0 && abyGameMapOverlay[icc - x1mm, jjj] == 0)
+                        if (abyGameMapDisarmed[iNextX - iPrimary, iNextY] == 0 && abyGameMapWater[iNextX - iPrimary, iNextY] > 0 && abyGameMapOverlay[iNextX - iPrimary, iNextY] == 0)
                         {
                             lDwarf[i].m_iCaution = 1;
                         }
-                        else if (abyGameMapDisarmed[icc - x1mm, jjj] == 0 && abyGameMapLava[icc - x1mm, jjj] > 0 && abyGameMapOverlay[icc - x1mm, jjj] == 0)
+                        else if (abyGameMapDisarmed[iNextX - iPrimary, iNextY] == 0 && abyGameMapLava[iNextX - iPrimary, iNextY] > 0 && abyGameMapOverlay[iNextX - iPrimary, iNextY] == 0)
                         {
                             lDwarf[i].m_iCaution = 2;
                         }
                         else
                         {
-                            for (x2mm = 1; x2mm < 3 - x1mm; x2mm++)
+                            for (iSecondary = 1; iSecondary < 3 - iPrimary; iSecondary++)
                             {
-                                if (abyGameMapDisarmed[icc - x1mm, jjj + x2mm] > 0 || abyGameMap[icc - x1mm, jjj + x2mm] == 3)
+                                if (abyGameMapDisarmed[iNextX - iPrimary, iNextY + iSecondary] > 0 || abyGameMap[iNextX - iPrimary, iNextY + iSecondary] == 3)
                                 {
                                     break;
                                 }
 
-                                if (abyGameMapWater[icc - x1mm, jjj + x2mm] > 0 && abyGameMapOverlay[icc - x1mm, jjj + x2mm] == 0)
+                                if (abyGameMapWater[iNextX - iPrimary, iNextY + iSecondary] > 0 && abyGameMapOverlay[iNextX - iPrimary, iNextY + iSecondary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 1;
                                 }
-                                if (abyGameMapLava[icc - x1mm, jjj + x2mm] > 0 && abyGameMapOverlay[icc - x1mm, jjj + x2mm] == 0)
+                                if (abyGameMapLava[iNextX - iPrimary, iNextY + iSecondary] > 0 && abyGameMapOverlay[iNextX - iPrimary, iNextY + iSecondary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 2;
                                 }
                             }
-                            for (x2mm = 1; x2mm < 3 - x1mm; x2mm++)
+                            for (iSecondary = 1; iSecondary < 3 - iPrimary; iSecondary++)
                             {
-                                if (abyGameMapDisarmed[icc - x1mm, jjj - x2mm] > 0 || abyGameMap[icc - x1mm, jjj - x2mm] == 3)
+                                if (abyGameMapDisarmed[iNextX - iPrimary, iNextY - iSecondary] > 0 || abyGameMap[iNextX - iPrimary, iNextY - iSecondary] == 3)
                                 {
                                     break;
                                 }
 
-                                if (abyGameMapWater[icc - x1mm, jjj - x2mm] > 0 && abyGameMapOverlay[icc - x1mm, jjj - x2mm] == 0)
+                                if (abyGameMapWater[iNextX - iPrimary, iNextY - iSecondary] > 0 && abyGameMapOverlay[iNextX - iPrimary, iNextY - iSecondary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 1;
                                 }
-                                if (abyGameMapLava[icc - x1mm, jjj - x2mm] > 0 && abyGameMapOverlay[icc - x1mm, jjj - x2mm] == 0)
+                                if (abyGameMapLava[iNextX - iPrimary, iNextY - iSecondary] > 0 && abyGameMapOverlay[iNextX - iPrimary, iNextY - iSecondary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 2;
                                 }
                             }
                         }
                     }
-                    for (x1mm = 0; x1mm < 3; x1mm++)
+                    for (iPrimary = 0; iPrimary < 3; iPrimary++)
                     {
-                        if (abyGameMap[icc + x1mm, jjj] == 3)
+                        if (abyGameMap[iNextX + iPrimary, iNextY] == 3)
                         {
                             break;
                         }
 
-                        if (abyGameMapDisarmed[icc + x1mm, jjj] == 0 && abyGameMapWater[icc + x1mm, jjj] > 0 && abyGameMapOverlay[icc + x1mm, jjj] == 0)
+                        if (abyGameMapDisarmed[iNextX + iPrimary, iNextY] == 0 && abyGameMapWater[iNextX + iPrimary, iNextY] > 0 && abyGameMapOverlay[iNextX + iPrimary, iNextY] == 0)
                         {
                             lDwarf[i].m_iCaution = 1;
                         }
-                        else if (abyGameMapDisarmed[icc + x1mm, jjj] == 0 && abyGameMapLava[icc + x1mm, jjj] > 0 && abyGameMapOverlay[icc + x1mm, jjj] == 0)
+                        else if (abyGameMapDisarmed[iNextX + iPrimary, iNextY] == 0 && abyGameMapLava[iNextX + iPrimary, iNextY] > 0 && abyGameMapOverlay[iNextX + iPrimary, iNextY] == 0)
                         {
                             lDwarf[i].m_iCaution = 2;
                         }
                         else
                         {
-                            for (x2mm = 1; x2mm < 3 - x1mm; x2mm++)
+                            for (iSecondary = 1; iSecondary < 3 - iPrimary; iSecondary++)
                             {
-                                if (abyGameMapDisarmed[icc + x1mm, jjj + x2mm] > 0 || abyGameMap[icc + x1mm, jjj + x2mm] == 3)
+                                if (abyGameMapDisarmed[iNextX + iPrimary, iNextY + iSecondary] > 0 || abyGameMap[iNextX + iPrimary, iNextY + iSecondary] == 3)
                                 {
                                     break;
                                 }
 
-                                if (abyGameMapWater[icc + x1mm, jjj + x2mm] > 0 && abyGameMapOverlay[icc + x1mm, jjj + x2mm] == 0)
+                                if (abyGameMapWater[iNextX + iPrimary, iNextY + iSecondary] > 0 && abyGameMapOverlay[iNextX + iPrimary, iNextY + iSecondary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 1;
                                 }
-                                if (abyGameMapLava[icc + x1mm, jjj + x2mm] > 0 && abyGameMapOverlay[icc + x1mm, jjj + x2mm] == 0)
+                                if (abyGameMapLava[iNextX + iPrimary, iNextY + iSecondary] > 0 && abyGameMapOverlay[iNextX + iPrimary, iNextY + iSecondary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 2;
                                 }
                             }
-                            for (x2mm = 1; x2mm < 3 - x1mm; x2mm++)
+                            for (iSecondary = 1; iSecondary < 3 - iPrimary; iSecondary++)
                             {
-                                if (abyGameMapDisarmed[icc + x1mm, jjj - x2mm] > 0 || abyGameMap[icc + x1mm, jjj - x2mm] == 3)
+                                if (abyGameMapDisarmed[iNextX + iPrimary, iNextY - iSecondary] > 0 || abyGameMap[iNextX + iPrimary, iNextY - iSecondary] == 3)
                                 {
                                     break;
                                 }
 
-                                if (abyGameMapWater[icc + x1mm, jjj - x2mm] > 0 && abyGameMapOverlay[icc + x1mm, jjj - x2mm] == 0)
+                                if (abyGameMapWater[iNextX + iPrimary, iNextY - iSecondary] > 0 && abyGameMapOverlay[iNextX + iPrimary, iNextY - iSecondary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 1;
                                 }
-                                if (abyGameMapLava[icc + x1mm, jjj - x2mm] > 0 && abyGameMapOverlay[icc + x1mm, jjj - x2mm] == 0)
+                                if (abyGameMapLava[iNextX + iPrimary, iNextY - iSecondary] > 0 && abyGameMapOverlay[iNextX + iPrimary, iNextY - iSecondary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 2;
                                 }
                             }
                         }
                     }
-                    for (x1mm = 0; x1mm < 3; x1mm++)
+                    for (iPrimary = 0; iPrimary < 3; iPrimary++)
                     {
-                        if (abyGameMap[icc, jjj + x1mm] == 3)
+                        if (abyGameMap[iNextX, iNextY + iPrimary] == 3)
                         {
                             break;
                         }
 
-                        if (abyGameMapDisarmed[icc, jjj + x1mm] == 0 && abyGameMapWater[icc, jjj + x1mm] > 0 && abyGameMapOverlay[icc, jjj + x1mm] == 0)
+                        if (abyGameMapDisarmed[iNextX, iNextY + iPrimary] == 0 && abyGameMapWater[iNextX, iNextY + iPrimary] > 0 && abyGameMapOverlay[iNextX, iNextY + iPrimary] == 0)
                         {
                             lDwarf[i].m_iCaution = 1;
                         }
-                        else if (abyGameMapDisarmed[icc, jjj + x1mm] == 0 && abyGameMapLava[icc, jjj + x1mm] > 0 && abyGameMapOverlay[icc, jjj + x1mm] == 0)
+                        else if (abyGameMapDisarmed[iNextX, iNextY + iPrimary] == 0 && abyGameMapLava[iNextX, iNextY + iPrimary] > 0 && abyGameMapOverlay[iNextX, iNextY + iPrimary] == 0)
                         {
                             lDwarf[i].m_iCaution = 2;
                         }
                         else
                         {
-                            for (x2mm = 1; x2mm < 3 - x1mm; x2mm++)
+                            for (iSecondary = 1; iSecondary < 3 - iPrimary; iSecondary++)
                             {
-                                if (abyGameMapDisarmed[icc + x2mm, jjj + x1mm] > 0 || abyGameMap[icc + x2mm, jjj + x1mm] == 3)
+                                if (abyGameMapDisarmed[iNextX + iSecondary, iNextY + iPrimary] > 0 || abyGameMap[iNextX + iSecondary, iNextY + iPrimary] == 3)
                                 {
                                     break;
                                 }
 
-                                if (abyGameMapWater[icc + x2mm, jjj + x1mm] > 0 && abyGameMapOverlay[icc + x2mm, jjj + x1mm] == 0)
+                                if (abyGameMapWater[iNextX + iSecondary, iNextY + iPrimary] > 0 && abyGameMapOverlay[iNextX + iSecondary, iNextY + iPrimary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 1;
                                 }
-                                if (abyGameMapLava[icc + x2mm, jjj + x1mm] > 0 && abyGameMapOverlay[icc + x2mm, jjj + x1mm] == 0)
+                                if (abyGameMapLava[iNextX + iSecondary, iNextY + iPrimary] > 0 && abyGameMapOverlay[iNextX + iSecondary, iNextY + iPrimary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 2;
                                 }
                             }
-                            for (x2mm = 1; x2mm < 3 - x1mm; x2mm++)
+                            for (iSecondary = 1; iSecondary < 3 - iPrimary; iSecondary++)
                             {
-                                if (abyGameMapDisarmed[icc - x2mm, jjj + x1mm] > 0 || abyGameMap[icc - x2mm, jjj + x1mm] == 3)
+                                if (abyGameMapDisarmed[iNextX - iSecondary, iNextY + iPrimary] > 0 || abyGameMap[iNextX - iSecondary, iNextY + iPrimary] == 3)
                                 {
                                     break;
                                 }
 
-                                if (abyGameMapWater[icc - x2mm, jjj + x1mm] > 0 && abyGameMapOverlay[icc - x2mm, jjj + x1mm] == 0)
+                                if (abyGameMapWater[iNextX - iSecondary, iNextY + iPrimary] > 0 && abyGameMapOverlay[iNextX - iSecondary, iNextY + iPrimary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 1;
                                 }
-                                if (abyGameMapLava[icc - x2mm, jjj + x1mm] > 0 && abyGameMapOverlay[icc - x2mm, jjj + x1mm] == 0)
+                                if (abyGameMapLava[iNextX - iSecondary, iNextY + iPrimary] > 0 && abyGameMapOverlay[iNextX - iSecondary, iNextY + iPrimary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 2;
                                 }
                             }
                         }
                     }
-                    for (x1mm = 0; x1mm < 3; x1mm++)
+                    for (iPrimary = 0; iPrimary < 3; iPrimary++)
                     {
-                        if (abyGameMap[icc, jjj - x1mm] == 3)
+                        if (abyGameMap[iNextX, iNextY - iPrimary] == 3)
                         {
                             break;
                         }
 
-                        if (abyGameMapDisarmed[icc, jjj - x1mm] == 0 && abyGameMapWater[icc, jjj - x1mm] > 0 && abyGameMapOverlay[icc, jjj - x1mm] == 0)
+                        if (abyGameMapDisarmed[iNextX, iNextY - iPrimary] == 0 && abyGameMapWater[iNextX, iNextY - iPrimary] > 0 && abyGameMapOverlay[iNextX, iNextY - iPrimary] == 0)
                         {
                             lDwarf[i].m_iCaution = 1;
                         }
-                        else if (abyGameMapDisarmed[icc, jjj - x1mm] == 0 && abyGameMapLava[icc, jjj - x1mm] > 0 && abyGameMapOverlay[icc, jjj - x1mm] == 0)
+                        else if (abyGameMapDisarmed[iNextX, iNextY - iPrimary] == 0 && abyGameMapLava[iNextX, iNextY - iPrimary] > 0 && abyGameMapOverlay[iNextX, iNextY - iPrimary] == 0)
                         {
                             lDwarf[i].m_iCaution = 2;
                         }
                         else
                         {
-                            for (x2mm = 1; x2mm < 3 - x1mm; x2mm++)
+                            for (iSecondary = 1; iSecondary < 3 - iPrimary; iSecondary++)
                             {
-                                if (abyGameMapDisarmed[icc + x2mm, jjj - x1mm] > 0 || abyGameMap[icc + x2mm, jjj - x1mm] == 3)
+                                if (abyGameMapDisarmed[iNextX + iSecondary, iNextY - iPrimary] > 0 || abyGameMap[iNextX + iSecondary, iNextY - iPrimary] == 3)
                                 {
                                     break;
                                 }
 
-                                if (abyGameMapWater[icc + x2mm, jjj - x1mm] > 0 && abyGameMapOverlay[icc + x2mm, jjj - x1mm] == 0)
+                                if (abyGameMapWater[iNextX + iSecondary, iNextY - iPrimary] > 0 && abyGameMapOverlay[iNextX + iSecondary, iNextY - iPrimary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 1;
                                 }
-                                if (abyGameMapLava[icc + x2mm, jjj - x1mm] > 0 && abyGameMapOverlay[icc + x2mm, jjj - x1mm] == 0)
+                                if (abyGameMapLava[iNextX + iSecondary, iNextY - iPrimary] > 0 && abyGameMapOverlay[iNextX + iSecondary, iNextY - iPrimary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 2;
                                 }
                             }
-                            for (x2mm = 1; x2mm < 3 - x1mm; x2mm++)
+                            for (iSecondary = 1; iSecondary < 3 - iPrimary; iSecondary++)
                             {
-                                if (abyGameMapDisarmed[icc - x2mm, jjj - x1mm] > 0 || abyGameMap[icc - x2mm, jjj - x1mm] == 3)
+                                if (abyGameMapDisarmed[iNextX - iSecondary, iNextY - iPrimary] > 0 || abyGameMap[iNextX - iSecondary, iNextY - iPrimary] == 3)
                                 {
                                     break;
                                 }
 
-                                if (abyGameMapWater[icc - x2mm, jjj - x1mm] > 0 && abyGameMapOverlay[icc - x2mm, jjj - x1mm] == 0)
+                                if (abyGameMapWater[iNextX - iSecondary, iNextY - iPrimary] > 0 && abyGameMapOverlay[iNextX - iSecondary, iNextY - iPrimary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 1;
                                 }
-                                if (abyGameMapLava[icc - x2mm, jjj - x1mm] > 0 && abyGameMapOverlay[icc - x2mm, jjj - x1mm] == 0)
+                                if (abyGameMapLava[iNextX - iSecondary, iNextY - iPrimary] > 0 && abyGameMapOverlay[iNextX - iSecondary, iNextY - iPrimary] == 0)
                                 {
                                     lDwarf[i].m_iCaution = 2;
                                 }
