@@ -128,7 +128,7 @@ namespace Dwarves {
                 xDecorations.abyWallDecorations[iX, iY] = 0;
                 // Tiles are 58 pixels wide. The offset (30, 1) puts the effect at the top centre
                 // of the tile.
-                AddParticleEffect(new Vector2(iX, iY) * 58+new Vector2(30, 1), "Remove Walldecoration");
+                AddParticleEffect(new Vector2(iX, iY) * ciBlockWidth+new Vector2(30, 1), "Remove Walldecoration");
             }
         }
 
@@ -139,7 +139,7 @@ namespace Dwarves {
         public void Decoration_RemoveGroundDecoration(int iX, int iY) {
             if (xDecorations.abyGroundDecorations[iX, iY] > 0) {
                 xDecorations.abyGroundDecorations[iX, iY] = 0;
-                AddParticleEffect(new Vector2(iX, iY) * 58 + v2StdOffset, "Remove Grounddecorations");
+                AddParticleEffect(new Vector2(iX, iY) * ciBlockWidth + v2StdOffset, "Remove Grounddecorations");
             }
         }
 
@@ -286,8 +286,7 @@ namespace Dwarves {
                         iEntity--;
                     } else {
                         if (lDwarf[iEntity].m_xTargetMinion != null) {
-                            int index = Enemy_GetIndex(lDwarf[iEntity].m_xTargetMinion.m_v2Position);
-                            Enemy_Appear(index);
+                            Enemy_Appear(Enemy_GetIndex(lDwarf[iEntity].m_xTargetMinion.m_v2Position));
                         }
                         if (lDwarf[iEntity].m_iAction == 0) {
                             // A move takes 1000 units of progress. Direction 0 is north (Y-1), 1
