@@ -138,7 +138,7 @@ namespace Dwarves
                     }
                     // The first iRenew tiles overlap an existing arrow in the same direction, so
                     // they cost nothing. Charging starts only once the overlap is used up.
-                    if ((int)iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
+                    if (iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
                         iArrowsTotalCost += ciCostGreenArrow;
                     iRenew--;
                 }
@@ -172,7 +172,7 @@ namespace Dwarves
                         iArrowsTotalCost -= ciCostGreenArrow;
                         break;
                     }
-                    if ((int)iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
+                    if (iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
                         iArrowsTotalCost += ciCostGreenArrow;
                     iRenew--;
                 }
@@ -215,7 +215,7 @@ namespace Dwarves
                         iArrowsTotalCost2 -= ciCostGreenArrow;
                         break;
                     }
-                    if ((int)iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
+                    if (iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
                         iArrowsTotalCost2 += ciCostGreenArrow;
                     iRenew--;
                 }
@@ -245,7 +245,7 @@ namespace Dwarves
                         iArrowsTotalCost2 -= ciCostGreenArrow;
                         break;
                     }
-                    if ((int)iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
+                    if (iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
                         iArrowsTotalCost2 += ciCostGreenArrow;
                     iRenew--;
                 }
@@ -311,7 +311,7 @@ namespace Dwarves
                             iArrowsTotalCost -= ciCostGreenArrow;
                             break;
                         }
-                        if ((int)iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
+                        if (iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
                             iArrowsTotalCost += ciCostGreenArrow;
                         iRenew--;
                     }
@@ -339,7 +339,7 @@ namespace Dwarves
                             iArrowsTotalCost -= ciCostGreenArrow;
                             break;
                         }
-                        if ((int)iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
+                        if (iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
                             iArrowsTotalCost += ciCostGreenArrow;
                         iRenew--;
                     }
@@ -377,7 +377,7 @@ namespace Dwarves
                             iArrowsTotalCost2 -= ciCostGreenArrow;
                             break;
                         }
-                        if ((int)iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
+                        if (iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
                             iArrowsTotalCost2 += ciCostGreenArrow;
                         iRenew--;
                     }
@@ -405,7 +405,7 @@ namespace Dwarves
                             iArrowsTotalCost2 -= ciCostGreenArrow;
                             break;
                         }
-                        if ((int)iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
+                        if (iRenew <= 0) //Erst, wenn der Pfeilanfang in einem Pfeil liegt wird der Punkt wieder verrechnet
                             iArrowsTotalCost2 += ciCostGreenArrow;
                         iRenew--;
                     }
@@ -542,15 +542,15 @@ namespace Dwarves
                 EnterEndGame("Your base was drowned!", false);
         }
         /// <summary>
-        /// Both branches do the same thing. The decrement of p_i changes only the local copy and
+        /// Both branches do the same thing. The decrement of p_iIndex changes only the local copy and
         /// does not affect the caller's loop index.
         /// </summary>
-        void RemoveElement_Water(int p_i)
+        void RemoveElement_Water(int p_iIndex)
         {
-            if (lWaterFront[p_i].m_bySourceID == 0)
-                lWaterFront.RemoveAt(p_i--);
+            if (lWaterFront[p_iIndex].m_bySourceID == 0)
+                lWaterFront.RemoveAt(p_iIndex--);
             else
-                lWaterFront.RemoveAt(p_i--);
+                lWaterFront.RemoveAt(p_iIndex--);
         }
         /// <summary>
         /// Unlike water, lava is unique per tile whatever its direction.
@@ -597,12 +597,12 @@ namespace Dwarves
         {
             AddElement_Lava(p_v2Position, p_iDirection, p_byID, false);
         }
-        void RemoveElement_Lava(int p_i)
+        void RemoveElement_Lava(int p_iIndex)
         {
-            if (lLavaFront[p_i].m_bySourceID == 0)
-                lLavaFront.RemoveAt(p_i--);
+            if (lLavaFront[p_iIndex].m_bySourceID == 0)
+                lLavaFront.RemoveAt(p_iIndex--);
             else
-                lLavaFront.RemoveAt(p_i--);
+                lLavaFront.RemoveAt(p_iIndex--);
         }
         /// <summary>
         /// Each tile can give points only once. A new point adds to the square score and to
@@ -626,9 +626,9 @@ namespace Dwarves
                 resources.m_iScoreFloating += 5;
             }
         }
-        void RemoveElement_Point(int p_i)
+        void RemoveElement_Point(int p_iIndex)
         {
-            lPointFront.RemoveAt(p_i--);
+            lPointFront.RemoveAt(p_iIndex--);
         }
         /// <summary>
         /// The mark is skipped when real lava already occupies the tile. Existing marks are not
@@ -643,9 +643,9 @@ namespace Dwarves
             }
             lLavaMark.Add(new LavaMark(p_v2Position, p_iDirection, p_byID));
         }
-        void RemoveElement_LavaMark(int p_i)
+        void RemoveElement_LavaMark(int p_iIndex)
         {
-            lLavaMark.RemoveAt(p_i);
+            lLavaMark.RemoveAt(p_iIndex);
         }
         /// <summary>
         /// Removes only the first mark found at the position. Does nothing if there is none.
@@ -764,9 +764,9 @@ namespace Dwarves
             xEnemy.m_bCanDig = true;
         }
 
-        void RemoveElement_Enemy(int p_i)
+        void RemoveElement_Enemy(int p_iIndex)
         {
-            lEnemy.RemoveAt(p_i);
+            lEnemy.RemoveAt(p_iIndex);
         }
         /// <summary>
         /// Updates the per-game maximums. iDiggers counts dwarves of class "Warrior", and
@@ -939,13 +939,13 @@ namespace Dwarves
             }
         }
 
-        void RemoveElement_Wall(int p_i)
+        void RemoveElement_Wall(int p_iIndex)
         {
-            Vector2 v2Position = lStoneWall[p_i].m_v2Position;
+            Vector2 v2Position = lStoneWall[p_iIndex].m_v2Position;
             // The tile position is scaled by 58 and offset to get the screen position of the
             // effect.
-            AddParticleEffect(lStoneWall[p_i].m_v2Position * 58 + v2StdOffset, "Remove Wall");
-            lStoneWall.RemoveAt(p_i);
+            AddParticleEffect(lStoneWall[p_iIndex].m_v2Position * ciBlockWidth + v2StdOffset, "Remove Wall");
+            lStoneWall.RemoveAt(p_iIndex);
             // The tile is set back to map value 1 after removal. This method does not reopen the
             // dynamic maps.
             abyGameMap[(int)v2Position.X, (int)v2Position.Y] = 1;
