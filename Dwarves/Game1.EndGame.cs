@@ -122,19 +122,19 @@ namespace Dwarves
             // last word may have none.
             while (i < p_sString.Length)
             {
-                string s_lineSoFar = p_sString.Substring(i);
-                int n_sign = s_lineSoFar.IndexOf(" ");
-                string sObjectLength;
-                if (n_sign == -1)
+                string sRemainingText = p_sString.Substring(i);
+                int iSpaceIndex = sRemainingText.IndexOf(" ");
+                string sWord;
+                if (iSpaceIndex == -1)
                 {
-                    sObjectLength = s_lineSoFar;
+                    sWord = sRemainingText;
                 }
                 else
                 {
-                    sObjectLength = s_lineSoFar.Substring(0, n_sign + 1);
+                    sWord = sRemainingText.Substring(0, iSpaceIndex + 1);
                 }
-                sLineScan = sObjectScan + sObjectLength;
-                i += sObjectLength.Length;
+                sLineScan = sObjectScan + sWord;
+                i += sWord.Length;
                 // If the line plus this word is too wide, the line so far is closed with a
                 // newline. i is rewound to j, the position just after the last word that fitted,
                 // so the rejected word starts the next line.
@@ -438,7 +438,7 @@ namespace Dwarves
                     }
                 }
                 iStateProgressB++;
-                bool bOneTrue = false;
+                bool bZoomAtFieldLimit = false;
 
                 // The zoom shrinks by 0.8% per frame down to a floor of 0.2.
                 if (fZoom > 0.2f)
@@ -451,17 +451,17 @@ namespace Dwarves
                 }
 
                 // The zoom is never allowed to shrink the playfield below the screen size. A field
-                // 3200 pixels wide on a 1280-pixel screen stops at a zoom of 0.4, and bOneTrue
+                // 3200 pixels wide on a 1280-pixel screen stops at a zoom of 0.4, and bZoomAtFieldLimit
                 // marks that this limit, not 0.2, was reached.
                 if (playFieldWidth * ciBlockWidth * fZoom < screenWidth)
                 {
                     fZoom = (float)screenWidth / (playFieldWidth * ciBlockWidth);
-                    bOneTrue = true;
+                    bZoomAtFieldLimit = true;
                 }
                 if (playFieldHeight * ciBlockWidth * fZoom < screenHeight)
                 {
                     fZoom = (float)screenHeight / (playFieldHeight * ciBlockWidth);
-                    bOneTrue = true;
+                    bZoomAtFieldLimit = true;
                 }
                 // Rounding to three decimals keeps the zoom at fixed values so the settle test
                 // below can match.
@@ -469,7 +469,7 @@ namespace Dwarves
                 
                 // The sequence moves on only when the camera sits exactly on the city and the zoom
                 // has reached its floor or the screen-fit limit.
-                if (v2ViewPort.X == v2_target.X * ciBlockWidth && v2ViewPort.Y == v2_target.Y * ciBlockWidth && (fZoom == 0.2f || bOneTrue))
+                if (v2ViewPort.X == v2_target.X * ciBlockWidth && v2ViewPort.Y == v2_target.Y * ciBlockWidth && (fZoom == 0.2f || bZoomAtFieldLimit))
                 {
                     if (xCampaignControls.bCampaignActive)
                     {
