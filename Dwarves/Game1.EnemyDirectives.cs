@@ -185,8 +185,7 @@ namespace Dwarves
 								v2Pos.Y >= lEnemy[i].m_v2Position.Y - ciEnemyViewrange && v2Pos.Y <= lEnemy[i].m_v2Position.Y + ciEnemyViewrange &&
 								LineOfSight_UninterruptedLine((int)v2Pos.X, (int)v2Pos.Y, (int)lEnemy[i].m_v2Position.X, (int)lEnemy[i].m_v2Position.Y))
 							{
-								Vector2 v2EnemyTargetPosition = lDwarf[q].m_v2Position;
-								lEnemy[i].m_liPath = FindPath(lEnemy[i].m_v2Position, v2EnemyTargetPosition, lEnemy[i].m_sEnemyType, 40);
+								lEnemy[i].m_liPath = FindPath(lEnemy[i].m_v2Position, lDwarf[q].m_v2Position, lEnemy[i].m_sEnemyType, 40);
 
 								// Indexes m_liPath[0] straight away, so this relies on FindPath
 								// never returning an empty list; -1 in the first slot marks a
@@ -214,8 +213,7 @@ namespace Dwarves
 									v2Pos.Y >= lEnemy[i].m_v2Position.Y - ciEnemyViewrange && v2Pos.Y <= lEnemy[i].m_v2Position.Y + ciEnemyViewrange &&
 									LineOfSight_UninterruptedLine((int)v2Pos.X, (int)v2Pos.Y, (int)lEnemy[i].m_v2Position.X, (int)lEnemy[i].m_v2Position.Y))
 								{
-									Vector2 v2EnemyTargetPosition = lDwarf[q].m_v2Position;
-									lEnemy[i].m_liPath = FindPath(lEnemy[i].m_v2Position, v2EnemyTargetPosition, lEnemy[i].m_sEnemyType, 40);
+									lEnemy[i].m_liPath = FindPath(lEnemy[i].m_v2Position, lDwarf[q].m_v2Position, lEnemy[i].m_sEnemyType, 40);
 
 									if (lEnemy[i].m_liPath[0] != -1)
 									{
@@ -289,16 +287,16 @@ namespace Dwarves
 			if (lEnemy[i].m_bSuicideBomb)
 			{
 				bool bSuicide = false;
-				int j = Dwarf_GetIndex(lEnemy[i].m_v2Position);
+				int iDwarfOnSquare = Dwarf_GetIndex(lEnemy[i].m_v2Position);
 
-				if (j > -1)
+				if (iDwarfOnSquare > -1)
 				{
-					if (lDwarf[j].m_iAction == (int)Dwarf.ESpecificAction.Idle)
+					if (lDwarf[iDwarfOnSquare].m_iAction == (int)Dwarf.ESpecificAction.Idle)
 					{
 						// A dwarf on the same square blows up the bomber if it is busy, has moved
 						// at most 500 of its step, or faces the bomber head-on: (direction + 2) %
 						// 4 is the opposite heading.
-						if (lDwarf[j].m_fMoveProgress <= 500.0f || (lDwarf[j].m_iDirection == (lEnemy[i].m_iDirection + 2) % 4))
+						if (lDwarf[iDwarfOnSquare].m_fMoveProgress <= 500.0f || (lDwarf[iDwarfOnSquare].m_iDirection == (lEnemy[i].m_iDirection + 2) % 4))
 						{
 							bSuicide = true;
 						}
@@ -311,11 +309,11 @@ namespace Dwarves
 
 				// The second lookup (true flag) catches a dwarf that has moved at least 200 of its
 				// step into this square.
-				j = Dwarf_GetIndex(lEnemy[i].m_v2Position, true);
+				iDwarfOnSquare = Dwarf_GetIndex(lEnemy[i].m_v2Position, true);
 
-				if (j > -1)
+				if (iDwarfOnSquare > -1)
 				{
-					if (lDwarf[j].m_iAction == (int)Dwarf.ESpecificAction.Idle && lDwarf[j].m_fMoveProgress >= 200.0f)
+					if (lDwarf[iDwarfOnSquare].m_iAction == (int)Dwarf.ESpecificAction.Idle && lDwarf[iDwarfOnSquare].m_fMoveProgress >= 200.0f)
 					{
 						bSuicide = true;
 					}
@@ -333,31 +331,31 @@ namespace Dwarves
 			int iTries = 0;
 			// Reverse of the current heading, wrapped into 0..3 below. Example: heading 1 gives
 			// -1, then 3 (west).
-			int iPriosRandom = lEnemy[i].m_iDirection - 2;
+			int iReverseDirection = lEnemy[i].m_iDirection - 2;
 			lEnemy[i].m_fActionProgress = 0;
 			lEnemy[i].m_iAction = 0;
 
-			if (iPriosRandom < 0)
-				iPriosRandom += 4;
+			if (iReverseDirection < 0)
+				iReverseDirection += 4;
 
-			int iPriosRandom2 = randomizer.Next(2);
-			if (iPriosRandom2 == 0)
-				iPriosRandom2 = -1;
+			int iRandomSide = randomizer.Next(2);
+			if (iRandomSide == 0)
+				iRandomSide = -1;
 
 			// a green arrow is waiting, bring monster back on track
-			int iFoundArrowColor = -1;
-			if (iFoundArrowColor >= 0)
+			int iFoundArrow = -1;
+			if (iFoundArrow >= 0)
 			{
-				if (lArrow[iFoundArrowColor].m_sColor == "Green")
+				if (lArrow[iFoundArrow].m_sColor == "Green")
 				{
-					lEnemy[i].m_iPreferredDirection = lArrow[iFoundArrowColor].m_iDirection;
+					lEnemy[i].m_iPreferredDirection = lArrow[iFoundArrow].m_iDirection;
 					lEnemy[i].m_iDirectionOCD = 5;
 				}
-				else if (lArrow[iFoundArrowColor].m_sColor == "Red")
+				else if (lArrow[iFoundArrow].m_sColor == "Red")
 				{
-					lEnemy[i].m_iForbiddenDirection = lArrow[iFoundArrowColor].m_iDirection;
+					lEnemy[i].m_iForbiddenDirection = lArrow[iFoundArrow].m_iDirection;
 				}
-                lArrow[iFoundArrowColor].m_fHealth -= 100.0f;
+                lArrow[iFoundArrow].m_fHealth -= 100.0f;
             }
 			
 			// Pathfind to target direction
@@ -424,10 +422,10 @@ namespace Dwarves
 				}
 				else if (iTries == 0 && randomizer.Next(10) > 3)
 				{
-					lEnemy[i].m_iDirection = iPriosRandom;
+					lEnemy[i].m_iDirection = iReverseDirection;
 
 					// guarantee at least to change direction
-					while (iPriosRandom == lEnemy[i].m_iDirection)
+					while (iReverseDirection == lEnemy[i].m_iDirection)
 					{
 						lEnemy[i].m_iDirection = randomizer.Next(4);
 					}
@@ -435,12 +433,12 @@ namespace Dwarves
 				// first calculate initial direction out of prios (2 = (3+2)%4, 3 = (3+3)%4, 4 = (3+4)%4)
 				else if (iTries > 0)
 				{
-					// Try order relative to iPriosRandom, the reverse of the current heading: 1 =
+					// Try order relative to iReverseDirection, the reverse of the current heading: 1 =
 					// current heading, 2 and 3 = the two sides in a random order, 4 = turning
-					// back. Example: heading 1 (east) gives iPriosRandom 3, so tries run 1, then 2
+					// back. Example: heading 1 (east) gives iReverseDirection 3, so tries run 1, then 2
 					// or 0, then the other, then 3.
-					int iCalculatedDirection = iTries == 1 ? (iPriosRandom + 2) : (iTries == 2 ? (iPriosRandom + iPriosRandom2) :
-						(iTries == 3 ? (iPriosRandom + -iPriosRandom2) : (iTries == 4 ? (iPriosRandom) : 0)));
+					int iCalculatedDirection = iTries == 1 ? (iReverseDirection + 2) : (iTries == 2 ? (iReverseDirection + iRandomSide) :
+						(iTries == 3 ? (iReverseDirection + -iRandomSide) : (iTries == 4 ? (iReverseDirection) : 0)));
 
 					// guarantee that the number stays allowed
 					if (iCalculatedDirection > 3)
@@ -502,8 +500,8 @@ namespace Dwarves
 				Vector2 v2Pos = new Vector2(x, y);
 
 				// Dwarf found, start duel!!!
-				int d = Dwarf_GetIndex(v2Pos);
-				if (d > -1)
+				int iFoundDwarf = Dwarf_GetIndex(v2Pos);
+				if (iFoundDwarf > -1)
 				{
 					stBlocker = "Dwarf";
 				}
@@ -519,8 +517,8 @@ namespace Dwarves
 					}
 				}
 
-				d = Dwarf_GetIndex(v2Pos, true);
-				if (d > -1)
+				iFoundDwarf = Dwarf_GetIndex(v2Pos, true);
+				if (iFoundDwarf > -1)
 				{
 					stBlocker = "Dwarf";
 				}
@@ -670,7 +668,7 @@ namespace Dwarves
 			{
 				lEnemy[i].m_bUnderGround = false;
 				SoundSystem_PlaySound(lEnemy[i].m_v2Position, "DrowAppear", SoundSystem.SoundCategory.MidLevelSounds);
-				AddParticleEffect(lEnemy[i].m_v2Position * 58 + v2StdOffset, "Minion Summon Explosion");
+				AddParticleEffect(lEnemy[i].m_v2Position * ciBlockWidth + v2StdOffset, "Minion Summon Explosion");
 			}
 			lEnemy[i].m_fStealthCounter = lEnemy[i].m_fStealthReset;
 		}
@@ -683,72 +681,72 @@ namespace Dwarves
 		/// </summary>
 		Vector2 Enemy_FindAvailableOutpostPosition(Vector2 p_v2OutpostPosition, Vector2 p_v2EnemyPosition)
 		{
-			List<Vector2> liOutpostBlockedFields = new List<Vector2>();
+			List<Vector2> lFreeSquares = new List<Vector2>();
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(-1, 0)) == -1) // left
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(-1, 0));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(-1, 0));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(-1, 1)) == -1) // left down
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(-1, 1));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(-1, 1));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(-1, 2)) == -1) // left down down
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(-1, 2));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(-1, 2));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(0, -1)) == -1) // up
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(0, -1));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(0, -1));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(1, -1)) == -1) // up right
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(1, -1));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(1, -1));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(2, -1)) == -1) // up right right
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(2, -1));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(2, -1));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(3, 0)) == -1) // right
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(3, 0));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(3, 0));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(3, 1)) == -1) // right down
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(3, 1));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(3, 1));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(3, 2)) == -1) // right down down
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(3, 2));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(3, 2));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(0, 3)) == -1) // down
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(0, 3));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(0, 3));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(1, 3)) == -1) // down right
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(1, 3));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(1, 3));
 			}
 			if (Enemy_GetIndex(p_v2OutpostPosition + new Vector2(2, 3)) == -1) // down right right
 			{
-				liOutpostBlockedFields.Add(p_v2OutpostPosition + new Vector2(2, 3));
+				lFreeSquares.Add(p_v2OutpostPosition + new Vector2(2, 3));
 			}
 
 			// return nothing if no coordinates has been found!
-			if (liOutpostBlockedFields.Count == 0)
+			if (lFreeSquares.Count == 0)
 			{
 				return Vector2.Zero;
 			}
 
 			// search the shortest way
-			Vector2 v2Result = liOutpostBlockedFields[0];
-			float iCurrentDistance = Vector2.DistanceSquared(p_v2EnemyPosition, liOutpostBlockedFields[0]);
-			for (int i = 1; i < liOutpostBlockedFields.Count; i++)
+			Vector2 v2Result = lFreeSquares[0];
+			float fCurrentDistance = Vector2.DistanceSquared(p_v2EnemyPosition, lFreeSquares[0]);
+			for (int i = 1; i < lFreeSquares.Count; i++)
 			{
-				float iDistance = Vector2.DistanceSquared(p_v2EnemyPosition, liOutpostBlockedFields[i]);
-				if (iDistance < iCurrentDistance)
+				float fDistance = Vector2.DistanceSquared(p_v2EnemyPosition, lFreeSquares[i]);
+				if (fDistance < fCurrentDistance)
 				{
-					iCurrentDistance = iDistance;
-					v2Result = liOutpostBlockedFields[i];
+					fCurrentDistance = fDistance;
+					v2Result = lFreeSquares[i];
 				}
 			}
 
@@ -767,8 +765,7 @@ namespace Dwarves
 			int iLookPrecisionMax = 72;
 
 			Vector2 v2SpiderPos = lEnemy[iEnemy].m_v2Position;
-			Vector2 v2PlayerPos = xCity.m_v2Position;
-			Vector2 v2Direction = (v2PlayerPos - v2SpiderPos);
+			Vector2 v2Direction = (xCity.m_v2Position - v2SpiderPos);
 			v2Direction.Normalize();
 
 			int iCurrentDistance = FindPath_ClosestBaseDistance(v2SpiderPos, false);
@@ -807,39 +804,39 @@ namespace Dwarves
 		void Skeleton_Explode(int iEnemy)
 		{
 			// play a nice explosion =D
-			AddParticleEffect(lEnemy[iEnemy].m_v2Position * 58 + v2StdOffset, "Skeleton Explosion");
+			AddParticleEffect(lEnemy[iEnemy].m_v2Position * ciBlockWidth + v2StdOffset, "Skeleton Explosion");
 			SoundSystem_PlaySound(lEnemy[iEnemy].m_v2Position, "DynamiteExplosion", SoundSystem.SoundCategory.GroundLevelSounds);
 
-			int d = Dwarf_GetIndex(lEnemy[iEnemy].m_v2Position);
-			if (d > -1)
+			int iDwarf = Dwarf_GetIndex(lEnemy[iEnemy].m_v2Position);
+			if (iDwarf > -1)
 			{
 				// Damage is 60 * (difficulty * 0.75 + 0.75 + 0..0.30). Example: difficulty 1 with
 				// roll 6 gives 60 * 1.8 = 108. Each dwarf hit gets its own roll.
 				int iDamageDone = (int)(60.0f * ((int)xDifficulty.m_enDifficulty * 0.75f + 0.75f + randomizer.Next(7) * 0.05f));
-				lDwarf[d].m_iHP -= iDamageDone;
-				lDwarf[d].m_iIsHit = 30;
-				AddDynamicEffect(lDwarf[d].m_v2Position, 0, "DamageNormal", iDamageDone);
+				lDwarf[iDwarf].m_iHP -= iDamageDone;
+				lDwarf[iDwarf].m_iIsHit = 30;
+				AddDynamicEffect(lDwarf[iDwarf].m_v2Position, 0, "DamageNormal", iDamageDone);
 
-				if (lDwarf[d].m_iHP <= 0)
+				if (lDwarf[iDwarf].m_iHP <= 0)
 				{
-					AddParticleEffect(lDwarf[d].m_v2Position * 58 + v2StdOffset, "Dwarf Death Explosion", 0.0f, 0.0f, 0.0f);
-					KillDwarf(d, "Fight");
+					AddParticleEffect(lDwarf[iDwarf].m_v2Position * ciBlockWidth + v2StdOffset, "Dwarf Death Explosion", 0.0f, 0.0f, 0.0f);
+					KillDwarf(iDwarf, "Fight");
 				}
 			}
 			for (int i = 0; i < 4; i++)
 			{
-				d = Dwarf_GetIndex(lEnemy[iEnemy].m_v2Position + DirectionToVector2(i));
-				if (d > -1)
+				iDwarf = Dwarf_GetIndex(lEnemy[iEnemy].m_v2Position + DirectionToVector2(i));
+				if (iDwarf > -1)
 				{
 					int iDamageDone = (int)(60.0f * ((int)xDifficulty.m_enDifficulty * 0.75f + 0.75f + randomizer.Next(7) * 0.05f));
-					lDwarf[d].m_iHP -= iDamageDone;
-					lDwarf[d].m_iIsHit = 30;
-					AddDynamicEffect(lDwarf[d].m_v2Position, 0, "DamageNormal", iDamageDone);
+					lDwarf[iDwarf].m_iHP -= iDamageDone;
+					lDwarf[iDwarf].m_iIsHit = 30;
+					AddDynamicEffect(lDwarf[iDwarf].m_v2Position, 0, "DamageNormal", iDamageDone);
 
-					if (lDwarf[d].m_iHP <= 0)
+					if (lDwarf[iDwarf].m_iHP <= 0)
 					{
-						AddParticleEffect(lDwarf[d].m_v2Position * 58 + v2StdOffset, "Dwarf Death Explosion", 0.0f, 0.0f, 0.0f);
-						KillDwarf(d, "Fight");
+						AddParticleEffect(lDwarf[iDwarf].m_v2Position * ciBlockWidth + v2StdOffset, "Dwarf Death Explosion", 0.0f, 0.0f, 0.0f);
+						KillDwarf(iDwarf, "Fight");
 					}
 				}
 
@@ -850,18 +847,18 @@ namespace Dwarves
 				{
 					iDirectionDif = 3;
 				}
-				d = Dwarf_GetIndex(lEnemy[iEnemy].m_v2Position + DirectionToVector2(i) + DirectionToVector2(iDirectionDif));
-				if (d > -1)
+				iDwarf = Dwarf_GetIndex(lEnemy[iEnemy].m_v2Position + DirectionToVector2(i) + DirectionToVector2(iDirectionDif));
+				if (iDwarf > -1)
 				{
 					int iDamageDone = (int)(60.0f * ((int)xDifficulty.m_enDifficulty * 0.75f + 0.75f + randomizer.Next(7) * 0.05f));
-					lDwarf[d].m_iHP -= iDamageDone;
-					lDwarf[d].m_iIsHit = 30;
-					AddDynamicEffect(lDwarf[d].m_v2Position, 0, "DamageNormal", iDamageDone);
+					lDwarf[iDwarf].m_iHP -= iDamageDone;
+					lDwarf[iDwarf].m_iIsHit = 30;
+					AddDynamicEffect(lDwarf[iDwarf].m_v2Position, 0, "DamageNormal", iDamageDone);
 
-					if (lDwarf[d].m_iHP <= 0)
+					if (lDwarf[iDwarf].m_iHP <= 0)
 					{
-						AddParticleEffect(lDwarf[d].m_v2Position * 58 + v2StdOffset, "Dwarf Death Explosion", 0.0f, 0.0f, 0.0f);
-						KillDwarf(d, "Fight");
+						AddParticleEffect(lDwarf[iDwarf].m_v2Position * ciBlockWidth + v2StdOffset, "Dwarf Death Explosion", 0.0f, 0.0f, 0.0f);
+						KillDwarf(iDwarf, "Fight");
 					}
 				}
 			}
