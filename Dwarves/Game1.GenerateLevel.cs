@@ -357,7 +357,7 @@ namespace Dwarves {
 
             // 58 is the size of a tile in pixels, used to turn the city's tile position into a
             // viewport position.
-            v2ViewPort = new Vector2(xCity.m_v2Position.X * 58, xCity.m_v2Position.Y * 58);
+            v2ViewPort = new Vector2(xCity.m_v2Position.X * ciBlockWidth, xCity.m_v2Position.Y * ciBlockWidth);
 
             resources.m_iCityWidth = 2;
             int shorteraxis = playFieldHeight;
@@ -632,7 +632,7 @@ namespace Dwarves {
 
                     // Mineral value rises from 1 at the city to 4 at half the map width away. The
                     // vein distance is an int, so the division happens in float.
-                    byte byMineralValue = (byte)((4.0f) * ((float)(vein_distance / (playFieldWidth / 2.0f))) + 1);
+                    byte byMineralValue = (byte)((4.0f) * (vein_distance / (playFieldWidth / 2.0f)) + 1);
 
                     if (byMineralValue > 4) byMineralValue = 4;
 
