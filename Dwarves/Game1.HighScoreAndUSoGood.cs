@@ -403,14 +403,14 @@ namespace Dwarves {
                     xHighScore.iNewHighscoreGlow++;
 
                     //Declare stuff
-                    float fFirst = 1.0f;
+                    float fBannerAlpha = 1.0f;
                     float fInnerLight = 0.0f;
 
                     // These are the glow breakpoints. The glow rises from 0 to 25 while the banner
                     // is hidden, then fades out between 25 and 120.
-                    int iB1 = 0;
-                    int iB2 = 25;
-                    int iB3 = 120;
+                    int iGlowStart = 0;
+                    int iGlowPeak = 25;
+                    int iGlowEnd = 120;
 
                     //And also particles
                     for(int j = 0; j < 3; j++) {
@@ -426,20 +426,20 @@ namespace Dwarves {
 		            }
 
                     //Calculate inner glow
-                    if(xHighScore.iNewHighscoreGlow > iB2) {
+                    if(xHighScore.iNewHighscoreGlow > iGlowPeak) {
                         // For example, a counter of 50 gives an inner light of 1 - 25/95, about
                         // 0.74.
-                        fInnerLight = 1.0f - (xHighScore.iNewHighscoreGlow - iB2)/(float)(iB3 - iB2);
-                    }else if(xHighScore.iNewHighscoreGlow > iB1) {
-                        fInnerLight = (xHighScore.iNewHighscoreGlow - iB1)/(float)(iB2 - iB1);
+                        fInnerLight = 1.0f - (xHighScore.iNewHighscoreGlow - iGlowPeak)/(float)(iGlowEnd - iGlowPeak);
+                    }else if(xHighScore.iNewHighscoreGlow > iGlowStart) {
+                        fInnerLight = (xHighScore.iNewHighscoreGlow - iGlowStart)/(float)(iGlowPeak - iGlowStart);
                         if(fInnerLight > 1.0f) {
                             fInnerLight = 1.0f;
                         }
-                        fFirst = 0.0f;
+                        fBannerAlpha = 0.0f;
                     }
 
                     //Draw New Highscore
-                    spriteBatch.Draw(xTextureHandler.GUI_NewHighscore, v2ScreenCenter + new Vector2(0, -75), null, new Color(Color.White, fFirst), 0.0f, new Vector2((float)xTextureHandler.GUI_NewHighscore.Width, (float)xTextureHandler.GUI_NewHighscore.Height)/2, 1.0f, SpriteEffects.None, 1.0f);
+                    spriteBatch.Draw(xTextureHandler.GUI_NewHighscore, v2ScreenCenter + new Vector2(0, -75), null, new Color(Color.White, fBannerAlpha), 0.0f, new Vector2((float)xTextureHandler.GUI_NewHighscore.Width, (float)xTextureHandler.GUI_NewHighscore.Height)/2, 1.0f, SpriteEffects.None, 1.0f);
             
                     //And an inner glow for up
                     spriteBatch.Draw(xTextureHandler.GUI_NewHighscoreGlow, v2ScreenCenter + new Vector2(0, -75), null, new Color(Color.White, fInnerLight), 0.0f, new Vector2((float)xTextureHandler.GUI_NewHighscore.Width, (float)xTextureHandler.GUI_NewHighscore.Height)/2, 1.0f, SpriteEffects.None, 1.0f);
