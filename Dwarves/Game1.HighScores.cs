@@ -73,22 +73,22 @@ namespace Dwarves
                 else if (Menu_Square.m_iSelected == 1) _iSquareSide = 1;
                 else _iSquareSide = 0;
 
-                string sX = "Yes";
+                string sLabel = "Yes";
                 v2Position = new Vector2(screenWidth / 2 - 70, screenHeight / 2 + 60);
                 spriteBatch.Draw(txPauseMenu, v2Position, new Rectangle(525, 120 + 84 * _iSquareSide, 316, 84), tex_Color, 0.0f, v2Origin, v2Scale, SpriteEffects.None, 1.0f);
 
-                spriteBatch.DrawString(libFonts.MenuButtonFont, sX, v2Position, tex_Color, 0.0f, libFonts.MenuButtonFont.MeasureString(sX) / 2, 1.1f, SpriteEffects.None, 1.0f);
+                spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2Position, tex_Color, 0.0f, libFonts.MenuButtonFont.MeasureString(sLabel) / 2, 1.1f, SpriteEffects.None, 1.0f);
 
                 if (Menu_Square.m_iChoise == 2) _iSquareSide = 2;
                 else if (Menu_Square.m_iSelected == 2) _iSquareSide = 1;
                 else _iSquareSide = 0;
 
-                sX = "No";
+                sLabel = "No";
 
                 v2Position = new Vector2(screenWidth / 2 + 70, screenHeight / 2 + 60);
                 spriteBatch.Draw(txPauseMenu, v2Position, new Rectangle(525, 120 + 84 * _iSquareSide, 316, 84), tex_Color, 0.0f, v2Origin, v2Scale, SpriteEffects.None, 1.0f);
 
-                spriteBatch.DrawString(libFonts.MenuButtonFont, sX, v2Position, tex_Color, 0.0f, libFonts.MenuButtonFont.MeasureString(sX) / 2, 1.1f, SpriteEffects.None, 1.0f);
+                spriteBatch.DrawString(libFonts.MenuButtonFont, sLabel, v2Position, tex_Color, 0.0f, libFonts.MenuButtonFont.MeasureString(sLabel) / 2, 1.1f, SpriteEffects.None, 1.0f);
             }
             else if (iMainMenu == 6)
             {
@@ -589,7 +589,7 @@ namespace Dwarves
                         //Firstly, containers
                         if (sLine.Contains("ARCADE_EASY"))
                         {
-                            int n10 = 0;
+                            int iEntriesRead = 0;
 
                             // This consumes the "#15MIN" line. Each part's ReadLine then lands on
                             // its first entry, because the previous part stopped on the next "#"
@@ -601,7 +601,7 @@ namespace Dwarves
                             for (int _iPart = 0; _iPart < 4; _iPart++)
                             {
                                 sLine = xReader.ReadLine();
-                                n10 = 0;
+                                iEntriesRead = 0;
 
                                 List<HighScoreEntry> _lxFinalList;
 
@@ -621,7 +621,7 @@ namespace Dwarves
                                 // Each part stops at a "#" line, at end of file, or after 10
                                 // entries. The line after the 10th entry is left in sLine, which
                                 // is how the next section header is found.
-                                while (!sLine.Contains("#") && !xReader.EndOfStream && n10 < 10)
+                                while (!sLine.Contains("#") && !xReader.EndOfStream && iEntriesRead < 10)
                                 {                                    
                                     //Found a highscore?
                                     if (sLine.Contains("*"))
@@ -629,18 +629,17 @@ namespace Dwarves
                                         // The name lies between "*" and the first ";", and the
                                         // score follows it. "*Bob;1200" gives "Bob" and 1200. The
                                         // score is parsed as a double and truncated to long.
-                                        int index10 = sLine.IndexOf("*") + 1;
-                                        int index11 = sLine.IndexOf(";") + 1;
+                                        int iNameStart = sLine.IndexOf("*") + 1;
+                                        int iScoreStart = sLine.IndexOf(";") + 1;
 
-                                        string sScore = sLine.Substring(index11);
-                                        string sName = sLine.Substring(index10, index11 - index10 - 1);
+                                        string sScore = sLine.Substring(iScoreStart);
+                                        string sName = sLine.Substring(iNameStart, iScoreStart - iNameStart - 1);
 
-                                        double iScore = Convert.ToDouble(sScore);
-                                        _lxFinalList.Add(new HighScoreEntry(sName, (long)iScore));
+                                        _lxFinalList.Add(new HighScoreEntry(sName, (long)Convert.ToDouble(sScore)));
 
                                         nIterations++;
 
-                                        n10++;
+                                        iEntriesRead++;
                                         sLine = xReader.ReadLine();
                                     }
 
@@ -654,7 +653,7 @@ namespace Dwarves
                         // pass of the outer loop.
                         if (sLine.Contains("ARCADE_NORMAL"))
                         {
-                            int n10 = 0;
+                            int iEntriesRead = 0;
 
                             sLine = xReader.ReadLine();
 
@@ -663,7 +662,7 @@ namespace Dwarves
                             for (int _iPart = 0; _iPart < 4; _iPart++)
                             {
                                 sLine = xReader.ReadLine();
-                                n10 = 0;
+                                iEntriesRead = 0;
 
                                 List<HighScoreEntry> _lxFinalList;
 
@@ -678,23 +677,22 @@ namespace Dwarves
                                     _lxFinalList = _xListSet.lx5mEntries;
 
 
-                                while (!sLine.Contains("#") && !xReader.EndOfStream && n10 < 10)
+                                while (!sLine.Contains("#") && !xReader.EndOfStream && iEntriesRead < 10)
                                 {
                                     //Found a highscore?
                                     if (sLine.Contains("*"))
                                     {
-                                        int index10 = sLine.IndexOf("*") + 1;
-                                        int index11 = sLine.IndexOf(";") + 1;
+                                        int iNameStart = sLine.IndexOf("*") + 1;
+                                        int iScoreStart = sLine.IndexOf(";") + 1;
 
-                                        string sScore = sLine.Substring(index11);
-                                        string sName = sLine.Substring(index10, index11 - index10 - 1);
+                                        string sScore = sLine.Substring(iScoreStart);
+                                        string sName = sLine.Substring(iNameStart, iScoreStart - iNameStart - 1);
 
-                                        double iScore = Convert.ToDouble(sScore);
-                                        _lxFinalList.Add(new HighScoreEntry(sName, (long)iScore));
+                                        _lxFinalList.Add(new HighScoreEntry(sName, (long)Convert.ToDouble(sScore)));
 
                                         nIterations++;
 
-                                        n10++;
+                                        iEntriesRead++;
                                         sLine = xReader.ReadLine();
                                     }
 
@@ -708,7 +706,7 @@ namespace Dwarves
                         // processed in a row.
                         if (sLine.Contains("ARCADE_HARD"))
                         {
-                            int n10 = 0;
+                            int iEntriesRead = 0;
 
                             sLine = xReader.ReadLine();
 
@@ -717,7 +715,7 @@ namespace Dwarves
                             for (int _iPart = 0; _iPart < 4; _iPart++)
                             {
                                 sLine = xReader.ReadLine();
-                                n10 = 0;
+                                iEntriesRead = 0;
 
                                 List<HighScoreEntry> _lxFinalList;
 
@@ -732,23 +730,22 @@ namespace Dwarves
                                     _lxFinalList = _xListSet.lx5mEntries;
 
 
-                                while (!sLine.Contains("#") && !xReader.EndOfStream && n10 < 10)
+                                while (!sLine.Contains("#") && !xReader.EndOfStream && iEntriesRead < 10)
                                 {
                                     //Found a highscore?
                                     if (sLine.Contains("*"))
                                     {
-                                        int index10 = sLine.IndexOf("*") + 1;
-                                        int index11 = sLine.IndexOf(";") + 1;
+                                        int iNameStart = sLine.IndexOf("*") + 1;
+                                        int iScoreStart = sLine.IndexOf(";") + 1;
 
-                                        string sScore = sLine.Substring(index11);
-                                        string sName = sLine.Substring(index10, index11 - index10 - 1);
+                                        string sScore = sLine.Substring(iScoreStart);
+                                        string sName = sLine.Substring(iNameStart, iScoreStart - iNameStart - 1);
 
-                                        double iScore = Convert.ToDouble(sScore);
-                                        _lxFinalList.Add(new HighScoreEntry(sName, (long)iScore));
+                                        _lxFinalList.Add(new HighScoreEntry(sName, (long)Convert.ToDouble(sScore)));
 
                                         nIterations++;
 
-                                        n10++;
+                                        iEntriesRead++;
                                         sLine = xReader.ReadLine();
                                     }
 
@@ -759,7 +756,7 @@ namespace Dwarves
                         }
                         if (sLine.Contains("ARCADE_HARDCORE"))
                         {
-                            int n10 = 0;
+                            int iEntriesRead = 0;
 
                             sLine = xReader.ReadLine();
 
@@ -768,7 +765,7 @@ namespace Dwarves
                             for (int _iPart = 0; _iPart < 4; _iPart++)
                             {
                                 sLine = xReader.ReadLine();
-                                n10 = 0;
+                                iEntriesRead = 0;
 
                                 List<HighScoreEntry> _lxFinalList;
 
@@ -785,23 +782,22 @@ namespace Dwarves
 
 
 
-                                while (!sLine.Contains("#") && !xReader.EndOfStream && n10 < 10)
+                                while (!sLine.Contains("#") && !xReader.EndOfStream && iEntriesRead < 10)
                                 {
                                     //Found a highscore?
                                     if (sLine.Contains("*"))
                                     {
-                                        int index10 = sLine.IndexOf("*") + 1;
-                                        int index11 = sLine.IndexOf(";") + 1;
+                                        int iNameStart = sLine.IndexOf("*") + 1;
+                                        int iScoreStart = sLine.IndexOf(";") + 1;
 
-                                        string sScore = sLine.Substring(index11);
-                                        string sName = sLine.Substring(index10, index11 - index10 - 1);
+                                        string sScore = sLine.Substring(iScoreStart);
+                                        string sName = sLine.Substring(iNameStart, iScoreStart - iNameStart - 1);
 
-                                        double iScore = Convert.ToDouble(sScore);
-                                        _lxFinalList.Add(new HighScoreEntry(sName, (long)iScore));
+                                        _lxFinalList.Add(new HighScoreEntry(sName, (long)Convert.ToDouble(sScore)));
 
                                         nIterations++;
 
-                                        n10++;
+                                        iEntriesRead++;
                                         sLine = xReader.ReadLine();
                                     }
 
@@ -873,8 +869,7 @@ namespace Dwarves
 
             try
             {
-                WebRequest requestObject = WebRequest.Create(httpString);
-                using (WebResponse response = requestObject.GetResponse())
+                using (WebResponse response = WebRequest.Create(httpString).GetResponse())
                 {
                     using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                     {
@@ -901,45 +896,45 @@ namespace Dwarves
             while (loopOn)
             {
                 //Locate entries, finding the { to start and } to end
-                int startEqual = plainTextPage.IndexOf("{");
-                int endEqual = plainTextPage.IndexOf("}");
+                int iBraceStart = plainTextPage.IndexOf("{");
+                int iBraceEnd = plainTextPage.IndexOf("}");
 
                 List<string> sPlaceList = new List<string>();
 
                 // Parsing ends when either brace is missing, or when the first "}" comes before
                 // the first "{".
-                if ((startEqual < 0) || (endEqual < 0) || (endEqual - startEqual < 0))
+                if ((iBraceStart < 0) || (iBraceEnd < 0) || (iBraceEnd - iBraceStart < 0))
                 {
                     //Done!
                     break;
                 }
                 result = true;  //At least we found something!
 
-                string tempString = plainTextPage.Substring(startEqual + 1, endEqual - startEqual - 1);
+                string tempString = plainTextPage.Substring(iBraceStart + 1, iBraceEnd - iBraceStart - 1);
 
                 //Okay, so now we have tempString, which should be pretty much in default form (_User_300000 or whatever)
                 //Now we need to extract username and score
 
-                int prevSpacePosition = -1;
-                bool bDone2 = false;
-                while(!bDone2)
+                int iPrevSeparatorPos = -1;
+                bool bSplitDone = false;
+                while(!bSplitDone)
                 {
                     //Find the _
-                    int currSpacePosition = tempString.IndexOf('_', prevSpacePosition + 1);
+                    int iSeparatorPos = tempString.IndexOf('_', iPrevSeparatorPos + 1);
                     //If no _ is found, we should be at the end. Add the string between the last prev _ + 1 and end
-                    if(currSpacePosition == -1)
+                    if(iSeparatorPos == -1)
                     {
-                        bDone2 = true;
+                        bSplitDone = true;
                         //Need to get the date too..!
-                        sPlaceList.Add(tempString.Substring(prevSpacePosition + 1));
+                        sPlaceList.Add(tempString.Substring(iPrevSeparatorPos + 1));
                     }
                     else
                     {
                         //Add the string between the last two _'s to the list
-                        sPlaceList.Add(tempString.Substring(prevSpacePosition + 1, currSpacePosition - prevSpacePosition - 1));
+                        sPlaceList.Add(tempString.Substring(iPrevSeparatorPos + 1, iSeparatorPos - iPrevSeparatorPos - 1));
                     }
 
-                    prevSpacePosition = currSpacePosition;
+                    iPrevSeparatorPos = iSeparatorPos;
                 }
 
                 // An entry needs at least three "_"-separated fields, and the second must parse as
@@ -947,7 +942,7 @@ namespace Dwarves
                 HighScoreEntry hsTempScore = new HighScoreEntry(sPlaceList[0], long.Parse(sPlaceList[1]));
                 hsTempScore.sDate = sPlaceList[2];
                 lxHighScoreList.Add(hsTempScore);
-                string tempMatch = plainTextPage.Substring(startEqual, endEqual - startEqual + 1);
+                string tempMatch = plainTextPage.Substring(iBraceStart, iBraceEnd - iBraceStart + 1);
                 // Replace removes every identical copy of the entry, so duplicate entries on the
                 // page produce only one list item.
                 plainTextPage = plainTextPage.Replace(tempMatch, "");
