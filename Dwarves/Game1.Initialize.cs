@@ -320,7 +320,7 @@ namespace Dwarves
                 //get aspect ratio of current display mode.
                 double dAspectRatio = graphics.GraphicsDevice.DisplayMode.AspectRatio;
                 //get refreshrate of curr
-                float dRefreshRate = 0f; // XNA 4 display modes carry no refresh rate
+                float fRefreshRate = 0f; // XNA 4 display modes carry no refresh rate
 
                 Menu_Options.m_sCurrentResolution = graphics.GraphicsDevice.PresentationParameters.BackBufferWidth + "x" + graphics.GraphicsDevice.PresentationParameters.BackBufferHeight;
 
@@ -334,34 +334,34 @@ namespace Dwarves
                 // The first pass looks for 1280x720 and 1280x1024 in Bgr32. A mode at the current
                 // refresh rate wins, and once one is found it is never replaced. Until then, each
                 // mode at another rate overwrites the fallback, so the last one seen is kept.
-                foreach (DisplayMode dp in lxAllDisplayModes)
+                foreach (DisplayMode dmMode in lxAllDisplayModes)
                 {
                     //is 16:9?
-                    if (dp.Width == 1280 && dp.Height == 720 && dp.Format == Microsoft.Xna.Framework.Graphics.SurfaceFormat.Color)
+                    if (dmMode.Width == 1280 && dmMode.Height == 720 && dmMode.Format == Microsoft.Xna.Framework.Graphics.SurfaceFormat.Color)
                     {
                         if (true) // every XNA 4 mode counts as the current refresh rate
                         {
                             bContains16_9 = true;
-                            Dis_16_9 = dp;
+                            Dis_16_9 = dmMode;
                         }
                         else if (!bContains16_9)
                         {
                             bContainsDefault16_9 = true;
-                            Dis_16_9 = dp;
+                            Dis_16_9 = dmMode;
                         }
                     }
 
-                    if (dp.Width == 1280 && dp.Height == 1024 && dp.Format == Microsoft.Xna.Framework.Graphics.SurfaceFormat.Color)
+                    if (dmMode.Width == 1280 && dmMode.Height == 1024 && dmMode.Format == Microsoft.Xna.Framework.Graphics.SurfaceFormat.Color)
                     {
                         if (true) // every XNA 4 mode counts as the current refresh rate
                         {
                             bContains5_4 = true;
-                            Dis_5_4 = dp;
+                            Dis_5_4 = dmMode;
                         }
                         else if (!bContains5_4)
                         {
                             bContainsDefault5_4 = true;
-                            Dis_5_4 = dp;
+                            Dis_5_4 = dmMode;
                         }
                     }
                 }
@@ -374,9 +374,9 @@ namespace Dwarves
                 // by the general rule at the bottom. The fallback is inserted once, just ahead of
                 // the first mode that is wider, or as wide but taller. If no such mode follows,
                 // the fallback is never listed.
-                foreach (DisplayMode dpm in lxAllDisplayModes)
+                foreach (DisplayMode dmMode in lxAllDisplayModes)
                 {
-                    DisplayMode dmCurrDisplay = dpm;
+                    DisplayMode dmCurrDisplay = dmMode;
                     string sAddon = "";
 
                     if (!bContains16_9)
