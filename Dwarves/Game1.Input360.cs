@@ -24,8 +24,8 @@ namespace Dwarves
 
             MouseState newMouseState = Mouse.GetState();
 
-            bool lClick = false;
-            if (newMouseState.LeftButton == ButtonState.Released && (xPlayerInteraction).m_bLeftMouse) { lClick = true; (xPlayerInteraction).m_bLeftMouse = false; }
+            bool bLeftClick = false;
+            if (newMouseState.LeftButton == ButtonState.Released && (xPlayerInteraction).m_bLeftMouse) { bLeftClick = true; (xPlayerInteraction).m_bLeftMouse = false; }
 
             // Normalize the left thumb stick
             Vector2 v2LeftStickNormal = new Vector2(cs.ThumbSticks.Left.X, 
@@ -125,7 +125,7 @@ namespace Dwarves
                     else if (crPauseMenuOption[4].Contains(X, Y)) { Menu_Pause.m_iSelected = 5; }
                     else { Menu_Pause.m_iSelected = 0; Menu_Pause.m_iChoise = 0; }
 
-                    if (lClick && Menu_Pause.m_iChoise > 0) 
+                    if (bLeftClick && Menu_Pause.m_iChoise > 0) 
                     {
                         if (Menu_Pause.m_iUSure < 0) { MenuInput(Menu_Pause.m_iChoise); Menu_Pause.m_iChoise = 0; }
                         else
@@ -154,18 +154,18 @@ namespace Dwarves
                         // cell size in world units. Example: viewport X 1000, screen width 1280,
                         // zoom 0.5 and cursor X 640 give 1000 - 1280 + 1280 = 1000, and 1000 / 58
                         // truncates to cell 17.
-                        Vector2 z = new Vector2((int)((v2ViewPort.X - screenWidth * 0.5f / fZoom + (xPlayerInteraction).m_v2LeftStickPosition.X / fZoom) / 58), (int)((v2ViewPort.Y - screenHeight * 0.5f / fZoom + (xPlayerInteraction).m_v2LeftStickPosition.Y / fZoom) / 58));
+                        Vector2 v2CellBeforeZoom = new Vector2((int)((v2ViewPort.X - screenWidth * 0.5f / fZoom + (xPlayerInteraction).m_v2LeftStickPosition.X / fZoom) / ciBlockWidth), (int)((v2ViewPort.Y - screenHeight * 0.5f / fZoom + (xPlayerInteraction).m_v2LeftStickPosition.Y / fZoom) / ciBlockWidth));
 
                         fZoom += cs.Triggers.Right * 0.02f;
 
                         if (fZoom < 1 && v2RightStickNormal == Vector2.Zero)
                         {
-                            Vector2 v2 = new Vector2((xPlayerInteraction).m_v2LeftStickPosition.X - screenWidth / 2, (xPlayerInteraction).m_v2LeftStickPosition.Y - screenHeight / 2);
-                            // Re-anchor the viewport on cell z so that zooming in with the right
+                            Vector2 v2CursorFromCentre = new Vector2((xPlayerInteraction).m_v2LeftStickPosition.X - screenWidth / 2, (xPlayerInteraction).m_v2LeftStickPosition.Y - screenHeight / 2);
+                            // Re-anchor the viewport on cell v2CellBeforeZoom so that zooming in with the right
                             // stick idle keeps roughly the same cell under the cursor. This only
                             // runs while fZoom is below 1, so once zoom reaches the clamp the
                             // camera stops being re-anchored.
-                            v2ViewPort = z * 58 - v2 / fZoom;
+                            v2ViewPort = v2CellBeforeZoom * ciBlockWidth - v2CursorFromCentre / fZoom;
                             // 29 is half of the 58-unit cell, which nudges the anchor towards the
                             // cell centre.
                             v2ViewPort.X += 29 * fZoom;
@@ -200,22 +200,22 @@ namespace Dwarves
                         {
                             if (cs.DPad.Up == ButtonState.Pressed)
                             {
-                                (xPlayerInteraction).m_v2LeftStickPosition.Y -= 58 * fZoom;
+                                (xPlayerInteraction).m_v2LeftStickPosition.Y -= ciBlockWidth * fZoom;
                                 (xPlayerInteraction).m_f360DPadDelay = 0;
                             }
                             else if (cs.DPad.Down == ButtonState.Pressed)
                             {
-                                (xPlayerInteraction).m_v2LeftStickPosition.Y += 58 * fZoom;
+                                (xPlayerInteraction).m_v2LeftStickPosition.Y += ciBlockWidth * fZoom;
                                 (xPlayerInteraction).m_f360DPadDelay = 0;
                             }
                             else if (cs.DPad.Left == ButtonState.Pressed)
                             {
-                                (xPlayerInteraction).m_v2LeftStickPosition.X -= 58 * fZoom;
+                                (xPlayerInteraction).m_v2LeftStickPosition.X -= ciBlockWidth * fZoom;
                                 (xPlayerInteraction).m_f360DPadDelay = 0;
                             }
                             else if (cs.DPad.Right == ButtonState.Pressed)
                             {
-                                (xPlayerInteraction).m_v2LeftStickPosition.X += 58 * fZoom;
+                                (xPlayerInteraction).m_v2LeftStickPosition.X += ciBlockWidth * fZoom;
                                 (xPlayerInteraction).m_f360DPadDelay = 0;
                             }
                         }
@@ -278,11 +278,11 @@ namespace Dwarves
                     // A left stick click jumps the camera to a fixed world point.
                     if (cs.IsButtonDown(Buttons.LeftStick)) { v2ViewPort = new Vector2(29000, 29000); }
 
-                    Vector2 v2MiscPos = new Vector2((int)((v2ViewPort.X - screenWidth * 0.5f / fZoom + (xPlayerInteraction).m_v2LeftStickPosition.X / fZoom) / 58), (int)((v2ViewPort.Y - screenHeight * 0.5f / fZoom + (xPlayerInteraction).m_v2LeftStickPosition.Y / fZoom) / 58));
+                    Vector2 v2CursorCell = new Vector2((int)((v2ViewPort.X - screenWidth * 0.5f / fZoom + (xPlayerInteraction).m_v2LeftStickPosition.X / fZoom) / ciBlockWidth), (int)((v2ViewPort.Y - screenHeight * 0.5f / fZoom + (xPlayerInteraction).m_v2LeftStickPosition.Y / fZoom) / ciBlockWidth));
 
                     // While the square menu is open, the cursor cell stays frozen so the menu
                     // remains tied to the square it was opened on.
-                    if (!Menu_Square.m_bInMenu) { v2_cursorPosition = v2MiscPos; }
+                    if (!Menu_Square.m_bInMenu) { v2_cursorPosition = v2CursorCell; }
 
                     // Clamping the cursor to the field keeps the indexes into abyGameMap valid,
                     // both here and in the drag walk.
@@ -295,28 +295,28 @@ namespace Dwarves
 
                     if (!Menu_Square.m_bInMenu)
                     {
-                        int iMiscX = (int)v2_cursorPosition.X;
-                        int iMiscY = (int)v2_cursorPosition.Y;
+                        int iCursorX = (int)v2_cursorPosition.X;
+                        int iCursorY = (int)v2_cursorPosition.Y;
 
-                        string sMiscType = CheckPosition(iMiscX, iMiscY, 0);
+                        string sSquareType = CheckPosition(iCursorX, iCursorY, 0);
 
                         // X is a shortcut for building a stone wall. It needs an empty, clear cave
                         // cell and enough gold, and it repeats every frame while held.
-                        if ((xPlayerInteraction).m_b360X && sMiscType == "Empty Cave" && SquareCheck_IsClear(v2_cursorPosition) && resources.GetGold() >= ciCostStoneWall) 
+                        if ((xPlayerInteraction).m_b360X && sSquareType == "Empty Cave" && SquareCheck_IsClear(v2_cursorPosition) && resources.GetGold() >= ciCostStoneWall) 
                         {
                             AddElement_Wall(v2_cursorPosition); 
                             resources.AddGold(-ciCostStoneWall);
                             AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostStoneWall);
                         }
  
-                        else if ((xPlayerInteraction).m_b360Y && resources.GetGold() >= ciCostSolidify && abyGameMap[iMiscX,iMiscY] == 0) 
+                        else if ((xPlayerInteraction).m_b360Y && resources.GetGold() >= ciCostSolidify && abyGameMap[iCursorX,iCursorY] == 0) 
                         {
                             // Y is a shortcut for filling the cell with rock: it sets the cell to
                             // 3 and clears its minerals. Disarm tracing and arrow cutting run
                             // after the map change so they see the new rock.
                             abyGameMap[(int)v2_cursorPosition.X, (int)v2_cursorPosition.Y] = 3; 
                             resources.AddGold(-ciCostSolidify);
-                            abyGameMapMinerals[iMiscX, iMiscY] = 0;
+                            abyGameMapMinerals[iCursorX, iCursorY] = 0;
                             AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostSolidify);
                             SquareCheck_TraceForDisarm(v2_cursorPosition);
                             RemoveElement_Arrow(v2_cursorPosition);
@@ -358,8 +358,8 @@ namespace Dwarves
                     {
                         // A released on the same cell it was pressed on opens the square menu, or
                         // confirms the highlighted entry if the menu is already open.
-                        int iMiscX = (int)v2_cursorPosition.X;
-                        int iMiscY = (int)v2_cursorPosition.Y;
+                        int iCursorX = (int)v2_cursorPosition.X;
+                        int iCursorY = (int)v2_cursorPosition.Y;
 
                         (xPlayerInteraction).m_bArrowDrag = false;
 
@@ -371,17 +371,17 @@ namespace Dwarves
                         }
                         else
                         {
-                            string sMiscType = CheckPosition(iMiscX, iMiscY, 0);
+                            string sSquareType = CheckPosition(iCursorX, iCursorY, 0);
 
                             if (Menu_Square.m_sSubmenu == "Main")
                             {
-                                sDebug1 = sMiscType;
+                                sDebug1 = sSquareType;
 
                                 // Each menu entry checks the same cell and gold rules as its
                                 // shortcut, and closes the menu only when the purchase goes
                                 // through.
-                                if (Menu_Square.m_iSelected == 1 && sMiscType == "Empty Cave" && SquareCheck_IsClear(v2_cursorPosition) && resources.GetGold() >= ciCostStoneWall) { AddElement_Wall(v2_cursorPosition); Menu_Square.m_bInMenu = false; resources.AddGold(-ciCostStoneWall); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostStoneWall); }
-                                else if (Menu_Square.m_iSelected == 2 && resources.GetGold() >= ciCostSolidify && abyGameMap[iMiscX, iMiscY] == 0) { abyGameMap[(int)v2_cursorPosition.X, (int)v2_cursorPosition.Y] = 3; resources.AddGold(-ciCostSolidify); abyGameMapMinerals[iMiscX, iMiscY] = 0; Menu_Square.m_bInMenu = false; AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostSolidify); SquareCheck_TraceForDisarm(v2_cursorPosition); RemoveElement_Arrow(v2_cursorPosition); CutArrow(v2_cursorPosition);  }
+                                if (Menu_Square.m_iSelected == 1 && sSquareType == "Empty Cave" && SquareCheck_IsClear(v2_cursorPosition) && resources.GetGold() >= ciCostStoneWall) { AddElement_Wall(v2_cursorPosition); Menu_Square.m_bInMenu = false; resources.AddGold(-ciCostStoneWall); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostStoneWall); }
+                                else if (Menu_Square.m_iSelected == 2 && resources.GetGold() >= ciCostSolidify && abyGameMap[iCursorX, iCursorY] == 0) { abyGameMap[(int)v2_cursorPosition.X, (int)v2_cursorPosition.Y] = 3; resources.AddGold(-ciCostSolidify); abyGameMapMinerals[iCursorX, iCursorY] = 0; Menu_Square.m_bInMenu = false; AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostSolidify); SquareCheck_TraceForDisarm(v2_cursorPosition); RemoveElement_Arrow(v2_cursorPosition); CutArrow(v2_cursorPosition);  }
                                 else if (Menu_Square.m_iSelected == 3) { Menu_Square.m_sSubmenu = "Green Arrows"; Menu_Square.m_iMenuLevel = 2; }
                                 else if (Menu_Square.m_iSelected == 4) { Menu_Square.m_sSubmenu = "Red Arrows"; Menu_Square.m_iMenuLevel = 2; }
                                 else if (Menu_Square.m_iSelected == 5 && SquareCheck_IsClear(v2_cursorPosition) && resources.GetGold() >= ciCostDynamite) { AddElement_Dynamite(v2_cursorPosition); Menu_Square.m_bInMenu = false; resources.AddGold(-ciCostDynamite); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", ciCostDynamite); }
@@ -404,62 +404,62 @@ namespace Dwarves
 
                         // A released on a different cell ends a drag that started at the press
                         // cell. The whole branch needs at least one cell's worth of gold.
-                        Vector2 v2Helper = (xPlayerInteraction).m_v2LeftMouseDown;
-                        int i = Arrow_GetIndex(v2Helper);
+                        Vector2 v2DragStart = (xPlayerInteraction).m_v2LeftMouseDown;
+                        int i = Arrow_GetIndex(v2DragStart);
 
-                        if (SquareCheck_IsClear(v2Helper, "Arrow"))
+                        if (SquareCheck_IsClear(v2DragStart, "Arrow"))
                         {
                             // Only a straight drag along one row or one column places an arrow. A
                             // diagonal release, or a release on the same cell, places nothing
                             // here.
-                            if (v2Helper.X == v2_cursorPosition.X)
+                            if (v2DragStart.X == v2_cursorPosition.X)
                             {
-                                if (v2_cursorPosition.Y < v2Helper.Y)
+                                if (v2_cursorPosition.Y < v2DragStart.Y)
                                 {
-                                    int j = (int)(v2Helper.Y - v2_cursorPosition.Y);
-                                    int k = ciCostGreenArrowStart;
+                                    int iLength = (int)(v2DragStart.Y - v2_cursorPosition.Y);
+                                    int iCost = ciCostGreenArrowStart;
 
                                     // Walk outward from the press cell one cell per step. The walk
                                     // stops before the first solid rock cell (value 3) or before
-                                    // the first cell the remaining gold cannot pay for, and j is
-                                    // cut to the cells already walked. k starts at the start fee
+                                    // the first cell the remaining gold cannot pay for, and iLength is
+                                    // cut to the cells already walked. iCost starts at the start fee
                                     // and grows by ciCostGreenArrow per cell. Example: a 4-cell
-                                    // drag with gold for the start fee plus two cells ends with j
-                                    // = 2 and k = start + 2 * ciCostGreenArrow. Any arrow already
+                                    // drag with gold for the start fee plus two cells ends with iLength
+                                    // = 2 and iCost = start + 2 * ciCostGreenArrow. Any arrow already
                                     // on a covered cell is removed first so the new arrow replaces
                                     // it.
-                                    for (int m = 1; m <= j; m++) { if (k + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2Helper.X, (int)v2Helper.Y - m] == 3) { j = m - 1; break; } k += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2Helper.X, v2Helper.Y - m + 1)) > -1) { RemoveElement_Arrow(new Vector2(v2Helper.X, v2Helper.Y - m + 1)); } }
+                                    for (int m = 1; m <= iLength; m++) { if (iCost + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2DragStart.X, (int)v2DragStart.Y - m] == 3) { iLength = m - 1; break; } iCost += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2DragStart.X, v2DragStart.Y - m + 1)) > -1) { RemoveElement_Arrow(new Vector2(v2DragStart.X, v2DragStart.Y - m + 1)); } }
                                     // The arrow is only placed and paid for when at least one cell
                                     // was walked. Direction 0 is up, matching the menu, which
                                     // passes the selection minus 1.
-                                    if (j > 0) { AddElement_Arrow(v2Helper, 0, "Green", j, "Drag"); resources.AddGold(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
+                                    if (iLength > 0) { AddElement_Arrow(v2DragStart, 0, "Green", iLength, "Drag"); resources.AddGold(-iCost); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", iCost); }
                                 }
-                                else if (v2_cursorPosition.Y > v2Helper.Y)
+                                else if (v2_cursorPosition.Y > v2DragStart.Y)
                                 {
-                                    int j = (int)(v2_cursorPosition.Y - v2Helper.Y);
-                                    int k = ciCostGreenArrowStart;
-                                    for (int m = 1; m <= j; m++) { if (k + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2Helper.X, (int)v2Helper.Y + m] == 3) { j = m - 1; break; } k += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2Helper.X, v2Helper.Y + m - 1)) > -1) { RemoveElement_Arrow(new Vector2(v2Helper.X, v2Helper.Y + m - 1)); } }
+                                    int iLength = (int)(v2_cursorPosition.Y - v2DragStart.Y);
+                                    int iCost = ciCostGreenArrowStart;
+                                    for (int m = 1; m <= iLength; m++) { if (iCost + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2DragStart.X, (int)v2DragStart.Y + m] == 3) { iLength = m - 1; break; } iCost += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2DragStart.X, v2DragStart.Y + m - 1)) > -1) { RemoveElement_Arrow(new Vector2(v2DragStart.X, v2DragStart.Y + m - 1)); } }
                                     // Direction 2 is down, the mirror of the loop above.
-                                    if (j > 0) { AddElement_Arrow(v2Helper, 2, "Green", j, "Drag"); resources.AddGold(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
+                                    if (iLength > 0) { AddElement_Arrow(v2DragStart, 2, "Green", iLength, "Drag"); resources.AddGold(-iCost); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", iCost); }
                                 }
                             }
-                            else if (v2Helper.Y == v2_cursorPosition.Y)
+                            else if (v2DragStart.Y == v2_cursorPosition.Y)
                             {
-                                if (v2_cursorPosition.X < v2Helper.X)
+                                if (v2_cursorPosition.X < v2DragStart.X)
                                 {
-                                    int j = (int)(v2Helper.X - v2_cursorPosition.X);
-                                    int k = ciCostGreenArrowStart;
-                                    for (int m = 1; m <= j; m++) { if (k + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2Helper.X - m, (int)v2Helper.Y] == 3) { j = m - 1; break; } k += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2Helper.X - m + 1, v2Helper.Y)) > -1) { RemoveElement_Arrow(new Vector2(v2Helper.X - m + 1, v2Helper.Y)); } } 
+                                    int iLength = (int)(v2DragStart.X - v2_cursorPosition.X);
+                                    int iCost = ciCostGreenArrowStart;
+                                    for (int m = 1; m <= iLength; m++) { if (iCost + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2DragStart.X - m, (int)v2DragStart.Y] == 3) { iLength = m - 1; break; } iCost += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2DragStart.X - m + 1, v2DragStart.Y)) > -1) { RemoveElement_Arrow(new Vector2(v2DragStart.X - m + 1, v2DragStart.Y)); } } 
                                     // Direction 3 is left.
-                                    if (j > 0) { AddElement_Arrow(v2Helper, 3, "Green", j, "Drag"); resources.AddGold(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
+                                    if (iLength > 0) { AddElement_Arrow(v2DragStart, 3, "Green", iLength, "Drag"); resources.AddGold(-iCost); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", iCost); }
                                 }
-                                else if (v2_cursorPosition.X > v2Helper.X)
+                                else if (v2_cursorPosition.X > v2DragStart.X)
                                 {
-                                    int j = (int)(v2_cursorPosition.X - v2Helper.X);
-                                    int k = ciCostGreenArrowStart;
-                                    for (int m = 1; m <= j; m++) { if (k + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2Helper.X + m, (int)v2Helper.Y] == 3) { j = m - 1; break; } k += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2Helper.X + m - 1, v2Helper.Y)) > -1) { RemoveElement_Arrow(new Vector2(v2Helper.X + m - 1, v2Helper.Y)); } }
+                                    int iLength = (int)(v2_cursorPosition.X - v2DragStart.X);
+                                    int iCost = ciCostGreenArrowStart;
+                                    for (int m = 1; m <= iLength; m++) { if (iCost + ciCostGreenArrow > resources.GetGold() || abyGameMap[(int)v2DragStart.X + m, (int)v2DragStart.Y] == 3) { iLength = m - 1; break; } iCost += ciCostGreenArrow; if (Arrow_GetIndex(new Vector2(v2DragStart.X + m - 1, v2DragStart.Y)) > -1) { RemoveElement_Arrow(new Vector2(v2DragStart.X + m - 1, v2DragStart.Y)); } }
                                     // Direction 1 is right.
-                                    if (j > 0) { AddElement_Arrow(v2Helper, 1, "Green", j, "Drag"); resources.AddGold(-k); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", k); }
+                                    if (iLength > 0) { AddElement_Arrow(v2DragStart, 1, "Green", iLength, "Drag"); resources.AddGold(-iCost); AddDynamicEffect(v2_cursorPosition, 0, "RedCoin", iCost); }
                                 }
                             }
                         }
@@ -468,23 +468,23 @@ namespace Dwarves
                     if (Menu_Square.m_bInMenu)
                     {
                         // World position of the screen's top-left corner.
-                        Vector2 v2Misc1 = new Vector2(v2ViewPort.X - screenWidth / fZoom / 2, v2ViewPort.Y - screenHeight / fZoom / 2);
+                        Vector2 v2ViewTopLeft = new Vector2(v2ViewPort.X - screenWidth / fZoom / 2, v2ViewPort.Y - screenHeight / fZoom / 2);
 
                         // Screen position of the cursor cell. Example: cell X 10, corner X 200,
                         // zoom 0.5 gives (580 - 200) * 0.5 = 190, plus 14.5 to reach the cell
                         // centre.
-                        Vector2 v2Misc2 = new Vector2(v2_cursorPosition.X * 58 - (int)v2Misc1.X, v2_cursorPosition.Y * 58 - (int)v2Misc1.Y) * fZoom;
-                        Vector2 v2Misc3 = new Vector2((float)newMouseState.X, (float)newMouseState.Y);
+                        Vector2 v2MenuCentre = new Vector2(v2_cursorPosition.X * ciBlockWidth - (int)v2ViewTopLeft.X, v2_cursorPosition.Y * ciBlockWidth - (int)v2ViewTopLeft.Y) * fZoom;
+                        Vector2 v2MousePosition = new Vector2((float)newMouseState.X, (float)newMouseState.Y);
 
-                        v2Misc2.X += 29 * fZoom; v2Misc2.Y += 29 * fZoom;
-                        v2Debug2 = v2Misc2;
+                        v2MenuCentre.X += 29 * fZoom; v2MenuCentre.Y += 29 * fZoom;
+                        v2Debug2 = v2MenuCentre;
 
                         if (Menu_Square.m_sSubmenu == "Main")
                         {
                             // Calc angle by atan2(sin(angle), cos(angle))
 
-                            float fMiscAtan = (float)Math.Atan2(v2LeftStickNormal.X, -v2LeftStickNormal.Y);
-                            sDebug1 = "" + fMiscAtan;
+                            float fStickAngle = (float)Math.Atan2(v2LeftStickNormal.X, -v2LeftStickNormal.Y);
+                            sDebug1 = "" + fStickAngle;
 
                             // With the stick Y already flipped, atan2(x, -y) gives 0 for stick up
                             // and grows clockwise, to about 1.57 for right, pi for down and -1.57
@@ -493,16 +493,16 @@ namespace Dwarves
                             // selects 5, and below -1.6 selects 4. A centred stick selects
                             // nothing.
                             if (v2LeftStickNormal == Vector2.Zero) { Menu_Square.m_iSelected = 0; }
-                            else if (fMiscAtan < -1.6f) { Menu_Square.m_iSelected = 4; }
-                            else if (fMiscAtan < -0.4f) { Menu_Square.m_iSelected = 5; }
-                            else if (fMiscAtan < 0.4f) { Menu_Square.m_iSelected = 1; }
-                            else if (fMiscAtan < 1.6f) { Menu_Square.m_iSelected = 2; }
+                            else if (fStickAngle < -1.6f) { Menu_Square.m_iSelected = 4; }
+                            else if (fStickAngle < -0.4f) { Menu_Square.m_iSelected = 5; }
+                            else if (fStickAngle < 0.4f) { Menu_Square.m_iSelected = 1; }
+                            else if (fStickAngle < 1.6f) { Menu_Square.m_iSelected = 2; }
                             else { Menu_Square.m_iSelected = 3; }
                         }
 
                         if (Menu_Square.m_sSubmenu == "Green Arrows" || Menu_Square.m_sSubmenu == "Red Arrows")
                         {
-                            float fMiscAtan = (float)Math.Atan2(v2LeftStickNormal.X, -v2LeftStickNormal.Y);
+                            float fStickAngle = (float)Math.Atan2(v2LeftStickNormal.X, -v2LeftStickNormal.Y);
 
                             // Arrow submenu sectors: -1.3 to 0.5 selects 1 (up), 0.5 to 1.7
                             // selects 2 (right), beyond 1.7 or below -2.7 selects 3 (down), and
@@ -510,11 +510,11 @@ namespace Dwarves
                             // arrow direction, using the same 0 up, 1 right, 2 down, 3 left order
                             // as the drag code.
                             if (v2LeftStickNormal == Vector2.Zero) { Menu_Square.m_iSelected = 0; }
-                            else if (fMiscAtan < -2.7f) { Menu_Square.m_iSelected = 3; }
-                            else if (fMiscAtan < -1.3f) { Menu_Square.m_iSelected = 4; }
-                            else if (fMiscAtan < -0.5f) { Menu_Square.m_iSelected = 1; }
-                            else if (fMiscAtan < 0.5f) { Menu_Square.m_iSelected = 1; }
-                            else if (fMiscAtan < 1.7f) { Menu_Square.m_iSelected = 2; }
+                            else if (fStickAngle < -2.7f) { Menu_Square.m_iSelected = 3; }
+                            else if (fStickAngle < -1.3f) { Menu_Square.m_iSelected = 4; }
+                            else if (fStickAngle < -0.5f) { Menu_Square.m_iSelected = 1; }
+                            else if (fStickAngle < 0.5f) { Menu_Square.m_iSelected = 1; }
+                            else if (fStickAngle < 1.7f) { Menu_Square.m_iSelected = 2; }
                             else { Menu_Square.m_iSelected = 3; }
                         }
                     }
@@ -541,7 +541,7 @@ namespace Dwarves
                     else if (crPauseMenuOption[8].Contains(X, Y)) { Menu_Pause.m_iSelected = 9; }
                     else { Menu_Pause.m_iSelected = 0; Menu_Pause.m_iChoise = 0; }
 
-                    if (lClick && Menu_Pause.m_iChoise > 0) { MenuInput(Menu_Pause.m_iChoise); Menu_Pause.m_iChoise = 0; }
+                    if (bLeftClick && Menu_Pause.m_iChoise > 0) { MenuInput(Menu_Pause.m_iChoise); Menu_Pause.m_iChoise = 0; }
 
                     if (newMouseState.LeftButton == ButtonState.Pressed && !(xPlayerInteraction).m_bLeftMouse)
                     {
