@@ -341,7 +341,7 @@ namespace Dwarves
                     // This is the world-pixel position of the view's upper-left corner: the
                     // viewport centre minus half the visible size. Example: viewport (1000,800),
                     // screen 1280x720, fZoom 0.5 gives (1000-1280, 800-720) = (-280,80).
-                    Vector2 v2ViewPortTopRight = new Vector2(v2ViewPort.X - screenWidth / fZoom / 2, v2ViewPort.Y - screenHeight / fZoom / 2);
+                    Vector2 v2ViewPortTopLeft = new Vector2(v2ViewPort.X - screenWidth / fZoom / 2, v2ViewPort.Y - screenHeight / fZoom / 2);
 
                     #region Game Key Presses
                     // Escape opens the pause menu only while m_bPause is false, which means only
@@ -585,39 +585,39 @@ namespace Dwarves
                     {
                         xPlayerInteraction.m_bEnterButtonDown = false;
                         if (lWarning.Count > 0)
-                            v2ViewPort = lWarning[0].m_v2Position * 58;
+                            v2ViewPort = lWarning[0].m_v2Position * ciBlockWidth;
                     }
 
-                    int iOutpostnumber = -1;
+                    int iFavouriteSlot = -1;
                     // Digit keys select favourite slots, with D1 as slot 0 through D9 as slot 8
                     // and D0 as slot 9. The same keys also drive the debug digit keys and, in
                     // tower defense, tower selection.
                     if (sKeyboardState.IsKeyDown(Keys.D1) == true)
-                        iOutpostnumber = 0;
+                        iFavouriteSlot = 0;
                     else if (sKeyboardState.IsKeyDown(Keys.D2) == true)
-                        iOutpostnumber = 1;
+                        iFavouriteSlot = 1;
                     else if (sKeyboardState.IsKeyDown(Keys.D3) == true)
-                        iOutpostnumber = 2;
+                        iFavouriteSlot = 2;
                     else if (sKeyboardState.IsKeyDown(Keys.D4) == true)
-                        iOutpostnumber = 3;
+                        iFavouriteSlot = 3;
                     else if (sKeyboardState.IsKeyDown(Keys.D5) == true)
-                        iOutpostnumber = 4;
+                        iFavouriteSlot = 4;
                     else if (sKeyboardState.IsKeyDown(Keys.D6) == true)
-                        iOutpostnumber = 5;
+                        iFavouriteSlot = 5;
                     else if (sKeyboardState.IsKeyDown(Keys.D7) == true)
-                        iOutpostnumber = 6;
+                        iFavouriteSlot = 6;
                     else if (sKeyboardState.IsKeyDown(Keys.D8) == true)
-                        iOutpostnumber = 7;
+                        iFavouriteSlot = 7;
                     else if (sKeyboardState.IsKeyDown(Keys.D9) == true)
-                        iOutpostnumber = 8;
+                        iFavouriteSlot = 8;
                     else if (sKeyboardState.IsKeyDown(Keys.D0) == true)
-                        iOutpostnumber = 9;
+                        iFavouriteSlot = 9;
                     sDebug3 = "IF6";
                     // A favourite slot holds a dwarf index, or a negative value when empty.
-                    if (iOutpostnumber >= 0 && xPlayerInteraction.m_aiFavourites[iOutpostnumber] >= 0)
+                    if (iFavouriteSlot >= 0 && xPlayerInteraction.m_aiFavourites[iFavouriteSlot] >= 0)
                     {
-                        int iDwarfNumber = xPlayerInteraction.m_aiFavourites[iOutpostnumber];
-                        v2ViewPort = lDwarf[iDwarfNumber].m_v2Position * 58;
+                        int iDwarfNumber = xPlayerInteraction.m_aiFavourites[iFavouriteSlot];
+                        v2ViewPort = lDwarf[iDwarfNumber].m_v2Position * ciBlockWidth;
 
                         if (lDwarf[iDwarfNumber].m_iAction == 0)
                         {
@@ -625,7 +625,7 @@ namespace Dwarves
                             // shifted by that fraction of 58 pixels in the walking direction.
                             // Example: 500 gives 29 px. Directions are 0 up, 1 right, 2 down, 3
                             // left.
-                            int iOffset = (int)((lDwarf[iDwarfNumber].m_fMoveProgress / 1000f) * 58);
+                            int iOffset = (int)((lDwarf[iDwarfNumber].m_fMoveProgress / 1000f) * ciBlockWidth);
                             if (lDwarf[iDwarfNumber].m_iDirection == 0)
                                 v2ViewPort.Y -= iOffset;
                             else if (lDwarf[iDwarfNumber].m_iDirection == 1)
@@ -760,8 +760,8 @@ namespace Dwarves
                     // divided by 58. Example: viewport (1000,800), screen 1280x720, fZoom 1, mouse
                     // (640,360) gives (17,13). The int cast truncates toward zero, so a small
                     // negative world position becomes square 0.
-                    Vector2 v2CursorPointer = new Vector2((int)((v2ViewPort.X - screenWidth * 0.5f / fZoom + ((xPlayerInteraction.m_v2MousePos.X)/ fZoom)) / 58),
-                                                          (int)((v2ViewPort.Y - screenHeight *0.5f / fZoom + ((xPlayerInteraction.m_v2MousePos.Y)/ fZoom)) / 58));
+                    Vector2 v2CursorPointer = new Vector2((int)((v2ViewPort.X - screenWidth * 0.5f / fZoom + ((xPlayerInteraction.m_v2MousePos.X)/ fZoom)) / ciBlockWidth),
+                                                          (int)((v2ViewPort.Y - screenHeight *0.5f / fZoom + ((xPlayerInteraction.m_v2MousePos.Y)/ fZoom)) / ciBlockWidth));
 
                     // While a menu is open the cursor square is frozen. Menu actions then apply to
                     // the square the menu was opened on, not to wherever the mouse moved.
@@ -944,7 +944,7 @@ namespace Dwarves
                             if (Dynamite_GetIndex(v2_cursorPosition) >= 0 && bCut == false)
                             {
                                 RemoveElement_Dynamite(v2_cursorPosition);
-                                AddParticleEffect(v2_cursorPosition * 58 + v2StdOffset, "Remove Dynamite");
+                                AddParticleEffect(v2_cursorPosition * ciBlockWidth + v2StdOffset, "Remove Dynamite");
                                 bCut = true;
                             }
                             if (StoneWall_GetIndex(v2_cursorPosition) >= 0 && bCut == false)
@@ -1050,7 +1050,7 @@ namespace Dwarves
                             if (Dynamite_GetIndex(v2_cursorPosition) >= 0 && bCut == false)
                             {
                                 RemoveElement_Dynamite(v2_cursorPosition);
-                                AddParticleEffect(v2_cursorPosition * 58 + v2StdOffset, "Remove Dynamite");
+                                AddParticleEffect(v2_cursorPosition * ciBlockWidth + v2StdOffset, "Remove Dynamite");
                                 bCut = true;
                             }
                             if (StoneWall_GetIndex(v2_cursorPosition) >= 0 && bCut == false)
@@ -1125,9 +1125,9 @@ namespace Dwarves
                                             // counter-clockwise. The result wraps to 0..3.
                                             if (lDwarf[iDwarf].m_iPathPriority == 0 && randomizer.Next(10) > 6)
                                             {
-                                                int Var = randomizer.Next(3);
-                                                if (Var == 2) Var++;
-                                                lDwarf[iDwarf].m_iDirection += Var;
+                                                int iTurn = randomizer.Next(3);
+                                                if (iTurn == 2) iTurn++;
+                                                lDwarf[iDwarf].m_iDirection += iTurn;
                                                 if (lDwarf[iDwarf].m_iDirection > 3) lDwarf[iDwarf].m_iDirection -= 4;
                                             }
                                         }
@@ -1255,7 +1255,7 @@ namespace Dwarves
                                         {
                                             if (Dwarf_CannonFire(v2_cursorPosition, i, iOutpostNumber))
                                             {
-                                                AddParticleEffect(lDwarf[i].m_v2Position * 58 + v2StdOffset, "Grand Explosion");
+                                                AddParticleEffect(lDwarf[i].m_v2Position * ciBlockWidth + v2StdOffset, "Grand Explosion");
                                                 bSomebodyIsShooting = true;
                                             }
                                         }
@@ -1625,9 +1625,9 @@ namespace Dwarves
                                     {
                                         if (lDwarf[iDwarf].m_iPathPriority == 0 && randomizer.Next(10) > 6)
                                         {
-                                            int Var = randomizer.Next(3);
-                                            if (Var == 2) Var++;
-                                            lDwarf[iDwarf].m_iDirection += Var;
+                                            int iTurn = randomizer.Next(3);
+                                            if (iTurn == 2) iTurn++;
+                                            lDwarf[iDwarf].m_iDirection += iTurn;
                                             if (lDwarf[iDwarf].m_iDirection > 3) lDwarf[iDwarf].m_iDirection -= 4;
                                         }
                                     }
@@ -2316,11 +2316,11 @@ namespace Dwarves
                                 if (xPlayerInteraction.m_aiFavourites[xPlayerInteraction.m_xBottomHUD.m_iPressed - 7] > -1)
                                 {
                                     int iNumber = xPlayerInteraction.m_aiFavourites[xPlayerInteraction.m_xBottomHUD.m_iPressed - 7];
-                                    v2ViewPort = lDwarf[iNumber].m_v2Position * 58;
+                                    v2ViewPort = lDwarf[iNumber].m_v2Position * ciBlockWidth;
 
                                     if (lDwarf[iNumber].m_iAction == 0)
                                     {
-                                        int iOffset = (int)((lDwarf[iNumber].m_fMoveProgress / 1000f) * 58);
+                                        int iOffset = (int)((lDwarf[iNumber].m_fMoveProgress / 1000f) * ciBlockWidth);
                                         if (lDwarf[iNumber].m_iDirection == 0)
                                             v2ViewPort.Y -= iOffset;
                                         else if (lDwarf[iNumber].m_iDirection == 1)
@@ -2420,8 +2420,8 @@ namespace Dwarves
                     {
                         // Screen pixel of the centre of the menu's square. Example: square
                         // (18,14), corner (360,440), fZoom 1 gives (684,372) + 29 = (713,401).
-                        Vector2 v2MousePixelPosition = new Vector2(v2_cursorPosition.X * 58 - (int)v2ViewPortTopRight.X,
-                                                                   v2_cursorPosition.Y * 58 - (int)v2ViewPortTopRight.Y) * fZoom;
+                        Vector2 v2MousePixelPosition = new Vector2(v2_cursorPosition.X * ciBlockWidth - (int)v2ViewPortTopLeft.X,
+                                                                   v2_cursorPosition.Y * ciBlockWidth - (int)v2ViewPortTopLeft.Y) * fZoom;
                         Vector2 v2MousePosition = new Vector2(sMouseState.X, sMouseState.Y);
                         v2MousePixelPosition.X += 29 * fZoom;
                         v2MousePixelPosition.Y += 29 * fZoom;
@@ -2503,8 +2503,8 @@ namespace Dwarves
                             #region Menu Selection on Hover
                             // City and outpost menus are anchored one square in from the building
                             // origin, then shifted (70,50) screen pixels regardless of zoom.
-                            v2MousePixelPosition = new Vector2((xCity.m_v2Position.X + 1) * 58 - (int)v2ViewPortTopRight.X,
-                                                               (xCity.m_v2Position.Y + 1) * 58 - (int)v2ViewPortTopRight.Y) * fZoom;
+                            v2MousePixelPosition = new Vector2((xCity.m_v2Position.X + 1) * ciBlockWidth - (int)v2ViewPortTopLeft.X,
+                                                               (xCity.m_v2Position.Y + 1) * ciBlockWidth - (int)v2ViewPortTopLeft.Y) * fZoom;
                             v2MousePixelPosition.X += 29 * fZoom;
                             v2MousePixelPosition.Y += 29 * fZoom;
                             v2MousePixelPosition += new Vector2(70, 50);
@@ -2551,8 +2551,8 @@ namespace Dwarves
                         else if (Menu_Square.m_sSubmenu == "CityFavourite")
                         {
                             #region Menu Selection on Hover
-                            v2MousePixelPosition = new Vector2((xCity.m_v2Position.X + 1) * 58 - (int)v2ViewPortTopRight.X,
-                                                               (xCity.m_v2Position.Y + 1) * 58 - (int)v2ViewPortTopRight.Y) * fZoom;
+                            v2MousePixelPosition = new Vector2((xCity.m_v2Position.X + 1) * ciBlockWidth - (int)v2ViewPortTopLeft.X,
+                                                               (xCity.m_v2Position.Y + 1) * ciBlockWidth - (int)v2ViewPortTopLeft.Y) * fZoom;
                             v2MousePixelPosition.X += 29 * fZoom;
                             v2MousePixelPosition.Y += 29 * fZoom;
                             v2MousePixelPosition += new Vector2(70, 50);
@@ -2593,8 +2593,8 @@ namespace Dwarves
                             int iOutpost = Outpost_GetIndex(v2_cursorPosition);
                             if (iOutpost >= 0)
                             {
-                                v2MousePixelPosition = new Vector2((lOutposts[iOutpost].m_v2Position.X + 1) * 58 - (int)v2ViewPortTopRight.X,
-                                                                   (lOutposts[iOutpost].m_v2Position.Y + 1) * 58 - (int)v2ViewPortTopRight.Y) * fZoom;
+                                v2MousePixelPosition = new Vector2((lOutposts[iOutpost].m_v2Position.X + 1) * ciBlockWidth - (int)v2ViewPortTopLeft.X,
+                                                                   (lOutposts[iOutpost].m_v2Position.Y + 1) * ciBlockWidth - (int)v2ViewPortTopLeft.Y) * fZoom;
                                 v2MousePixelPosition.X += 29 * fZoom;
                                 v2MousePixelPosition.Y += 29 * fZoom;
                                 v2MousePixelPosition += new Vector2(70, 50);
@@ -2655,8 +2655,8 @@ namespace Dwarves
                             int iOutpost = Outpost_GetIndex(v2_cursorPosition);
                             if (iOutpost >= 0)
                             {
-                                v2MousePixelPosition = new Vector2((lOutposts[iOutpost].m_v2Position.X + 1) * 58 - (int)v2ViewPortTopRight.X,
-                                                                   (lOutposts[iOutpost].m_v2Position.Y + 1) * 58 - (int)v2ViewPortTopRight.Y) * fZoom;
+                                v2MousePixelPosition = new Vector2((lOutposts[iOutpost].m_v2Position.X + 1) * ciBlockWidth - (int)v2ViewPortTopLeft.X,
+                                                                   (lOutposts[iOutpost].m_v2Position.Y + 1) * ciBlockWidth - (int)v2ViewPortTopLeft.Y) * fZoom;
                                 v2MousePixelPosition.X += 29 * fZoom;
                                 v2MousePixelPosition.Y += 29 * fZoom;
                                 v2MousePixelPosition += new Vector2(70, 50);
@@ -2695,8 +2695,8 @@ namespace Dwarves
                             {
                                 // Tower menu buttons sit at fixed offsets below the tower: upgrade
                                 // at +60, sell at +25, both 34 px.
-                                v2MousePixelPosition = new Vector2((xTowerDefense.lxTowers[iTower].v2Position.X + 1) * 58 - (int)v2ViewPortTopRight.X,
-                                                                   xTowerDefense.lxTowers[iTower].v2Position.Y * 58 - (int)v2ViewPortTopRight.Y) * fZoom;
+                                v2MousePixelPosition = new Vector2((xTowerDefense.lxTowers[iTower].v2Position.X + 1) * ciBlockWidth - (int)v2ViewPortTopLeft.X,
+                                                                   xTowerDefense.lxTowers[iTower].v2Position.Y * ciBlockWidth - (int)v2ViewPortTopLeft.Y) * fZoom;
                                 v2MousePixelPosition.X += 29 * fZoom;
                                 v2MousePixelPosition.Y += 14 * fZoom;
                                 //Top One
@@ -3126,10 +3126,9 @@ namespace Dwarves
                     {
                         Vector2 v2OldCorner = new Vector2(v2ViewPort.X - screenWidth / fOldZoom / 2, v2ViewPort.Y - screenHeight / fOldZoom / 2);
                         Vector2 v2NewCorner = new Vector2(v2ViewPort.X - screenWidth / fZoom / 2, v2ViewPort.Y - screenHeight / fZoom / 2);
-                        Vector2 zup = v2OldCorner + v2MousePosition / fOldZoom;
-                        Vector2 zip = v2NewCorner + v2MousePosition / fZoom;
-                        Vector2 zap = zip - zup;
-                        v2ViewPort -= zap;
+                        Vector2 v2MouseWorldBefore = v2OldCorner + v2MousePosition / fOldZoom;
+                        Vector2 v2MouseWorldAfter = v2NewCorner + v2MousePosition / fZoom;
+                        v2ViewPort -= v2MouseWorldAfter - v2MouseWorldBefore;
                     }
                     if (fZoom != fOldZoom)
                         sDebug1 = "" + ((fZoom - fOldZoom) * v2ScreenMiddle);
@@ -3172,8 +3171,8 @@ namespace Dwarves
                     if (b_scrollToggle == true)
                     {
                         Vector2 v2NewMouse = new Vector2(sMouseState.X, sMouseState.Y);
-                        Vector2 v2OldMouse = v2_rightMouseOrigin - v2NewMouse;
-                        v2ViewPort = v2_snapShotViewPort + (v2OldMouse / fZoom);
+                        Vector2 v2DragOffset = v2_rightMouseOrigin - v2NewMouse;
+                        v2ViewPort = v2_snapShotViewPort + (v2DragOffset / fZoom);
                     }
                     if (xPlayerInteraction.m_bRightMouseDown == true)
                     {
