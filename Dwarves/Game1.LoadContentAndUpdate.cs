@@ -32,8 +32,8 @@ namespace Dwarves
                 // file so the next start reads a valid file.
                 if (File.Exists(sAppData + "HurrDurr"))
                 {
-                    Boolean bHurr = false;
-                    Boolean bBurr = false;
+                    Boolean bMainLoadFailed = false;
+                    Boolean bBackupLoadFailed = false;
                     try
                     {
                         xPointlessData = SaveLoad.LoadPointlessData(sAppData + "HurrDurr");
@@ -43,9 +43,9 @@ namespace Dwarves
                     {
                         // Only a failed read of the main file moves on to the backup; a good main
                         // file never touches the backup here.
-                        bHurr = true;
+                        bMainLoadFailed = true;
                     }
-                    if (bHurr)
+                    if (bMainLoadFailed)
                     {
                         try
                         {
@@ -54,14 +54,14 @@ namespace Dwarves
                         }
                         catch
                         {
-                            bBurr = true;
+                            bBackupLoadFailed = true;
                         }
                     }
 
-                    // Reached only when both the main file and the backup failed to load. bBurr
+                    // Reached only when both the main file and the backup failed to load. bBackupLoadFailed
                     // stays false when the main file loaded, so the else branch runs for a file
                     // read from either copy.
-                    if (bBurr)
+                    if (bBackupLoadFailed)
                     {
                         xPointlessData = new PointlessData();
                         xPointlessData.liChallengesCompleted = new List<int>();
@@ -150,7 +150,7 @@ namespace Dwarves
                         // Overwrites the backup with the main file only when the main file
                         // loaded: copying a file that failed to load would replace the good
                         // backup with the bad one.
-                        if (!bHurr)
+                        if (!bMainLoadFailed)
                         {
                             File.Copy(sAppData + "HurrDurr", sAppData + "BurrFlurr", true);
                         }
@@ -663,8 +663,8 @@ namespace Dwarves
                     base.Exit();
                 }
 
-                KeyboardState ksLol = Keyboard.GetState();
-                if (ksLol.IsKeyDown(Keys.H))
+                KeyboardState ksCrashKeys = Keyboard.GetState();
+                if (ksCrashKeys.IsKeyDown(Keys.H))
                 {
                     if (!bCrashKeyHeld)
                     {
@@ -672,7 +672,7 @@ namespace Dwarves
                         sCrashKeysTyped += "H";
                     }
                     bCrashKeyHeld = true;
-                }else if (ksLol.IsKeyDown(Keys.I))
+                }else if (ksCrashKeys.IsKeyDown(Keys.I))
                 {
                     if (!bCrashKeyHeld)
                     {
@@ -680,7 +680,7 @@ namespace Dwarves
                         sCrashKeysTyped += "I";
                     }
                     bCrashKeyHeld = true;
-                }else if (ksLol.IsKeyDown(Keys.O))
+                }else if (ksCrashKeys.IsKeyDown(Keys.O))
                 {
                     if (!bCrashKeyHeld)
                     {
