@@ -37,11 +37,11 @@ namespace Dwarves
                     }
                     // The "click for help" label bobs on a 50-frame triangle wave between 0 and
                     // 10. For example, frame 12 gives 4.8 and frame 37 gives 5.2.
-                    int iN = iFrameUpdates % 50;
-                    if (iN < 25)
-                        fYOffSet = (iN / 25f) * 10;
+                    int iBobFrame = iFrameUpdates % 50;
+                    if (iBobFrame < 25)
+                        fYOffSet = (iBobFrame / 25f) * 10;
                     else
-                        fYOffSet = 10 - ((iN - 25) / 25f) * 10;
+                        fYOffSet = 10 - ((iBobFrame - 25) / 25f) * 10;
 
                     spriteBatch.Draw(xTextureHandler.GUI_ClickForHelp, new Vector2(190 + iWidth * 1.1f * i, 330 + fYOffSet) * fScaleVs1280p, null, col, 0, new Vector2(125, 20), fScaleVs1280p, SpriteEffects.None, 1.0f);
 
@@ -225,7 +225,7 @@ namespace Dwarves
             }
 
             float fScale = 1;
-            Vector2 v2Hacks = new Vector2(0.5f, 1);
+            Vector2 v2ButtonScale = new Vector2(0.5f, 1);
             spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2, screenHeight / 2), new Rectangle(0, 0, 480, 640), colFade, 0, new Vector2(480 / 2, 640 / 2), fMul * fScale * new Vector2(1, 0.6f), SpriteEffects.None, 1.0f);
 
             Vector2 v2Origin = new Vector2(316 / 2, 84 / 2);
@@ -238,14 +238,14 @@ namespace Dwarves
                 iTexOffSet = 1;
             else
                 iTexOffSet = 0;
-            spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2 - 93, screenHeight / 2 + (100 * fScale)), new Rectangle(525, 120 + 84 * iTexOffSet, 316, 84), colFade, 0, v2Origin, fScale * v2Hacks, SpriteEffects.None, 1.0f);
+            spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2 - 93, screenHeight / 2 + (100 * fScale)), new Rectangle(525, 120 + 84 * iTexOffSet, 316, 84), colFade, 0, v2Origin, fScale * v2ButtonScale, SpriteEffects.None, 1.0f);
             if (Menu_Pause.m_iChoise == 2)
                 iTexOffSet = 2;
             else if (Menu_Pause.m_iSelected == 2)
                 iTexOffSet = 1;
             else
                 iTexOffSet = 0;
-            spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2 + 80, screenHeight / 2 + (100 * fScale)), new Rectangle(525, 120 + 84 * iTexOffSet, 316, 84), colFade, 0, v2Origin, fScale * v2Hacks, SpriteEffects.None, 1.0f);
+            spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2 + 80, screenHeight / 2 + (100 * fScale)), new Rectangle(525, 120 + 84 * iTexOffSet, 316, 84), colFade, 0, v2Origin, fScale * v2ButtonScale, SpriteEffects.None, 1.0f);
 
             spriteBatch.DrawString(fontMenu, "Yes", new Vector2(screenWidth / 2 - 93 - fontMenu.MeasureString("Yes").X / 2, screenHeight / 2 + (100 * fScale) - fontMenu.MeasureString("Yes").Y / 2) + new Vector2(0, 2), new Color(col, fGreyOut));
             spriteBatch.DrawString(fontMenu, "No", new Vector2(screenWidth / 2 + 80 - fontMenu.MeasureString("No").X / 2, screenHeight / 2 + (100 * fScale) - fontMenu.MeasureString("No").Y / 2) + new Vector2(0, 2), new Color(col, fGreyOut));
@@ -334,11 +334,11 @@ namespace Dwarves
                     {
                         col = new Color(Color.White, 0.5f);
                     }
-                    int iN = iFrameUpdates % 50;
-                    if (iN < 25)
-                        fYOffSet = (iN / 25f) * 10;
+                    int iBobFrame = iFrameUpdates % 50;
+                    if (iBobFrame < 25)
+                        fYOffSet = (iBobFrame / 25f) * 10;
                     else
-                        fYOffSet = 10 - ((iN - 25) / 25f) * 10;
+                        fYOffSet = 10 - ((iBobFrame - 25) / 25f) * 10;
 
                     spriteBatch.Draw(xTextureHandler.GUI_ClickForHelp, new Vector2(150 + iWidth * 0.8f * i, 250 + fYOffSet) * fScaleVs1280p, null, col, 0, new Vector2(125, 20), fScaleVs1280p, SpriteEffects.None, 1.0f);
 
@@ -469,49 +469,49 @@ namespace Dwarves
                 xCity.m_iHP = xCity.m_iMaxHP;
             }
         }
-        private void DynamicMap_RecalculateNow(int i)
+        private void DynamicMap_RecalculateNow(int p_iMap)
         {
-            for (int x = 0; x < lDynamicMaps[i].iWidth; x++)
+            for (int x = 0; x < lDynamicMaps[p_iMap].iWidth; x++)
             {
-                for (int y = 0; y < lDynamicMaps[i].iHeight; y++)
+                for (int y = 0; y < lDynamicMaps[p_iMap].iHeight; y++)
                 {
-                    lDynamicMaps[i].SquareDirRegularPath[x, y] = 4;
-                    lDynamicMaps[i].SquareLengthRegularPath[x, y] = 60000;
-                    lDynamicMaps[i].SquareDirWallPath[x, y] = 4;
-                    lDynamicMaps[i].SquareLengthWallPath[x, y] = 60000;
+                    lDynamicMaps[p_iMap].SquareDirRegularPath[x, y] = 4;
+                    lDynamicMaps[p_iMap].SquareLengthRegularPath[x, y] = 60000;
+                    lDynamicMaps[p_iMap].SquareDirWallPath[x, y] = 4;
+                    lDynamicMaps[p_iMap].SquareLengthWallPath[x, y] = 60000;
                 }
             }
             // The target must be seeded after the fill loop, because the loop would overwrite it
             // with 60000.
-            lDynamicMaps[i].SquareDirRegularPath[(int)lDynamicMaps[i].v2MapTarget.X,
-                                                (int)lDynamicMaps[i].v2MapTarget.Y] = 0;
-            lDynamicMaps[i].SquareLengthRegularPath[(int)lDynamicMaps[i].v2MapTarget.X,
-                                                    (int)lDynamicMaps[i].v2MapTarget.Y] = 0;
-            lDynamicMaps[i].SquareDirWallPath[(int)lDynamicMaps[i].v2MapTarget.X,
-                                                (int)lDynamicMaps[i].v2MapTarget.Y] = 0;
-            lDynamicMaps[i].SquareLengthWallPath[(int)lDynamicMaps[i].v2MapTarget.X,
-                                                    (int)lDynamicMaps[i].v2MapTarget.Y] = 0;
+            lDynamicMaps[p_iMap].SquareDirRegularPath[(int)lDynamicMaps[p_iMap].v2MapTarget.X,
+                                                (int)lDynamicMaps[p_iMap].v2MapTarget.Y] = 0;
+            lDynamicMaps[p_iMap].SquareLengthRegularPath[(int)lDynamicMaps[p_iMap].v2MapTarget.X,
+                                                    (int)lDynamicMaps[p_iMap].v2MapTarget.Y] = 0;
+            lDynamicMaps[p_iMap].SquareDirWallPath[(int)lDynamicMaps[p_iMap].v2MapTarget.X,
+                                                (int)lDynamicMaps[p_iMap].v2MapTarget.Y] = 0;
+            lDynamicMaps[p_iMap].SquareLengthWallPath[(int)lDynamicMaps[p_iMap].v2MapTarget.X,
+                                                    (int)lDynamicMaps[p_iMap].v2MapTarget.Y] = 0;
 
             // Both the lists and the hv2 sets are cleared and refilled as pairs. This keeps each
             // open list and its set holding the same cells. Leftover entries from an earlier run
             // would let stale cells join the new wave.
-            lDynamicMaps[i].lv2OpenWaveRegular.Clear();
-            lDynamicMaps[i].lv2OpenWaveWall.Clear();
-            lDynamicMaps[i].hv2OpenWaveWall.Clear();
-            lDynamicMaps[i].hv2OpenWaveRegular.Clear();
-            lDynamicMaps[i].lv2CloseWaveRegular.Clear();
-            lDynamicMaps[i].lv2CloseWaveWall.Clear();
-            lDynamicMaps[i].hv2CloseWaveWall.Clear();
-            lDynamicMaps[i].hv2CloseWaveRegular.Clear();
-            lDynamicMaps[i].hv2OpenWaveRegular.Add(lDynamicMaps[i].v2MapTarget);
-            lDynamicMaps[i].hv2OpenWaveWall.Add(lDynamicMaps[i].v2MapTarget);
-            lDynamicMaps[i].lv2OpenWaveRegular.AddLast(lDynamicMaps[i].v2MapTarget);
-            lDynamicMaps[i].lv2OpenWaveWall.AddLast(lDynamicMaps[i].v2MapTarget);
+            lDynamicMaps[p_iMap].lv2OpenWaveRegular.Clear();
+            lDynamicMaps[p_iMap].lv2OpenWaveWall.Clear();
+            lDynamicMaps[p_iMap].hv2OpenWaveWall.Clear();
+            lDynamicMaps[p_iMap].hv2OpenWaveRegular.Clear();
+            lDynamicMaps[p_iMap].lv2CloseWaveRegular.Clear();
+            lDynamicMaps[p_iMap].lv2CloseWaveWall.Clear();
+            lDynamicMaps[p_iMap].hv2CloseWaveWall.Clear();
+            lDynamicMaps[p_iMap].hv2CloseWaveRegular.Clear();
+            lDynamicMaps[p_iMap].hv2OpenWaveRegular.Add(lDynamicMaps[p_iMap].v2MapTarget);
+            lDynamicMaps[p_iMap].hv2OpenWaveWall.Add(lDynamicMaps[p_iMap].v2MapTarget);
+            lDynamicMaps[p_iMap].lv2OpenWaveRegular.AddLast(lDynamicMaps[p_iMap].v2MapTarget);
+            lDynamicMaps[p_iMap].lv2OpenWaveWall.AddLast(lDynamicMaps[p_iMap].v2MapTarget);
             // bToBeRecalculated is cleared and bRecalculating is set last, so the map is marked as
             // recalculating only after its grids and waves are fully reset.
-            lDynamicMaps[i].iFramesSinceLastCompletion = 0;
-            lDynamicMaps[i].bToBeRecalculated = false;
-            lDynamicMaps[i].bRecalculating = true;
+            lDynamicMaps[p_iMap].iFramesSinceLastCompletion = 0;
+            lDynamicMaps[p_iMap].bToBeRecalculated = false;
+            lDynamicMaps[p_iMap].bRecalculating = true;
         }
 
 
