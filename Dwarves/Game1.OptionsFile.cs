@@ -302,7 +302,7 @@ namespace Dwarves
             string sLine;
             int iFirst, iNum;
             string sTemp;
-            double iValue;
+            double dValue;
             try
             {
                 while (!reader.EndOfStream)
@@ -314,69 +314,69 @@ namespace Dwarves
                         iFirst = sLine.IndexOf(":") + 1;
                         iNum = sLine.IndexOf(";") - iFirst;
                         sTemp = sLine.Substring(iFirst, iNum);
-                        iValue = Convert.ToDouble(sTemp);
+                        dValue = Convert.ToDouble(sTemp);
 
                         // Matching is by substring in this order, so a new key must not contain an
                         // earlier key's text, or it will be taken by that branch. Keys absent from
                         // the file keep their current values.
                         if (sLine.Contains("#Wall_Cost"))
                         {
-                            this.ciCostStoneWall = (int)iValue;
+                            this.ciCostStoneWall = (int)dValue;
                         }
                         else if (sLine.Contains("#GreenArrow_Cost"))
                         {
-                            this.ciCostGreenArrow = (int)iValue;
+                            this.ciCostGreenArrow = (int)dValue;
                         }
                         else if (sLine.Contains("#RedArrow_Cost"))
                         {
-                            this.ciCostRedArrow = (int)iValue;
+                            this.ciCostRedArrow = (int)dValue;
                         }
                         else if (sLine.Contains("#Solidify_Cost"))
                         {
-                            this.ciCostSolidify = (int)iValue;
+                            this.ciCostSolidify = (int)dValue;
                         }
                         else if (sLine.Contains("#Dynamite_Cost"))
                         {
-                            this.ciCostDynamite = (int)iValue;
+                            this.ciCostDynamite = (int)dValue;
                         }
                         else if (sLine.Contains("#Bronze_Value"))
                         {
-                            ciMineralBronze = (int)iValue;
+                            ciMineralBronze = (int)dValue;
                         }
                         else if (sLine.Contains("#Silver_Value"))
                         {
-                            ciMineralSilver = (int)iValue;
+                            ciMineralSilver = (int)dValue;
                         }
                         else if (sLine.Contains("#Gold_Value"))
                         {
-                            ciMineralGold = (int)iValue;
+                            ciMineralGold = (int)dValue;
                         }
                         else if (sLine.Contains("#Crystal_Value"))
                         {
-                            ciMineralCrystal = (int)iValue;
+                            ciMineralCrystal = (int)dValue;
                         }
                         else if (sLine.Contains("#Resolution_Width"))
                         {
                             // Resolution is clamped to the current display size, e.g. a saved
                             // width of 2560 on a 1920-wide display becomes 1920.
-                            if (iValue > graphics.GraphicsDevice.DisplayMode.Width)
+                            if (dValue > graphics.GraphicsDevice.DisplayMode.Width)
                             {
                                 graphics.PreferredBackBufferWidth = graphics.GraphicsDevice.DisplayMode.Width;
                             }
                             else
                             {
-                                graphics.PreferredBackBufferWidth = (int)iValue;
+                                graphics.PreferredBackBufferWidth = (int)dValue;
                             }
                         }
                         else if (sLine.Contains("#Resolution_Height"))
                         {
-                            if (iValue > graphics.GraphicsDevice.DisplayMode.Height)
+                            if (dValue > graphics.GraphicsDevice.DisplayMode.Height)
                             {
                                 graphics.PreferredBackBufferHeight = graphics.GraphicsDevice.DisplayMode.Height;
                             }
                             else
                             {
-                                graphics.PreferredBackBufferHeight = (int)iValue;
+                                graphics.PreferredBackBufferHeight = (int)dValue;
                             }
                         }
                         else if (sLine.Contains("#FullScreen"))
@@ -384,7 +384,7 @@ namespace Dwarves
                             // Boolean flags only apply their non-default value. Any other number
                             // leaves the field unchanged, so the file cannot switch a flag back
                             // within one run once it is set.
-                            if (iValue == 1)
+                            if (dValue == 1)
                             {
                                 graphics.IsFullScreen = true;
                             }
@@ -395,125 +395,125 @@ namespace Dwarves
                         }
                         else if (sLine.Contains("#WarningDisplayScale"))
                         {
-                            xOptions.m_fWarningDisplayScale = (float)iValue;
+                            xOptions.m_fWarningDisplayScale = (float)dValue;
                         }
                         else if (sLine.Contains("#WarningDisplayTime"))
                         {
-                            xOptions.m_fWarningDisplayTime = (float)iValue;
+                            xOptions.m_fWarningDisplayTime = (float)dValue;
                         }
                         else if (sLine.Contains("#ShowTooltips"))
                         {
-                            if (iValue == 0)
+                            if (dValue == 0)
                             {
                                 xOptions.m_bShowTooltips = false;
                             }
                         }
                         else if (sLine.Contains("#TooltipDelay"))
                         {
-                            xOptions.m_iTooltipDelay = (int)iValue;
+                            xOptions.m_iTooltipDelay = (int)dValue;
                         }
                         else if (sLine.Contains("#ArrowHelpStart"))
                         {
-                            if (iValue == 0)
+                            if (dValue == 0)
                             {
                                 xOptions.m_bArrowDragHelpersOrigin = false;
                             }
                         }
                         else if (sLine.Contains("#ArrowHelpEnd"))
                         {
-                            if (iValue == 0)
+                            if (dValue == 0)
                             {
                                 xOptions.m_bArrowDragHelpersEnd = false;
                             }
                         }
                         else if (sLine.Contains("#MinZoom"))
                         {
-                            xOptions.m_fZoomOutMax = (float)iValue;
+                            xOptions.m_fZoomOutMax = (float)dValue;
                         }
                         else if (sLine.Contains("#MasterVolume"))
                         {
-                            xOptions.m_fMasterVolume = (float)iValue;
+                            xOptions.m_fMasterVolume = (float)dValue;
                         }
                         else if (sLine.Contains("#MusicVolume"))
                         {
-                            xOptions.m_fMusicVolume = (float)iValue;
+                            xOptions.m_fMusicVolume = (float)dValue;
                         }
                         else if (sLine.Contains("#FxVolume"))
                         {
-                            xOptions.m_fFxVolume = (float)iValue;
+                            xOptions.m_fFxVolume = (float)dValue;
                         }
                         else if (sLine.Contains("#VoiceVolume"))
                         {
-                            xOptions.m_fVoiceVolume = (float)iValue;
+                            xOptions.m_fVoiceVolume = (float)dValue;
                         }
                         else if (sLine.Contains("#WarningLoc"))
                         {
-                            xOptions.m_iTrialTimer = (int)iValue;
+                            xOptions.m_iTrialTimer = (int)dValue;
                         }
                         else if (sLine.Contains("#WarningTunes"))
                         {
-                            if (iValue == 0)
+                            if (dValue == 0)
                             {
                                 xOptions.m_bPlayWarningTunes = false;
                             }
                         }
                         else if (sLine.Contains("#GUIScale"))
                         {
-                            xOptions.m_fGUIScale = (float)iValue;
+                            xOptions.m_fGUIScale = (float)dValue;
                         }
                         else if (sLine.Contains("#Decorations"))
                         {
-                            xOptions.m_fDecorations = (float)iValue;
+                            xOptions.m_fDecorations = (float)dValue;
                         }
                         else if (sLine.Contains("#HelpOnEasy"))
                         {
-                            if (iValue == 0)
+                            if (dValue == 0)
                             {
                                 xOptions.m_bShowTips = false;
                             }
                         }
                         else if (sLine.Contains("#HasRunTutorial"))
                         {
-                            if (iValue == 1)
+                            if (dValue == 1)
                             {
                                 xOptions.m_bHasEnteredTutorial = true;
                             }
                         }
                         else if (sLine.Contains("#IsLeftHanded"))
                         {
-                            if (iValue == 1)
+                            if (dValue == 1)
                             {
                                 xOptions.m_bLeftHanded = true;
                             }
                         }
                         else if (sLine.Contains("#HasStartedArcade"))
                         {
-                            if (iValue == 1)
+                            if (dValue == 1)
                             {
                                 xOptions.m_bHasStartedArcade = true;
                             }
                         }
                         else if (sLine.Contains("#Colorblind"))
                         {
-                            if(iValue == 1)
+                            if(dValue == 1)
                             {
                                 xOptions.m_bColorblind = true;
                             }
                         }
                         else if(sLine.Contains("#Hurr"))
                         {
-                            xAxeThrow.iHighScore = (int)iValue;
+                            xAxeThrow.iHighScore = (int)dValue;
                         }
                         else if (sLine.Contains("#Carni"))
                         {
-                            if (iValue == 1)
+                            if (dValue == 1)
                             {
                                 xOptions.m_bHasStartedInCarnival = true;
                             }
                         }
                         else if (sLine.Contains("#CarnyTiles"))
                         {
-                            if (iValue == 1)
+                            if (dValue == 1)
                             {
                                 xOptions.m_bUseCarnivalTiles = true;
                             }
@@ -826,9 +826,9 @@ namespace Dwarves
                     "_" + p_sMessage;
                 System.Net.WebRequest xRequest = System.Net.WebRequest.Create(sAddress);
                 using (System.Net.WebResponse xGetResult = xRequest.GetResponse())
-                using (System.IO.StreamReader recievestream = new System.IO.StreamReader(xGetResult.GetResponseStream()))
+                using (System.IO.StreamReader xResponseReader = new System.IO.StreamReader(xGetResult.GetResponseStream()))
                 {
-                    recievestream.ReadToEnd();
+                    xResponseReader.ReadToEnd();
                 }
             }
             catch { }
