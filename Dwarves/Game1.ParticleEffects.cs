@@ -73,8 +73,7 @@ namespace Dwarves
                     }
                     else
                     {
-                        int rand = randomizer.Next(2);
-                        if (rand == 0)
+                        if (randomizer.Next(2) == 0)
                             temp.m_sTexture = "Smoke02";
                         else
                             temp.m_sTexture = "Smoke03";
@@ -123,16 +122,14 @@ namespace Dwarves
                     }
                     else if (i < 6)
                     {
-                        int rand = randomizer.Next(2);
-                        if (rand == 0)
+                        if (randomizer.Next(2) == 0)
                             temp.m_sTexture = "Smoke02";
                         else
                             temp.m_sTexture = "Smoke03";
                     }
                     else if (i < 8)
                     {
-                        int rand = randomizer.Next(2);
-                        if (rand == 0)
+                        if (randomizer.Next(2) == 0)
                             temp.m_sTexture = "Smoke02";
                         else
                             temp.m_sTexture = "Smoke03";
@@ -200,16 +197,14 @@ namespace Dwarves
                     }
                     else if (i < 6)
                     {
-                        int rand = randomizer.Next(2);
-                        if (rand == 0)
+                        if (randomizer.Next(2) == 0)
                             temp.m_sTexture = "Smoke02";
                         else
                             temp.m_sTexture = "Smoke03";
                     }
                     else if (i < 8)
                     {
-                        int rand = randomizer.Next(2);
-                        if (rand == 0)
+                        if (randomizer.Next(2) == 0)
                             temp.m_sTexture = "Smoke02";
                         else
                             temp.m_sTexture = "Smoke03";
