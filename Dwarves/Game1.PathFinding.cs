@@ -368,34 +368,34 @@ namespace Dwarves
             }
             else
             {
-                int pipoint = FindPath_CheckNode(lCheckedSquare, Goal);
+                int iPathNode = FindPath_CheckNode(lCheckedSquare, Goal);
 
                 // Only squares in the checked list are followed, so every parent of the goal must
                 // have been moved to lCheckedSquare before this walk; a direction that points at
                 // an unchecked square makes the lookup return -1 and the index throws.
-                while (lCheckedSquare[pipoint].m_v2Position != Origin)
+                while (lCheckedSquare[iPathNode].m_v2Position != Origin)
                 {
-                    liReturnedPath.Add(lCheckedSquare[pipoint].m_iDirection);
+                    liReturnedPath.Add(lCheckedSquare[iPathNode].m_iDirection);
 
-                    Vector2 v2DirFixer = lCheckedSquare[pipoint].m_v2Position;
+                    Vector2 v2DirFixer = lCheckedSquare[iPathNode].m_v2Position;
 
-                    if (lCheckedSquare[pipoint].m_iDirection == 0)
+                    if (lCheckedSquare[iPathNode].m_iDirection == 0)
                     {
                         v2DirFixer.Y++;
                     }
-                    else if (lCheckedSquare[pipoint].m_iDirection == 1)
+                    else if (lCheckedSquare[iPathNode].m_iDirection == 1)
                     {
                         v2DirFixer.X--;
                     }
-                    else if (lCheckedSquare[pipoint].m_iDirection == 2)
+                    else if (lCheckedSquare[iPathNode].m_iDirection == 2)
                     {
                         v2DirFixer.Y--;
                     }
-                    else if (lCheckedSquare[pipoint].m_iDirection == 3)
+                    else if (lCheckedSquare[iPathNode].m_iDirection == 3)
                     {
                         v2DirFixer.X++;
                     }
-                    pipoint = FindPath_CheckNode(lCheckedSquare, v2DirFixer);
+                    iPathNode = FindPath_CheckNode(lCheckedSquare, v2DirFixer);
                 }
                 liReturnedPath.Reverse();
             }
@@ -462,38 +462,38 @@ namespace Dwarves
         /// </summary>
         private Vector2 FindPath_Beacon(Vector2 p_v2Origin, int p_iLifespan, string p_sReceiver, int p_iMaxReceivers, bool p_bOverride, string p_sSource)
         {
-            Vector2 v2ReturnThis = p_v2Origin;
+            Vector2 v2CurrPos = p_v2Origin;
 
             List<GenericFront> lFront = new List<GenericFront>();
             List<GenericFront> lChecked = new List<GenericFront>();
 
             // Add les base
-            lFront.Add(new GenericFront(v2ReturnThis, v2ReturnThis, p_iLifespan));
+            lFront.Add(new GenericFront(v2CurrPos, v2CurrPos, p_iLifespan));
 
             // p_iLifespan counts processed squares, so a lifespan of 0 never checks even the
             // origin square itself.
             while ((lFront.Count > 0 && p_iLifespan > 0))
             {
-                v2ReturnThis = lFront[0].m_v2Position;
+                v2CurrPos = lFront[0].m_v2Position;
                 
                 for (int i = 0; i < 4; i++)
                 {
                     Vector2 v2Temp;
                     if (i == 0)
                     {
-                        v2Temp = v2ReturnThis + new Vector2(0, -1);
+                        v2Temp = v2CurrPos + new Vector2(0, -1);
                     }
                     else if (i == 1)
                     {
-                        v2Temp = v2ReturnThis + new Vector2(1, 0);
+                        v2Temp = v2CurrPos + new Vector2(1, 0);
                     }
                     else if (i == 2)
                     {
-                        v2Temp = v2ReturnThis + new Vector2(0, 1);
+                        v2Temp = v2CurrPos + new Vector2(0, 1);
                     }
                     else
                     {
-                        v2Temp = v2ReturnThis + new Vector2(-1, 0);
+                        v2Temp = v2CurrPos + new Vector2(-1, 0);
                     }
 
                     
@@ -610,8 +610,7 @@ namespace Dwarves
                             int iEnemy = Enemy_GetIndex(p_v2Origin);
                             if (iEnemy != -1)
                             {
-                                Vector2 v2TempPos = lEnemy[iEnemy].m_v2Position;
-                                lDwarf[iDwarf].m_v2BossPos = v2TempPos;
+                                lDwarf[iDwarf].m_v2BossPos = lEnemy[iEnemy].m_v2Position;
 
                                 lDwarf[iDwarf].m_xTargetMinion = null;
                                 
@@ -863,8 +862,8 @@ namespace Dwarves
                 xstep = -1;
             }
 
-            int ytil = 0;
-            int xtil = 0;
+            int iMapX = 0;
+            int iMapY = 0;
 
             while (x != p2.X)
             {
@@ -881,20 +880,20 @@ namespace Dwarves
 
                 if (bSteep)
                 {
-                    ytil = y;
-                    xtil = x;
+                    iMapX = y;
+                    iMapY = x;
                 }
                 else
                 {
-                    ytil = x;
-                    xtil = y;
+                    iMapX = x;
+                    iMapY = y;
                 }
 
                 // The & operators evaluate every bound; the map is indexed [column,row], so the
                 // first index is checked against the width.
-                if (ytil >= 0 & ytil < playFieldWidth & xtil >= 0 & xtil < playFieldHeight)
+                if (iMapX >= 0 & iMapX < playFieldWidth & iMapY >= 0 & iMapY < playFieldHeight)
                 {
-                    if (abyGameMap[ytil, xtil] != (int)MapSquareType.OPEN)
+                    if (abyGameMap[iMapX, iMapY] != (int)MapSquareType.OPEN)
                     {
                         // Collided!
                         return false;
@@ -959,8 +958,8 @@ namespace Dwarves
             
             //Let's Set Incrementers.
 
-            int ytil = 0;
-            int xtil = 0;
+            int iMapX = 0;
+            int iMapY = 0;
 
             while (x != p2.X)
             {
@@ -975,22 +974,22 @@ namespace Dwarves
 
                 if (steep)
                 {
-                    ytil = y;
-                    xtil = x;
+                    iMapX = y;
+                    iMapY = x;
                 }
                 else
                 {
-                    ytil = x;
-                    xtil = y;
+                    iMapX = x;
+                    iMapY = y;
                 }
 
-                if (ytil >= 0 & ytil < playFieldWidth & xtil >= 0 & xtil < playFieldHeight)
+                if (iMapX >= 0 & iMapX < playFieldWidth & iMapY >= 0 & iMapY < playFieldHeight)
                 {
-                    if (abyGameMap[ytil, xtil] != (int)MapSquareType.OPEN)
+                    if (abyGameMap[iMapX, iMapY] != (int)MapSquareType.OPEN)
                     {
                         break;
                     }
-                    lv2SeenSquares.Add(new Vector2(ytil, xtil));
+                    lv2SeenSquares.Add(new Vector2(iMapX, iMapY));
                 }
                 else
                 {
