@@ -301,13 +301,13 @@ namespace Dwarves
             {
                 //Dimensions
                 float fTotalWidth = 250;
-                float fX = 100;
-                float fY = 40;
+                float fPanelTop = 100;
+                float fObjIndent = 40;
                 float fQuestScale = 0.5f;
                 float fObjScale = 0.75f;
                 float fObjHeight = 50f * fObjScale;
                 //Position
-                Vector2 v2GUIPosition = new Vector2(screenWidth - fTotalWidth, fX);
+                Vector2 v2GUIPosition = new Vector2(screenWidth - fTotalWidth, fPanelTop);
                 float fStringCounter = 0f;
                 //Fonts
                 Color colorText = new Color(247, 166, 25);
@@ -378,7 +378,7 @@ namespace Dwarves
                         // checkbox icon on the left.
                         sText = String_CutToSize(sText, (int)(fTotalWidth - 35), fontBold);
 
-                        spriteBatch.Draw(xTextureHandler.GUI_Campaign_InfoTileset, v2GUIPosition + new Vector2(fY - (25f * fObjScale), fStringCounter + 12f), new Rectangle(639, 325, 50, 50), new Color(Color.White, fOpacity), 0f, new Vector2(50, 50) / 2, fObjScale, SpriteEffects.None, 1f);
+                        spriteBatch.Draw(xTextureHandler.GUI_Campaign_InfoTileset, v2GUIPosition + new Vector2(fObjIndent - (25f * fObjScale), fStringCounter + 12f), new Rectangle(639, 325, 50, 50), new Color(Color.White, fOpacity), 0f, new Vector2(50, 50) / 2, fObjScale, SpriteEffects.None, 1f);
 
                         if (xObjective.bCompleted == true || xObjective.bFailed == true)
                         {
@@ -396,7 +396,7 @@ namespace Dwarves
                                 {
                                     // The particle spawns at a random point inside the 37.5-pixel
                                     // scaled checkbox, measured from its top-left corner.
-                                    Vector2 v2Location = v2GUIPosition + new Vector2(fY - (25f * fObjScale), fStringCounter + 12f) - (new Vector2(50, 50) / 2 * fObjScale);
+                                    Vector2 v2Location = v2GUIPosition + new Vector2(fObjIndent - (25f * fObjScale), fStringCounter + 12f) - (new Vector2(50, 50) / 2 * fObjScale);
                                     v2Location.X += (float)randomizer.NextDouble() * 50f * fObjScale;
                                     v2Location.Y += (float)randomizer.NextDouble() * 50f * fObjScale;
                                     AddParticleEffect(v2Location, "Quest Glimmer", fRed, 0, 0);
@@ -409,17 +409,17 @@ namespace Dwarves
                             // above.
                             if (xObjective.bFailed == false)
                             {
-                                spriteBatch.Draw(xTextureHandler.GUI_Campaign_InfoTileset, v2GUIPosition + new Vector2(fY - (25f * fObjScale), fStringCounter + 12f), new Rectangle(700, 322, 50, 50), new Color(Color.White, fOpacity), 0f, new Vector2(50, 50) / 2, fObjScale, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(xTextureHandler.GUI_Campaign_InfoTileset, v2GUIPosition + new Vector2(fObjIndent - (25f * fObjScale), fStringCounter + 12f), new Rectangle(700, 322, 50, 50), new Color(Color.White, fOpacity), 0f, new Vector2(50, 50) / 2, fObjScale, SpriteEffects.None, 1f);
                             }
                             else
                             {
-                                spriteBatch.Draw(xTextureHandler.GUI_Campaign_InfoTileset, v2GUIPosition + new Vector2(fY - (25f * fObjScale), fStringCounter + 12f), new Rectangle(700, 272, 50, 50), new Color(Color.White, fOpacity), 0f, new Vector2(50, 50) / 2, fObjScale, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(xTextureHandler.GUI_Campaign_InfoTileset, v2GUIPosition + new Vector2(fObjIndent - (25f * fObjScale), fStringCounter + 12f), new Rectangle(700, 272, 50, 50), new Color(Color.White, fOpacity), 0f, new Vector2(50, 50) / 2, fObjScale, SpriteEffects.None, 1f);
                             }
 
                         }
 
-                        spriteBatch.DrawString(fontBold, sText, v2GUIPosition + new Vector2(fY + 3, fStringCounter + 3), new Color(Color.Black, 0.8f * fOpacity));
-                        spriteBatch.DrawString(fontBold, sText, v2GUIPosition + new Vector2(fY, fStringCounter), new Color(colorText, fOpacity));
+                        spriteBatch.DrawString(fontBold, sText, v2GUIPosition + new Vector2(fObjIndent + 3, fStringCounter + 3), new Color(Color.Black, 0.8f * fOpacity));
+                        spriteBatch.DrawString(fontBold, sText, v2GUIPosition + new Vector2(fObjIndent, fStringCounter), new Color(colorText, fOpacity));
 
                         // Each objective row is at least fObjHeight (37.5 pixels) tall. Taller
                         // wrapped text grows the row instead of overlapping the next one.
@@ -491,8 +491,7 @@ namespace Dwarves
             // matches, m_iResolutionChoise keeps its previous value.
             for (int i = 0; i < lxSupportedDisplayModes.Count; i++)
             {
-                DisplayMode xMode = lxSupportedDisplayModes[i];
-                if (xMode.Width == screenWidth && lxSupportedDisplayModes[i].Height == screenHeight)
+                if (lxSupportedDisplayModes[i].Width == screenWidth && lxSupportedDisplayModes[i].Height == screenHeight)
                 {
                     Menu_Options.m_iResolutionChoise = i;
                     break;
