@@ -12,7 +12,7 @@ namespace Dwarves {
 
             // scaleBackgrounds maps the 1024-unit design height to the real screen height. At 1080
             // px it is about 1.055.
-            float lHs = 1024f; float lWs = screenHeight; float scaleBackgrounds = lWs / lHs;
+            float fDesignHeight = 1024f; float fScreenHeight = screenHeight; float scaleBackgrounds = fScreenHeight / fDesignHeight;
             float ratioLength = (float)screenWidth / (float)screenHeight;
 
             float optionsMenuVerticalAspectMax = 1.25f;
@@ -409,11 +409,11 @@ namespace Dwarves {
                 // whole loop takes 200 updates. The column is cell % 10 and the row is cell / 10
                 // on a sheet of 128x256 cells, giving 10 columns and 4 rows. For example, update
                 // 137 gives 137 / 5 = 27, which is column 7, row 2, at source (896, 512).
-                int gotFDsFd = iTrueFrameUpdates / 5 % 40;
-                int gdFDS1 = gotFDsFd % 10;
-                int gdFDS2 = gotFDsFd / 10;
+                int iDanceCell = iTrueFrameUpdates / 5 % 40;
+                int iDanceColumn = iDanceCell % 10;
+                int iDanceRow = iDanceCell / 10;
                 this.spriteBatch.Draw(xTextureHandler.GUI_CodexDancingDwarfs, vecOptionsMenuPositioningCenter + new Vector2(1300f, 685f) * scaleBackgrounds,
-                    new Rectangle(gdFDS1 * 128, gdFDS2 * 256, 128, 256), Color.White, 0f, Vector2.Zero, scaleBackgrounds * 1.3f, SpriteEffects.FlipHorizontally, 1f);
+                    new Rectangle(iDanceColumn * 128, iDanceRow * 256, 128, 256), Color.White, 0f, Vector2.Zero, scaleBackgrounds * 1.3f, SpriteEffects.FlipHorizontally, 1f);
             }
 
         }
