@@ -58,11 +58,11 @@ namespace Dwarves
                         {
                             iTempLength = (int)(xPlayerInteraction.m_v2LeftMouseDown.Y - v2_cursorPosition.Y);
 
-                            // The pivot's Y is divided by fZoom and later multiplied by fZoom
+                            // v2GuideScale's Y is divided by fZoom and later multiplied by fZoom
                             // again, so the guide's thickness stays a constant 1.5 while its
                             // length scales with zoom. For example, at fZoom 0.5 the final scale
                             // is (0.5, 1.5).
-                            Vector2 v2_Pivot = new Vector2(1, 1.5f / fZoom);
+                            Vector2 v2GuideScale = new Vector2(1, 1.5f / fZoom);
                             if (xOptions.m_bArrowDragHelpersOrigin)
                             {
                                 v2_PositionCal = new Vector2((xPlayerInteraction.m_v2LeftMouseDown.X) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.X, (xPlayerInteraction.m_v2LeftMouseDown.Y) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.Y) * fZoom;
@@ -72,9 +72,9 @@ namespace Dwarves
                                 // and each is offset about 25 scaled pixels from the tile centre
                                 // in its own direction. Dragging up, the origin gets right, down
                                 // and left guides, leaving out the drag direction.
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
 
 
 
@@ -85,9 +85,9 @@ namespace Dwarves
 
                                 // At the end tile of an upward drag, the guides are right, up and
                                 // left, leaving out the one pointing back toward the origin.
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
 
                             }
 
@@ -96,16 +96,16 @@ namespace Dwarves
                         {
                             iTempLength = (int)(v2_cursorPosition.Y - xPlayerInteraction.m_v2LeftMouseDown.Y);
 
-                            Vector2 v2_Pivot = new Vector2(1, 1.5f / fZoom);
+                            Vector2 v2GuideScale = new Vector2(1, 1.5f / fZoom);
                             if (xOptions.m_bArrowDragHelpersOrigin)
                             {
                                 v2_PositionCal = new Vector2((xPlayerInteraction.m_v2LeftMouseDown.X) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.X, (xPlayerInteraction.m_v2LeftMouseDown.Y) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.Y) * fZoom;
 
                                 // Dragging down, the origin gets up, right and left guides, again
                                 // leaving out the drag direction.
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
 
                             }
                             if (xOptions.m_bArrowDragHelpersEnd)
@@ -114,9 +114,9 @@ namespace Dwarves
 
                                 // At the end of a downward drag, the guides are down, right and
                                 // left, leaving out the one pointing back up toward the origin.
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
 
                             }
 
@@ -130,15 +130,15 @@ namespace Dwarves
                         {
                             iTempLength = (int)(xPlayerInteraction.m_v2LeftMouseDown.X - v2_cursorPosition.X);
 
-                            Vector2 v2_Pivot = new Vector2(1, 1.5f / fZoom);
+                            Vector2 v2GuideScale = new Vector2(1, 1.5f / fZoom);
                             if (xOptions.m_bArrowDragHelpersOrigin)
                             {
                                 v2_PositionCal = new Vector2((xPlayerInteraction.m_v2LeftMouseDown.X) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.X, (xPlayerInteraction.m_v2LeftMouseDown.Y) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.Y) * fZoom;
 
                                 // Dragging left, the origin gets up, right and down guides.
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
 
                             }
                             if (xOptions.m_bArrowDragHelpersEnd)
@@ -146,9 +146,9 @@ namespace Dwarves
                                 v2_PositionCal = new Vector2((v2_cursorPosition.X) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.X, (v2_cursorPosition.Y) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.Y) * fZoom;
 
                                 // At the end of a leftward drag, the guides are up, left and down.
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
 
                             }
 
@@ -157,15 +157,15 @@ namespace Dwarves
                         {
                             iTempLength = (int)(v2_cursorPosition.X - xPlayerInteraction.m_v2LeftMouseDown.X);
 
-                            Vector2 v2_Pivot = new Vector2(1, 1.5f / fZoom);
+                            Vector2 v2GuideScale = new Vector2(1, 1.5f / fZoom);
                             if (xOptions.m_bArrowDragHelpersOrigin)
                             {
                                 v2_PositionCal = new Vector2((xPlayerInteraction.m_v2LeftMouseDown.X) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.X, (xPlayerInteraction.m_v2LeftMouseDown.Y) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.Y) * fZoom;
 
                                 // Dragging right, the origin gets up, down and left guides.
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
 
 
                             }
@@ -175,9 +175,9 @@ namespace Dwarves
 
                                 // At the end of a rightward drag, the guides are up, right and
                                 // down.
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                                spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
 
 
                             }
@@ -193,11 +193,11 @@ namespace Dwarves
                         // end, and iTempLength stays 0.
                         v2_PositionCal = new Vector2((xPlayerInteraction.m_v2LeftMouseDown.X) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.X, (xPlayerInteraction.m_v2LeftMouseDown.Y) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.Y) * fZoom;
 
-                        Vector2 v2_Pivot = new Vector2(1, 1.5f / fZoom);
-                        spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                        spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                        spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
-                        spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2_Pivot * fZoom, SpriteEffects.None, 1f);
+                        Vector2 v2GuideScale = new Vector2(1, 1.5f / fZoom);
+                        spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, -26 * fZoom), null, new Color(Color.White, 0.4f), 0, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                        spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(24 * fZoom, -1), null, new Color(Color.White, 0.4f), MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                        spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-1, 24 * fZoom), null, new Color(Color.White, 0.4f), MathHelper.Pi, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
+                        spriteBatch.Draw(txGreenMarkerLength, v2_PositionCal + new Vector2(-26 * fZoom, -1), null, new Color(Color.White, 0.4f), 3 * MathHelper.PiOver2, new Vector2(29f, 256f), v2GuideScale * fZoom, SpriteEffects.None, 1f);
 
                     }
 
@@ -261,7 +261,7 @@ namespace Dwarves
                             // Body segments cover steps 1 to length-1 from the arrow's start tile.
                             // A length of 1 or less draws no body, and the tip then sits right
                             // next to the start.
-                            for (int iItter = 1; iItter < iTempLength; ++iItter)
+                            for (int iStep = 1; iStep < iTempLength; ++iStep)
                             {
                                 if (xArrow2Use.m_iDirection == Dwarf.Direction.Up)
                                 {
@@ -338,7 +338,7 @@ namespace Dwarves
                     // Render length
 
 
-                    v2_PositionCal = new Vector2((v2_cursorPosition.X) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.X, (v2_cursorPosition.Y) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.Y) * (float)fZoom;
+                    v2_PositionCal = new Vector2((v2_cursorPosition.X) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.X, (v2_cursorPosition.Y) * ciBlockWidth + ciBlockWidth / 2.0f - (int)v2TrueViewPort.Y) * fZoom;
 
                     // The total cost is negated and drawn in the "Minus" style as a deduction from
                     // gold. The +50 / -35 offset is in screen pixels and does not scale with zoom.
