@@ -26,7 +26,7 @@ namespace Dwarves
             // edge (452 is half of 904). At 1280x720 with fGUIScale 1 this gives (188, 594). Every
             // bottom-area offset below is added to this corner, so changing it moves the whole
             // bar.
-            Vector2 v2BottomCorner = new Vector2((int)(screenWidth / 2), (int)(screenHeight)) - new Vector2(452, 126) * fGUIScale;
+            Vector2 v2BottomCorner = new Vector2(screenWidth / 2, screenHeight) - new Vector2(452, 126) * fGUIScale;
 
             // The normal mining bar and the tower-defence bar use different panel art and
             // different button positions. Each button in either branch follows the same
@@ -98,12 +98,12 @@ namespace Dwarves
                 // The favourites arrow is mirrored while the favourites row is collapsed and drawn
                 // unflipped, raised 7 pixels, when it is open.
                 SpriteEffects spriteEffect = SpriteEffects.FlipHorizontally;
-                Vector2 VctToBeShifted = new Vector2(21, 18);
+                Vector2 v2ArrowOrigin = new Vector2(21, 18);
 
                 if (xPlayerInteraction.m_xBottomHUD.m_bFavouritesUp)
                 {
                     spriteEffect = SpriteEffects.None;
-                    VctToBeShifted.Y += -7;
+                    v2ArrowOrigin.Y += -7;
 
                     // Ten favourite slots in two groups of five. The second group takes its art
                     // from the atlas row below and is shifted 75 units right to leave a gap in the
@@ -149,21 +149,21 @@ namespace Dwarves
                 }
                 
                 // Both arrows share one state, and each is drawn at scale 1f around the
-                // VctToBeShifted origin.
+                // v2ArrowOrigin origin.
                 if (xPlayerInteraction.m_xBottomHUD.m_iSelected != 6)
                 {
-                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(160, 20) * fGUIScale, new Rectangle(1765, 199, 42, 36), Color.White, 0f, VctToBeShifted, 1f, spriteEffect, 1f);
-                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(745, 20) * fGUIScale, new Rectangle(1765, 199, 42, 36), Color.White, 0f, VctToBeShifted, 1f, spriteEffect, 1f);
+                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(160, 20) * fGUIScale, new Rectangle(1765, 199, 42, 36), Color.White, 0f, v2ArrowOrigin, 1f, spriteEffect, 1f);
+                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(745, 20) * fGUIScale, new Rectangle(1765, 199, 42, 36), Color.White, 0f, v2ArrowOrigin, 1f, spriteEffect, 1f);
                 }
                 else if (xPlayerInteraction.m_xBottomHUD.m_iPressed != 6)
                 {
-                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(160, 20) * fGUIScale, new Rectangle(1765, 233, 42, 36), Color.White, 0f, VctToBeShifted, 1f, spriteEffect, 1f);
-                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(745, 20) * fGUIScale, new Rectangle(1765, 233, 42, 36), Color.White, 0f, VctToBeShifted, 1f, spriteEffect, 1f);
+                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(160, 20) * fGUIScale, new Rectangle(1765, 233, 42, 36), Color.White, 0f, v2ArrowOrigin, 1f, spriteEffect, 1f);
+                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(745, 20) * fGUIScale, new Rectangle(1765, 233, 42, 36), Color.White, 0f, v2ArrowOrigin, 1f, spriteEffect, 1f);
                 }
                 else
                 {
-                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(160, 20) * fGUIScale, new Rectangle(1765, 267, 42, 36), Color.White, 0f, VctToBeShifted, 1f, spriteEffect, 1f);
-                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(745, 20) * fGUIScale, new Rectangle(1765, 267, 42, 36), Color.White, 0f, VctToBeShifted, 1f, spriteEffect, 1f);
+                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(160, 20) * fGUIScale, new Rectangle(1765, 267, 42, 36), Color.White, 0f, v2ArrowOrigin, 1f, spriteEffect, 1f);
+                    spriteBatch.Draw(txGUIMainInterface, v2BottomCorner + new Vector2(745, 20) * fGUIScale, new Rectangle(1765, 267, 42, 36), Color.White, 0f, v2ArrowOrigin, 1f, spriteEffect, 1f);
                 }
             }
             else
@@ -396,19 +396,19 @@ namespace Dwarves
 
             // The left edge of the 1280-unit-wide top readout area, which is 640 scaled units left
             // of centre. Every upper readout position is measured from here.
-            float fLeftUpperEdge = (int)screenWidth / 2 - 320 * 2 * fGUIScale;
+            float fLeftUpperEdge = screenWidth / 2 - 320 * 2 * fGUIScale;
             //------ Render upper area
             if (xSandboxControls.bSandboxActive)
             {
                 // The sandbox top bar is taller (113 rather than 100 rows) and gets an extra strip
                 // below it once a submenu is open.
-                spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 - 797 * fGUIScale, 0), new Rectangle(229, 0, 1594, 113), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 - 797 * fGUIScale, 0), new Rectangle(229, 0, 1594, 113), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                 if (xSandboxControls.iChosenSubmenu > 0)
-                    spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 - 570 * fGUIScale, 100 * fGUIScale), new Rectangle(439, 151, 1117, 92), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                    spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 - 570 * fGUIScale, 100 * fGUIScale), new Rectangle(439, 151, 1117, 92), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
             }
             else
             {
-                spriteBatch.Draw(txGUIMainInterface, new Vector2((int)screenWidth / 2 - 797 * fGUIScale, 0), new Rectangle(229, 0, 1594, 100), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                spriteBatch.Draw(txGUIMainInterface, new Vector2(screenWidth / 2 - 797 * fGUIScale, 0), new Rectangle(229, 0, 1594, 100), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
             }
             
             //------ Render Timer / TD button
@@ -511,14 +511,14 @@ namespace Dwarves
                 float fWidth = RenderStyledNumber(xCity.m_iTimeLeft / 3780, Color.White, new Vector2(fLeftUpperEdge + 1080 * fGUIScale, 24 * fGUIScale), "Left", false, 0.65f * fGUIScale);
                 spriteBatch.Draw(txGUIMin, new Vector2(fLeftUpperEdge + 1080 * fGUIScale + fWidth, 26 * fGUIScale), null, Color.White, 0f, new Vector2(0, 25), 0.35f * fGUIScale, SpriteEffects.None, 1f);
 
-                float fWidth2 = RenderStyledNumber((int)((xCity.m_iTimeLeft / 63) % 60), Color.White, new Vector2(fLeftUpperEdge + 1080 * fGUIScale + fWidth + 60 * fGUIScale, 24 * fGUIScale), "Left", false, 0.65f * fGUIScale, 1f, 0f, "GUI", 2);
+                float fWidth2 = RenderStyledNumber((xCity.m_iTimeLeft / 63) % 60, Color.White, new Vector2(fLeftUpperEdge + 1080 * fGUIScale + fWidth + 60 * fGUIScale, 24 * fGUIScale), "Left", false, 0.65f * fGUIScale, 1f, 0f, "GUI", 2);
                 spriteBatch.Draw(txGUISec, new Vector2(fLeftUpperEdge + 1080 * fGUIScale + fWidth + 60 * fGUIScale + fWidth2, 26 * fGUIScale), null, Color.White, 0f, new Vector2(0, 25), 0.35f * fGUIScale, SpriteEffects.None, 1f);
             }
             #endregion
             #region Sandbox HUD
             if (xSandboxControls.bSandboxActive)
             {
-                Vector2 v2SandboxLeftUpperCorner = new Vector2((int)screenWidth / 2 - 570 * fGUIScale, 100 * fGUIScale);
+                Vector2 v2SandboxLeftUpperCorner = new Vector2(screenWidth / 2 - 570 * fGUIScale, 100 * fGUIScale);
                 // Submenu tabs are numbered from 1. The chosen highlight takes priority over the
                 // hovered highlight.
                 for (int i = 1; i <= 6; i++)
@@ -547,14 +547,14 @@ namespace Dwarves
                     for (int i = 0; i < 7; i++)
                     {
                         if (xSandboxControls.iChosenItem == i + 1)
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1906, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1906, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                         else if (xSandboxControls.iSelectedItem == i + 1)
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1837, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1837, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                         else
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1768, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1768, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                     }
                     for (int i = 0; i < 13; i++)
-                        spriteBatch.Draw(xTextureHandler.GUI_SandboxIcons, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(65 * i, 130, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                        spriteBatch.Draw(xTextureHandler.GUI_SandboxIcons, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(65 * i, 130, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
 
                     #endregion
                 }
@@ -564,14 +564,14 @@ namespace Dwarves
                     for (int i = 0; i < 10; i++)
                     {
                         if (xSandboxControls.iChosenItem == i + 1)
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1906, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1906, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                         else if (xSandboxControls.iSelectedItem == i + 1)
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1837, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1837, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                         else
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1768, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1768, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                     }
                     for (int i = 0; i < 13; i++)
-                        spriteBatch.Draw(xTextureHandler.GUI_SandboxIcons, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(65 * i, 65, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                        spriteBatch.Draw(xTextureHandler.GUI_SandboxIcons, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(65 * i, 65, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
 
                     #endregion
                 }
@@ -581,14 +581,14 @@ namespace Dwarves
                     for (int i = 0; i < 10; i++)
                     {
                         if (xSandboxControls.iChosenItem == i + 1)
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1906, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1906, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                         else if (xSandboxControls.iSelectedItem == i + 1)
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1837, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1837, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                         else
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1768, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1768, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                     }
                     for (int i = 0; i < 13; i++)
-                        spriteBatch.Draw(xTextureHandler.GUI_SandboxIcons, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(65 * i, 0, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                        spriteBatch.Draw(xTextureHandler.GUI_SandboxIcons, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(65 * i, 0, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
 
                     #endregion
                 }
@@ -598,14 +598,14 @@ namespace Dwarves
                     for (int i = 0; i < 3; i++)
                     {
                         if (xSandboxControls.iChosenItem == i + 1)
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1906, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1906, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                         else if (xSandboxControls.iSelectedItem == i + 1)
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1837, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1837, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                         else
-                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1768, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                            spriteBatch.Draw(xTextureHandler.GUI_SandboxMain, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(1768, 430, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
                     }
                     for (int i = 0; i < 13; i++)
-                        spriteBatch.Draw(xTextureHandler.GUI_SandboxIcons, new Vector2((int)screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(65 * i, 195, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
+                        spriteBatch.Draw(xTextureHandler.GUI_SandboxIcons, new Vector2(screenWidth / 2 + (-458 + 69 * i) * fGUIScale, 104 * fGUIScale), new Rectangle(65 * i, 195, 65, 65), Color.White, 0f, Vector2.Zero, fGUIScale, SpriteEffects.None, 1f);
 
                     #endregion
                 }
