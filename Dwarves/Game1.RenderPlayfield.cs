@@ -283,8 +283,8 @@ namespace Dwarves
             int iMask = 0, iOpen = 0, iFirst = -1;
             for (int d = 0; d < 4; d++)
             {
-                Vector2 v2 = DirectionToVector2(d);
-                if (Render_IsOpenSquare(p_iX + (int)v2.X, p_iY + (int)v2.Y))
+                Vector2 v2Neighbour = DirectionToVector2(d);
+                if (Render_IsOpenSquare(p_iX + (int)v2Neighbour.X, p_iY + (int)v2Neighbour.Y))
                 {
                     iMask |= 1 << d;
                     iOpen++;
@@ -298,8 +298,8 @@ namespace Dwarves
                 // Only a diagonal open: the inside corner faces the first one clockwise from up-right
                 for (int d = 0; d < 4 && iFirst < 0; d++)
                 {
-                    Vector2 v2 = DirectionToVector2(d) + DirectionToVector2(d + 1);
-                    if (Render_IsOpenSquare(p_iX + (int)v2.X, p_iY + (int)v2.Y)) { iFirst = d; }
+                    Vector2 v2Diagonal = DirectionToVector2(d) + DirectionToVector2(d + 1);
+                    if (Render_IsOpenSquare(p_iX + (int)v2Diagonal.X, p_iY + (int)v2Diagonal.Y)) { iFirst = d; }
                 }
                 if (iFirst < 0) { return false; }
                 p_xAid.m_enWallType = WallRenderAid.WallType.InsideCorner;
