@@ -14,12 +14,12 @@ namespace Dwarves
     {
         protected override AchievementCollection Read(ContentReader input, AchievementCollection existingInstance)
         {
-            AchievementCollection aCol = new AchievementCollection();
+            AchievementCollection xCollection = new AchievementCollection();
             // The dictionary must be the next object in the stream; reading anything before it
             // would shift the stream and break the load.
-            aCol.lxAchievementDefinitions = input.ReadObject<Dictionary<String, AchievementDefinition>>();
+            xCollection.lxAchievementDefinitions = input.ReadObject<Dictionary<String, AchievementDefinition>>();
                                     
-            return aCol;
+            return xCollection;
         }
     }
 
@@ -36,7 +36,7 @@ namespace Dwarves
 		{
 			Color colText = Color.White;
 
-			Color colGGlobalColor = Color.White;
+			Color colGlobalColor = Color.White;
 			float fGlobalScale		= 1;
 			float fGlobalOpacity		= 1;
 			float fLayoutScale		= 1;
@@ -49,21 +49,21 @@ namespace Dwarves
 			{
 				// Grows from 0.95 toward 1.02 over the first 13 frames, e.g. frame 6 gives 0.95 +
 				// 0.07 * 6/13, about 0.982.
-				fGlobalScale = 0.95f + 0.07f * ((float)((float)iMenuFade) / 13f);
+				fGlobalScale = 0.95f + 0.07f * ((float)iMenuFade / 13f);
 			}
 			else if (iMenuFade < 17)
 			{
 				// Eases back from about 1.02 to 1.0 over frames 13 to 16, giving a small overshoot
 				// before settling.
-				fGlobalScale = 1.02f - 0.02f * ((float)((float)iMenuFade) / 17f);
+				fGlobalScale = 1.02f - 0.02f * ((float)iMenuFade / 17f);
 			}
 			
 			if (iMenuFade < 17)
 			{
 				// Opacity ramps from 0.4 to 1.0 over 17 frames; after that the defaults of full
 				// scale and white stay.
-				fGlobalOpacity = 0.4f + 0.6f * ((float) ((float) iMenuFade) / 17f);
-				colGGlobalColor = new Color(Color.White, fGlobalOpacity);
+				fGlobalOpacity = 0.4f + 0.6f * ((float) iMenuFade / 17f);
+				colGlobalColor = new Color(Color.White, fGlobalOpacity);
 			}
 				
 			// A fade-out overrides the fade-in values; it runs while iMenuFadeOut is zero or more
@@ -73,9 +73,9 @@ namespace Dwarves
 				iMenuFadeOut -= 100;
 				// At 500 left, scale is 0.7 + 0.3 * 0.5 = 0.85 and opacity 0.05 + 0.95 * 0.5 =
 				// 0.525.
-				fGlobalScale = 0.7f + 0.3f * ((float)((float)iMenuFadeOut) / 1000f);
-				fGlobalOpacity = 0.05f + 0.95f * ((float) ((float) iMenuFadeOut) / 1000f);
-				colGGlobalColor = new Color(Color.White, fGlobalOpacity);
+				fGlobalScale = 0.7f + 0.3f * ((float)iMenuFadeOut / 1000f);
+				fGlobalOpacity = 0.05f + 0.95f * ((float) iMenuFadeOut / 1000f);
+				colGlobalColor = new Color(Color.White, fGlobalOpacity);
 				
 				// Once the counter reaches zero, the menu index is reset and the counter is parked
 				// at -1 so this block stops running.
@@ -90,13 +90,13 @@ namespace Dwarves
 			// centre.
 			spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2, screenHeight / 2), 
 			                 new Rectangle(0, 0, 480, 640),
-			                 colGGlobalColor, 0.0f, new Vector2(240, 320), 
+			                 colGlobalColor, 0.0f, new Vector2(240, 320), 
 			                 fGlobalScale * fLayoutScale, SpriteEffects.None, 1f);
 			                 
 			// Header art sits 270 scaled units above centre, centred by half its 258x116 size.
 			spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2, screenHeight / 2 - 270 * fLayoutScale), 
 			                 new Rectangle(517, 390, 258, 116),
-			                 colGGlobalColor, 0.0f, new Vector2(129, 58),
+			                 colGlobalColor, 0.0f, new Vector2(129, 58),
 			                 fGlobalScale * fLayoutScale, SpriteEffects.None, 1f);
 			
 			Vector2 v2CenterOfButton = new Vector2(158, 42);
@@ -136,13 +136,13 @@ namespace Dwarves
 			// below are always drawn.
 			if (iStateProgressA == 3) // GameOverness
 			{
-				spriteBatch.DrawString(fontCodexCategory, "Game Over!", new Vector2(screenWidth / 2, screenHeight / 2 - 190) - ((float)0.5f * fontCodexCategory.MeasureString("Game Over!")), colGGlobalColor);
+				spriteBatch.DrawString(fontCodexCategory, "Game Over!", new Vector2(screenWidth / 2, screenHeight / 2 - 190) - (0.5f * fontCodexCategory.MeasureString("Game Over!")), colGlobalColor);
 
 				spriteBatch.DrawString(fontMenu, xCity.m_sCauseOfDeath,	
-					   new Vector2(screenWidth / 2, screenHeight / 2 - 150) - ((float)0.5f * fontMenu.MeasureString(xCity.m_sCauseOfDeath)), colGGlobalColor);
+					   new Vector2(screenWidth / 2, screenHeight / 2 - 150) - (0.5f * fontMenu.MeasureString(xCity.m_sCauseOfDeath)), colGlobalColor);
 
 				spriteBatch.DrawString(fontLarge,	sStats9,	
-				   	   new Vector2(screenWidth / 2, screenHeight / 2 - 30 + fPenaltyMove) - ((float)0.5f * fontLarge.MeasureString(sStats9)), colGGlobalColor);
+				   	   new Vector2(screenWidth / 2, screenHeight / 2 - 30 + fPenaltyMove) - (0.5f * fontLarge.MeasureString(sStats9)), colGlobalColor);
 			}
 			
 			// Button frame: 2 when chosen, 1 when only selected, 0 otherwise; each frame is 84 px
@@ -164,7 +164,7 @@ namespace Dwarves
 			// v2CenterOfButton.
 			spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2 - 100 + 7, screenHeight / 2 + 145 * fLayoutScale), 
 			                 new Rectangle(525, 120 + 84 * iFrame, 316, 84),
-			                 colGGlobalColor, 0.0f, v2CenterOfButton, fLayoutScale * v2MenuFormScale, SpriteEffects.None, 1);
+			                 colGlobalColor, 0.0f, v2CenterOfButton, fLayoutScale * v2MenuFormScale, SpriteEffects.None, 1);
 			
 			if (Menu_Pause.m_iChoise == 7)
 			{
@@ -180,7 +180,7 @@ namespace Dwarves
 			}
 			spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2 + 80, screenHeight / 2 + 145 * fLayoutScale), 
 			                 new Rectangle(525, 120 + 84 * iFrame, 316, 84),
-			                 colGGlobalColor, 0.0f, v2CenterOfButton, fLayoutScale * v2MenuFormScale, SpriteEffects.None, 1);
+			                 colGlobalColor, 0.0f, v2CenterOfButton, fLayoutScale * v2MenuFormScale, SpriteEffects.None, 1);
 			
 			if (Menu_Pause.m_iChoise == 8)
 			{
@@ -196,7 +196,7 @@ namespace Dwarves
 			}
 			spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2 - 100 + 7, screenHeight / 2 + 215 * fLayoutScale), 
 			                 new Rectangle(525, 120 + 84 * iFrame, 316, 84),
-			                 colGGlobalColor, 0.0f, v2CenterOfButton, fLayoutScale * v2MenuFormScale, SpriteEffects.None, 1);
+			                 colGlobalColor, 0.0f, v2CenterOfButton, fLayoutScale * v2MenuFormScale, SpriteEffects.None, 1);
 			
 			if (Menu_Pause.m_iChoise == 9)
 			{
@@ -212,7 +212,7 @@ namespace Dwarves
 			}
 			spriteBatch.Draw(txPauseMenu, new Vector2(screenWidth / 2 + 80, screenHeight / 2 + 215 * fLayoutScale), 
 			                 new Rectangle(525, 120 + 84 * iFrame, 316, 84),
-			                 colGGlobalColor, 0.0f, v2CenterOfButton, fLayoutScale * v2MenuFormScale, SpriteEffects.None, 1);
+			                 colGlobalColor, 0.0f, v2CenterOfButton, fLayoutScale * v2MenuFormScale, SpriteEffects.None, 1);
 			
 			// The labels below are centred by measuring their own text, not by this offset.
 			Vector2 v2OffsetToTextCenter = new Vector2(crPauseMenuOption[0].Width / 2, crPauseMenuOption[0].Height / 2);
