@@ -25,17 +25,17 @@ namespace Dwarves
             {
                 // The hover counter fades the bar in over 30 steps. For example, a counter of 15
                 // gives an alpha of 0.5, and any counter of 30 or more is clamped to fully opaque.
-                float fA = xCity.m_iHover / 30f;
+                float fAlpha = xCity.m_iHover / 30f;
 
-                if (fA > 1)
-                    fA = 1;
+                if (fAlpha > 1)
+                    fAlpha = 1;
 
                 // Tile coordinates are converted to pixels at 58 per tile, the integer part of the
                 // viewport offset is subtracted, and the result is scaled by zoom. The city is
                 // drawn one tile right and one tile down from its stored position. For example,
                 // with X = 3, viewport X = 100.7 and zoom = 1, the result is 4*58 - 100 = 132.
-                Vector2 v2Render = new Vector2((xCity.m_v2Position.X + 1) * 58 - (int) v2TrueViewPort.X,
-                                               (xCity.m_v2Position.Y + 1) * 58 - (int) v2TrueViewPort.Y)*fZoom;
+                Vector2 v2Render = new Vector2((xCity.m_v2Position.X + 1) * ciBlockWidth - (int) v2TrueViewPort.X,
+                                               (xCity.m_v2Position.Y + 1) * ciBlockWidth - (int) v2TrueViewPort.Y)*fZoom;
 
                 // Adds half a tile (29 px) so the bar is centred on the tile rather than sitting
                 // on its corner.
@@ -47,13 +47,13 @@ namespace Dwarves
                 // and the byte casts below would then give meaningless colours.
                 float fHealth = (float) xCity.m_iHP/xCity.m_iMaxHP;
 
-                Color c = Color.White;
-                c.B = 0;
+                Color cBar = Color.White;
+                cBar.B = 0;
 
                 // The colour runs from red to green as health rises. Full health gives R = 0, G =
                 // 225; half health gives R = 127, G = 112. Green tops out at 225, not 255.
-                c.R = (byte)(255 - 255*fHealth);
-                c.G = (byte) (225*fHealth);
+                cBar.R = (byte)(255 - 255*fHealth);
+                cBar.G = (byte) (225*fHealth);
                 
                 // While the city menu is open, the bar is drawn at scale 1 with a fixed 100 px
                 // lift so it lines up with the menu, which is also drawn unscaled. Otherwise the
@@ -66,13 +66,13 @@ namespace Dwarves
                     // size so that it sits on top of the bar.
                     spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPBar, new Vector2(v2Render.X, v2Render.Y - 100),
                                 new Rectangle(0, 0, (int)(xTextureHandler.GUI_InGame_CityHPBar.Width * fHealth),
-                                 xTextureHandler.GUI_InGame_CityHPBar.Height), new Color(c, fA), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPBar.Width, xTextureHandler.GUI_InGame_CityHPBar.Height) / 2f, 1, SpriteEffects.None, 1); spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPRam, new Vector2(v2Render.X, v2Render.Y - 100), null, new Color(Color.White,fA), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPRam.Width, xTextureHandler.GUI_InGame_CityHPRam.Height) / 2f, 1, SpriteEffects.None, 1);
+                                 xTextureHandler.GUI_InGame_CityHPBar.Height), new Color(cBar, fAlpha), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPBar.Width, xTextureHandler.GUI_InGame_CityHPBar.Height) / 2f, 1, SpriteEffects.None, 1); spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPRam, new Vector2(v2Render.X, v2Render.Y - 100), null, new Color(Color.White,fAlpha), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPRam.Width, xTextureHandler.GUI_InGame_CityHPRam.Height) / 2f, 1, SpriteEffects.None, 1);
                 }
                 else
                 {
                     spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPBar, new Vector2(v2Render.X, v2Render.Y - 100 * fZoom),
                                  new Rectangle(0, 0, (int)(xTextureHandler.GUI_InGame_CityHPBar.Width * fHealth),
-                                  xTextureHandler.GUI_InGame_CityHPBar.Height), new Color(c, fA), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPBar.Width, xTextureHandler.GUI_InGame_CityHPBar.Height) / 2f, fZoom, SpriteEffects.None, 1); spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPRam, new Vector2(v2Render.X, v2Render.Y - 100 * fZoom), null, new Color(Color.White, fA), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPRam.Width, xTextureHandler.GUI_InGame_CityHPRam.Height) / 2f, fZoom, SpriteEffects.None, 1);
+                                  xTextureHandler.GUI_InGame_CityHPBar.Height), new Color(cBar, fAlpha), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPBar.Width, xTextureHandler.GUI_InGame_CityHPBar.Height) / 2f, fZoom, SpriteEffects.None, 1); spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPRam, new Vector2(v2Render.X, v2Render.Y - 100 * fZoom), null, new Color(Color.White, fAlpha), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPRam.Width, xTextureHandler.GUI_InGame_CityHPRam.Height) / 2f, fZoom, SpriteEffects.None, 1);
                 }
             }
 
@@ -82,24 +82,24 @@ namespace Dwarves
             {
                 if (!lOutposts[i].m_bIsDestroyed && lOutposts[i].m_iHover > 0)
                 {
-                    float fA = lOutposts[i].m_iHover / 30f;
+                    float fAlpha = lOutposts[i].m_iHover / 30f;
 
-                    if (fA > 1)
-                        fA = 1;
+                    if (fAlpha > 1)
+                        fAlpha = 1;
 
-                    Vector2 v2Render = new Vector2((lOutposts[i].m_v2Position.X + 1) * 58 - (int)v2TrueViewPort.X,
-                                                   (lOutposts[i].m_v2Position.Y + 1) * 58 - (int)v2TrueViewPort.Y)*fZoom;
+                    Vector2 v2Render = new Vector2((lOutposts[i].m_v2Position.X + 1) * ciBlockWidth - (int)v2TrueViewPort.X,
+                                                   (lOutposts[i].m_v2Position.Y + 1) * ciBlockWidth - (int)v2TrueViewPort.Y)*fZoom;
 
                     v2Render.X += 29*fZoom;
                     v2Render.Y += 29*fZoom;
 
                     float fHealth = (float)lOutposts[i].m_iHP / lOutposts[i].m_iMaxHP;
 
-                    Color c = Color.White;
-                    c.B = 0;
+                    Color cBar = Color.White;
+                    cBar.B = 0;
 
-                    c.R = (byte)(255 - 255 * fHealth);
-                    c.G = (byte)(225 * fHealth);
+                    cBar.R = (byte)(255 - 255 * fHealth);
+                    cBar.G = (byte)(225 * fHealth);
 
                     // This checks for the city submenu, not an outpost submenu. Outpost bars
                     // switch to scale 1 only while the city menu is open.
@@ -107,13 +107,13 @@ namespace Dwarves
                     {
                         spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPBar, new Vector2(v2Render.X, v2Render.Y - 100),
                                  new Rectangle(0, 0, (int)(xTextureHandler.GUI_InGame_CityHPBar.Width * fHealth),
-                                  xTextureHandler.GUI_InGame_CityHPBar.Height), new Color(c, fA), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPBar.Width, xTextureHandler.GUI_InGame_CityHPBar.Height) / 2f, 1, SpriteEffects.None, 1); spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPRam, new Vector2(v2Render.X, v2Render.Y - 100), null, new Color(Color.White, fA), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPRam.Width, xTextureHandler.GUI_InGame_CityHPRam.Height) / 2f, 1, SpriteEffects.None, 1);
+                                  xTextureHandler.GUI_InGame_CityHPBar.Height), new Color(cBar, fAlpha), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPBar.Width, xTextureHandler.GUI_InGame_CityHPBar.Height) / 2f, 1, SpriteEffects.None, 1); spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPRam, new Vector2(v2Render.X, v2Render.Y - 100), null, new Color(Color.White, fAlpha), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPRam.Width, xTextureHandler.GUI_InGame_CityHPRam.Height) / 2f, 1, SpriteEffects.None, 1);
                     }
                     else
                     {
                         spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPBar, new Vector2(v2Render.X, v2Render.Y - 100 * fZoom),
                                      new Rectangle(0, 0, (int)(xTextureHandler.GUI_InGame_CityHPBar.Width * fHealth),
-                                      xTextureHandler.GUI_InGame_CityHPBar.Height), new Color(c, fA), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPBar.Width, xTextureHandler.GUI_InGame_CityHPBar.Height) / 2f, fZoom, SpriteEffects.None, 1); spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPRam, new Vector2(v2Render.X, v2Render.Y - 100 * fZoom), null, new Color(Color.White, fA), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPRam.Width, xTextureHandler.GUI_InGame_CityHPRam.Height) / 2f, fZoom, SpriteEffects.None, 1);
+                                      xTextureHandler.GUI_InGame_CityHPBar.Height), new Color(cBar, fAlpha), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPBar.Width, xTextureHandler.GUI_InGame_CityHPBar.Height) / 2f, fZoom, SpriteEffects.None, 1); spriteBatch.Draw(xTextureHandler.GUI_InGame_CityHPRam, new Vector2(v2Render.X, v2Render.Y - 100 * fZoom), null, new Color(Color.White, fAlpha), 0, new Vector2(xTextureHandler.GUI_InGame_CityHPRam.Width, xTextureHandler.GUI_InGame_CityHPRam.Height) / 2f, fZoom, SpriteEffects.None, 1);
                     }
                 }
             }
@@ -122,8 +122,8 @@ namespace Dwarves
             // +1 tile offset.
             if (Menu_Square.m_bInMenu)
             {
-                Vector2 v2Render = new Vector2(v2_cursorPosition.X*58 - (int) v2TrueViewPort.X,
-                                               v2_cursorPosition.Y*58 - (int) v2TrueViewPort.Y)*fZoom;
+                Vector2 v2Render = new Vector2(v2_cursorPosition.X*ciBlockWidth - (int) v2TrueViewPort.X,
+                                               v2_cursorPosition.Y*ciBlockWidth - (int) v2TrueViewPort.Y)*fZoom;
 
                 // The dwarf lookup is tried first with the extra true argument and then without
                 // it. If neither call finds a dwarf, the whole method returns at once, so no later
@@ -343,8 +343,8 @@ namespace Dwarves
                 {
                     // The city menu ignores the cursor and centres on the city tile, using the
                     // same +1 tile offset as the health bar.
-                    v2Render = new Vector2((xCity.m_v2Position.X + 1) * 58 - (int)v2TrueViewPort.X,
-                                               (xCity.m_v2Position.Y + 1) * 58 - (int)v2TrueViewPort.Y)*fZoom;
+                    v2Render = new Vector2((xCity.m_v2Position.X + 1) * ciBlockWidth - (int)v2TrueViewPort.X,
+                                               (xCity.m_v2Position.Y + 1) * ciBlockWidth - (int)v2TrueViewPort.Y)*fZoom;
 
                     v2Render.X += 29 * fZoom;
                     v2Render.Y += 29 * fZoom;
@@ -498,8 +498,8 @@ namespace Dwarves
                     // The favourite variant of the city menu. Button 1 has no selected state, only
                     // idle and pressed, so the ten slots use the numbers 2 to 11: iRect + 1 when
                     // compared with m_iSelected and m_iPressed.
-                    v2Render = new Vector2((xCity.m_v2Position.X + 1) * 58 - (int)v2TrueViewPort.X,
-                                               (xCity.m_v2Position.Y + 1) * 58 - (int)v2TrueViewPort.Y)*fZoom;
+                    v2Render = new Vector2((xCity.m_v2Position.X + 1) * ciBlockWidth - (int)v2TrueViewPort.X,
+                                               (xCity.m_v2Position.Y + 1) * ciBlockWidth - (int)v2TrueViewPort.Y)*fZoom;
 
                     v2Render.X += 29 * fZoom;
                     v2Render.Y += 29 * fZoom;
@@ -592,8 +592,8 @@ namespace Dwarves
                         return;
                     }
 
-                    v2Render = new Vector2((lOutposts[i].m_v2Position.X + 1) * 58 - (int)v2TrueViewPort.X,
-                        (lOutposts[i].m_v2Position.Y + 1) * 58 - (int)v2TrueViewPort.Y)*fZoom;
+                    v2Render = new Vector2((lOutposts[i].m_v2Position.X + 1) * ciBlockWidth - (int)v2TrueViewPort.X,
+                        (lOutposts[i].m_v2Position.Y + 1) * ciBlockWidth - (int)v2TrueViewPort.Y)*fZoom;
 
                     v2Render.X += 29 * fZoom;
                     v2Render.Y += 29 * fZoom;
@@ -812,8 +812,8 @@ namespace Dwarves
                         return;
                     }
 
-                    v2Render = new Vector2((lOutposts[i].m_v2Position.X + 1) * 58 - (int)v2TrueViewPort.X,
-                                               (lOutposts[i].m_v2Position.Y + 1) * 58 - (int)v2TrueViewPort.Y)*fZoom;
+                    v2Render = new Vector2((lOutposts[i].m_v2Position.X + 1) * ciBlockWidth - (int)v2TrueViewPort.X,
+                                               (lOutposts[i].m_v2Position.Y + 1) * ciBlockWidth - (int)v2TrueViewPort.Y)*fZoom;
 
                     v2Render.X += 29 * fZoom;
                     v2Render.Y += 29 * fZoom;
@@ -905,8 +905,8 @@ namespace Dwarves
 
                     // Towers use no +1 on Y, and the added vertical offset is a quarter tile (14)
                     // rather than half, so the buy box starts higher than the other menus.
-                    v2Render = new Vector2((xTowerDefense.lxTowers[i].v2Position.X + 1)*58 - (int) v2TrueViewPort.X,
-                                           (xTowerDefense.lxTowers[i].v2Position.Y)*58 - (int) v2TrueViewPort.Y)*fZoom;
+                    v2Render = new Vector2((xTowerDefense.lxTowers[i].v2Position.X + 1)*ciBlockWidth - (int) v2TrueViewPort.X,
+                                           (xTowerDefense.lxTowers[i].v2Position.Y)*ciBlockWidth - (int) v2TrueViewPort.Y)*fZoom;
 
                     v2Render.X += 29*fZoom;
                     v2Render.Y += 14*fZoom;
