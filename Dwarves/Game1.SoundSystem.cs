@@ -42,13 +42,13 @@ namespace Dwarves {
             // Update local environment
             if (xSoundSystem.fFxVolume > 0) {
 
-                float fVolume2 = 0;
+                float fWindVolume = 0;
 
                 // Wind
                 // ----------
                 if (fZoom < 0.5f)
-                    fVolume2 = (0.5f - fZoom) / 0.15f;
-                xSoundSystem.cWindCue.SetVariable("Volume", fVolume2);
+                    fWindVolume = (0.5f - fZoom) / 0.15f;
+                xSoundSystem.cWindCue.SetVariable("Volume", fWindVolume);
 
                 // Water and Lava
                 // ----------
@@ -87,45 +87,45 @@ namespace Dwarves {
                 }
 
                 // Water
-                float fVolume3 = (1 - xSoundSystem.fWaterDistance * ciBlockWidth / fZoom / screenWidth);
-                fVolume3 *= 1.5f;
-                if (fVolume3 > 1)
-                    fVolume3 = 1;
-                else if (fVolume3 < 0.1f)
-                    fVolume3 = 0;
+                float fWaterVolume = (1 - xSoundSystem.fWaterDistance * ciBlockWidth / fZoom / screenWidth);
+                fWaterVolume *= 1.5f;
+                if (fWaterVolume > 1)
+                    fWaterVolume = 1;
+                else if (fWaterVolume < 0.1f)
+                    fWaterVolume = 0;
 
-                xSoundSystem.cWaterAmbience.SetVariable("Volume", fVolume3);
+                xSoundSystem.cWaterAmbience.SetVariable("Volume", fWaterVolume);
 
                 // Lava
-                float fVolume4 = (1 - xSoundSystem.fLavaDistance * ciBlockWidth / fZoom / screenWidth);
-                fVolume4 *= 1.5f;
-                if (fVolume4 > 1)
-                    fVolume4 = 1;
-                else if (fVolume4 < 0.1f)
-                    fVolume4 = 0;
+                float fLavaVolume = (1 - xSoundSystem.fLavaDistance * ciBlockWidth / fZoom / screenWidth);
+                fLavaVolume *= 1.5f;
+                if (fLavaVolume > 1)
+                    fLavaVolume = 1;
+                else if (fLavaVolume < 0.1f)
+                    fLavaVolume = 0;
 
-                xSoundSystem.cLavaSizzle.SetVariable("Volume", fVolume4);
+                xSoundSystem.cLavaSizzle.SetVariable("Volume", fLavaVolume);
 
                 // Flood
-                float fVolume5 = (1 - (xSoundSystem.fFloodDistance * ciBlockWidth / fZoom / screenWidth) / 2.5f);
-                fVolume5 *= 1.1f;
-                if (fVolume5 > 1)
-                    fVolume5 = 1;
-                else if (fVolume5 < 0.1f)
-                    fVolume5 = 0;
+                float fFloodVolume = (1 - (xSoundSystem.fFloodDistance * ciBlockWidth / fZoom / screenWidth) / 2.5f);
+                fFloodVolume *= 1.1f;
+                if (fFloodVolume > 1)
+                    fFloodVolume = 1;
+                else if (fFloodVolume < 0.1f)
+                    fFloodVolume = 0;
 
-                xSoundSystem.cWaterFlow.SetVariable("Volume", fVolume5);
+                xSoundSystem.cWaterFlow.SetVariable("Volume", fFloodVolume);
 
 
                 // BaseBuild
-                float fVolume6 = (1 - xSoundSystem.fBaseBuildDistance * ciBlockWidth / fZoom / screenWidth);
-                fVolume6 *= 1.5f;
-                if (fVolume6 > 1)
-                    fVolume6 = 1;
-                else if (fVolume6 < 0.1f)
-                    fVolume6 = 0;
+                float fBaseBuildVolume = (1 - xSoundSystem.fBaseBuildDistance * ciBlockWidth / fZoom / screenWidth);
+                fBaseBuildVolume *= 1.5f;
+                if (fBaseBuildVolume > 1)
+                    fBaseBuildVolume = 1;
+                else if (fBaseBuildVolume < 0.1f)
+                    fBaseBuildVolume = 0;
 
-                xSoundSystem.cBaseBuildAmbience.SetVariable("Volume", fVolume6);
+                xSoundSystem.cBaseBuildAmbience.SetVariable("Volume", fBaseBuildVolume);
             }
 
             // Music
