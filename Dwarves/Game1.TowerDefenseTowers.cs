@@ -605,7 +605,7 @@ namespace Dwarves
 							}
 
                             //Create bullet
-                            xTowerDefense.lxBullets.Add(new TDTowerBullet(xTower.v2Position * (58.0f) + new Vector2(58, 0), v2Offset, xTower.aiDamage[xTower.iLevel], lEnemy[iEnemy], strBulletType));
+                            xTowerDefense.lxBullets.Add(new TDTowerBullet(xTower.v2Position * (58.0f) + new Vector2(ciBlockWidth, 0), v2Offset, xTower.aiDamage[xTower.iLevel], lEnemy[iEnemy], strBulletType));
                             //Record current target
                             xTower.xCurrentTarget = lEnemy[iEnemy];
 
@@ -613,7 +613,7 @@ namespace Dwarves
                             if (xTower.enType == TDTower.TowerType.El)
                             {
                                 //Lightning bolt about the size of a tile
-                                Vector2 v2Source = xTower.v2Position * (58.0f) + new Vector2(58, 0);
+                                Vector2 v2Source = xTower.v2Position * (58.0f) + new Vector2(ciBlockWidth, 0);
                                 // The target pixel is the interpolated enemy tile times 58 plus
                                 // the standard draw offset, matching how bullets track their
                                 // targets.
@@ -908,8 +908,7 @@ namespace Dwarves
                         Matrix mRotate = Matrix.CreateRotationZ(fCurrentAngle);
                         // Rotates the "up" vector (0, -1) by the angle, which is the inverse of
                         // the Atan2(X, -Y) convention above.
-                        Vector2 v2DirectionNew = Vector2.Transform(new Vector2(0, -1), mRotate);
-                        xBullet.v2Direction = v2DirectionNew;
+                        xBullet.v2Direction = Vector2.Transform(new Vector2(0, -1), mRotate);
                         xBullet.v2Position += xBullet.v2Direction * xBullet.fVelocity;
                     }
 
@@ -997,13 +996,13 @@ namespace Dwarves
 
             // The second value is the offset with an extra π, wrapped to [-π, π]. Comparing the
             // two chooses the turn sign.
-            double fCow = p_fCurrentAngle + Math.PI - p_fTargetAngle;
-            while (fCow > Math.PI)
-                fCow -= Math.PI * 2.0f;
-            while (fCow < -Math.PI)
-                fCow += Math.PI * 2.0f;
+            double fOffsetPlusPi = p_fCurrentAngle + Math.PI - p_fTargetAngle;
+            while (fOffsetPlusPi > Math.PI)
+                fOffsetPlusPi -= Math.PI * 2.0f;
+            while (fOffsetPlusPi < -Math.PI)
+                fOffsetPlusPi += Math.PI * 2.0f;
 
-            if (fCw < fCow)
+            if (fCw < fOffsetPlusPi)
             {
                 return 1.0f;
             }
