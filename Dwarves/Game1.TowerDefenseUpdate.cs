@@ -151,12 +151,12 @@ namespace Dwarves
                 lWarning.Clear();
 
                 Vector2 _v2Pos = new Vector2(40, 70);
-                bool bPosBool = false;
+                bool bPathFound = false;
 
                 // Cycles through coordinates until it finds one from which can be found a path to the City. 
-                while (!bPosBool)
+                while (!bPathFound)
                 {
-                    // The loop ends only through this break, because bPosBool is never set. The
+                    // The loop ends only through this break, because bPathFound is never set. The
                     // first try uses the fixed point; every retry uses a random one.
                     if (FindPath(_v2Pos, xCity.m_v2Position, "TD_DIGGER")[0] != -1)
                         break;
@@ -206,9 +206,9 @@ namespace Dwarves
                 lWarning.Clear();
 
                 Vector2 _v2Pos = new Vector2(70, 65);
-                bool bPosBool = false;
+                bool bPathFound = false;
 
-                while (!bPosBool)
+                while (!bPathFound)
                 {
                     if (FindPath(_v2Pos, xCity.m_v2Position, "TD_DIGGER")[0] != -1)
                         break;
@@ -252,9 +252,9 @@ namespace Dwarves
                 lWarning.Clear();
 
                 Vector2 _v2Pos = new Vector2(70, 35);
-                bool bPosBool = false;
+                bool bPathFound = false;
 
-                while (!bPosBool)
+                while (!bPathFound)
                 {
                     if (FindPath(_v2Pos, xCity.m_v2Position, "TD_DIGGER")[0] != -1)
                         break;
