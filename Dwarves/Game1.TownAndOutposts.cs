@@ -21,51 +21,51 @@ namespace Dwarves
 	{
 		private bool Dwarf_CannonFire(Vector2 v2Pos, int iDwarf, int iOutpost)
 		{
-			// The cannon searches an iCas x iCas box around v2Pos for a clear landing square with
+			// The cannon searches an iSearchSize x iSearchSize box around v2Pos for a clear landing square with
 			// no dwarf on it; harder difficulties widen the box from 8 up to 20.
 			Dwarf xDwarf = lDwarf[iDwarf];
-			List<Vector2> lIDable = new List<Vector2>();
+			List<Vector2> lLandingSquares = new List<Vector2>();
 
-			int iCas = 8;
+			int iSearchSize = 8;
 			if (xDifficulty.m_enDifficulty == Difficulty.DifficultySetting.Normal)
-				iCas = 12;
+				iSearchSize = 12;
 			if (xDifficulty.m_enDifficulty == Difficulty.DifficultySetting.Hard)
-				iCas = 16;
+				iSearchSize = 16;
 			if (xDifficulty.m_enDifficulty == Difficulty.DifficultySetting.TordavoHardcore)
-				iCas = 20;
+				iSearchSize = 20;
 
-			// Offsets run from -iCas/2 to iCas/2 - 1, so the box sits one square off centre. With
-			// iCas 8 that is -4..3 on each axis.
-			for (int x = 0; x < iCas; x++)
-				for (int y = 0; y < iCas; y++)
+			// Offsets run from -iSearchSize/2 to iSearchSize/2 - 1, so the box sits one square off centre. With
+			// iSearchSize 8 that is -4..3 on each axis.
+			for (int x = 0; x < iSearchSize; x++)
+				for (int y = 0; y < iSearchSize; y++)
 				{
 					// Squares within two of any playfield edge are never picked as landing spots.
-					if ((v2Pos + new Vector2(-iCas / 2 + x, -iCas / 2 + y)).X < 2)
+					if ((v2Pos + new Vector2(-iSearchSize / 2 + x, -iSearchSize / 2 + y)).X < 2)
 						continue;
-					if ((v2Pos + new Vector2(-iCas / 2 + x, -iCas / 2 + y)).Y < 2)
+					if ((v2Pos + new Vector2(-iSearchSize / 2 + x, -iSearchSize / 2 + y)).Y < 2)
 						continue;
-					if ((v2Pos + new Vector2(-iCas / 2 + x, -iCas / 2 + y)).X > playFieldWidth - 2)
+					if ((v2Pos + new Vector2(-iSearchSize / 2 + x, -iSearchSize / 2 + y)).X > playFieldWidth - 2)
 						continue;
-					if ((v2Pos + new Vector2(-iCas / 2 + x, -iCas / 2 + y)).Y > playFieldHeight - 2)
+					if ((v2Pos + new Vector2(-iSearchSize / 2 + x, -iSearchSize / 2 + y)).Y > playFieldHeight - 2)
 						continue;
 
-					if (SquareCheck_IsClear(v2Pos + new Vector2(-iCas / 2 + x, -iCas / 2 + y), "DGrip") &&
-						SquareCheck_NoDwarfOrEnemy(v2Pos + new Vector2(-iCas / 2 + x, -iCas / 2 + y), true, false))
-						lIDable.Add(v2Pos + new Vector2(-iCas / 2 + x, -iCas / 2 + y));
+					if (SquareCheck_IsClear(v2Pos + new Vector2(-iSearchSize / 2 + x, -iSearchSize / 2 + y), "DGrip") &&
+						SquareCheck_NoDwarfOrEnemy(v2Pos + new Vector2(-iSearchSize / 2 + x, -iSearchSize / 2 + y), true, false))
+						lLandingSquares.Add(v2Pos + new Vector2(-iSearchSize / 2 + x, -iSearchSize / 2 + y));
 				}
 
 			// If nothing qualifies, the dwarf is left untouched and the caller sees false.
-			if (lIDable.Count == 0)
+			if (lLandingSquares.Count == 0)
 				return false;
 
-			int iRand = randomizer.Next(lIDable.Count);
+			int iRand = randomizer.Next(lLandingSquares.Count);
 			// The dwarf starts at the outpost's cannon square (+1, -1). The chosen landing square
 			// goes into m_v2BufferPosition, and action 3 starts from zero progress.
 			xDwarf.m_v2Position = lOutposts[iOutpost].m_v2Position + new Vector2(1, -1);
 			xDwarf.m_fActionProgress = 0;
 			xDwarf.m_iAction = 3;
 			xDwarf.m_fMoveProgress = 0;
-			xDwarf.m_v2BufferPosition = lIDable[iRand];
+			xDwarf.m_v2BufferPosition = lLandingSquares[iRand];
 			xDwarf.m_iDirectionOCD = 0;
 			xDwarf.m_sAnimation = "Idle";
 			return true;
@@ -148,39 +148,39 @@ namespace Dwarves
 				abyGameMapNoEntry[(int)xCity.m_v2Position.X + 1, (int)xCity.m_v2Position.Y + 2] = 1;
 				abyGameMapNoEntry[(int)xCity.m_v2Position.X + 1, (int)xCity.m_v2Position.Y + 3] = 1;
 
-				Vector2 v2Dir = Vector2.Zero;
+				Vector2 v2ExitSquare = Vector2.Zero;
 				int iBoardDir = -1;
 				//down
 				if (SquareCheck_NoDwarfOrEnemy(new Vector2(xCity.m_v2Position.X + 1, xCity.m_v2Position.Y + 3), true, true))
 				{
-					v2Dir = new Vector2(xCity.m_v2Position.X + 1, xCity.m_v2Position.Y + 3);
+					v2ExitSquare = new Vector2(xCity.m_v2Position.X + 1, xCity.m_v2Position.Y + 3);
 					iBoardDir = 2;
 				}
 
 				//top
 				else if (SquareCheck_NoDwarfOrEnemy(new Vector2(xCity.m_v2Position.X + 1, xCity.m_v2Position.Y + 1), true, true))
 				{
-					v2Dir = new Vector2(xCity.m_v2Position.X + 1, xCity.m_v2Position.Y + 1);
+					v2ExitSquare = new Vector2(xCity.m_v2Position.X + 1, xCity.m_v2Position.Y + 1);
 					iBoardDir = 0;
 				}
 
 				//left
 				else if (SquareCheck_NoDwarfOrEnemy(new Vector2(xCity.m_v2Position.X + 0, xCity.m_v2Position.Y + 2), true, true))
 				{
-					v2Dir = new Vector2(xCity.m_v2Position.X + 0, xCity.m_v2Position.Y + 2);
+					v2ExitSquare = new Vector2(xCity.m_v2Position.X + 0, xCity.m_v2Position.Y + 2);
 					iBoardDir = 3;
 				}
 
 				//right
 				else if (SquareCheck_NoDwarfOrEnemy(new Vector2(xCity.m_v2Position.X + 2, xCity.m_v2Position.Y + 2), true, true))
 				{
-					v2Dir = new Vector2(xCity.m_v2Position.X + 2, xCity.m_v2Position.Y + 2);
+					v2ExitSquare = new Vector2(xCity.m_v2Position.X + 2, xCity.m_v2Position.Y + 2);
 					iBoardDir = 1;
 				}
 
 				// Vector2.Zero here means none of the four exits was free, so the queue waits for
 				// a later update.
-				if (v2Dir != Vector2.Zero)
+				if (v2ExitSquare != Vector2.Zero)
 				{
 					xCity.m_iBuyQueue--;
 
@@ -307,37 +307,37 @@ namespace Dwarves
 						abyGameMapNoEntry[(int)lOutposts[i].m_v2Position.X + 2, (int)lOutposts[i].m_v2Position.Y + 2] = 1;
 						abyGameMapNoEntry[(int)lOutposts[i].m_v2Position.X + 1, (int)lOutposts[i].m_v2Position.Y + 3] = 1;
 
-						Vector2 v2Dir = Vector2.Zero;
+						Vector2 v2ExitSquare = Vector2.Zero;
 						int iBoardDir = -1;
 						//down
 						if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[i].m_v2Position.X + 1, lOutposts[i].m_v2Position.Y + 3), true, true))
 						{
-							v2Dir = new Vector2(lOutposts[i].m_v2Position.X + 1, lOutposts[i].m_v2Position.Y + 3);
+							v2ExitSquare = new Vector2(lOutposts[i].m_v2Position.X + 1, lOutposts[i].m_v2Position.Y + 3);
 							iBoardDir = 2;
 						}
 
 						//top
 						else if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[i].m_v2Position.X + 1, lOutposts[i].m_v2Position.Y + 1), true, true))
 						{
-							v2Dir = new Vector2(lOutposts[i].m_v2Position.X + 1, lOutposts[i].m_v2Position.Y + 1);
+							v2ExitSquare = new Vector2(lOutposts[i].m_v2Position.X + 1, lOutposts[i].m_v2Position.Y + 1);
 							iBoardDir = 0;
 						}
 
 						//left
 						else if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[i].m_v2Position.X + 0, lOutposts[i].m_v2Position.Y + 2), true, true))
 						{
-							v2Dir = new Vector2(lOutposts[i].m_v2Position.X + 0, lOutposts[i].m_v2Position.Y + 2);
+							v2ExitSquare = new Vector2(lOutposts[i].m_v2Position.X + 0, lOutposts[i].m_v2Position.Y + 2);
 							iBoardDir = 3;
 						}
 
 						//right
 						else if (SquareCheck_NoDwarfOrEnemy(new Vector2(lOutposts[i].m_v2Position.X + 2, lOutposts[i].m_v2Position.Y + 2), true, true))
 						{
-							v2Dir = new Vector2(lOutposts[i].m_v2Position.X + 2, lOutposts[i].m_v2Position.Y + 2);
+							v2ExitSquare = new Vector2(lOutposts[i].m_v2Position.X + 2, lOutposts[i].m_v2Position.Y + 2);
 							iBoardDir = 1;
 						}
 
-						if (v2Dir != Vector2.Zero)
+						if (v2ExitSquare != Vector2.Zero)
 						{
 							lOutposts[i].m_iBuyQueue--;
 
@@ -450,52 +450,52 @@ namespace Dwarves
 			}
 
 			{
-				List<SpecialBuilding.BuildingType> li2help = new List<SpecialBuilding.BuildingType>();
+				List<SpecialBuilding.BuildingType> lenNewBuildings = new List<SpecialBuilding.BuildingType>();
 				// Widths 3 to 6 always add the same fixed buildings. Below 10 two random types are
 				// added, and above that three.
 				if (resources.m_iCityWidth == 3)
-					li2help.Add(SpecialBuilding.BuildingType.Well);
+					lenNewBuildings.Add(SpecialBuilding.BuildingType.Well);
 				else if (resources.m_iCityWidth == 4)
-					li2help.Add(SpecialBuilding.BuildingType.Flagpost3);
+					lenNewBuildings.Add(SpecialBuilding.BuildingType.Flagpost3);
 				else if (resources.m_iCityWidth == 5)
 				{
-					li2help.Add(SpecialBuilding.BuildingType.Tree1);
-					li2help.Add(SpecialBuilding.BuildingType.MediumHouse2);
-					li2help.Add(SpecialBuilding.BuildingType.Outhouse2);
+					lenNewBuildings.Add(SpecialBuilding.BuildingType.Tree1);
+					lenNewBuildings.Add(SpecialBuilding.BuildingType.MediumHouse2);
+					lenNewBuildings.Add(SpecialBuilding.BuildingType.Outhouse2);
 				}
 				else if (resources.m_iCityWidth == 6)
 				{
-					li2help.Add(SpecialBuilding.BuildingType.MediumHouse3);
-					li2help.Add(SpecialBuilding.BuildingType.Flagpost2);
+					lenNewBuildings.Add(SpecialBuilding.BuildingType.MediumHouse3);
+					lenNewBuildings.Add(SpecialBuilding.BuildingType.Flagpost2);
 				}
 				else if (resources.m_iCityWidth < 10)
 				{
-					li2help.Add(RandomEnum<SpecialBuilding.BuildingType>());
-					li2help.Add(RandomEnum<SpecialBuilding.BuildingType>());
+					lenNewBuildings.Add(RandomEnum<SpecialBuilding.BuildingType>());
+					lenNewBuildings.Add(RandomEnum<SpecialBuilding.BuildingType>());
 				}
 				else
 				{
-					li2help.Add(RandomEnum<SpecialBuilding.BuildingType>());
-					li2help.Add(RandomEnum<SpecialBuilding.BuildingType>());
-					li2help.Add(RandomEnum<SpecialBuilding.BuildingType>());
+					lenNewBuildings.Add(RandomEnum<SpecialBuilding.BuildingType>());
+					lenNewBuildings.Add(RandomEnum<SpecialBuilding.BuildingType>());
+					lenNewBuildings.Add(RandomEnum<SpecialBuilding.BuildingType>());
 				}
 
 				// The placement range for every building and grass patch is sized using the Well's
 				// footprint, whatever type is placed.
 				BuildingInfo xInfo = SpecialBuilding.GetBuildingInfo(SpecialBuilding.BuildingType.Well); ;
 
-				for (int i = 0; i < li2help.Count; i++)
+				for (int i = 0; i < lenNewBuildings.Count; i++)
 				{
 					// Each building gets up to 100 random positions. If all of them fail, it is
 					// dropped without notice.
 					for (int z = 0; z < 100; z++)
 					{
-						SpecialBuilding.BuildingType m_enHelp = li2help[i];
+						SpecialBuilding.BuildingType enBuilding = lenNewBuildings[i];
 						Vector2 v2Pos = v2CityMid - new Vector2(resources.m_iCityWidth, resources.m_iCityWidth) + new Vector2(randomizer.Next(resources.m_iCityWidth * 2 - (int)xInfo.v2SizeInSquares.X), randomizer.Next(resources.m_iCityWidth * 2 - (int)xInfo.v2SizeInSquares.Y));
 
-						if (SpecialBuildings_TryAddBuilding(v2Pos, m_enHelp))
+						if (SpecialBuildings_TryAddBuilding(v2Pos, enBuilding))
 						{
-							SpecialBuilding_PlaceBuilding(v2Pos, m_enHelp);
+							SpecialBuilding_PlaceBuilding(v2Pos, enBuilding);
 
 							break;
 						}
@@ -538,8 +538,8 @@ namespace Dwarves
 			{
 				TDTower xTower = xTowerDefense.lxTowers[iRangeTower];
 				Texture2D txCircle = xTextureHandler.TowerDefense_Circle;
-				spriteBatch.Draw(txCircle, xTower.v2Position * 58 + v2StdOffset, null, Color.White * 0.3f, 0f, new Vector2(txCircle.Width, txCircle.Height) / 2f,
-					(xTower.afRange[xTower.iLevel] + 0.5f) * 2 * 58 / txCircle.Width, SpriteEffects.None, 0f);
+				spriteBatch.Draw(txCircle, xTower.v2Position * ciBlockWidth + v2StdOffset, null, Color.White * 0.3f, 0f, new Vector2(txCircle.Width, txCircle.Height) / 2f,
+					(xTower.afRange[xTower.iLevel] + 0.5f) * 2 * ciBlockWidth / txCircle.Width, SpriteEffects.None, 0f);
 			}
 
 			// A tower sheet holds one picture per level, 2 squares wide and 3 high, standing on the
@@ -548,7 +548,7 @@ namespace Dwarves
 			{
 				Texture2D txTower = TowerDefense_GetTowerTexture(xTower.enType);
 				int iLevelWidth = txTower.Width / 5;
-				spriteBatch.Draw(txTower, new Rectangle((int)xTower.v2Position.X * 58, ((int)xTower.v2Position.Y - 1) * 58, 2 * 58, 3 * 58),
+				spriteBatch.Draw(txTower, new Rectangle((int)xTower.v2Position.X * ciBlockWidth, ((int)xTower.v2Position.Y - 1) * ciBlockWidth, 2 * ciBlockWidth, 3 * ciBlockWidth),
 					new Rectangle(xTower.iLevel * iLevelWidth, 0, iLevelWidth, txTower.Height), Color.White);
 			}
 
@@ -556,7 +556,7 @@ namespace Dwarves
 			foreach (DynamicEffect xEffect in lDynamicEffects)
 			{
 				float fTime = MathHelper.Clamp(xEffect.m_fCounter / Math.Max(1, xEffect.m_iAltValA), 0f, 1f);
-				Vector2 v2Square = xEffect.m_v2Position * 58;
+				Vector2 v2Square = xEffect.m_v2Position * ciBlockWidth;
 				if (xEffect.m_sType == "Tower1Hit")
 				{
 					// Placed at a shot's pixel position divided by 58, so no square offset
@@ -571,7 +571,7 @@ namespace Dwarves
 				else if (xEffect.m_sType == "TowerSpike")
 				{
 					Texture2D txSpike = xTextureHandler.TowerDefense_Tower3Spike;
-					Render_EffectFrame(txSpike, v2Square + v2StdOffset, txSpike.Height, 0, fTime, 58, Color.White);
+					Render_EffectFrame(txSpike, v2Square + v2StdOffset, txSpike.Height, 0, fTime, ciBlockWidth, Color.White);
 				}
 				else if (xEffect.m_sType == "FlameRed")
 				{
