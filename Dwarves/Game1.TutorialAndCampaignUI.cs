@@ -201,7 +201,7 @@ namespace Dwarves
 
             if (xTutorial.bTakeOver)
             {
-                Vector2 test = Vector2.Zero;
+                Vector2 v2TargetTile = Vector2.Zero;
                 Vector2 v2GoToTile = Vector2.Zero;
                 int iSpeed = 3;
                 float fTargetZoom = 0f;
@@ -211,8 +211,8 @@ namespace Dwarves
                 {
                     if (xTutorial.iProgressA == 3)
                     {
-                        test = xCity.m_v2Position + new Vector2(1, 4);
-                        v2GoToTile = Tutorial_ConvertScreenCoord(test, true);
+                        v2TargetTile = xCity.m_v2Position + new Vector2(1, 4);
+                        v2GoToTile = Tutorial_ConvertScreenCoord(v2TargetTile, true);
                         fTargetZoom = 0.6f;
                         sDebug1 = v2GoToTile.ToString() + fTargetZoom;
                         bDoScroll = true;
@@ -230,8 +230,8 @@ namespace Dwarves
                     }
                     else if (xTutorial.iProgressA == 4)
                     {
-                        test = xCity.m_v2Position + new Vector2(5, 4);
-                        v2GoToTile = Tutorial_ConvertScreenCoord(test, true);
+                        v2TargetTile = xCity.m_v2Position + new Vector2(5, 4);
+                        v2GoToTile = Tutorial_ConvertScreenCoord(v2TargetTile, true);
                         if (xTutorial.bAtTarget)
                         {
                             // Reaching the second tile moves progress on to 5, where the held
@@ -314,10 +314,10 @@ namespace Dwarves
                         // top-left corner in world pixels, independent of the cursor.
                         for (int i = 0; i < iSpeed; i++)
                         {
-                            if (v2ViewPort.X > test.X * ciBlockWidth) v2ViewPort.X -= 1;
-                            else if (v2ViewPort.X < test.X * ciBlockWidth) v2ViewPort.X += 1;
-                            if (v2ViewPort.Y > test.Y * ciBlockWidth) v2ViewPort.Y -= 1;
-                            else if (v2ViewPort.Y < test.Y * ciBlockWidth) v2ViewPort.Y += 1;
+                            if (v2ViewPort.X > v2TargetTile.X * ciBlockWidth) v2ViewPort.X -= 1;
+                            else if (v2ViewPort.X < v2TargetTile.X * ciBlockWidth) v2ViewPort.X += 1;
+                            if (v2ViewPort.Y > v2TargetTile.Y * ciBlockWidth) v2ViewPort.Y -= 1;
+                            else if (v2ViewPort.Y < v2TargetTile.Y * ciBlockWidth) v2ViewPort.Y += 1;
                         }
                     }
                 }
