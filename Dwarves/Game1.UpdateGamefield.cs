@@ -170,8 +170,7 @@ namespace Dwarves
                     if (((int)lDynamicEffects[i].m_fCounter % 800 == 1) || ((xOptions.m_fGameSpeed > 1.0f) && ((int)lDynamicEffects[i].m_fCounter % 800 <= xOptions.m_fSpeedUpMultiplier)))
                     {
                         lDynamicEffects[i].m_fAltValB = 1;
-                        Vector2 temp = lDynamicEffects[i].m_v2Position * 58 + v2StdOffset;
-                        AddParticleEffect(temp, "LavaWaterSteam");
+                        AddParticleEffect(lDynamicEffects[i].m_v2Position * ciBlockWidth + v2StdOffset, "LavaWaterSteam");
                         lDynamicEffects.RemoveAt(i--);
                     }
                 }
@@ -209,7 +208,7 @@ namespace Dwarves
                 {
                     if (lDynamicEffects[i].m_fCounter >= lDynamicEffects[i].m_iAltValA)
                     {
-                        AddParticleEffect(lDynamicEffects[i].m_v2Position * 58 + v2StdOffset * 2, "Boss Death Explosion", 0, 0, 0);
+                        AddParticleEffect(lDynamicEffects[i].m_v2Position * ciBlockWidth + v2StdOffset * 2, "Boss Death Explosion", 0, 0, 0);
                         AddDynamicEffect(lDynamicEffects[i].m_v2Position, 0, "BossDeathShockwave");
                         AddDynamicEffect(lDynamicEffects[i].m_v2Position, 0, "BossDeath");
 
