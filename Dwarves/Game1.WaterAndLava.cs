@@ -386,32 +386,32 @@ namespace Dwarves
                     }
                     else if (Enemy_GetIndex(lLavaFront[i].m_v2Position, true) > -1)
                     {
-                        int iDeadDwarf = Enemy_GetIndex(lLavaFront[i].m_v2Position, true);
-                        if (lEnemy[iDeadDwarf].m_iAction == 0)
+                        int iDeadEnemy = Enemy_GetIndex(lLavaFront[i].m_v2Position, true);
+                        if (lEnemy[iDeadEnemy].m_iAction == 0)
                         {
-                            int iMirrorDir = lEnemy[iDeadDwarf].m_iDirection - 2;
+                            int iMirrorDir = lEnemy[iDeadEnemy].m_iDirection - 2;
                             if (iMirrorDir < 0)
                                 iMirrorDir += 4;
-                            if (lEnemy[iDeadDwarf].m_iDirection == lLavaFront[i].m_iDirection)
+                            if (lEnemy[iDeadEnemy].m_iDirection == lLavaFront[i].m_iDirection)
                             {
-                                if (lLavaFront[i].m_fPartialFlow - lEnemy[iDeadDwarf].m_fMoveProgress > 500)
-                                    KillEnemy(iDeadDwarf, "Lava");
+                                if (lLavaFront[i].m_fPartialFlow - lEnemy[iDeadEnemy].m_fMoveProgress > 500)
+                                    KillEnemy(iDeadEnemy, "Lava");
                             }
                             else if (iMirrorDir == lLavaFront[i].m_iDirection)
                             {
-                                if (lLavaFront[i].m_fPartialFlow + lEnemy[iDeadDwarf].m_fMoveProgress - 500 > 500)
-                                    KillEnemy(iDeadDwarf, "Lava");
+                                if (lLavaFront[i].m_fPartialFlow + lEnemy[iDeadEnemy].m_fMoveProgress - 500 > 500)
+                                    KillEnemy(iDeadEnemy, "Lava");
                             }
                             else
                             {
-                                if (lLavaFront[i].m_fPartialFlow > 500 && lEnemy[iDeadDwarf].m_fMoveProgress > 600)
-                                    KillEnemy(iDeadDwarf, "Lava");
+                                if (lLavaFront[i].m_fPartialFlow > 500 && lEnemy[iDeadEnemy].m_fMoveProgress > 600)
+                                    KillEnemy(iDeadEnemy, "Lava");
                             }
                         }
                         else
                         {
                             if (lLavaFront[i].m_fPartialFlow > 500)
-                                KillEnemy(iDeadDwarf, "Lava");
+                                KillEnemy(iDeadEnemy, "Lava");
                         }
                     }
                 }
