@@ -106,8 +106,8 @@ namespace Dwarves
 
         #region __OTHER__
         // Check a dwarf's position for game state alternations
-        string CheckPosition(Vector2 p_v2Pos, int p_i, string p_sType = "")
-        { return CheckPosition((int)p_v2Pos.X, (int)p_v2Pos.Y, p_i, p_sType); }
+        string CheckPosition(Vector2 p_v2Pos, int p_iDwarfIndex, string p_sType = "")
+        { return CheckPosition((int)p_v2Pos.X, (int)p_v2Pos.Y, p_iDwarfIndex, p_sType); }
         
         /// <summary>
         /// Returns a status string that callers compare as text. The order matters: the disarmed
@@ -115,7 +115,7 @@ namespace Dwarves
         /// no-entry would otherwise give "Continue". Squares outside the field also give
         /// "Continue".
         /// </summary>
-        string CheckPosition(int p_x, int p_y, int p_i, string p_sType = "")
+        string CheckPosition(int p_x, int p_y, int p_iDwarfIndex, string p_sType = "")
         {
             // Checking para
             if(p_x < 0 || p_x >= playFieldWidth || p_y < 0 || p_y >= playFieldHeight) { return "Continue"; }
@@ -333,8 +333,8 @@ namespace Dwarves
             // second neighbour belonging to the same cave reads 0 and does not open it again.
             if(abyGameMapOverlay[p_x - 1, p_y] > 0) { 
                 int i = abyGameMapOverlay[p_x - 1 , p_y] - 1;
-                foreach (Vector2 v2 in lCave[i].m_lDarkSquares) {
-                    abyGameMapOverlay[(int)v2.X, (int)v2.Y] = 0; 
+                foreach (Vector2 v2DarkSquare in lCave[i].m_lDarkSquares) {
+                    abyGameMapOverlay[(int)v2DarkSquare.X, (int)v2DarkSquare.Y] = 0; 
                 }
                 Cave_Open(i, v2Pos);
                 bCave = true;
@@ -344,8 +344,8 @@ namespace Dwarves
             }
             if(abyGameMapOverlay[p_x + 1, p_y] > 0) { 
                 int i = abyGameMapOverlay[p_x + 1 , p_y] - 1;
-                foreach (Vector2 v2 in lCave[i].m_lDarkSquares) {
-                    abyGameMapOverlay[(int)v2.X, (int)v2.Y] = 0; 
+                foreach (Vector2 v2DarkSquare in lCave[i].m_lDarkSquares) {
+                    abyGameMapOverlay[(int)v2DarkSquare.X, (int)v2DarkSquare.Y] = 0; 
                 }
                 Cave_Open(i, v2Pos);
                 lCave[i].m_lDarkSquares.Clear();
@@ -353,8 +353,8 @@ namespace Dwarves
             }
             if(abyGameMapOverlay[p_x, p_y + 1] > 0) { 
                 int i = abyGameMapOverlay[p_x , p_y + 1] - 1;
-                foreach (Vector2 v2 in lCave[i].m_lDarkSquares) {
-                    abyGameMapOverlay[(int)v2.X, (int)v2.Y] = 0; 
+                foreach (Vector2 v2DarkSquare in lCave[i].m_lDarkSquares) {
+                    abyGameMapOverlay[(int)v2DarkSquare.X, (int)v2DarkSquare.Y] = 0; 
                 }
                 Cave_Open(i, v2Pos);
                 lCave[i].m_lDarkSquares.Clear();
@@ -362,8 +362,8 @@ namespace Dwarves
             }
             if(abyGameMapOverlay[p_x, p_y - 1] > 0) { 
                 int i = abyGameMapOverlay[p_x , p_y - 1] - 1;
-                foreach (Vector2 v2 in lCave[i].m_lDarkSquares) {
-                    abyGameMapOverlay[(int)v2.X, (int)v2.Y] = 0; 
+                foreach (Vector2 v2DarkSquare in lCave[i].m_lDarkSquares) {
+                    abyGameMapOverlay[(int)v2DarkSquare.X, (int)v2DarkSquare.Y] = 0; 
                 }
                 Cave_Open(i, v2Pos);
                 lCave[i].m_lDarkSquares.Clear();
@@ -416,9 +416,9 @@ namespace Dwarves
             // direction vector (1,0) and length 3 covers (3,3), (4,3) and (5,3).
             for(int i = 0; i < lArrow.Count; i++) {
                 if(lArrow[i].m_v2Position.X == p_v2Position.X || lArrow[i].m_v2Position.Y == p_v2Position.Y) {
-                    Vector2 v2 = DirectionToVector2(lArrow[i].m_iDirection);
+                    Vector2 v2Direction = DirectionToVector2(lArrow[i].m_iDirection);
                     for(int l = 0; l < lArrow[i].m_iLength; l++) {
-                        if(lArrow[i].m_v2Position + v2 * l == p_v2Position) { return i; }
+                        if(lArrow[i].m_v2Position + v2Direction * l == p_v2Position) { return i; }
                     }
                 }
             }
@@ -543,11 +543,11 @@ namespace Dwarves
         int Outpost_GetIndex(Vector2 p_v2Position) 
         {
             for(int i = 0; i < lOutposts.Count; i++) {
-                Vector2 v = lOutposts[i].m_v2Position;
+                Vector2 v2OutpostPos = lOutposts[i].m_v2Position;
                 // The outpost footprint is inclusive, from the anchor to anchor +2 on each axis,
                 // which is 3x3 squares.
-                if(p_v2Position.X >= v.X && p_v2Position.X <= v.X + 2
-                   && p_v2Position.Y >= v.Y && p_v2Position.Y <= v.Y + 2) {
+                if(p_v2Position.X >= v2OutpostPos.X && p_v2Position.X <= v2OutpostPos.X + 2
+                   && p_v2Position.Y >= v2OutpostPos.Y && p_v2Position.Y <= v2OutpostPos.Y + 2) {
                     return i;                   
                 }
             }
@@ -601,14 +601,14 @@ namespace Dwarves
                             for(int m = 0; m < 4; m++) {
                                 // m%2 and m/2 walk a 2x2 block: m = 0..3 gives offsets (0,0),
                                 // (1,0), (0,1) and (1,1).
-                                Vector2 v = new Vector2(lEnemy[i].m_v2Position.X + m%2, lEnemy[i].m_v2Position.Y + (int)(m/2));
-                                if(v == p_v2Position) { return i; }
+                                Vector2 v2Square = new Vector2(lEnemy[i].m_v2Position.X + m%2, lEnemy[i].m_v2Position.Y + (m/2));
+                                if(v2Square == p_v2Position) { return i; }
                             }
                         } else {   // Size for Dragon = 3x3
                             for(int m = 0; m < 9 ; m++) {
                                 // m%3 and m/3 walk a 3x3 block: m = 5 gives offset (2,1).
-                                Vector2 v = new Vector2(lEnemy[i].m_v2Position.X + m%3, lEnemy[i].m_v2Position.Y + (int)(m/3));
-                                if(v == p_v2Position) { return i; }
+                                Vector2 v2Square = new Vector2(lEnemy[i].m_v2Position.X + m%3, lEnemy[i].m_v2Position.Y + (m/3));
+                                if(v2Square == p_v2Position) { return i; }
                             }
                         }
                     }
@@ -648,13 +648,13 @@ namespace Dwarves
                         if(lDuel[i].m_sEnemyType != "Dragon")
                         {
                             for(int m = 0; m < 4; m++) {
-                                Vector2 v = new Vector2(lDuel[i].m_v2PositionEnemy.X + m%2, lDuel[i].m_v2PositionEnemy.Y + (int)(m/2));
-                                if(v == p_v2Position) { return i; }
+                                Vector2 v2Square = new Vector2(lDuel[i].m_v2PositionEnemy.X + m%2, lDuel[i].m_v2PositionEnemy.Y + (m/2));
+                                if(v2Square == p_v2Position) { return i; }
                             }
                         } else {
                             for(int m = 0; m < 9; m++) {
-                                Vector2 v = new Vector2(lDuel[i].m_v2PositionEnemy.X + m%3, lDuel[i].m_v2PositionEnemy.Y + (int)(m/3));
-                                if(v == p_v2Position) { return i; }
+                                Vector2 v2Square = new Vector2(lDuel[i].m_v2PositionEnemy.X + m%3, lDuel[i].m_v2PositionEnemy.Y + (m/3));
+                                if(v2Square == p_v2Position) { return i; }
                             }
                         }
                     } else {
@@ -678,8 +678,8 @@ namespace Dwarves
                         // Boss entries match any square of the 2x2 block anchored at
                         // m_v2PositionEnemy, whatever the boss type.
                         for(int m = 0; m < 4; m++) {
-                            Vector2 v = new Vector2(lBackStab[i].m_v2PositionEnemy.X + m%2, lBackStab[i].m_v2PositionEnemy.Y + (int)(m/2));
-                            if(v == p_v2Position) { return i; }
+                            Vector2 v2Square = new Vector2(lBackStab[i].m_v2PositionEnemy.X + m%2, lBackStab[i].m_v2PositionEnemy.Y + (m/2));
+                            if(v2Square == p_v2Position) { return i; }
                         }
                     } else {
                         if(lBackStab[i].m_v2PositionEnemy == p_v2Position) { return i; }
