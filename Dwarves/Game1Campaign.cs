@@ -162,25 +162,25 @@ namespace Dwarves
             // point of iAxesThisMission, up to 3.
             if (xCampaignControls.bInTutorial)
             {
-                Vector2 vTheAde = vCenter - new Vector2(110, 121);
-                spriteBatch.Draw(txPauseMenu, vTheAde, new Rectangle(1472, 725, 195, 290), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
-                spriteBatch.Draw(txPauseMenu, vTheAde + new Vector2(-34, +55), new Rectangle(1241, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
-                spriteBatch.Draw(txPauseMenu, vTheAde + new Vector2(26, +55), new Rectangle(980, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                Vector2 v2AxePos = vCenter - new Vector2(110, 121);
+                spriteBatch.Draw(txPauseMenu, v2AxePos, new Rectangle(1472, 725, 195, 290), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                spriteBatch.Draw(txPauseMenu, v2AxePos + new Vector2(-34, +55), new Rectangle(1241, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                spriteBatch.Draw(txPauseMenu, v2AxePos + new Vector2(26, +55), new Rectangle(980, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
             }
             else
             {
-                Vector2 vTheAde = vCenter - new Vector2(110, 121);
+                Vector2 v2AxePos = vCenter - new Vector2(110, 121);
                 if (xCampaignControls.iAxesThisMission > 0)
                 {
-                    spriteBatch.Draw(txPauseMenu, vTheAde, new Rectangle(1472, 725, 195, 290), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, v2AxePos, new Rectangle(1472, 725, 195, 290), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
                 }
                 if (xCampaignControls.iAxesThisMission > 1)
                 {
-                    spriteBatch.Draw(txPauseMenu, vTheAde + new Vector2(-34, +55), new Rectangle(1241, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, v2AxePos + new Vector2(-34, +55), new Rectangle(1241, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
                 }
                 if (xCampaignControls.iAxesThisMission > 2)
                 {
-                    spriteBatch.Draw(txPauseMenu, vTheAde + new Vector2(26, +55), new Rectangle(980, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, v2AxePos + new Vector2(26, +55), new Rectangle(980, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
                 }
             }
 
@@ -264,25 +264,25 @@ namespace Dwarves
 
             if (xCampaignControls.bInTutorial)
             {
-                Vector2 vTheAde = vCenter - new Vector2(110, 121);
-                spriteBatch.Draw(txPauseMenu, vTheAde, new Rectangle(1472, 725, 195, 290), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
-                spriteBatch.Draw(txPauseMenu, vTheAde + new Vector2(-34, +55), new Rectangle(1241, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
-                spriteBatch.Draw(txPauseMenu, vTheAde + new Vector2(26, +55), new Rectangle(980, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                Vector2 v2AxePos = vCenter - new Vector2(110, 121);
+                spriteBatch.Draw(txPauseMenu, v2AxePos, new Rectangle(1472, 725, 195, 290), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                spriteBatch.Draw(txPauseMenu, v2AxePos + new Vector2(-34, +55), new Rectangle(1241, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                spriteBatch.Draw(txPauseMenu, v2AxePos + new Vector2(26, +55), new Rectangle(980, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
             }
             else
             {
-                Vector2 vTheAde = vCenter - new Vector2(110, 121);
+                Vector2 v2AxePos = vCenter - new Vector2(110, 121);
                 if (xCampaignControls.iAxesThisMission > 0)
                 {
-                    spriteBatch.Draw(txPauseMenu, vTheAde, new Rectangle(1472, 725, 195, 290), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, v2AxePos, new Rectangle(1472, 725, 195, 290), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
                 }
                 if (xCampaignControls.iAxesThisMission > 1)
                 {
-                    spriteBatch.Draw(txPauseMenu, vTheAde + new Vector2(-34, +55), new Rectangle(1241, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, v2AxePos + new Vector2(-34, +55), new Rectangle(1241, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
                 }
                 if (xCampaignControls.iAxesThisMission > 2)
                 {
-                    spriteBatch.Draw(txPauseMenu, vTheAde + new Vector2(26, +55), new Rectangle(980, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
+                    spriteBatch.Draw(txPauseMenu, v2AxePos + new Vector2(26, +55), new Rectangle(980, 776, 229, 199), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 1);
                 }
             }
 
