@@ -216,22 +216,22 @@ namespace Dwarves
                 spriteBatch.Draw(xTextureHandler.GUI_ScoreGlobalLocal, pos + new Vector2(140, 880) * modX, icon, Color.White, 0, Vector2.Zero, modX, SpriteEffects.None, 1f);
 
                 //Header of the chosen board
-                string debugHeadder = "";
+                string sHeader = "";
                 // An unexpected value in Lv2 or Lv3 falls through to the last option, so the
                 // header always names a board.
-                if (Menu_Score.m_iChoiseLv2 == 1) { debugHeadder += "Easy"; }
-                else if (Menu_Score.m_iChoiseLv2 == 2) { debugHeadder += "Normal"; }
-                else if (Menu_Score.m_iChoiseLv2 == 3) { debugHeadder += "Hard"; }
-                else { debugHeadder += "Borin Hardcore"; }
+                if (Menu_Score.m_iChoiseLv2 == 1) { sHeader += "Easy"; }
+                else if (Menu_Score.m_iChoiseLv2 == 2) { sHeader += "Normal"; }
+                else if (Menu_Score.m_iChoiseLv2 == 3) { sHeader += "Hard"; }
+                else { sHeader += "Borin Hardcore"; }
 
-                debugHeadder += " - ";
+                sHeader += " - ";
 
-                if (Menu_Score.m_iChoiseLv3 == 1) { debugHeadder += "5min"; }
-                else if (Menu_Score.m_iChoiseLv3 == 2) { debugHeadder += "15min"; }
-                else if (Menu_Score.m_iChoiseLv3 == 3) { debugHeadder += "30min"; }
-                else { debugHeadder += "60min"; }
+                if (Menu_Score.m_iChoiseLv3 == 1) { sHeader += "5min"; }
+                else if (Menu_Score.m_iChoiseLv3 == 2) { sHeader += "15min"; }
+                else if (Menu_Score.m_iChoiseLv3 == 3) { sHeader += "30min"; }
+                else { sHeader += "60min"; }
 
-                spriteBatch.DrawString(libFonts.ScoreMenuSecondTitle, debugHeadder, pos + new Vector2(780, 200) * modX, textColor, 0, libFonts.ScoreMenuSecondTitle.MeasureString(debugHeadder) / 2, modX, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(libFonts.ScoreMenuSecondTitle, sHeader, pos + new Vector2(780, 200) * modX, textColor, 0, libFonts.ScoreMenuSecondTitle.MeasureString(sHeader) / 2, modX, SpriteEffects.None, 1f);
 
                 Color bronzeRed = new Color(145, 105, 34);
 
@@ -485,15 +485,15 @@ namespace Dwarves
                 }
                 spriteBatch.Draw(xTextureHandler.GUI_ScoreGlobalLocal, pos + new Vector2(210, 675) * modX, wantedType, Color.White, 0, Vector2.Zero, modX, SpriteEffects.None, 1f);
 
-                string debugHeadder = "";
-                if (Menu_Score.m_iChoiseLv2 == 1) { debugHeadder += "Rush Mode - Offline"; } 
-                else if (Menu_Score.m_iChoiseLv2 == 2) { debugHeadder += "Rush Mode - Online"; } 
-                else if (Menu_Score.m_iChoiseLv2 == 3) { debugHeadder += "Base Defend - Offline"; } 
-                else if (Menu_Score.m_iChoiseLv2 == 4) { debugHeadder += "Base Defend - Online"; } 
-                else if (Menu_Score.m_iChoiseLv2 == 5) { debugHeadder += "Dark Mode - Offline"; } 
-                else if (Menu_Score.m_iChoiseLv2 == 6) { debugHeadder += "Dark Mode - Online"; }
+                string sHeader = "";
+                if (Menu_Score.m_iChoiseLv2 == 1) { sHeader += "Rush Mode - Offline"; } 
+                else if (Menu_Score.m_iChoiseLv2 == 2) { sHeader += "Rush Mode - Online"; } 
+                else if (Menu_Score.m_iChoiseLv2 == 3) { sHeader += "Base Defend - Offline"; } 
+                else if (Menu_Score.m_iChoiseLv2 == 4) { sHeader += "Base Defend - Online"; } 
+                else if (Menu_Score.m_iChoiseLv2 == 5) { sHeader += "Dark Mode - Offline"; } 
+                else if (Menu_Score.m_iChoiseLv2 == 6) { sHeader += "Dark Mode - Online"; }
 
-                spriteBatch.DrawString(libFonts.ScoreMenuSecondTitle, debugHeadder, pos + new Vector2(780, 200) * modX, textColor, 0, libFonts.ScoreMenuSecondTitle.MeasureString(debugHeadder) / 2, modX, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(libFonts.ScoreMenuSecondTitle, sHeader, pos + new Vector2(780, 200) * modX, textColor, 0, libFonts.ScoreMenuSecondTitle.MeasureString(sHeader) / 2, modX, SpriteEffects.None, 1f);
 
                 Color bronzeRed = new Color(145, 105, 34);
 
@@ -927,9 +927,9 @@ namespace Dwarves
                 // There are 40 frames, each held for 5 updates, in a 10 by 4 grid of 128x256
                 // cells. For example, frame 23 is in column 3 of row 2.
                 int wantedFrame = (iTrueFrameUpdates / 5) % 40;
-                int offY = wantedFrame % 10;
-                int offX = wantedFrame / 10;
-                spriteBatch.Draw(xTextureHandler.GUI_CodexDancingDwarfs, pos + new Vector2(-180, 685) * modX, new Rectangle(offY * 128, offX * 256, 128, 256), Color.White, 0, Vector2.Zero, modX * 1.3f, SpriteEffects.None, 1f);
+                int iFrameColumn = wantedFrame % 10;
+                int iFrameRow = wantedFrame / 10;
+                spriteBatch.Draw(xTextureHandler.GUI_CodexDancingDwarfs, pos + new Vector2(-180, 685) * modX, new Rectangle(iFrameColumn * 128, iFrameRow * 256, 128, 256), Color.White, 0, Vector2.Zero, modX * 1.3f, SpriteEffects.None, 1f);
             }
 
 
