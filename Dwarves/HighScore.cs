@@ -27,44 +27,36 @@ namespace Dwarves {
 		/// limit, or 0 when it ranks below every stored entry or the table is empty.
 		/// </summary>
 		public int CompareScore(string p_sDifficulty, Dwarves.Difficulty.TimeSetting p_enTimeSetting, long p_iScore) {
-			HighScoreLists scoreLists3;
+			HighScoreLists xScoreLists;
 			// Any difficulty string other than Easy, Normal or Hard falls through to the Hardcore
 			// tables, so a misspelled name reads Hardcore scores.
 			if ( p_sDifficulty == "Easy" ) {
-				var scoreLists4 = this.xEasyEntries;
-				scoreLists3 = scoreLists4;
+				xScoreLists = this.xEasyEntries;
 			} else if ( p_sDifficulty == "Normal" ) {
-				var scoreLists1 = this.xNormalEntries;
-				scoreLists3 = scoreLists1;
+				xScoreLists = this.xNormalEntries;
 			} else if ( p_sDifficulty == "Hard" ) {
-				var scoreLists5 = this.xHardEntries;
-				scoreLists3 = scoreLists5;
+				xScoreLists = this.xHardEntries;
 			} else {
-				var scoreLists6 = this.xHardcoreEntries;
-				scoreLists3 = scoreLists6;
+				xScoreLists = this.xHardcoreEntries;
 			}
-			System.Collections.Generic.List<HighScoreEntry> highScoreEntryList3;
+			System.Collections.Generic.List<HighScoreEntry> lxEntries;
 			// Any time setting other than m15, m30 or m60 uses the 5-minute table; the online
 			// lists are never consulted here.
 			if ( p_enTimeSetting == Dwarves.Difficulty.TimeSetting.m15 ) {
-				var highScoreEntryList1 = scoreLists3.lx15mEntries;
-				highScoreEntryList3 = highScoreEntryList1;
+				lxEntries = xScoreLists.lx15mEntries;
 			} else if ( p_enTimeSetting == Dwarves.Difficulty.TimeSetting.m30 ) {
-				var highScoreEntryList2 = scoreLists3.lx30mEntries;
-				highScoreEntryList3 = highScoreEntryList2;
+				lxEntries = xScoreLists.lx30mEntries;
 			} else if ( p_enTimeSetting == Dwarves.Difficulty.TimeSetting.m60 ) {
-				var highScoreEntryList4 = scoreLists3.lx60mEntries;
-				highScoreEntryList3 = highScoreEntryList4;
+				lxEntries = xScoreLists.lx60mEntries;
 			} else {
-				var highScoreEntryList5 = scoreLists3.lx5mEntries;
-				highScoreEntryList3 = highScoreEntryList5;
+				lxEntries = xScoreLists.lx5mEntries;
 			}
 			// The scan assumes the list is sorted from highest score to lowest, so the first entry
 			// not above the new score marks its slot.
-			for ( int index = 0; index < highScoreEntryList3.Count; ++index ) {
+			for ( int index = 0; index < lxEntries.Count; ++index ) {
 				// A tie ranks ahead of the stored entry: with scores 900, 500, 200, a new 500
 				// returns 2.
-				if ( p_iScore >= highScoreEntryList3[index].iScore )
+				if ( p_iScore >= lxEntries[index].iScore )
 					return index + 1;
 			}
 			return 0;
