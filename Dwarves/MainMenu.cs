@@ -179,7 +179,7 @@ namespace Dwarves
                 }
             }
         }
-        public void AddHelpString(string p_string)
+        public void AddHelpString(string p_sHelpString)
         {
             // The timer is set only when the queue is empty, so a message added behind others does
             // not disturb the countdown of the one already showing. An empty string gives a time
@@ -188,9 +188,9 @@ namespace Dwarves
             {
                 // This uses the same 12-ticks-per-character rule as Update, so a queued message
                 // and a first message get equal display time for equal length.
-                iHelpStringTimeleft = p_string.Length * 12;
+                iHelpStringTimeleft = p_sHelpString.Length * 12;
             }
-            lsHelpStrings.Add(p_string);
+            lsHelpStrings.Add(p_sHelpString);
         }
     }
     public class HelpBubble
@@ -207,9 +207,9 @@ namespace Dwarves
 
         public bool bWobble = true;
 
-        public HelpBubble(Texture2D p_texture, string p_sCodexCode)
+        public HelpBubble(Texture2D p_txTexture, string p_sCodexCode)
         {
-            this.txTexture = p_texture;
+            this.txTexture = p_txTexture;
             this.sCodexCode = p_sCodexCode;
         }
     }
