@@ -101,32 +101,32 @@ namespace Dwarves
         /// Adds another session's totals into this one. Counters are summed in unchecked int
         /// arithmetic, so very large totals wrap negative.
         /// </summary>
-        public void Merge(PointlessData p_)
+        public void Merge(PointlessData p_xOther)
         {
-            iSquaresDug += p_.iSquaresDug;
-            iWallsBuilt += p_.iWallsBuilt;
-            iWallsDestroyedByDwarfs += p_.iWallsDestroyedByDwarfs;
-            iMinionKills += p_.iMinionKills;
-            iBossKills += p_.iBossKills;
-            iWarriorDeaths += p_.iWarriorDeaths;
-            iDiggerDeaths += p_.iDiggerDeaths;
-            iArrowLengths += p_.iArrowLengths;
-            iSquaresSolidified += p_.iSquaresSolidified;
-            iGoldMined += p_.iGoldMined;
-            iTreasureFound += p_.iTreasureFound;
-            iGoldSpent += p_.iGoldSpent;
-            iMineralSquaresDug += p_.iMineralSquaresDug;
-            iCavesDiscovered += p_.iCavesDiscovered;
-            iCavesDisarmed += p_.iCavesDisarmed;
-            iDiggersTrained += p_.iDiggersTrained;
-            iWarriorsTrained += p_.iWarriorsTrained;
-            iInstantSeal += p_.iInstantSeal;
+            iSquaresDug += p_xOther.iSquaresDug;
+            iWallsBuilt += p_xOther.iWallsBuilt;
+            iWallsDestroyedByDwarfs += p_xOther.iWallsDestroyedByDwarfs;
+            iMinionKills += p_xOther.iMinionKills;
+            iBossKills += p_xOther.iBossKills;
+            iWarriorDeaths += p_xOther.iWarriorDeaths;
+            iDiggerDeaths += p_xOther.iDiggerDeaths;
+            iArrowLengths += p_xOther.iArrowLengths;
+            iSquaresSolidified += p_xOther.iSquaresSolidified;
+            iGoldMined += p_xOther.iGoldMined;
+            iTreasureFound += p_xOther.iTreasureFound;
+            iGoldSpent += p_xOther.iGoldSpent;
+            iMineralSquaresDug += p_xOther.iMineralSquaresDug;
+            iCavesDiscovered += p_xOther.iCavesDiscovered;
+            iCavesDisarmed += p_xOther.iCavesDisarmed;
+            iDiggersTrained += p_xOther.iDiggersTrained;
+            iWarriorsTrained += p_xOther.iWarriorsTrained;
+            iInstantSeal += p_xOther.iInstantSeal;
 
             // Maximum counts take the larger value instead of being summed.
-            if (p_.iMaxWarriors > iMaxWarriors) iMaxWarriors = p_.iMaxWarriors;
+            if (p_xOther.iMaxWarriors > iMaxWarriors) iMaxWarriors = p_xOther.iMaxWarriors;
             // High-score lists, challenges, name lists and the goblin and shaman counts are left
             // unchanged by a merge.
-            if(p_.iMaxDiggers > iMaxDiggers) iMaxDiggers = p_.iMaxDiggers;
+            if(p_xOther.iMaxDiggers > iMaxDiggers) iMaxDiggers = p_xOther.iMaxDiggers;
             
         }
 
