@@ -27,8 +27,7 @@ namespace Dwarves
         public static int AwesomeRounding(double dValue, int iDigitsToZero)
         {
             int iStep = (int)Math.Pow(10, iDigitsToZero);
-            int ret = (int)(dValue / iStep);
-            return ret * iStep;
+            return (int)(dValue / iStep) * iStep;
         }
 
         public static Vector2 GetMovementOffset(int iDirection, float fMoveProgress, int iBlockWidth)
