@@ -593,12 +593,12 @@ namespace Dwarves
             int iReturn = 0;
 
             // Cost depends on difficulty. Above 1 it doubles, at 1 it is 1.5 times (through
-            // AwesomeRounding), and at 0 it adds 250. With a base of 1000 at difficulty 0 the cost
+            // TruncateToPowerOfTen), and at 0 it adds 250. With a base of 1000 at difficulty 0 the cost
             // is 1250.
             if ((int)xDifficulty.m_enDifficulty > 1)            
                 iReturn = ciCostOutpost * 2;            
             else if ((int)xDifficulty.m_enDifficulty > 0)            
-                iReturn = TordavoMath.AwesomeRounding(ciCostOutpost * 1.5, 2);                        
+                iReturn = TordavoMath.TruncateToPowerOfTen(ciCostOutpost * 1.5, 2);                        
             else            
                 iReturn = ciCostOutpost + 250;
             

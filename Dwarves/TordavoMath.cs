@@ -24,7 +24,7 @@ namespace Dwarves
         /// Truncates toward zero to a multiple of 10 to the power n. For example, 1789 with n = 2
         /// gives 1700, and -1789 gives -1700.
         /// </summary>
-        public static int AwesomeRounding(double dValue, int iDigitsToZero)
+        public static int TruncateToPowerOfTen(double dValue, int iDigitsToZero)
         {
             int iStep = (int)Math.Pow(10, iDigitsToZero);
             return (int)(dValue / iStep) * iStep;
